@@ -269,30 +269,30 @@ namespace WindowsApplication1
                     visableLine = (wnd.ClientSize.Height / wnd.wvertlen) + 1;
                 }
 
-                wnd.sbHorz.LargeChange = wnd.whorzlen;
+                wnd.HorizontalScrollBar.LargeChange = wnd.whorzlen;
                 // The full width is 13 token columns plus the comment area. The scrollbar only
                 // scrolls past what the client width can show.
                 if (((wnd.whorzlen * 13) + wnd.linecmtarea) > wnd.ClientSize.Width)
-                    wnd.sbHorz.Maximum = ((wnd.whorzlen * 13) + wnd.linecmtarea) - wnd.ClientSize.Width;
+                    wnd.HorizontalScrollBar.Maximum = ((wnd.whorzlen * 13) + wnd.linecmtarea) - wnd.ClientSize.Width;
                 else
-                    wnd.sbHorz.Maximum = 0;
+                    wnd.HorizontalScrollBar.Maximum = 0;
 
-                wnd.sbHorz.Value = 0;
+                wnd.HorizontalScrollBar.Value = 0;
                 #endregion
                 #region Vert
-                adjust = wnd.sbVert.Value % wnd.wvertlen;
+                adjust = wnd.VerticalScrollBar.Value % wnd.wvertlen;
                 // Keeps the same top row: the value is divided by the old height, multiplied by
                 // the new one, and the offset within the row is added.
-                wnd.sbVert.Value = (wnd.sbVert.Value / oldvertlen) * wnd.wvertlen + adjust;
-                wnd.sbVert.LargeChange = wnd.wvertlen;
-                wnd.sbVert.SmallChange = wnd.wvertlen;
+                wnd.VerticalScrollBar.Value = (wnd.VerticalScrollBar.Value / oldvertlen) * wnd.wvertlen + adjust;
+                wnd.VerticalScrollBar.LargeChange = wnd.wvertlen;
+                wnd.VerticalScrollBar.SmallChange = wnd.wvertlen;
                 // Adding a screenful of rows lets the last line scroll up to the top.
-                wnd.sbVert.Maximum = ((task.EncodeData.LineEnd + visableLine) * wnd.wvertlen) - wnd.ClientSize.Height;
+                wnd.VerticalScrollBar.Maximum = ((task.EncodeData.LineEnd + visableLine) * wnd.wvertlen) - wnd.ClientSize.Height;
 
                 // Rounds the maximum down to a whole row, so scrolling always ends on a row
                 // boundary.
-                if ((wnd.sbVert.Maximum % wnd.wvertlen) != 0)
-                    wnd.sbVert.Maximum = (wnd.sbVert.Maximum / wnd.wvertlen) * wnd.wvertlen;
+                if ((wnd.VerticalScrollBar.Maximum % wnd.wvertlen) != 0)
+                    wnd.VerticalScrollBar.Maximum = (wnd.VerticalScrollBar.Maximum / wnd.wvertlen) * wnd.wvertlen;
                 #endregion
             }
         }

@@ -572,6 +572,15 @@ namespace WindowsApplication1
                 Array.Copy(Devnumber, start, plcTask.EncodeData.ladmem, regx * max_width + regy + 3, 2);
             }//if
         } //Fillinladmem()
+
+        /// <summary>
+        /// The same with the device number taken from the first two bytes of Devnumber.
+        /// </summary>
+        public void Fillinladmem(int regx, int regy, int max_width, byte RelaySign,
+            byte RelayName, byte[] Devnumber)
+        {
+            Fillinladmem(regx, regy, max_width, RelaySign, RelayName, Devnumber, 0);
+        }
         /// <summary>
         /// Marks the cell with the extended sign 0xF0 and stores the extension code in byte +3.
         /// </summary>

@@ -375,14 +375,14 @@ namespace WindowsApplication1
 									// 4 hex or 16 binary digits for 16 bits. Set values get a K, H
 									// or B prefix; current values get only H or B, and decimal is
 									// left bare.
-									digtest.NToString(ref nustr, 8, getdata.intnum[0], 0x10);
+									DigTest.NToString(ref nustr, 8, getdata.intnum[0], 0x10);
 									nustr = "H" + nustr.ToUpper();
 									DevGrid[3, i].Value = getstr1 + " (" + nustr + ")";
 								}
 								else if (MainData.DevMoniDisp[i][7] == Dig_Bin)
 								{
 									nustr = "";
-									digtest.NToString(ref nustr, 32, getdata.intnum[0], 0x02);
+									DigTest.NToString(ref nustr, 32, getdata.intnum[0], 0x02);
 									nustr = "B" + nustr.ToUpper();
 									DevGrid[3, i].Value = getstr1 + " (" + nustr + ")";
 								}
@@ -399,14 +399,14 @@ namespace WindowsApplication1
 								else if (MainData.DevMoniDisp[i][7] == Dig_Hex)
 								{
 									string nustr = "";
-									digtest.NToString(ref nustr, 4, getdata.sintnum[0], 0x10);
+									DigTest.NToString(ref nustr, 4, getdata.sintnum[0], 0x10);
 									nustr = "H" + nustr.ToUpper();
 									DevGrid[3, i].Value = getstr1 + " (" + nustr + ")";
 								}
 								else if (MainData.DevMoniDisp[i][7] == Dig_Bin)
 								{
 									string nustr = "";
-									digtest.NToString(ref nustr, 16, getdata.sintnum[0], 0x02);
+									DigTest.NToString(ref nustr, 16, getdata.sintnum[0], 0x02);
 									nustr = "B" + nustr.ToUpper();
 									DevGrid[3, i].Value = getstr1 + " (" + nustr + ")";
 								}
@@ -448,14 +448,14 @@ namespace WindowsApplication1
 								else if (MainData.DevMoniDisp[i][7] == Dig_Hex)
 								{
 									string nustr = "";
-									digtest.NToString(ref nustr, 8, getdata.intnum[0], 0x10);
+									DigTest.NToString(ref nustr, 8, getdata.intnum[0], 0x10);
 									nustr = "H" + nustr.ToUpper();
 									DevGrid[4, i].Value = nustr;
 								}
 								else if (MainData.DevMoniDisp[i][7] == Dig_Bin)
 								{
 									string nustr = "";
-									digtest.NToString(ref nustr, 32, getdata.intnum[0], 0x02);
+									DigTest.NToString(ref nustr, 32, getdata.intnum[0], 0x02);
 									DevGrid[4, i].Value = "B" + nustr.ToUpper();
 								}
 							}
@@ -471,14 +471,14 @@ namespace WindowsApplication1
 								else if (MainData.DevMoniDisp[i][7] == Dig_Hex)
 								{
 									string nustr = "";
-									digtest.NToString(ref nustr, 4, getdata.usintnum[0], 0x10);
+									DigTest.NToString(ref nustr, 4, getdata.usintnum[0], 0x10);
 									nustr = "H" + nustr.ToUpper();
 									DevGrid[4, i].Value = nustr;
 								}
 								else if (MainData.DevMoniDisp[i][7] == Dig_Bin)
 								{
 									string nustr = "";
-									digtest.NToString(ref nustr, 16, getdata.usintnum[0], 0x02);
+									DigTest.NToString(ref nustr, 16, getdata.usintnum[0], 0x02);
 									DevGrid[4, i].Value = "B" + nustr.ToUpper();
 								}
 							}
@@ -572,7 +572,7 @@ namespace WindowsApplication1
 				}
 				cmdnm = CodeTransfer.Dll_CmdIndexCatchFromCode(unionsame.usintnum[0]);
 				MainData.CodeLen = CodeTransfer.Dll_GetCommandCodeLen(cmdnm);
-				byte wide = (byte)CodeTransfer.Dll_GetCmdWideFromCmdIndex((uint)MainData.CmdIndex);
+				byte wide = (byte)CodeTransfer.Dll_GetCmdWideFromCmdIndex(MainData.CmdIndex);
 				MainData.bits32 = (byte)(wide & 0x10);
 				// The whole instruction, CodeLen bytes long, is copied into CodeData before its
 				// bytes are compared below.
@@ -617,7 +617,7 @@ namespace WindowsApplication1
 							else if (MainData.DevMoniDisp[i][7] == Dig_Hex)
 							{
 								defvalstr = "";
-								digtest.NToString(ref defvalstr, 8, unionsame.intnum[0], 0x10);
+								DigTest.NToString(ref defvalstr, 8, unionsame.intnum[0], 0x10);
 								defvalstr = "H" + defvalstr.ToUpper();
 
 								DevGrid[3, i].Value = defvalstr;
@@ -625,7 +625,7 @@ namespace WindowsApplication1
 							else if (MainData.DevMoniDisp[i][7] == Dig_Bin)
 							{
 								defvalstr = "";
-								digtest.NToString(ref defvalstr, 32, unionsame.intnum[0], 0x02);
+								DigTest.NToString(ref defvalstr, 32, unionsame.intnum[0], 0x02);
 								DevGrid[3, i].Value = "B" + defvalstr;
 							}
 						}
@@ -642,14 +642,14 @@ namespace WindowsApplication1
 							else if (MainData.DevMoniDisp[i][7] == Dig_Hex)
 							{
 								defvalstr = "";
-								digtest.NToString(ref defvalstr, 4, unionsame.sintnum[0], 0x10);
+								DigTest.NToString(ref defvalstr, 4, unionsame.sintnum[0], 0x10);
 								defvalstr = "H" + defvalstr.ToUpper();
 								DevGrid[3, i].Value = defvalstr;
 							}
 							else if (MainData.DevMoniDisp[i][7] == Dig_Bin)
 							{
 								defvalstr = "";
-								digtest.NToString(ref defvalstr, 16, unionsame.sintnum[0], 0x02);
+								DigTest.NToString(ref defvalstr, 16, unionsame.sintnum[0], 0x02);
 								DevGrid[3, i].Value = "B" + defvalstr;
 							}
 						}
@@ -1152,10 +1152,12 @@ namespace WindowsApplication1
 				ushort devnum = Convert.ToUInt16(getstr.Remove(0, 1));
 
 				MainData.inputlinefg = 0;
-				CTrans.spaceskip();
-				CTrans.regtransfer(ref devtype);
-				if (!(CTrans.para4_X(devtype) || CTrans.para4_Y(devtype) || CTrans.para4_M(devtype) || CTrans.Para5_VZ(devtype) ||
-							CTrans.para4_T(devtype) || CTrans.para4_C(devtype) || CTrans.para4_D(devtype)))
+				CodeTransfer.spaceskip();
+				string devtoken = "";
+				CodeTransfer.regtransfer(ref devtoken);
+				devtype = devtoken.ToCharArray();
+				if (!(CodeTransfer.para4_X(devtype) || CodeTransfer.para4_Y(devtype) || CodeTransfer.para4_M(devtype) || CodeTransfer.Para5_VZ(devtype) ||
+							CodeTransfer.para4_T(devtype) || CodeTransfer.para4_C(devtype) || CodeTransfer.para4_D(devtype)))
 				{
 					MessageBox.Show(MessageText.GetNormalMessage(18));
 					DevGrid[0, e.RowIndex].Value = BackupStr;

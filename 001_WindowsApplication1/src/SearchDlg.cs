@@ -330,10 +330,10 @@ namespace WindowsApplication1
 						return ansiTextStr;
 					}
 				}
-				if (CTrans.para1_K(devStr.ToCharArray()) || CTrans.para1_DK(devStr.ToCharArray()) || CTrans.para1_F(devStr.ToCharArray())
-					|| CTrans.para3_KnX(devStr.ToCharArray()) || CTrans.para3_KnY(devStr.ToCharArray()) || CTrans.para3_KnM(devStr.ToCharArray())
-					|| CTrans.para4_X(devStr.ToCharArray()) || CTrans.para4_Y(devStr.ToCharArray()) || CTrans.para4_M(devStr.ToCharArray()) || CTrans.para4_T(devStr.ToCharArray())
-					|| CTrans.para4_C(devStr.ToCharArray()) || CTrans.para4_D(devStr.ToCharArray()) || CTrans.Para5_VZ(devStr.ToCharArray()) || CTrans.para4_Single_P(devStr.ToCharArray()))
+				if (CodeTransfer.para1_K(devStr.ToCharArray()) || CodeTransfer.para1_DK(devStr.ToCharArray()) || CodeTransfer.para1_F(devStr.ToCharArray())
+					|| CodeTransfer.para3_KnX(devStr.ToCharArray()) || CodeTransfer.para3_KnY(devStr.ToCharArray()) || CodeTransfer.para3_KnM(devStr.ToCharArray())
+					|| CodeTransfer.para4_X(devStr.ToCharArray()) || CodeTransfer.para4_Y(devStr.ToCharArray()) || CodeTransfer.para4_M(devStr.ToCharArray()) || CodeTransfer.para4_T(devStr.ToCharArray())
+					|| CodeTransfer.para4_C(devStr.ToCharArray()) || CodeTransfer.para4_D(devStr.ToCharArray()) || CodeTransfer.Para5_VZ(devStr.ToCharArray()) || CodeTransfer.para4_Single_P(devStr.ToCharArray()))
 				{
 					return ansiTextStr;
 				}
@@ -690,7 +690,7 @@ namespace WindowsApplication1
 			int ret;
 			if (SearchUDradio1.Checked)
 			{
-				curLine = memoper.MemoryLineFind(curPt, plcTask.EncodeData.PLCCode, plcTask.EncodeData.PLCSize, 0u, 0u);
+				curLine = Memoper.MemoryLineFind(curPt, plcTask.EncodeData.PLCCode, plcTask.EncodeData.PLCSize, 0u, 0u);
 				// Forward search splits the decoded line at spaces and tests each token. After a
 				// hit, ofindx points past the instruction so the next Find continues after it.
 				while (curPt <= endPt)
@@ -729,7 +729,7 @@ namespace WindowsApplication1
 			}
 			else
 			{
-				curLine = memoper.MemoryLineFind(curPt, plcTask.EncodeData.PLCCode, plcTask.EncodeData.PLCSize, 0u, 0u);
+				curLine = Memoper.MemoryLineFind(curPt, plcTask.EncodeData.PLCCode, plcTask.EncodeData.PLCSize, 0u, 0u);
 				// With endPt 0 the unsigned condition never fails, so reaching curLine 0 is what
 				// ends the backward search. Backward search compares the whole decoded line as one
 				// token.
@@ -741,7 +741,7 @@ namespace WindowsApplication1
 					if (ret == 6)
 					{
 						Search_Rep_Fg = true;
-						curPt = memoper.PreCmdPostFind(curPt, plcTask.EncodeData.PLCCode);
+						curPt = Memoper.PreCmdPostFind(curPt, plcTask.EncodeData.PLCCode);
 						ofindx = (int)curPt;
 						return;
 					}
@@ -749,7 +749,7 @@ namespace WindowsApplication1
 					{
 						return;
 					}
-					curPt = memoper.PreCmdPostFind(curPt, plcTask.EncodeData.PLCCode);
+					curPt = Memoper.PreCmdPostFind(curPt, plcTask.EncodeData.PLCCode);
 					if (curLine == 0u)
 					{
 						break;
@@ -826,7 +826,7 @@ namespace WindowsApplication1
 			int ret;
 			if (DirFg == 0)
 			{
-				curLine = memoper.MemoryLineFind(StartPt, plcTask.EncodeData.PLCCode, plcTask.EncodeData.PLCSize, 0u, 0u);
+				curLine = Memoper.MemoryLineFind(StartPt, plcTask.EncodeData.PLCCode, plcTask.EncodeData.PLCSize, 0u, 0u);
 				while (StartPt <= EndPt)
 				{
 					cmdLen = plcTask.InstructWnd.OPCodeDecode(plcTask.EncodeData.PLCCode, StartPt);
@@ -849,7 +849,7 @@ namespace WindowsApplication1
 			}
 			else
 			{
-				curLine = memoper.MemoryLineFind(StartPt, plcTask.EncodeData.PLCCode, plcTask.EncodeData.PLCSize, 0u, 0u);
+				curLine = Memoper.MemoryLineFind(StartPt, plcTask.EncodeData.PLCCode, plcTask.EncodeData.PLCSize, 0u, 0u);
 				// Same exit rule as the backward loop in InstSearchDevice: reaching curLine 0 ends
 				// it.
 				while (StartPt >= EndPt)
@@ -860,7 +860,7 @@ namespace WindowsApplication1
 					if (ret == 6)
 					{
 						Search_Rep_Fg = true;
-						StartPt = memoper.PreCmdPostFind(StartPt, plcTask.EncodeData.PLCCode);
+						StartPt = Memoper.PreCmdPostFind(StartPt, plcTask.EncodeData.PLCCode);
 						ofindx = (int)StartPt;
 						return;
 					}
@@ -868,7 +868,7 @@ namespace WindowsApplication1
 					{
 						return;
 					}
-					StartPt = memoper.PreCmdPostFind(StartPt, plcTask.EncodeData.PLCCode);
+					StartPt = Memoper.PreCmdPostFind(StartPt, plcTask.EncodeData.PLCCode);
 					if (curLine == 0u)
 					{
 						break;
@@ -1249,7 +1249,7 @@ namespace WindowsApplication1
 			{
 				string curStr = ansiArgCurPtStr;
 				// Kn operands drop their first two characters, so "K4M100" is compared as "M100".
-				if (CTrans.para3_KnM(ansiArgCurPtStr.ToCharArray()) || CTrans.para3_KnX(ansiArgCurPtStr.ToCharArray()) || CTrans.para3_KnY(ansiArgCurPtStr.ToCharArray()))
+				if (CodeTransfer.para3_KnM(ansiArgCurPtStr.ToCharArray()) || CodeTransfer.para3_KnX(ansiArgCurPtStr.ToCharArray()) || CodeTransfer.para3_KnY(ansiArgCurPtStr.ToCharArray()))
 				{
 					curStr = curStr.Substring(2, curStr.Length - 2);
 				}
@@ -2021,7 +2021,7 @@ namespace WindowsApplication1
 			char[] chars = RegStr.ToCharArray();
 			try
 			{
-				if (CTrans.para1_K(chars) || CTrans.para1_DK(chars) || CTrans.para4_X(chars) || CTrans.para4_Y(chars) || CTrans.para4_M(chars) || CTrans.para4_T(chars) || CTrans.para4_C(chars) || CTrans.para4_D(chars) || CTrans.para4_Single_P(chars) || CTrans.para1_F(chars) || CTrans.Para5_VZ(chars))
+				if (CodeTransfer.para1_K(chars) || CodeTransfer.para1_DK(chars) || CodeTransfer.para4_X(chars) || CodeTransfer.para4_Y(chars) || CodeTransfer.para4_M(chars) || CodeTransfer.para4_T(chars) || CodeTransfer.para4_C(chars) || CodeTransfer.para4_D(chars) || CodeTransfer.para4_Single_P(chars) || CodeTransfer.para1_F(chars) || CodeTransfer.Para5_VZ(chars))
 				{
 					string vzStr = "";
 					// An indexed device with a V/Z suffix gives -1, as does any parse failure
@@ -2126,7 +2126,7 @@ namespace WindowsApplication1
 			ReplaceDevice = devStr;
 			int count = 1;
 			// A count that is not digits is refused before any list is rebuilt.
-			if (digtest.isdigit(DevNumStr))
+			if (DigTest.isdigit(DevNumStr))
 			{
 				count = Convert.ToInt32(DevNumStr);
 			}
@@ -2343,7 +2343,7 @@ namespace WindowsApplication1
 					forward = false;
 					curPt = plcTask.EncodeData.TailCmd;
 					endPt = 0u;
-					plcTask.InstructWnd.CurLine = memoper.MemoryLineFind(curPt, plcTask.EncodeData.PLCCode, plcTask.EncodeData.PLCSize, plcTask.InstructWnd.CurLine, plcTask.InstructWnd.CurPt);
+					plcTask.InstructWnd.CurLine = Memoper.MemoryLineFind(curPt, plcTask.EncodeData.PLCCode, plcTask.EncodeData.PLCSize, plcTask.InstructWnd.CurLine, plcTask.InstructWnd.CurPt);
 				}
 			}
 			else if (SearchPage.SelectedTab == SetSheet)
@@ -2376,7 +2376,7 @@ namespace WindowsApplication1
 					forward = false;
 					curPt = plcTask.EncodeData.TailCmd;
 					endPt = 0u;
-					plcTask.InstructWnd.CurLine = memoper.MemoryLineFind(curPt, plcTask.EncodeData.PLCCode, plcTask.EncodeData.PLCSize, plcTask.InstructWnd.CurLine, plcTask.InstructWnd.CurPt);
+					plcTask.InstructWnd.CurLine = Memoper.MemoryLineFind(curPt, plcTask.EncodeData.PLCCode, plcTask.EncodeData.PLCSize, plcTask.InstructWnd.CurLine, plcTask.InstructWnd.CurPt);
 				}
 			}
 			// curPt is a byte offset into PLCCode. CurLine is kept in step so the list window can
@@ -2419,7 +2419,7 @@ namespace WindowsApplication1
 							return;
 						}
 					}
-					curPt = memoper.PreCmdPostFind(curPt, plcTask.EncodeData.PLCCode);
+					curPt = Memoper.PreCmdPostFind(curPt, plcTask.EncodeData.PLCCode);
 					plcTask.InstructWnd.CurLine -= 1u;
 				}
 			}
@@ -2493,7 +2493,7 @@ namespace WindowsApplication1
 							// unchanged.
 							cmdText = ReplacePara(InstCmdStr, pos, SourceDevice.Length, RepDevList, DevSeq);
 							MainData.inputline = cmdText;
-							if (CTrans.InputCodeTest(activeTask))
+							if (CodeTransfer.InputCodeTest(activeTask))
 							{
 								Array.Copy(MainData.CodeData, 0L, plcTask.EncodeData.PLCCode, (long)StartPt, (long)MainData.CodeLen);
 								plcTask.InstructWnd.Invalidate();

@@ -199,12 +199,12 @@ namespace WindowsApplication1
             if (DigLenGp1.Checked == true)
             {
                 NBits = 16;
-                digtest.NToString(ref value, NBits, SetVal & 0xffff, 2);
+                DigTest.NToString(ref value, NBits, SetVal & 0xffff, 2);
             }
             else
             {
                 NBits = 32;
-                digtest.NToString(ref value, NBits, (Int32)SetVal, 2);
+                DigTest.NToString(ref value, NBits, (Int32)SetVal, 2);
             }
             value = value.ToUpper();
             for (int i = 0; i < value.Length; i++)
@@ -231,12 +231,12 @@ namespace WindowsApplication1
             if (DigLenGp1.Checked == true)
             {
                 NBits = 16;
-                digtest.NToString(ref value, NBits, SetVal & 0xffff, 2);
+                DigTest.NToString(ref value, NBits, SetVal & 0xffff, 2);
             }
             else
             {
                 NBits = 32;
-                digtest.NToString(ref value, NBits, (UInt32)SetVal, 2);
+                DigTest.NToString(ref value, NBits, (UInt32)SetVal, 2);
             }
             value = value.ToUpper();
             for (int i = 0; i < value.Length; i++)
@@ -763,19 +763,19 @@ namespace WindowsApplication1
                 }
 
                 fs.Write(BitConverter.GetBytes(D_Reg.Length * 2), 0, 4);
-                Temp = memoper.ToByteArray(D_Reg);
+                Temp = Memoper.ToByteArray(D_Reg);
                 fs.Write(Temp, 0, Temp.Length);
 
                 fs.Write(BitConverter.GetBytes(C_Reg.Length * 2), 0, 4);
-                Temp = memoper.ToByteArray(C_Reg);
+                Temp = Memoper.ToByteArray(C_Reg);
                 fs.Write(Temp, 0, Temp.Length);
 
                 fs.Write(BitConverter.GetBytes(HC_Reg.Length * 4), 0, 4);
-                Temp = memoper.ToByteArray(HC_Reg);
+                Temp = Memoper.ToByteArray(HC_Reg);
                 fs.Write(Temp, 0, Temp.Length);
 
                 fs.Write(BitConverter.GetBytes(T_Reg.Length * 2), 0, 4);
-                Temp = memoper.ToByteArray(T_Reg);
+                Temp = Memoper.ToByteArray(T_Reg);
                 fs.Write(Temp, 0, Temp.Length);
                 ChangeFg = false;
                 fs.Close();
@@ -825,7 +825,7 @@ namespace WindowsApplication1
                 DigReg = DigReg.Remove(i, 1);              
             }
 
-            if (digtest.isdigit(DigReg, DigReg.Length) == true)
+            if (DigTest.isdigit(DigReg, DigReg.Length) == true)
             {
                 if (minus_flg == true)
                 {
@@ -883,7 +883,7 @@ namespace WindowsApplication1
         private bool HexTest(String DigReg,int digtype)
         {       
 
-            if (digtest.IsHex(DigReg, DigReg.Length) == true)
+            if (DigTest.IsHex(DigReg, DigReg.Length) == true)
             {
                 if (digtype == 0)
                 {
@@ -900,7 +900,7 @@ namespace WindowsApplication1
 
         private bool FloatTest(String DigReg)
         {
-            if (digtest.IsFloat(DigReg) == true)
+            if (DigTest.IsFloat(DigReg) == true)
                return true;
             return false;
         }
@@ -909,7 +909,7 @@ namespace WindowsApplication1
         //Binary Value Test
         private bool BinaryTest(String DigReg, int digtype)
         {
-            if (digtest.IsBinary(DigReg, DigReg.Length) == true)
+            if (DigTest.IsBinary(DigReg, DigReg.Length) == true)
             {
                 if (digtype == 0)
                 {
@@ -966,7 +966,7 @@ namespace WindowsApplication1
                     str.Trim();
                     temp += str;
                 }
-                Value.intnum[0] = (Int32)digtest.BinaryToInt(temp);
+                Value.intnum[0] = (Int32)DigTest.BinaryToInt(temp);
             }
             else if (DigTypeGp4.Checked == true)
             {

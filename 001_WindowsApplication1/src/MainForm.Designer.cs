@@ -1,0 +1,228 @@
+namespace WindowsApplication1
+{
+    partial class MainForm
+    {
+        private System.ComponentModel.IContainer components = null;
+
+        protected override void Dispose(bool disposing)
+        {
+            if (disposing && (components != null))
+            {
+                components.Dispose();
+            }
+            base.Dispose(disposing);
+        }
+
+        private void InitializeComponent()
+        {
+            this.MainMenu = new System.Windows.Forms.MenuStrip();
+            this.MmFile = new System.Windows.Forms.ToolStripMenuItem();
+            this.MmExit = new System.Windows.Forms.ToolStripMenuItem();
+            this.MmEdit = new System.Windows.Forms.ToolStripMenuItem();
+            this.MmPaste = new System.Windows.Forms.ToolStripMenuItem();
+            this.MmPLC = new System.Windows.Forms.ToolStripMenuItem();
+            this.MmTrans = new System.Windows.Forms.ToolStripMenuItem();
+            this.MmPassWd = new System.Windows.Forms.ToolStripMenuItem();
+            this.ToolBar = new System.Windows.Forms.ToolStrip();
+            this.BnPaste = new System.Windows.Forms.ToolStripButton();
+            this.BnMonitorDev = new System.Windows.Forms.ToolStripButton();
+            this.BnMonitorLad = new System.Windows.Forms.ToolStripButton();
+            this.BnForceX = new System.Windows.Forms.ToolStripButton();
+            this.StaBar = new System.Windows.Forms.StatusStrip();
+            this.StatusLabel1 = new System.Windows.Forms.ToolStripStatusLabel();
+            this.StatusLabel2 = new System.Windows.Forms.ToolStripStatusLabel();
+            this.StatusLabel3 = new System.Windows.Forms.ToolStripStatusLabel();
+            this.StatusLabel4 = new System.Windows.Forms.ToolStripStatusLabel();
+            this.StatusLabel5 = new System.Windows.Forms.ToolStripStatusLabel();
+            this.StatusLabel6 = new System.Windows.Forms.ToolStripStatusLabel();
+            this.StatusLabel7 = new System.Windows.Forms.ToolStripStatusLabel();
+            this.StatusLabel8 = new System.Windows.Forms.ToolStripStatusLabel();
+            this.StatusLabel9 = new System.Windows.Forms.ToolStripProgressBar();
+            this.OpenDlg = new System.Windows.Forms.OpenFileDialog();
+            this.MainMenu.SuspendLayout();
+            this.ToolBar.SuspendLayout();
+            this.StaBar.SuspendLayout();
+            this.SuspendLayout();
+            //
+            // MainMenu
+            //
+            this.MainMenu.Items.AddRange(new System.Windows.Forms.ToolStripItem[] {
+            this.MmFile,
+            this.MmEdit,
+            this.MmPLC});
+            this.MainMenu.Location = new System.Drawing.Point(0, 0);
+            this.MainMenu.Name = "MainMenu";
+            this.MainMenu.Size = new System.Drawing.Size(800, 24);
+            this.MainMenu.TabIndex = 0;
+            //
+            // MmFile
+            //
+            this.MmFile.DropDownItems.AddRange(new System.Windows.Forms.ToolStripItem[] {
+            this.MmExit});
+            this.MmFile.Name = "MmFile";
+            this.MmFile.Text = "&File";
+            //
+            // MmExit
+            //
+            this.MmExit.Name = "MmExit";
+            this.MmExit.Text = "E&xit";
+            this.MmExit.Click += new System.EventHandler(this.MmExit_Click);
+            //
+            // MmEdit
+            //
+            this.MmEdit.DropDownItems.AddRange(new System.Windows.Forms.ToolStripItem[] {
+            this.MmPaste});
+            this.MmEdit.Name = "MmEdit";
+            this.MmEdit.Text = "&Edit";
+            //
+            // MmPaste
+            //
+            this.MmPaste.Enabled = false;
+            this.MmPaste.Name = "MmPaste";
+            this.MmPaste.ShortcutKeys = ((System.Windows.Forms.Keys)((System.Windows.Forms.Keys.Control | System.Windows.Forms.Keys.V)));
+            this.MmPaste.Text = "&Paste";
+            //
+            // MmPLC
+            //
+            this.MmPLC.DropDownItems.AddRange(new System.Windows.Forms.ToolStripItem[] {
+            this.MmTrans,
+            this.MmPassWd});
+            this.MmPLC.Name = "MmPLC";
+            this.MmPLC.Text = "&PLC";
+            //
+            // MmTrans
+            //
+            this.MmTrans.Name = "MmTrans";
+            this.MmTrans.Text = "&Transfer...";
+            //
+            // MmPassWd
+            //
+            this.MmPassWd.Name = "MmPassWd";
+            this.MmPassWd.Text = "Pass&word...";
+            //
+            // ToolBar
+            //
+            this.ToolBar.Items.AddRange(new System.Windows.Forms.ToolStripItem[] {
+            this.BnPaste,
+            this.BnMonitorDev,
+            this.BnMonitorLad,
+            this.BnForceX});
+            this.ToolBar.Location = new System.Drawing.Point(0, 24);
+            this.ToolBar.Name = "ToolBar";
+            this.ToolBar.Size = new System.Drawing.Size(800, 25);
+            this.ToolBar.TabIndex = 1;
+            //
+            // BnPaste
+            //
+            this.BnPaste.DisplayStyle = System.Windows.Forms.ToolStripItemDisplayStyle.Text;
+            this.BnPaste.Enabled = false;
+            this.BnPaste.Name = "BnPaste";
+            this.BnPaste.Text = "Paste";
+            //
+            // BnMonitorDev
+            //
+            this.BnMonitorDev.DisplayStyle = System.Windows.Forms.ToolStripItemDisplayStyle.Text;
+            this.BnMonitorDev.Name = "BnMonitorDev";
+            this.BnMonitorDev.Text = "Monitor devices";
+            //
+            // BnMonitorLad
+            //
+            this.BnMonitorLad.DisplayStyle = System.Windows.Forms.ToolStripItemDisplayStyle.Text;
+            this.BnMonitorLad.Name = "BnMonitorLad";
+            this.BnMonitorLad.Text = "Monitor ladder";
+            //
+            // BnForceX
+            //
+            this.BnForceX.DisplayStyle = System.Windows.Forms.ToolStripItemDisplayStyle.Text;
+            this.BnForceX.Enabled = false;
+            this.BnForceX.Name = "BnForceX";
+            this.BnForceX.Text = "Force X";
+            //
+            // StaBar
+            //
+            this.StaBar.Items.AddRange(new System.Windows.Forms.ToolStripItem[] {
+            this.StatusLabel1,
+            this.StatusLabel2,
+            this.StatusLabel3,
+            this.StatusLabel4,
+            this.StatusLabel5,
+            this.StatusLabel6,
+            this.StatusLabel7,
+            this.StatusLabel8,
+            this.StatusLabel9});
+            this.StaBar.Location = new System.Drawing.Point(0, 578);
+            this.StaBar.Name = "StaBar";
+            this.StaBar.Size = new System.Drawing.Size(800, 22);
+            this.StaBar.TabIndex = 2;
+            //
+            // StatusLabel1 .. StatusLabel8
+            //
+            this.StatusLabel1.Name = "StatusLabel1";
+            this.StatusLabel1.Spring = true;
+            this.StatusLabel1.TextAlign = System.Drawing.ContentAlignment.MiddleLeft;
+            this.StatusLabel2.Name = "StatusLabel2";
+            this.StatusLabel3.Name = "StatusLabel3";
+            this.StatusLabel4.Name = "StatusLabel4";
+            this.StatusLabel5.Name = "StatusLabel5";
+            this.StatusLabel6.Name = "StatusLabel6";
+            this.StatusLabel7.Name = "StatusLabel7";
+            this.StatusLabel8.Name = "StatusLabel8";
+            //
+            // StatusLabel9
+            //
+            this.StatusLabel9.Name = "StatusLabel9";
+            this.StatusLabel9.Size = new System.Drawing.Size(150, 16);
+            this.StatusLabel9.Visible = false;
+            //
+            // OpenDlg
+            //
+            this.OpenDlg.DefaultExt = "cwp";
+            this.OpenDlg.Filter = "Project files (*.cwp)|*.cwp";
+            //
+            // MainForm
+            //
+            this.AutoScaleDimensions = new System.Drawing.SizeF(6F, 12F);
+            this.AutoScaleMode = System.Windows.Forms.AutoScaleMode.Font;
+            this.ClientSize = new System.Drawing.Size(800, 600);
+            this.Controls.Add(this.StaBar);
+            this.Controls.Add(this.ToolBar);
+            this.Controls.Add(this.MainMenu);
+            this.IsMdiContainer = true;
+            this.MainMenuStrip = this.MainMenu;
+            this.Name = "MainForm";
+            this.MainMenu.ResumeLayout(false);
+            this.MainMenu.PerformLayout();
+            this.ToolBar.ResumeLayout(false);
+            this.ToolBar.PerformLayout();
+            this.StaBar.ResumeLayout(false);
+            this.StaBar.PerformLayout();
+            this.ResumeLayout(false);
+            this.PerformLayout();
+        }
+
+        private System.Windows.Forms.MenuStrip MainMenu;
+        private System.Windows.Forms.ToolStripMenuItem MmFile;
+        private System.Windows.Forms.ToolStripMenuItem MmExit;
+        private System.Windows.Forms.ToolStripMenuItem MmEdit;
+        public System.Windows.Forms.ToolStripMenuItem MmPaste;
+        private System.Windows.Forms.ToolStripMenuItem MmPLC;
+        public System.Windows.Forms.ToolStripMenuItem MmTrans;
+        public System.Windows.Forms.ToolStripMenuItem MmPassWd;
+        private System.Windows.Forms.ToolStrip ToolBar;
+        public System.Windows.Forms.ToolStripButton BnPaste;
+        public System.Windows.Forms.ToolStripButton BnMonitorDev;
+        public System.Windows.Forms.ToolStripButton BnMonitorLad;
+        public System.Windows.Forms.ToolStripButton BnForceX;
+        public System.Windows.Forms.StatusStrip StaBar;
+        private System.Windows.Forms.ToolStripStatusLabel StatusLabel1;
+        private System.Windows.Forms.ToolStripStatusLabel StatusLabel2;
+        private System.Windows.Forms.ToolStripStatusLabel StatusLabel3;
+        private System.Windows.Forms.ToolStripStatusLabel StatusLabel4;
+        private System.Windows.Forms.ToolStripStatusLabel StatusLabel5;
+        private System.Windows.Forms.ToolStripStatusLabel StatusLabel6;
+        private System.Windows.Forms.ToolStripStatusLabel StatusLabel7;
+        private System.Windows.Forms.ToolStripStatusLabel StatusLabel8;
+        public System.Windows.Forms.ToolStripProgressBar StatusLabel9;
+        public System.Windows.Forms.OpenFileDialog OpenDlg;
+    }
+}
