@@ -6,17 +6,12 @@ namespace WindowsApplication1
     /// <summary>
     /// The instruction-list window of a task.
     /// </summary>
-    public class InstructForm : LangForm
+    public partial class InstructForm : LangForm
     {
         public uint CurLine;
         public uint CurPt;
         public int VInterval = 16;
         public VScrollBar VerticalScrollBar = new VScrollBar();
-
-        public uint OPCodeDecode(byte[] code, uint pt)
-        {
-            throw new NotImplementedException();
-        }
 
         public void UndoAdd()
         {

@@ -16,6 +16,24 @@ namespace WindowsApplication1
         private void InitializeComponent()
         {
             this.MainMenu = new System.Windows.Forms.MenuStrip();
+            this.MmNew = new System.Windows.Forms.ToolStripMenuItem();
+            this.MmOpen = new System.Windows.Forms.ToolStripMenuItem();
+            this.MmSave = new System.Windows.Forms.ToolStripMenuItem();
+            this.MmSaveAs = new System.Windows.Forms.ToolStripMenuItem();
+            this.MmTitle = new System.Windows.Forms.ToolStripMenuItem();
+            this.MmFind = new System.Windows.Forms.ToolStripMenuItem();
+            this.MmView = new System.Windows.Forms.ToolStripMenuItem();
+            this.MmLadder = new System.Windows.Forms.ToolStripMenuItem();
+            this.MmInstruct = new System.Windows.Forms.ToolStripMenuItem();
+            this.MmConvert = new System.Windows.Forms.ToolStripMenuItem();
+            this.MmDevMonitor = new System.Windows.Forms.ToolStripMenuItem();
+            this.MmRegView = new System.Windows.Forms.ToolStripMenuItem();
+            this.MmBitView = new System.Windows.Forms.ToolStripMenuItem();
+            this.MmFileSep1 = new System.Windows.Forms.ToolStripSeparator();
+            this.MmFileSep2 = new System.Windows.Forms.ToolStripSeparator();
+            this.MmEditSep1 = new System.Windows.Forms.ToolStripSeparator();
+            this.MmPLCSep1 = new System.Windows.Forms.ToolStripSeparator();
+            this.MmPLCSep2 = new System.Windows.Forms.ToolStripSeparator();
             this.MmFile = new System.Windows.Forms.ToolStripMenuItem();
             this.MmExit = new System.Windows.Forms.ToolStripMenuItem();
             this.MmEdit = new System.Windows.Forms.ToolStripMenuItem();
@@ -49,6 +67,7 @@ namespace WindowsApplication1
             this.MainMenu.Items.AddRange(new System.Windows.Forms.ToolStripItem[] {
             this.MmFile,
             this.MmEdit,
+            this.MmView,
             this.MmPLC});
             this.MainMenu.Location = new System.Drawing.Point(0, 0);
             this.MainMenu.Name = "MainMenu";
@@ -58,6 +77,13 @@ namespace WindowsApplication1
             // MmFile
             //
             this.MmFile.DropDownItems.AddRange(new System.Windows.Forms.ToolStripItem[] {
+            this.MmNew,
+            this.MmOpen,
+            this.MmSave,
+            this.MmSaveAs,
+            this.MmFileSep1,
+            this.MmTitle,
+            this.MmFileSep2,
             this.MmExit});
             this.MmFile.Name = "MmFile";
             this.MmFile.Text = "&File";
@@ -71,7 +97,9 @@ namespace WindowsApplication1
             // MmEdit
             //
             this.MmEdit.DropDownItems.AddRange(new System.Windows.Forms.ToolStripItem[] {
-            this.MmPaste});
+            this.MmPaste,
+            this.MmEditSep1,
+            this.MmFind});
             this.MmEdit.Name = "MmEdit";
             this.MmEdit.Text = "&Edit";
             //
@@ -81,11 +109,98 @@ namespace WindowsApplication1
             this.MmPaste.Name = "MmPaste";
             this.MmPaste.ShortcutKeys = ((System.Windows.Forms.Keys)((System.Windows.Forms.Keys.Control | System.Windows.Forms.Keys.V)));
             this.MmPaste.Text = "&Paste";
+            this.MmPaste.Click += new System.EventHandler(this.MmPaste_Click);
+            //
+            // MmNew
+            //
+            this.MmNew.Name = "MmNew";
+            this.MmNew.Text = "&New";
+            this.MmNew.Click += new System.EventHandler(this.MmNew_Click);
+            //
+            // MmOpen
+            //
+            this.MmOpen.Name = "MmOpen";
+            this.MmOpen.Text = "&Open...";
+            this.MmOpen.Click += new System.EventHandler(this.MmOpen_Click);
+            //
+            // MmSave
+            //
+            this.MmSave.Name = "MmSave";
+            this.MmSave.Text = "&Save";
+            this.MmSave.Click += new System.EventHandler(this.MmSave_Click);
+            //
+            // MmSaveAs
+            //
+            this.MmSaveAs.Name = "MmSaveAs";
+            this.MmSaveAs.Text = "Save &As...";
+            this.MmSaveAs.Click += new System.EventHandler(this.MmSaveAs_Click);
+            //
+            // MmTitle
+            //
+            this.MmTitle.Name = "MmTitle";
+            this.MmTitle.Text = "Program &Title...";
+            this.MmTitle.Click += new System.EventHandler(this.MmTitle_Click);
+            //
+            // MmFind
+            //
+            this.MmFind.Name = "MmFind";
+            this.MmFind.Text = "&Find / Replace...";
+            this.MmFind.Click += new System.EventHandler(this.MmFind_Click);
+            //
+            // MmView
+            //
+            this.MmView.Name = "MmView";
+            this.MmView.Text = "&View";
+            //
+            // MmLadder
+            //
+            this.MmLadder.Name = "MmLadder";
+            this.MmLadder.Text = "&Ladder";
+            this.MmLadder.Click += new System.EventHandler(this.MmLadder_Click);
+            //
+            // MmInstruct
+            //
+            this.MmInstruct.Name = "MmInstruct";
+            this.MmInstruct.Text = "&Instruction List";
+            this.MmInstruct.Click += new System.EventHandler(this.MmInstruct_Click);
+            //
+            // MmConvert
+            //
+            this.MmConvert.Name = "MmConvert";
+            this.MmConvert.Text = "&Convert Ladder to Code";
+            this.MmConvert.Click += new System.EventHandler(this.MmConvert_Click);
+            //
+            // MmDevMonitor
+            //
+            this.MmDevMonitor.Name = "MmDevMonitor";
+            this.MmDevMonitor.Text = "&Device Monitor";
+            this.MmDevMonitor.Click += new System.EventHandler(this.MmDevMonitor_Click);
+            //
+            // MmRegView
+            //
+            this.MmRegView.Name = "MmRegView";
+            this.MmRegView.Text = "&Register Table";
+            this.MmRegView.Click += new System.EventHandler(this.MmRegView_Click);
+            //
+            // MmBitView
+            //
+            this.MmBitView.Name = "MmBitView";
+            this.MmBitView.Text = "&Bit Table";
+            this.MmBitView.Click += new System.EventHandler(this.MmBitView_Click);
+            this.MmView.DropDownItems.AddRange(new System.Windows.Forms.ToolStripItem[] {
+            this.MmLadder,
+            this.MmInstruct});
             //
             // MmPLC
             //
             this.MmPLC.DropDownItems.AddRange(new System.Windows.Forms.ToolStripItem[] {
             this.MmTrans,
+            this.MmConvert,
+            this.MmPLCSep1,
+            this.MmDevMonitor,
+            this.MmRegView,
+            this.MmBitView,
+            this.MmPLCSep2,
             this.MmPassWd});
             this.MmPLC.Name = "MmPLC";
             this.MmPLC.Text = "&PLC";
@@ -94,11 +209,13 @@ namespace WindowsApplication1
             //
             this.MmTrans.Name = "MmTrans";
             this.MmTrans.Text = "&Transfer...";
+            this.MmTrans.Click += new System.EventHandler(this.MmTrans_Click);
             //
             // MmPassWd
             //
             this.MmPassWd.Name = "MmPassWd";
             this.MmPassWd.Text = "Pass&word...";
+            this.MmPassWd.Click += new System.EventHandler(this.MmPassWd_Click);
             //
             // ToolBar
             //
@@ -117,18 +234,21 @@ namespace WindowsApplication1
             this.BnPaste.DisplayStyle = System.Windows.Forms.ToolStripItemDisplayStyle.Text;
             this.BnPaste.Enabled = false;
             this.BnPaste.Name = "BnPaste";
+            this.BnPaste.Click += new System.EventHandler(this.MmPaste_Click);
             this.BnPaste.Text = "Paste";
             //
             // BnMonitorDev
             //
             this.BnMonitorDev.DisplayStyle = System.Windows.Forms.ToolStripItemDisplayStyle.Text;
             this.BnMonitorDev.Name = "BnMonitorDev";
+            this.BnMonitorDev.Click += new System.EventHandler(this.BnMonitorDev_Click);
             this.BnMonitorDev.Text = "Monitor devices";
             //
             // BnMonitorLad
             //
             this.BnMonitorLad.DisplayStyle = System.Windows.Forms.ToolStripItemDisplayStyle.Text;
             this.BnMonitorLad.Name = "BnMonitorLad";
+            this.BnMonitorLad.Click += new System.EventHandler(this.BnMonitorLad_Click);
             this.BnMonitorLad.Text = "Monitor ladder";
             //
             // BnForceX
@@ -136,6 +256,7 @@ namespace WindowsApplication1
             this.BnForceX.DisplayStyle = System.Windows.Forms.ToolStripItemDisplayStyle.Text;
             this.BnForceX.Enabled = false;
             this.BnForceX.Name = "BnForceX";
+            this.BnForceX.Click += new System.EventHandler(this.BnForceX_Click);
             this.BnForceX.Text = "Force X";
             //
             // StaBar
@@ -201,6 +322,24 @@ namespace WindowsApplication1
         }
 
         private System.Windows.Forms.MenuStrip MainMenu;
+        private System.Windows.Forms.ToolStripMenuItem MmNew;
+        private System.Windows.Forms.ToolStripMenuItem MmOpen;
+        private System.Windows.Forms.ToolStripMenuItem MmSave;
+        private System.Windows.Forms.ToolStripMenuItem MmSaveAs;
+        private System.Windows.Forms.ToolStripMenuItem MmTitle;
+        private System.Windows.Forms.ToolStripMenuItem MmFind;
+        private System.Windows.Forms.ToolStripMenuItem MmView;
+        private System.Windows.Forms.ToolStripMenuItem MmLadder;
+        private System.Windows.Forms.ToolStripMenuItem MmInstruct;
+        private System.Windows.Forms.ToolStripMenuItem MmConvert;
+        private System.Windows.Forms.ToolStripMenuItem MmDevMonitor;
+        private System.Windows.Forms.ToolStripMenuItem MmRegView;
+        private System.Windows.Forms.ToolStripMenuItem MmBitView;
+        private System.Windows.Forms.ToolStripSeparator MmFileSep1;
+        private System.Windows.Forms.ToolStripSeparator MmFileSep2;
+        private System.Windows.Forms.ToolStripSeparator MmEditSep1;
+        private System.Windows.Forms.ToolStripSeparator MmPLCSep1;
+        private System.Windows.Forms.ToolStripSeparator MmPLCSep2;
         private System.Windows.Forms.ToolStripMenuItem MmFile;
         private System.Windows.Forms.ToolStripMenuItem MmExit;
         private System.Windows.Forms.ToolStripMenuItem MmEdit;

@@ -26,6 +26,12 @@ namespace WindowsApplication1
         {
             InitializeComponent();
             TaskMgr.NewProject();
+            InitView();
+            InitTransfer();
+            InitProject();
+            InitMonitor();
+            InitTables();
+            InitSearch();
             CaptionSet();
         }
 
@@ -63,22 +69,6 @@ namespace WindowsApplication1
         public void DeviceTypeGet(char c)
         {
             StaBar.Items[2].Text = char.ToUpper(c).ToString();
-        }
-
-        public void OpenProject()
-        {
-        }
-
-        public void PLCMenuInit(bool b)
-        {
-        }
-
-        public void WindowReOpenState(Form f)
-        {
-        }
-
-        public void WindowSizeRecord(Form f)
-        {
         }
 
         private void MmExit_Click(object sender, EventArgs e)
