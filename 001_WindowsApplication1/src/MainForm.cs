@@ -24,6 +24,7 @@ namespace WindowsApplication1
 
         public MainForm()
         {
+            InitMessages();
             InitializeComponent();
             TaskMgr.NewProject();
             InitView();
