@@ -1,7 +1,6 @@
 using System;
 using System.Globalization;
 using System.Data;
-using SQL.Bulk.classA;
 using System.Data.SqlServerCe;
 using System.Data.SqlClient;
 
