@@ -156,8 +156,8 @@ namespace WindowsApplication1
         // lad 파일명을 돌려준다.
         public static string GetName_lad(string strFilePath)
         {
-            // For "d:\aaa\file.cwp" this gives "d:\aaa\file.lad". A path that ends in "\" or has
-            // no "\" is repeated twice.
+            // For "d:\aaa\file.cwp" this gives "d:\aaa\file.lad". A path that ends in a separator or
+            // has none is repeated twice.
             return CommonUtil.GetDirectoryName(strFilePath) + CommonUtil.GetFileName(strFilePath) + ".lad";
         }
 
@@ -171,8 +171,8 @@ namespace WindowsApplication1
         public static string GetFileName(string strFilePath)
         {
             ///"D:\Program Files\Application Name\xxxxxxx.txt"
-            int idx = strFilePath.LastIndexOf("\\");
-            // With no backslash, or with one at the end, the input comes back unchanged, extension
+            int idx = strFilePath.LastIndexOfAny(new char[] { '\\', '/' });
+            // With no "\" or "/", or with one at the end, the input comes back unchanged, extension
             // included.
             if (idx == -1 || idx == (strFilePath.Length - 1))
                 return strFilePath;
@@ -192,7 +192,7 @@ namespace WindowsApplication1
         //""d:\aaa\file.cwp"" 으로 부터 ""file.cwp""만 얻어낸다.
         public static string GetFileNameWithExt(string strFilePath)
         {
-            int idx = strFilePath.LastIndexOf("\\");
+            int idx = strFilePath.LastIndexOfAny(new char[] { '\\', '/' });
             if (idx == -1 || idx == (strFilePath.Length - 1))
                 return strFilePath;
 
@@ -202,7 +202,7 @@ namespace WindowsApplication1
         // ""d:\aaa\file.cwp"" 으로 부터 ""d:\aaa\""만 얻어낸다.
         public static string GetDirectoryName(string strFilePath)
         {
-            int idx = strFilePath.LastIndexOf("\\");
+            int idx = strFilePath.LastIndexOfAny(new char[] { '\\', '/' });
             if (idx == -1 || idx == (strFilePath.Length - 1))
                 return strFilePath;
 

@@ -424,7 +424,7 @@ namespace WindowsApplication1
                                                 nLoopCount = 4;
                                             }
 
-                                            for (int i = 0; i < nLoopCount; i++)
+                                            for (int i = 0; (i < nLoopCount) && (nStationID - 1 + i < 12); i++)
                                             {
                                                 MainData.GroupSetting.StationNo[nStationID - 1 + i] = nStationID + i;
                                             }

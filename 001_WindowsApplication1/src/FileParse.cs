@@ -1,5 +1,8 @@
 using System;
+using System.Collections.Generic;
 using System.IO;
+
+using FileReturnCode;
 
 namespace FileReturnCode
 {
@@ -30,29 +33,66 @@ namespace WindowsApplication1
     {
         public delegate int ParseAction(StreamReader sr, ref string strLine);
 
+        private Dictionary<string, ParseAction> keyActions = new Dictionary<string, ParseAction>();
+        private Dictionary<string, ParseAction> sectionActions = new Dictionary<string, ParseAction>();
+
         public void Clear()
         {
-            throw new NotImplementedException();
+            keyActions.Clear();
+            sectionActions.Clear();
         }
 
         public void Add(string key, ParseAction action)
         {
-            throw new NotImplementedException();
+            keyActions[key] = action;
         }
 
         public void AddSection(string sectionName, ParseAction action)
         {
-            throw new NotImplementedException();
+            sectionActions[sectionName] = action;
         }
 
+        /// <summary>
+        /// The key is the text before the first "="; it is looked up as it is, then by its part
+        /// before "_" ("PasswordGroupString_3"). Unknown keys and lines without "=" are skipped.
+        /// </summary>
         public int Parse(StreamReader sr, ref string strLine)
         {
-            throw new NotImplementedException();
+            string key;
+            if (!CommonUtil.GetLeftStringInEqual(strLine, out key))
+            {
+                return (int)RETURN_READ_FILE.ERR_SUCCESS;
+            }
+
+            ParseAction action;
+            int idx = key.IndexOf('_');
+            if (keyActions.TryGetValue(key, out action)
+                || (idx > 0 && keyActions.TryGetValue(key.Substring(0, idx), out action)))
+            {
+                return action(sr, ref strLine);
+            }
+
+            return (int)RETURN_READ_FILE.ERR_SUCCESS;
         }
 
+        /// <summary>
+        /// Hands the lines of a section to its action; an unknown section is skipped up to its
+        /// "EndSection".
+        /// </summary>
         public int ExecSectionAction(StreamReader sr, string sectionName)
         {
-            throw new NotImplementedException();
+            string strLine = sectionName;
+            ParseAction action;
+            if (sectionActions.TryGetValue(sectionName, out action))
+            {
+                return action(sr, ref strLine);
+            }
+
+            while ((strLine = sr.ReadLine()) != null && strLine != "EndSection")
+            {
+            }
+
+            return (int)RETURN_READ_FILE.ERR_SUCCESS;
         }
     }
 }

@@ -5,14 +5,32 @@ namespace WindowsApplication1
 {
     public static class ToolLib
     {
+        // The first 4 bytes are CommonUtil's reserved header and are left as they are.
+        private const int Header = 4;
+        private const byte Seed = 0x5A;
+
+        /// <summary>
+        /// Each byte is mixed with its position and with the encoded byte before it.
+        /// </summary>
         public static void EncodePassword(byte[] buf, int len)
         {
-            throw new System.NotImplementedException();
+            byte prev = Seed;
+            for (int i = Header; i < len; i++)
+            {
+                buf[i] = (byte)(buf[i] ^ prev ^ (i * 31));
+                prev = buf[i];
+            }
         }
 
         public static void DecodePassword(byte[] buf, int len)
         {
-            throw new System.NotImplementedException();
+            byte prev = Seed;
+            for (int i = Header; i < len; i++)
+            {
+                byte encoded = buf[i];
+                buf[i] = (byte)(encoded ^ prev ^ (i * 31));
+                prev = encoded;
+            }
         }
     }
 }
