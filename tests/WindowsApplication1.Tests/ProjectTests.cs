@@ -136,7 +136,7 @@ namespace WindowsApplication1.Tests
 
                 Assert.Same(task, form.GetActiveTask());
                 Assert.Equal("FromPlc", MainData.ProgramTitle);
-                Assert.Contains("CWP0", form.Text);
+                Assert.EndsWith(" CWP0", form.Text);
             }
         }
 
