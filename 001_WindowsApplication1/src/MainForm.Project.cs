@@ -30,6 +30,8 @@ namespace WindowsApplication1
 
         private void MmOpen_Click(object sender, EventArgs e)
         {
+            if (TableFileCommand(0))
+                return;
             if (OpenDlg.ShowDialog(this) != DialogResult.OK)
                 return;
             MainData.FilePath = OpenDlg.FileName;
@@ -38,6 +40,8 @@ namespace WindowsApplication1
 
         private void MmSave_Click(object sender, EventArgs e)
         {
+            if (TableFileCommand(1))
+                return;
             if (string.IsNullOrEmpty(MainData.FilePath))
                 MmSaveAs_Click(sender, e);
             else
@@ -46,6 +50,8 @@ namespace WindowsApplication1
 
         private void MmSaveAs_Click(object sender, EventArgs e)
         {
+            if (TableFileCommand(2))
+                return;
             SaveDlg.FileName = CommonUtil.GetFileNameWithExt(MainData.FilePath);
             if (SaveDlg.ShowDialog(this) != DialogResult.OK)
                 return;

@@ -381,7 +381,7 @@ namespace WindowsApplication1
         private System.Windows.Forms.TabPage T_Sheet;
         private System.Windows.Forms.TabPage C_Sheet;
         private System.Windows.Forms.Panel panel1;
-        private System.Windows.Forms.Button ImportBtn;
+        internal System.Windows.Forms.Button ImportBtn;
         private System.Windows.Forms.Button ExportBtn;
     }
 }

@@ -356,8 +356,8 @@ namespace WindowsApplication1
 
         private void ViewBitDev_FormClosing(object sender, FormClosingEventArgs e)
         {
-            // Yes saves to the name currently in SaveDlg, No discards the changes, and Cancel
-            // keeps the form open.
+            // Yes saves to the name currently in SaveDlg, or asks for one, No discards the
+            // changes, and Cancel or unsaved changes keep the form open.
             if (this.ChangeFg == true)
             {
                 string filename = MessageText.GetNormalMessage(42) + " " + this.SaveDlg.FileName + "?";
@@ -367,6 +367,7 @@ namespace WindowsApplication1
                 {
                     case DialogResult.Yes:
                         this.SaveFile();
+                        e.Cancel = this.ChangeFg;
                         break;
                     case DialogResult.No:
                         this.ChangeFg = false;
@@ -386,17 +387,20 @@ namespace WindowsApplication1
 
         public void SaveFile()
         {         
+                if (String.IsNullOrEmpty(this.SaveDlg.FileName))
+                {
+                    SaveAs();
+                    return;
+                }
                 SaveData();
                 MessageBox.Show("Save file is compiled");
                                              
         }
 
+        // SaveDlg_FileOk saves to the chosen name.
         public void SaveAs()
         {           
-                if (this.SaveDlg.ShowDialog() == DialogResult.OK)
-                {
-                    SaveFile();
-                }                      
+                this.SaveDlg.ShowDialog();
         }
 
         /// <summary>

@@ -539,6 +539,6 @@ namespace WindowsApplication1
         private System.Windows.Forms.DataGridViewTextBoxColumn Column9;
         private System.Windows.Forms.DataGridViewTextBoxColumn Column10;
         private System.Windows.Forms.Button ExportBtn;
-        private System.Windows.Forms.Button ImportBtn;
+        internal System.Windows.Forms.Button ImportBtn;
     }
 }

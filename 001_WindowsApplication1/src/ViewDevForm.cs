@@ -132,7 +132,7 @@ namespace WindowsApplication1
                                 D_Reg[num] = BitConverter.ToInt16(Reg, num * 2);
                             }
                         }
-                        ptr += byte_Nu;
+                        ptr += byte_Nu + 4;
                         fs.Seek(ptr, System.IO.SeekOrigin.Begin);
                         fs.Read(Temp, 0, 4);
                         byte_Nu = BitConverter.ToInt32(Temp, 0);
@@ -145,7 +145,7 @@ namespace WindowsApplication1
                                 C_Reg[num] = BitConverter.ToUInt16(Reg, num * 2);
                             }
                         }
-                        ptr += byte_Nu;
+                        ptr += byte_Nu + 4;
                         fs.Seek(ptr, System.IO.SeekOrigin.Begin);
                         fs.Read(Temp, 0, 4);
                         byte_Nu = BitConverter.ToInt32(Temp, 0);
@@ -159,7 +159,7 @@ namespace WindowsApplication1
                             }
 
                         }
-                        ptr += byte_Nu;
+                        ptr += byte_Nu + 4;
                         fs.Seek(ptr, System.IO.SeekOrigin.Begin);
                         fs.Read(Temp, 0, 4);
                         byte_Nu = BitConverter.ToInt32(Temp, 0);
@@ -688,8 +688,9 @@ namespace WindowsApplication1
         }
 
         /// <summary>
-        /// Yes saves to the name currently held in SaveDlg.FileName. The window position and client
-        /// size go to the settings on every close, whatever the answer.
+        /// Yes saves to the name currently held in SaveDlg.FileName, or asks for one; the window
+        /// stays open while the changes are unsaved. The window position and client size go to the
+        /// settings on every close, whatever the answer.
         /// </summary>
         private void ViewDev_FormClosing(object sender, FormClosingEventArgs e)
         {
@@ -706,9 +707,11 @@ namespace WindowsApplication1
                 switch (result)
                 {
                     case DialogResult.Cancel:
+                        e.Cancel = true;
                         break;
                     case DialogResult.Yes:
                         SaveFile();
+                        e.Cancel = ChangeFg;
                         break;
                     case DialogResult.No:
                         ChangeFg = false;
@@ -723,20 +726,23 @@ namespace WindowsApplication1
         }
 
         /// <summary>
-        /// Writes to SaveDlg.FileName as it stands, without asking for a name.
+        /// Writes to SaveDlg.FileName as it stands; asks for a name first when there is none.
         /// </summary>
         public void SaveFile()
         {
+            if (String.IsNullOrEmpty(SaveDlg.FileName))
+            {
+                SaveAs();
+                return;
+            }
             SaveData();
             MessageBox.Show("Save file is compiled");
         }
 
+        // SaveDlg_FileOk saves to the chosen name.
         public void SaveAs()
         {
-            if (SaveDlg.ShowDialog() == DialogResult.OK)
-            {
-                SaveFile();
-            }
+            SaveDlg.ShowDialog();
         }
 
         /// <summary>
@@ -943,7 +949,7 @@ namespace WindowsApplication1
             
             if (DigTypeGp1.Checked == true)
             {
-                Value.intnum[0] = Convert.ToInt32(temp);
+                Value.intnum[0] = (Int32)Convert.ToInt64(temp);
             }
             else if (DigTypeGp2.Checked == true)
             {
@@ -1464,13 +1470,13 @@ namespace WindowsApplication1
                         {
                             for (i = 0; i < DataByteCounts; i = i + 4)
                             {
-                                // The four received bytes are taken in reverse order, so
-                                // RecvBuffer[4 + i] becomes the top byte on a little-endian host.
-                                Temp.chnum[0] = MainF.TransData.RecvBuffer[4 + i + 3];
-                                Temp.chnum[1] = MainF.TransData.RecvBuffer[4 + i + 2];
-                                Temp.chnum[2] = MainF.TransData.RecvBuffer[4 + i + 1];
-                                Temp.chnum[3] = MainF.TransData.RecvBuffer[4 + i];
-                                HC_Reg[OffsetPt / 2 + i / 4] = Temp.intnum[0];
+                                // Low word first, each word high byte first, as RegTrans sends
+                                // them: 56 78 12 34 is 0x12345678.
+                                Temp.chnum[0] = MainF.TransData.RecvBuffer[4 + i + 1];
+                                Temp.chnum[1] = MainF.TransData.RecvBuffer[4 + i];
+                                Temp.chnum[2] = MainF.TransData.RecvBuffer[4 + i + 3];
+                                Temp.chnum[3] = MainF.TransData.RecvBuffer[4 + i + 2];
+                                HC_Reg[OffsetPt / 4 + i / 4] = Temp.intnum[0];
                             }
                             SendPt += DataByteCounts; 
                             OffsetPt += DataByteCounts;

@@ -29,7 +29,7 @@ namespace WindowsApplication1.AppSettings
             set { this["DevMntLastPosition"] = value; }
         }
 
-        [UserScopedSetting, DefaultSettingValue("640, 420")]
+        [UserScopedSetting, DefaultSettingValue("720, 420")]
         public Size ViewBitLastSize
         {
             get { return (Size)this["ViewBitLastSize"]; }
