@@ -1,0 +1,107 @@
+using System;
+using WindowsApplication1;
+using Xunit;
+
+namespace WindowsApplication1.Tests
+{
+    public class CompilerTests
+    {
+        private static bool Assemble(string line)
+        {
+            MainData.inputline = line;
+            return CodeTransfer.InputCodeTest(new CPlcTask());
+        }
+
+        [Fact]
+        public void LineAssemblesIntoTheCodeLayout()
+        {
+            Assert.True(Assemble("MOV K10 D100V1"));
+            byte[] expected = { 0x00, 0x22, 0x00, 0x02, 10, 0, 6, 0, 100, 0, 0, 0, 0, 0, 0x01, 0x80, 0, 0 };
+            Assert.Equal(expected, new ArraySegment<byte>(MainData.CodeData, 0, 18));
+            Assert.Equal(18, MainData.CodeLen);
+            Assert.Equal((int)TCmdSet.MOV, MainData.CmdIndex);
+            Assert.Equal(MainData.inputline.Length, MainData.inputlinefg);
+        }
+
+        [Fact]
+        public void BadLinesAreRefusedAtTheirToken()
+        {
+            Assert.False(Assemble("MOV K10"));
+            Assert.False(Assemble("LD D0"));
+            Assert.Equal(3, MainData.inputlinefg);
+            Assert.False(Assemble("MOVE K10 D0"));
+        }
+
+        // What SearchDlg does to replace a device: decode the instruction, edit the text and
+        // assemble it again in place.
+        [Theory]
+        [InlineData("LD X0")]
+        [InlineData("MOV K4M10 D10V1")]
+        [InlineData("DMOV F1.5 D10Z2")]
+        [InlineData("DADD K-70000 D0 D2")]
+        [InlineData("TMR T3 D5")]
+        [InlineData("DCNT C64 K100000")]
+        [InlineData("ROR D0 K4")]
+        [InlineData("BON K4M0 Y0 K2")]
+        [InlineData("CJ P3")]
+        [InlineData("P3")]
+        [InlineData("LAUNCH 2 M10")]
+        public void DecodedTextAssemblesToTheSameCode(string line)
+        {
+            Assert.True(Assemble(line));
+            byte[] code = (byte[])MainData.CodeData.Clone();
+            int len = MainData.CodeLen;
+            Assert.Equal((uint)len, new InstructForm().OPCodeDecode(code, 0));
+            Assert.Equal(line, MainData.prncode);
+            Assert.True(Assemble(MainData.prncode));
+            Assert.Equal(new ArraySegment<byte>(code, 0, len), new ArraySegment<byte>(MainData.CodeData, 0, len));
+        }
+
+        [Fact]
+        public void DeviceTokensAreCheckedAgainstTheirRange()
+        {
+            Assert.True(CodeTransfer.para4_X("X511\0\0".ToCharArray()));
+            Assert.False(CodeTransfer.para4_X("X512".ToCharArray()));
+            Assert.True(CodeTransfer.para4_C("C77".ToCharArray()));
+            Assert.False(CodeTransfer.para4_C("C78".ToCharArray()));
+            Assert.True(CodeTransfer.para4_Single_P("P255".ToCharArray()));
+            Assert.False(CodeTransfer.para4_Single_P("P256".ToCharArray()));
+            Assert.True(CodeTransfer.Para5_VZ("Z7".ToCharArray()));
+            Assert.False(CodeTransfer.Para5_VZ("V8".ToCharArray()));
+        }
+
+        // The last assembled line decides whether an index is allowed.
+        [Fact]
+        public void IndexIsTakenOnlyAfterAnInstructionThatTakesIt()
+        {
+            Assemble("MOV K1 D0");
+            Assert.True(CodeTransfer.para4_D("D10V1".ToCharArray()));
+            Assemble("LD X0");
+            Assert.False(CodeTransfer.para4_D("D10V1".ToCharArray()));
+            Assert.True(CodeTransfer.para4_D("D10".ToCharArray()));
+        }
+
+        [Fact]
+        public void KnGroupsMustFitTheirDevice()
+        {
+            Assert.True(CodeTransfer.para3_KnM("K4M3056".ToCharArray()));
+            Assert.False(CodeTransfer.para3_KnM("K4M3057".ToCharArray()));
+            Assert.False(CodeTransfer.para3_KnX("K9X0".ToCharArray()));
+            Assert.False(CodeTransfer.para3_KnY("K4M0".ToCharArray()));
+        }
+
+        [Fact]
+        public void ConstantsAreCheckedForTheirWidth()
+        {
+            MainData.bits32 = 0;
+            Assert.True(CodeTransfer.para1_K("K-32768".ToCharArray()));
+            Assert.False(CodeTransfer.para1_K("K70000".ToCharArray()));
+            Assert.False(CodeTransfer.para1_DK("H10000".ToCharArray()));
+            MainData.bits32 = 0x10;
+            Assert.True(CodeTransfer.para1_K("K70000".ToCharArray()));
+            Assert.True(CodeTransfer.para1_DK("H10000".ToCharArray()));
+            Assert.True(CodeTransfer.para1_F("F-1.5E3".ToCharArray()));
+            Assert.False(CodeTransfer.para1_F("F".ToCharArray()));
+        }
+    }
+}
