@@ -1,0 +1,134 @@
+using WindowsApplication1;
+using Xunit;
+
+namespace WindowsApplication1.Tests
+{
+    public class LadderTests
+    {
+        private static LadderForm NewLadder()
+        {
+            LadderForm ladder = new LadderForm();
+            ladder.plcTask = new CPlcTask();
+            ladder.plcTask.LadderWnd = ladder;
+            ladder.plcTask.EncodeData.ladmem = new byte[MainData.ladmemline * 105];
+            return ladder;
+        }
+
+        // Writes a cell: kind (byte 1), relay name (byte 2) and number (bytes 3-4).
+        private static void Cell(byte[] mem, int width, int row, int col, int kind, int relay, int num)
+        {
+            int p = row * width + col * 7;
+            mem[p + 1] = (byte)kind;
+            mem[p + 2] = (byte)relay;
+            mem[p + 3] = (byte)num;
+            mem[p + 4] = (byte)(num >> 8);
+        }
+
+        private static int Kind(byte[] mem, int width, int row, int col)
+        {
+            return mem[row * width + col * 7 + 1] & 0xF0;
+        }
+
+        [Fact]
+        public void TokenParsesDeviceIndexAndDigits()
+        {
+            LadderForm.TOKEN_IFNO info;
+            Assert.True(LadderForm.GetTokenInfo("D100", out info));
+            Assert.Equal(2, info.nDevName);
+            Assert.Equal(100, info.nDevNo);
+            Assert.False(info.bEnableV || info.bEnableZ);
+
+            Assert.True(LadderForm.GetTokenInfo("D10V1", out info));
+            Assert.True(info.bEnableV);
+            Assert.Equal(1, info.nVZ);
+            Assert.True(LadderForm.GetTokenInfo("K4M10", out info));
+            Assert.Equal(5, info.nDevName);
+            Assert.Equal(4, info.nKn);
+            Assert.Equal("DX", LadderForm.GetDeviceName(34));
+        }
+
+        [Fact]
+        public void TokenRefusesRangeAndForm()
+        {
+            LadderForm.TOKEN_IFNO info;
+            Assert.False(LadderForm.GetTokenInfo("D1536", out info));
+            Assert.False(LadderForm.GetTokenInfo("K4M3070", out info));
+            Assert.False(LadderForm.GetTokenInfo("D10V8", out info));
+            Assert.False(LadderForm.GetTokenInfo("K100", out info));
+            Assert.False(LadderForm.GetTokenInfo("D1X", out info));
+        }
+
+        [Fact]
+        public void WideRungIsLaidOutInBands()
+        {
+            // Row 0: X0..X12, a compare box over columns 13-15, X13..X16, OUT Y0 at column 20;
+            // row 1: a lone contact.
+            LadderForm ladder = NewLadder();
+            byte[] mem = ladder.plcTask.EncodeData.ladmem;
+            for (int c = 0; c < 13; c++)
+                Cell(mem, 147, 0, c, 0x12, 9, c);
+            Cell(mem, 147, 0, 13, 0xE2, 0, 0x5400);
+            Cell(mem, 147, 0, 14, 0x80, 2, 1);
+            Cell(mem, 147, 0, 15, 0x80, 2, 2);
+            for (int c = 16; c < 20; c++)
+                Cell(mem, 147, 0, c, 0x12, 9, c - 3);
+            Cell(mem, 147, 0, 20, 0x32, 10, 0);
+            Cell(mem, 147, 1, 0, 0x12, 9, 20);
+            int flag = 0;
+
+            Assert.Equal(210, ladder.LadAndOrg(147, 1, ref flag));
+
+            mem = ladder.plcTask.EncodeData.ladmem;
+            // The box does not fit before the band's last cell: it starts the second band after
+            // its join cell; lines take the cells between.
+            Assert.Equal(0x10, Kind(mem, 210, 0, 12));
+            for (int c = 13; c < 16; c++)
+                Assert.Equal(0x50, Kind(mem, 210, 0, c));
+            Assert.Equal(0xE0, Kind(mem, 210, 0, 16));
+            Assert.Equal(0x80, Kind(mem, 210, 0, 18));
+            Assert.Equal(13, mem[19 * 7 + 3]);
+            Assert.Equal(0x50, Kind(mem, 210, 0, 28));
+            Assert.Equal(0x30, Kind(mem, 210, 0, 29));
+            Assert.Equal(0, Kind(mem, 210, 1, 14));
+        }
+
+        [Fact]
+        public void BandsAreJoinedAgain()
+        {
+            // Band 0: X0..X13 with join 0 in the last cell, and a branch row; band 1: join 0,
+            // X14, OUT Y0.
+            LadderForm ladder = NewLadder();
+            byte[] mem = ladder.plcTask.EncodeData.ladmem;
+            for (int c = 0; c < 14; c++)
+                Cell(mem, 105, 0, c, 0x12, 9, c);
+            Cell(mem, 105, 0, 14, 0x72, 0, 0);
+            Cell(mem, 105, 1, 0, 0x12, 9, 20);
+            Cell(mem, 105, 2, 0, 0x72, 0, 0);
+            Cell(mem, 105, 2, 1, 0x12, 9, 14);
+            Cell(mem, 105, 2, 14, 0x32, 10, 0);
+            int[] pos = new int[4];
+            bool err = false;
+            int last = 0;
+
+            Assert.Equal(210, ladder.ladmemorganization(ref pos, 3, ref err, ref last));
+
+            mem = ladder.plcTask.EncodeData.ladmem;
+            Assert.False(err);
+            Assert.Equal(1, last);
+            Assert.Equal(0x50, Kind(mem, 210, 0, 14));
+            Assert.Equal(0x50, Kind(mem, 210, 0, 15));
+            Assert.Equal(14, mem[16 * 7 + 3]);
+            Assert.Equal(0x30, Kind(mem, 210, 0, 29));
+            Assert.Equal(20, mem[210 + 3]);
+            Assert.Equal(0, Kind(mem, 210, 1, 16));
+
+            // A join whose partner has another number is an error.
+            ladder.plcTask.EncodeData.ladmem = new byte[MainData.ladmemline * 105];
+            mem = ladder.plcTask.EncodeData.ladmem;
+            Cell(mem, 105, 0, 14, 0x72, 0, 0);
+            Cell(mem, 105, 1, 0, 0x72, 0, 1);
+            ladder.ladmemorganization(ref pos, 2, ref err, ref last);
+            Assert.True(err);
+        }
+    }
+}
