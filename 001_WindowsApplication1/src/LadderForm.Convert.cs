@@ -132,10 +132,8 @@ namespace WindowsApplication1
         /// </summary>
         public static bool Lad_IsSignedCmd(int opCmd)
         {
-            foreach (TCmdSet cmd in new[] { TCmdSet.DMUL, TCmdSet.DDIV, TCmdSet.FASIN, TCmdSet.FACOS, TCmdSet.FATAN })
-                if (opCmd == CodeTransfer.Dll_GetOPCmdFromCmdIndex((int)cmd))
-                    return true;
-            return false;
+            int index = CodeTransfer.Dll_CmdIndexCatchFromCode((ushort)CodeTransfer.Dll_GetOPCode(opCmd, -1));
+            return Array.IndexOf(new[] { TCmdSet.DMUL, TCmdSet.DDIV, TCmdSet.FASIN, TCmdSet.FACOS, TCmdSet.FATAN }, (TCmdSet)index) >= 0;
         }
 
         public static bool IsRelayNP_PN(byte[] mem, int cellPos)
