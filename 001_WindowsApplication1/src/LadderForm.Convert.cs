@@ -38,7 +38,9 @@ namespace WindowsApplication1
         private static readonly string[] SetCmdNames = { "SET", "RST", "PLS", "PLF" };
 
         /// <summary>
-        /// The highest number of a device; -1 for the constants K and F.
+        /// The highest number of a device; -1 for the constants K and F. Beside the ranges of
+        /// DefineSymbol.DevMaxBound: 8 index registers V and Z, 8 MC nests N, 48 analog
+        /// channels (12 stations of 4), 256 of the others.
         /// </summary>
         private static int DeviceMax(string name)
         {
