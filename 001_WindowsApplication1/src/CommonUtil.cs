@@ -270,10 +270,11 @@ namespace WindowsApplication1
                 }
 
                 wnd.HorizontalScrollBar.LargeChange = wnd.whorzlen;
-                // The full width is 13 token columns plus the comment area. The scrollbar only
-                // scrolls past what the client width can show.
-                if (((wnd.whorzlen * 13) + wnd.linecmtarea) > wnd.ClientSize.Width)
-                    wnd.HorizontalScrollBar.Maximum = ((wnd.whorzlen * 13) + wnd.linecmtarea) - wnd.ClientSize.Width;
+                // The full width is 16 token columns (the step column and the 15 cells of a
+                // 105-byte row) plus the comment area. The scrollbar only scrolls past what the
+                // client width can show.
+                if (((wnd.whorzlen * 16) + wnd.linecmtarea) > wnd.ClientSize.Width)
+                    wnd.HorizontalScrollBar.Maximum = ((wnd.whorzlen * 16) + wnd.linecmtarea) - wnd.ClientSize.Width;
                 else
                     wnd.HorizontalScrollBar.Maximum = 0;
 

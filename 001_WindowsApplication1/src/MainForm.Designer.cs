@@ -37,6 +37,7 @@ namespace WindowsApplication1
             this.MmFile = new System.Windows.Forms.ToolStripMenuItem();
             this.MmExit = new System.Windows.Forms.ToolStripMenuItem();
             this.MmEdit = new System.Windows.Forms.ToolStripMenuItem();
+            this.MmUndo = new System.Windows.Forms.ToolStripMenuItem();
             this.MmPaste = new System.Windows.Forms.ToolStripMenuItem();
             this.MmPLC = new System.Windows.Forms.ToolStripMenuItem();
             this.MmTrans = new System.Windows.Forms.ToolStripMenuItem();
@@ -97,11 +98,19 @@ namespace WindowsApplication1
             // MmEdit
             //
             this.MmEdit.DropDownItems.AddRange(new System.Windows.Forms.ToolStripItem[] {
+            this.MmUndo,
             this.MmPaste,
             this.MmEditSep1,
             this.MmFind});
             this.MmEdit.Name = "MmEdit";
             this.MmEdit.Text = "&Edit";
+            //
+            // MmUndo
+            //
+            this.MmUndo.Name = "MmUndo";
+            this.MmUndo.ShortcutKeys = ((System.Windows.Forms.Keys)((System.Windows.Forms.Keys.Control | System.Windows.Forms.Keys.Z)));
+            this.MmUndo.Text = "&Undo";
+            this.MmUndo.Click += new System.EventHandler(this.MmUndo_Click);
             //
             // MmPaste
             //
@@ -343,6 +352,7 @@ namespace WindowsApplication1
         private System.Windows.Forms.ToolStripMenuItem MmFile;
         private System.Windows.Forms.ToolStripMenuItem MmExit;
         private System.Windows.Forms.ToolStripMenuItem MmEdit;
+        private System.Windows.Forms.ToolStripMenuItem MmUndo;
         public System.Windows.Forms.ToolStripMenuItem MmPaste;
         private System.Windows.Forms.ToolStripMenuItem MmPLC;
         public System.Windows.Forms.ToolStripMenuItem MmTrans;

@@ -36,10 +36,12 @@ namespace WindowsApplication1
         }
 
         /// <summary>
-        /// The task whose window is active; the first main task when none is.
+        /// The task whose window was activated last; the first main task when none was.
         /// </summary>
         public CPlcTask GetActiveTask()
         {
+            if (ActiveTask != null)
+                return ActiveTask;
             if (TaskMgr.MainTaskOrderID.Count > 0)
                 return (CPlcTask)TaskMgr.MainTaskOrderID[0];
             return null;
