@@ -106,7 +106,8 @@ namespace WindowsApplication1
                 string place = param.ErrInfo.col >= 0
                     ? string.Format("row {0}, column {1}", param.ErrInfo.row + 1, param.ErrInfo.col + 1)
                     : string.Format("row {0}", param.ErrInfo.row + 1);
-                MessageBox.Show(string.Format("Conversion failed: error {0:X4} at {1} {2}", err, place, param.ErrInfo.inst_code),
+                string msg = MessageText.GetErrMessage(err);
+                MessageBox.Show(string.Format("{0}\r\n{1} {2}", msg != "" ? msg : err.ToString("X4"), place, param.ErrInfo.inst_code),
                     Text, MessageBoxButtons.OK, MessageBoxIcon.Error);
                 ldb.mem_x = Math.Max(0, param.ErrInfo.row);
                 ldb.mem_y = Math.Max(0, param.ErrInfo.col) * 7;
