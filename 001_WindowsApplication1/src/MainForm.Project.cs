@@ -147,18 +147,12 @@ namespace WindowsApplication1
         }
 
         /// <summary>
-        /// Gives each task of the project its ladder and instruction-list windows (the windows'
-        /// part of the main window).
-        /// </summary>
-        partial void ShowTaskWindows();
-
-        /// <summary>
         /// Shows the project: the task windows, the active task's code as ladder and instruction
         /// list, and the caption.
         /// </summary>
         private void ShowProject()
         {
-            ShowTaskWindows();
+            TaskWindowsMake();
             CPlcTask task = GetActiveTask();
             if (task != null && task.LadderWnd != null)
             {
