@@ -149,7 +149,7 @@ static RetNode *error(int row, int x, const char *why, int *err)
 /*
  * Compiles the block in mem (rows of width bytes, cells of 7 bytes; the block's first row is
  * ladder row start_row) into instruction-list lines with their ladder row and 1-based column.
- * plabel >= 0 puts that P label in front.
+ * plabel >= 0 puts that P label in front. An empty block gives no line.
  */
 RetNode *Dll_CodeTree(const unsigned char *mem, int width, int start_row, int plabel, int ilabel,
                       int *err, int ladmemline)
@@ -168,6 +168,10 @@ RetNode *Dll_CodeTree(const unsigned char *mem, int width, int start_row, int pl
         sprintf(line, "P%d", plabel);
         emit(start_row, 1, line_length("P"), line);
     }
+    for (x = 0; x < width && !mem[x]; x++)
+        ;
+    if (x == width)
+        return result();
     for (x = 0; x < width; x += 7) {
         const unsigned char *c = mem + x;
         kind = c[1] & 0xF0;

@@ -1,4 +1,5 @@
 using System;
+using System.IO;
 using WindowsApplication1;
 using Xunit;
 
@@ -55,6 +56,85 @@ namespace WindowsApplication1.Tests
             Assert.Equal(line, MainData.prncode);
             Assert.True(Assemble(MainData.prncode));
             Assert.Equal(new ArraySegment<byte>(code, 0, len), new ArraySegment<byte>(MainData.CodeData, 0, len));
+        }
+
+        // Assembles the lines one after the other into the task's code, as converse_lad does.
+        private static ConvertLadder ConverterWithCode(CPlcTask task, params string[] lines)
+        {
+            task.LadderWnd = new LadderForm();
+            task.LadderWnd.plcTask = task;
+            int pt = 0;
+            foreach (string line in lines)
+            {
+                Assert.True(Assemble(line));
+                Array.Copy(MainData.CodeData, 0, task.EncodeData.PLCCode, pt, MainData.CodeLen);
+                pt += MainData.CodeLen;
+            }
+            MainData.EdDlgFlag = 2;
+            MainData.FilePath = Path.Combine(Path.GetTempPath(), "CompilerTests.cwp");
+            ConvertLadder converter = new ConvertLadder(null);
+            converter.PlcTask = task;
+            return converter;
+        }
+
+        // Draws the task's code as ladder and converts that ladder back into code.
+        private static int LadderAndBack(CPlcTask task, ConvertLadder converter, ConvertParam param, out byte[] code)
+        {
+            converter.code_to_ladder();
+            Assert.False(MainData.ladderErrorfg);
+            LadderForm ladder = task.LadderWnd;
+            Array.Copy(task.EncodeData.LadderMemory, ladder.LdbMem, ladder.LdbMem.Length);
+            code = new byte[task.EncodeData.PLCSize];
+            return converter.ladder_to_code(ref ladder, task.EncodeData.LineEnd, ref code, ref param);
+        }
+
+        private static byte[] Cell(byte[] lad, int row, int col)
+        {
+            byte[] cell = new byte[4];
+            Array.Copy(lad, row * 105 + col * 7 + 1, cell, 0, 4);
+            cell[0] &= 0xF0;
+            return cell;
+        }
+
+        [Fact]
+        public void CodeDecodesIntoLadderCells()
+        {
+            CPlcTask task = new CPlcTask();
+            ConverterWithCode(task, "LD X0", "OUT Y1", "LD X1", "MOV K10 D100", "END").code_to_ladder();
+            Assert.False(MainData.ladderErrorfg);
+            byte[] lad = task.EncodeData.LadderMemory;
+            Assert.Equal(new byte[] { 0x10, 9, 0, 0 }, Cell(lad, 0, 0));
+            Assert.Equal(new byte[] { 0x30, 10, 1, 0 }, Cell(lad, 0, 14));
+            Assert.Equal(new byte[] { 0x10, 9, 1, 0 }, Cell(lad, 1, 0));
+            Assert.Equal(new byte[] { 0x40, 0, task.EncodeData.PLCCode[12], task.EncodeData.PLCCode[13] }, Cell(lad, 1, 12));
+            Assert.Equal(new byte[] { 0x80, 4, 10, 0 }, Cell(lad, 1, 13));
+            Assert.Equal(new byte[] { 0x80, 2, 100, 0 }, Cell(lad, 1, 14));
+            Assert.Equal(new byte[] { 0x40, 0, 0x00, 0xEA }, Cell(lad, 2, 14));
+            Assert.Equal(3, task.EncodeData.LineEnd);
+        }
+
+        [Fact]
+        public void SeriesRungConvertsBackIntoItsCode()
+        {
+            CPlcTask task = new CPlcTask();
+            ConvertLadder converter = ConverterWithCode(task, "LDP X0", "ANI M1", "AND= D0 K5", "INV", "OUT Y1",
+                                                        "LD X1", "DMOV K100000 D10V1", "END");
+            byte[] expected = (byte[])task.EncodeData.PLCCode.Clone();
+            byte[] code;
+            Assert.Equal(0, LadderAndBack(task, converter, new ConvertParam(), out code));
+            Assert.Equal(expected, code);
+        }
+
+        [Fact]
+        public void ParallelBranchIsReportedAsAConversionError()
+        {
+            CPlcTask task = new CPlcTask();
+            ConvertLadder converter = ConverterWithCode(task, "LD X0", "OR X1", "OUT Y0", "END");
+            ConvertParam param = new ConvertParam();
+            byte[] code;
+            Assert.Equal(0xC50A, LadderAndBack(task, converter, param, out code));
+            Assert.StartsWith("ERROR", param.ErrInfo.inst_code);
+            Assert.Equal(1, param.ErrInfo.row);
         }
 
         [Fact]
