@@ -1,7 +1,8 @@
 namespace WindowsApplication1
 {
     /// <summary>
-    /// Command index of an instruction, as the compiler numbers them (0..161).
+    /// Command index of an instruction, as the compiler numbers them (0..161); the instruction
+    /// table of the compiler's stand-in (stubs/CYLAVELCompile) holds the same values.
     /// </summary>
     public enum TCmdSet
     {

@@ -417,7 +417,7 @@ int parse_token(const char *text, Token *t)
     return t->kind = read_device(buf, t) ? TK_DEV : TK_BAD;
 }
 
-int const_fits(long long v, int bits32)
+static int const_fits(long long v, int bits32)
 {
     return bits32 ? v >= -2147483648LL && v <= 0xFFFFFFFFLL : v >= -32768 && v <= 0xFFFF;
 }
