@@ -123,7 +123,7 @@ const Instr instrs[] = {
     S("FSIN", 128, 0x13, 126, "fg"), S("FCOS", 129, 0x13, 128, "fg"), S("FTAN", 130, 0x13, 129, "fg"),
     S("FASIN", 139, 0x13, 130, "fg"), S("FACOS", 140, 0x13, 131, "fg"), S("FATAN", 141, 0x13, 132, "fg"),
     S("FSQR", 142, 0x13, 133, "fg"), I("BMOV", 144, F_STD, 4, 134, "sdk", "220", 0, 0),
-    S("RSVP", 145, 0x14, 135, "vvN"), S("WSVP", 146, 0x14, 136, "vvF"),
+    S("RSVP", 145, 0x14, 135, "vvN"), S("WSVP", 146, 0x14, 136, "vvS"),
     O("NP", 147, 137), O("PN", 148, 138),
     I("FMOV", 149, F_STD, 4, 139, "sdk", "220", 0, 0), I("DFMOV", 150, F_STD, 0x14, 140, "FDk", "220", 0, 0),
     I("CKFZ", 151, F_STD, 3, 141, "ww", "00", 0, 0), I("PID", 152, F_STD, 5, 142, "wwww", "0000", 0, 0),
@@ -417,7 +417,7 @@ int parse_token(const char *text, Token *t)
     return t->kind = read_device(buf, t) ? TK_DEV : TK_BAD;
 }
 
-int const_fits(long long v, int bits32)
+static int const_fits(long long v, int bits32)
 {
     return bits32 ? v >= -2147483648LL && v <= 0xFFFFFFFFLL : v >= -32768 && v <= 0xFFFF;
 }
