@@ -1,3 +1,5 @@
+using System;
+using System.IO;
 using WindowsApplication1;
 using Xunit;
 
@@ -27,6 +29,77 @@ namespace WindowsApplication1.Tests
         private static int Kind(byte[] mem, int width, int row, int col)
         {
             return mem[row * width + col * 7 + 1] & 0xF0;
+        }
+
+        // Assembles the lines into a new task's code and draws it as ladder.
+        private static ConvertLadder Drawn(CPlcTask task, params string[] lines)
+        {
+            task.LadderWnd = new LadderForm();
+            task.LadderWnd.plcTask = task;
+            int pt = 0;
+            foreach (string line in lines)
+            {
+                MainData.inputline = line;
+                Assert.True(CodeTransfer.InputCodeTest(task));
+                Array.Copy(MainData.CodeData, 0, task.EncodeData.PLCCode, pt, MainData.CodeLen);
+                pt += MainData.CodeLen;
+            }
+            MainData.EdDlgFlag = 2;
+            MainData.FilePath = Path.Combine(Path.GetTempPath(), "LadderTests.cwp");
+            ConvertLadder converter = new ConvertLadder(null);
+            converter.PlcTask = task;
+            converter.code_to_ladder();
+            Assert.False(MainData.ladderErrorfg);
+            return converter;
+        }
+
+        [Fact]
+        public void CodeIsDrawnWithCellTextsAndSteps()
+        {
+            CPlcTask task = new CPlcTask();
+            Drawn(task, "LD X0", "ANI X1", "OUT Y0", "LD M10", "DMUL K-70000 D0 D2", "LD X2", "MOV K4M10 D10V1",
+                  "LD X3", "SET Y1", "END");
+            LadderForm ladder = task.LadderWnd;
+            byte[] lad = task.EncodeData.LadderMemory;
+            Func<int, int, string> text = (row, col) => ladder.LadToStr(lad, row, col, 0, -1);
+            Assert.Equal(new[] { "X0", "X1", "", "Y0" }, new[] { text(0, 0), text(0, 1), text(0, 2), text(0, 14) });
+            Assert.Equal(new[] { "DMUL", "K-70000", "", "D0", "D2" }, new[] { text(1, 8), text(1, 9), text(1, 10), text(1, 11), text(1, 13) });
+            Assert.Equal(new[] { "MOV", "K4M10", "D10V1" }, new[] { text(2, 12), text(2, 13), text(2, 14) });
+            Assert.Equal("END", text(4, 14));
+            // A search by kind, and by the instruction of the Set page (0 SET, 1 RST).
+            Assert.Equal("", ladder.LadToStr(lad, 0, 0, 32, -1));
+            Assert.Equal("X1", ladder.LadToStr(lad, 0, 1, 32, -1));
+            Assert.Equal("Y1", ladder.LadToStr(lad, 3, 14, 0, 0));
+            Assert.Equal("", ladder.LadToStr(lad, 3, 14, 0, 1));
+            Assert.Equal(new ushort[] { 0, 1, 2, 3, 4 }, ladder.LadAddrList.Keys);
+            Assert.Equal(new ushort[] { 0, 6, 21, 32, 36 }, ladder.LadAddrList.Values);
+        }
+
+        [Fact]
+        public void WideRungGoesIntoBandsAndBack()
+        {
+            CPlcTask task = new CPlcTask();
+            string[] lines = new string[22];
+            lines[0] = "LD X0";
+            for (int i = 1; i < 20; i++)
+                lines[i] = "AND X" + i;
+            lines[20] = "OUT Y0";
+            lines[21] = "END";
+            ConvertLadder converter = Drawn(task, lines);
+            LadderForm ladder = task.LadderWnd;
+            byte[] lad = task.EncodeData.LadderMemory;
+            // X0..X13 and a join cell, then the join, X14..X19 and the coil.
+            Assert.Equal("X13", ladder.LadToStr(lad, 0, 13, 0, -1));
+            Assert.Equal(0x70, Kind(lad, 105, 0, 14));
+            Assert.Equal(0x70, Kind(lad, 105, 1, 0));
+            Assert.Equal("X14", ladder.LadToStr(lad, 1, 1, 0, -1));
+            Assert.Equal("Y0", ladder.LadToStr(lad, 1, 14, 0, -1));
+
+            Array.Copy(lad, ladder.LdbMem, ladder.LdbMem.Length);
+            byte[] code = new byte[task.EncodeData.PLCSize];
+            ConvertParam param = new ConvertParam();
+            Assert.Equal(0, converter.ladder_to_code(ref ladder, task.EncodeData.LineEnd, ref code, ref param));
+            Assert.Equal(task.EncodeData.PLCCode, code);
         }
 
         [Fact]
