@@ -10,10 +10,12 @@ namespace WindowsApplication1
     {
         private void InitTransfer()
         {
+            TransData = new TransferDlg(this);
         }
 
         private void MmTrans_Click(object sender, EventArgs e)
         {
+            TransData.ShowDialog(this);
         }
     }
 }

@@ -1330,8 +1330,71 @@ namespace WindowsApplication1
             }
         }
 
+        /// <summary>
+        /// Starts the chosen job, which ComTmr then runs one frame per tick: a read (5) from the size
+        /// query (0xfc), a write (4) from the header (3), with header and PI table filled from the
+        /// project and the code sent up to the END word.
+        /// </summary>
         private void OkBtn_Click(object sender, EventArgs e)
         {
+            if ((this.WorkType.SelectedIndex < 0) || !this.ComPortTest())
+            {
+                return;
+            }
+            this.SendPt = 0;
+            this.ReadOffsetPt = 0;
+            this.DataBufPt = 0;
+            if (this.WorkType.SelectedIndex == 1)
+            {
+                this.ProjectToHeader();
+                this.CatchEnd();
+                this.MainF.StatusLabel9.ProgressBar.Maximum = (this.PLCHeader.Length + this.PLCPITable.Length) + ((int) this.EndPost);
+                this.CommunicationType = 4;
+                this.TransferType = 3;
+            }
+            else
+            {
+                this.CommunicationType = 5;
+                this.TransferType = 0xfc;
+            }
+            this.WorkType.Enabled = false;
+            this.MainF.StaBar.Items[7].Text = this.WorkType.Text;
+            this.MainF.StatusLabel9.Visible = true;
+            this.MainF.StatusLabel9.ProgressBar.Visible = true;
+            this.ComTmr.Enabled = true;
+        }
+
+        /// <summary>
+        /// Fills the header and the PI table from the project where ReadFromPLC_Merge reads them:
+        /// the machine type at 0x4a, title, company and designer as 20 text bytes at 14, 0x22 and
+        /// 0x36, and the P label table big-endian from 0x40.
+        /// </summary>
+        private void ProjectToHeader()
+        {
+            CPlcTask task = this.MainF.GetActiveTask();
+            union4 union = default(union4);
+            union.chnum = new byte[4];
+            string[] texts = new string[] { MainData.ProgramTitle, MainData.CompanyName, MainData.DesignerName };
+            Array.Clear(this.PLCHeader, 0, this.PLCHeader.Length);
+            for (int i = 0; i < 60; i++)
+            {
+                string text = texts[i / 20];
+                if ((i % 20) < text.Length)
+                {
+                    this.PLCHeader[14 + i] = (byte) text[i % 20];
+                }
+            }
+            union.intnum[0] = MainData.MachineType;
+            Array.Copy(union.chnum, 0, this.PLCHeader, 0x4a, 2);
+            Array.Clear(this.PLCPITable, 0, this.PLCPITable.Length);
+            for (int j = 0; j < 0x100; j++)
+            {
+                union.intnum[0] = task.EncodeData.PTable[j];
+                for (int k = 0; k < 4; k++)
+                {
+                    this.PLCPITable[0x40 + ((j * 4) + (3 - k))] = union.chnum[k];
+                }
+            }
         }
 
         /// <summary>
@@ -1439,10 +1502,10 @@ namespace WindowsApplication1
             }
             else
             {
-                // Once SendPt reaches EndPost nothing is sent, so no reply arrives and no timer is
-                // re-armed. This is where the read chain stops.
+                // Once SendPt reaches EndPost nothing is left to read, so the transfer is closed.
                 Array.Clear(this.RecvBuffer, 0, 100);
                 this.RecvBufPt = 0;
+                this.ComForceClose();
             }
         }
 
@@ -1557,15 +1620,15 @@ namespace WindowsApplication1
                     {
                         if (this.PLCHeader[i + 14] != 0)
                         {
-                            MainData.ProgramTitle = MainData.ProgramTitle + Convert.ToString(this.PLCHeader[i + 14]);
+                            MainData.ProgramTitle = MainData.ProgramTitle + Convert.ToString((char) this.PLCHeader[i + 14]);
                         }
                         if (this.PLCHeader[i + 0x22] != 0)
                         {
-                            MainData.CompanyName = MainData.CompanyName + Convert.ToString(this.PLCHeader[i + 0x22]);
+                            MainData.CompanyName = MainData.CompanyName + Convert.ToString((char) this.PLCHeader[i + 0x22]);
                         }
                         if (this.PLCHeader[i + 0x36] != 0)
                         {
-                            MainData.DesignerName = MainData.DesignerName + Convert.ToString(this.PLCHeader[i + 0x36]);
+                            MainData.DesignerName = MainData.DesignerName + Convert.ToString((char) this.PLCHeader[i + 0x36]);
                         }
                     }
                     this.TransferType = 0xfd;
