@@ -27,6 +27,11 @@ namespace WindowsApplication1.Tests
             form.Dispose();
         }
 
+        private static string Msg(int id)
+        {
+            return MainData.MsgList[id].ToString();
+        }
+
         /// <summary>
         /// PLC > Transfer, the job chosen (0 read, 1 write) and Execute; message boxes get
         /// boxAnswer, and the dialog is closed when the job has ended. Returns the texts shown.
@@ -64,13 +69,13 @@ namespace WindowsApplication1.Tests
                 MainData.ProgramTitle = "Title";
                 MainData.CompanyName = "Company";
                 MainData.DesignerName = "Designer";
-                Assert.Equal(new[] { "Msg 87", "Transfer Setup" }, RunJob(1, DialogResult.OK));
+                Assert.Equal(new[] { Msg(0x57), form.TransData.Text }, RunJob(1, DialogResult.OK));
                 Assert.False(form.TransData.SeriPort.IsOpen);
 
                 Array.Clear(task.EncodeData.PLCCode, 0, code.Length);
                 task.EncodeData.PTable[2] = 0;
                 MainData.ProgramTitle = MainData.CompanyName = MainData.DesignerName = "";
-                Assert.Equal(new[] { "Msg 87", "Transfer Setup" }, RunJob(0, DialogResult.OK));
+                Assert.Equal(new[] { Msg(0x57), form.TransData.Text }, RunJob(0, DialogResult.OK));
                 Assert.Equal(code, task.EncodeData.PLCCode.Take(code.Length));
                 Assert.Equal(0x123456, task.EncodeData.PTable[2]);
                 Assert.Equal("Title", MainData.ProgramTitle);
@@ -95,7 +100,7 @@ namespace WindowsApplication1.Tests
                 // Nothing answers: five tries, the message, then No to "try again?" closes the port.
                 MainData.ComNumber = plc.Port;
                 plc.Pause();
-                Assert.Equal(new[] { "Msg 199", "Msg 285", "Transfer Setup" }, RunJob(0, DialogResult.No));
+                Assert.Equal(new[] { Msg(0xc7), Msg(0x11d), form.TransData.Text }, RunJob(0, DialogResult.No));
                 Assert.False(form.TransData.SeriPort.IsOpen);
                 Assert.Equal(0, form.TransData.CommunicationType);
             }
