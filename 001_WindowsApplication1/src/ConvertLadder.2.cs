@@ -718,7 +718,7 @@ namespace WindowsApplication1
                         }
                         else
                         {
-                            plcTask.EncodeData.ladmem[MPP_x * maxlength + mpy[mppt] + 1] &= (byte)0xf;//11110000
+                            plcTask.EncodeData.ladmem[MPP_x * maxlength + mpy[mppt] + 1] &= (byte)0xf0;//11110000
                             plcTask.EncodeData.ladmem[MPP_x * maxlength + mpy[mppt] + 1] |= 1;
                             plcTask.EncodeData.ladmem[MPP_x * maxlength + mpy[mppt] + 2] |= (byte)0x10;//11101111
                             // The vertical flag is always ORed in, but the type is only set to
