@@ -288,9 +288,10 @@ namespace WindowsApplication1
                     g.DrawLine(pen, x, mid, right, mid);
                     break;
                 case 0x70:
-                    // A join to the next band of a wide rung.
+                    // A join to the next band of a wide rung, with its number.
                     g.DrawLine(pen, x, mid, right, mid);
                     g.DrawLines(pen, new Point[] { new Point(cx - 4, mid - 4), new Point(cx, mid), new Point(cx - 4, mid + 4) });
+                    g.DrawString(BitConverter.ToUInt16(LdbMem, pos + 3).ToString(), Font, Brushes.Black, textArea, CenterFormat);
                     break;
                 case 0xD0:
                 case 0xF0:
@@ -305,12 +306,11 @@ namespace WindowsApplication1
                 g.DrawLine(pen, x, mid, x, mid + wvertlen);
         }
 
+        private static readonly StringFormat CenterFormat = new StringFormat { Alignment = StringAlignment.Center, LineAlignment = StringAlignment.Center };
+
         private void CellText(Graphics g, int row, int col, RectangleF area)
         {
-            StringFormat fmt = new StringFormat();
-            fmt.Alignment = StringAlignment.Center;
-            fmt.LineAlignment = StringAlignment.Center;
-            g.DrawString(LadToStr(LdbMem, row, col, 0, -1), Font, Brushes.Black, area, fmt);
+            g.DrawString(LadToStr(LdbMem, row, col, 0, -1), Font, Brushes.Black, area, CenterFormat);
         }
 
         /// <summary>
@@ -338,9 +338,13 @@ namespace WindowsApplication1
             return null;
         }
 
+        /// <summary>
+        /// The step of the rung that starts at a row (LadAddrList), -1 for the other rows.
+        /// </summary>
         private int RungStep(int row)
         {
-            return -1;
+            ushort step;
+            return LadAddrList.TryGetValue((ushort)row, out step) ? step : -1;
         }
 
         private bool BitDeviceOn(int row, int col)
