@@ -112,8 +112,9 @@ namespace WindowsApplication1.Tests
         public void CodeOfATaskIsShownAsLadderAndList()
         {
             CPlcTask task = form.GetActiveTask();
+            string[] lines = { "LD X0", "OUT Y0", "LDP M1", "MPS", "AND X6", "MOV K10 D100", "MPP", "OUT Y1" };
             uint pt = 0;
-            foreach (string line in new[] { "LD X0", "OUT Y0", "LDP M1", "MOV K10 D100" })
+            foreach (string line in lines)
             {
                 MainData.inputline = line;
                 Assert.True(CodeTransfer.InputCodeTest(task));
@@ -126,19 +127,18 @@ namespace WindowsApplication1.Tests
             convert.code_to_ladder();
             form.GetActiveLDB().MaxRangeSet();
 
+            // The MPP branch hangs below X6; END gets a rung of its own.
             LadderForm ldb = task.LadderWnd;
-            Assert.Equal(3, ldb.LadLineEnd);
-            Assert.True(ldb.VerticalScrollBar.Maximum >= 2 * ldb.wvertlen);
-            Assert.Equal(new[] { "X0", "Y0", "M1", "MOV", "K10", "D100", "END" }, new[] {
-                ldb.LadToStr(ldb.LdbMem, 0, 0, 0, -1), ldb.LadToStr(ldb.LdbMem, 0, 14, 0, -1),
-                ldb.LadToStr(ldb.LdbMem, 1, 0, 0, -1), ldb.LadToStr(ldb.LdbMem, 1, 12, 0, -1),
-                ldb.LadToStr(ldb.LdbMem, 1, 13, 0, -1), ldb.LadToStr(ldb.LdbMem, 1, 14, 0, -1),
-                ldb.LadToStr(ldb.LdbMem, 2, 14, 0, -1) });
-            Assert.Equal(new ushort[] { 0, 1, 2 }, ldb.LadAddrList.Keys);
+            Assert.Equal(4, ldb.LadLineEnd);
+            Assert.True(ldb.VerticalScrollBar.Maximum >= 3 * ldb.wvertlen);
+            int[,] cells = { { 0, 0 }, { 0, 14 }, { 1, 0 }, { 1, 1 }, { 1, 12 }, { 1, 14 }, { 2, 14 }, { 3, 14 } };
+            Assert.Equal(new[] { "X0", "Y0", "M1", "X6", "MOV", "D100", "Y1", "END" },
+                Enumerable.Range(0, 8).Select(i => ldb.LadToStr(ldb.LdbMem, cells[i, 0], cells[i, 1], 0, -1)));
+            Assert.Equal(0x10, ldb.LdbMem[1 * 105 + 7 + 2] & 0x10);
+            Assert.Equal(new ushort[] { 0, 1, 3 }, ldb.LadAddrList.Keys);
 
-            Click("MmInstruct_Click");
-            Assert.Equal(new[] { "LD X0", "OUT Y0", "LDP M1", "MOV K10 D100", "END" },
-                Lines(task.InstructWnd).Select(l => l.Substring(8)));
+            Assert.Equal(0, Click("MmInstruct_Click"));
+            Assert.Equal(lines.Concat(new[] { "END" }), Lines(task.InstructWnd).Select(l => l.Substring(8)));
         }
     }
 }
