@@ -71,6 +71,26 @@ namespace WindowsApplication1.Tests
             return boxes;
         }
 
+        // Puts the code of the lines into the active task and shows it as TransferDlg does
+        // after a read.
+        private LadderForm CodeShown(params string[] lines)
+        {
+            CPlcTask task = form.GetActiveTask();
+            uint pt = 0;
+            foreach (string line in lines)
+            {
+                MainData.inputline = line;
+                Assert.True(CodeTransfer.InputCodeTest(task));
+                Array.Copy(MainData.CodeData, 0, task.EncodeData.PLCCode, pt, MainData.CodeLen);
+                pt += (uint)MainData.CodeLen;
+            }
+            ConvertLadder convert = new ConvertLadder(form);
+            convert.PlcTask = task;
+            convert.code_to_ladder();
+            form.GetActiveLDB().MaxRangeSet();
+            return form.GetActiveLDB();
+        }
+
         private static string[] Lines(InstructForm il)
         {
             il.Refresh();
@@ -111,24 +131,11 @@ namespace WindowsApplication1.Tests
         [Fact]
         public void CodeOfATaskIsShownAsLadderAndList()
         {
-            CPlcTask task = form.GetActiveTask();
             string[] lines = { "LD X0", "OUT Y0", "LDP M1", "MPS", "AND X6", "MOV K10 D100", "MPP", "OUT Y1" };
-            uint pt = 0;
-            foreach (string line in lines)
-            {
-                MainData.inputline = line;
-                Assert.True(CodeTransfer.InputCodeTest(task));
-                Array.Copy(MainData.CodeData, 0, task.EncodeData.PLCCode, pt, MainData.CodeLen);
-                pt += (uint)MainData.CodeLen;
-            }
-            ConvertLadder convert = new ConvertLadder(form);
-            convert.PlcTask = task;
-
-            convert.code_to_ladder();
-            form.GetActiveLDB().MaxRangeSet();
+            LadderForm ldb = CodeShown(lines);
+            CPlcTask task = ldb.plcTask;
 
             // The MPP branch hangs below X6; END gets a rung of its own.
-            LadderForm ldb = task.LadderWnd;
             Assert.Equal(4, ldb.LadLineEnd);
             Assert.True(ldb.VerticalScrollBar.Maximum >= 3 * ldb.wvertlen);
             int[,] cells = { { 0, 0 }, { 0, 14 }, { 1, 0 }, { 1, 1 }, { 1, 12 }, { 1, 14 }, { 2, 14 }, { 3, 14 } };
@@ -139,6 +146,37 @@ namespace WindowsApplication1.Tests
 
             Assert.Equal(0, Click("MmInstruct_Click"));
             Assert.Equal(lines.Concat(new[] { "END" }), Lines(task.InstructWnd).Select(l => l.Substring(8)));
+        }
+    
+        [Fact]
+        public void LadderMonitorPollsTheBitDevicesOnScreen()
+        {
+            LadderForm ldb = CodeShown("LD X0", "ANI T1", "MOV K10 D100", "LD M2", "OUT Y0");
+            form.TransData = form.TransData ?? new TransferDlg(form);
+            form.TransData.MonitorDeviceList.Clear();
+
+            ldb.MonitorDeviceAdd();
+
+            Assert.Equal(new[] { "X0", "T1", "M2", "Y0" }, form.TransData.MonitorDeviceList.Cast<string>());
+        }
+
+        [Fact]
+        public void UndoBringsBackWhatTheWindowKept()
+        {
+            LadderForm ldb = CodeShown("LD X0", "OUT Y0");
+            ldb.UndoAdd();
+            ldb.LdbMem[1] = 0x22;
+            ldb.plcTask.InstructWnd.UndoAdd();
+            byte[] code = (byte[])ldb.plcTask.EncodeData.PLCCode.Clone();
+            ldb.plcTask.EncodeData.PLCCode[4] = 5;
+
+            Click("MmUndo_Click");
+            Assert.Equal(0x12, ldb.LdbMem[1]);
+            Assert.Equal(5, ldb.plcTask.EncodeData.PLCCode[4]);
+
+            Click("MmInstruct_Click");
+            Click("MmUndo_Click");
+            Assert.Equal(code, ldb.plcTask.EncodeData.PLCCode);
         }
     }
 }
