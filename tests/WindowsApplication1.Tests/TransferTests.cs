@@ -13,18 +13,15 @@ namespace WindowsApplication1.Tests
 
         public TransferTests()
         {
-            // Until the start fills the messages, each message is its number.
-            if (MainData.MsgList.Count == 0)
-                for (int i = 0; i < 600; i++)
-                    MainData.MsgList.Add("Msg " + i);
             form = new MainForm();
             form.Show();
         }
 
         public void Dispose()
         {
-            form.Close();
             form.Dispose();
+            MainForm.ClearProject();
+            MainData.FilePath = "";
         }
 
         private static string Msg(int id)
@@ -62,9 +59,15 @@ namespace WindowsApplication1.Tests
             using (new PlcStandIn())
             {
                 CPlcTask task = form.GetActiveTask();
-                // Any code up to the END word 00 EA, where the write stops.
-                byte[] code = { 0x12, 0x34, 0x56, 0x78, 0x00, 0xEA };
-                code.CopyTo(task.EncodeData.PLCCode, 0);
+                int len = 0;
+                foreach (string line in new[] { "LD X0", "OUT Y0", "END" })
+                {
+                    MainData.inputline = line;
+                    Assert.True(CodeTransfer.InputCodeTest(task));
+                    Array.Copy(MainData.CodeData, 0, task.EncodeData.PLCCode, len, MainData.CodeLen);
+                    len += MainData.CodeLen;
+                }
+                byte[] code = task.EncodeData.PLCCode.Take(len).ToArray();
                 task.EncodeData.PTable[2] = 0x123456;
                 MainData.ProgramTitle = "Title";
                 MainData.CompanyName = "Company";
@@ -81,6 +84,10 @@ namespace WindowsApplication1.Tests
                 Assert.Equal("Title", MainData.ProgramTitle);
                 Assert.Equal("Company", MainData.CompanyName);
                 Assert.Equal("Designer", MainData.DesignerName);
+                LadderForm ldb = form.GetActiveLDB();
+                Assert.Equal("X0", ldb.LadToStr(ldb.LdbMem, 0, 0, 0, -1));
+                Assert.Equal("Y0", ldb.LadToStr(ldb.LdbMem, 0, 14, 0, -1));
+                Assert.Contains("CWP0", form.Text);
                 Assert.False(form.TransData.SeriPort.IsOpen);
                 Assert.Equal(0, form.TransData.CommunicationType);
             }
