@@ -1,0 +1,116 @@
+using System;
+using System.Collections.Generic;
+using System.Linq;
+using System.Windows.Forms;
+using WindowsApplication1;
+using Xunit;
+
+namespace WindowsApplication1.Tests
+{
+    public class TransferTests : IDisposable
+    {
+        private readonly MainForm form;
+
+        public TransferTests()
+        {
+            form = new MainForm();
+            form.Show();
+        }
+
+        public void Dispose()
+        {
+            form.Dispose();
+            MainForm.ClearProject();
+            MainData.FilePath = "";
+        }
+
+        private static string Msg(int id)
+        {
+            return MainData.MsgList[id].ToString();
+        }
+
+        /// <summary>
+        /// PLC > Transfer, the job chosen (0 read, 1 write) and Execute; message boxes get
+        /// boxAnswer, and the dialog is closed when the job has ended. Returns the texts shown.
+        /// </summary>
+        private List<string> RunJob(int job, DialogResult boxAnswer)
+        {
+            TransferDlg dlg = form.TransData;
+            bool started = false;
+            ModalAnswer modal = new ModalAnswer((window, text) =>
+            {
+                if (window != dlg)
+                    return boxAnswer;
+                if (started)
+                    return dlg.CommunicationType == 0 ? DialogResult.Cancel : DialogResult.None;
+                started = true;
+                dlg.WorkType.SelectedIndex = job;
+                ((IButtonControl)dlg.AcceptButton).PerformClick();
+                return DialogResult.None;
+            }, 30);
+            using (modal)
+                form.MmTrans.PerformClick();
+            return modal.Seen;
+        }
+
+        [Fact]
+        public void WrittenProgramReadsBack()
+        {
+            using (new PlcStandIn())
+            {
+                CPlcTask task = form.GetActiveTask();
+                int len = 0;
+                foreach (string line in new[] { "LD X0", "OUT Y0", "END" })
+                {
+                    MainData.inputline = line;
+                    Assert.True(CodeTransfer.InputCodeTest(task));
+                    Array.Copy(MainData.CodeData, 0, task.EncodeData.PLCCode, len, MainData.CodeLen);
+                    len += MainData.CodeLen;
+                }
+                byte[] code = task.EncodeData.PLCCode.Take(len).ToArray();
+                task.EncodeData.PTable[2] = 0x123456;
+                MainData.ProgramTitle = "Title";
+                MainData.CompanyName = "Company";
+                MainData.DesignerName = "Designer";
+                Assert.Equal(new[] { Msg(0x57), form.TransData.Text }, RunJob(1, DialogResult.OK));
+                Assert.False(form.TransData.SeriPort.IsOpen);
+
+                Array.Clear(task.EncodeData.PLCCode, 0, code.Length);
+                task.EncodeData.PTable[2] = 0;
+                MainData.ProgramTitle = MainData.CompanyName = MainData.DesignerName = "";
+                Assert.Equal(new[] { Msg(0x57), form.TransData.Text }, RunJob(0, DialogResult.OK));
+                Assert.Equal(code, task.EncodeData.PLCCode.Take(code.Length));
+                Assert.Equal(0x123456, task.EncodeData.PTable[2]);
+                Assert.Equal("Title", MainData.ProgramTitle);
+                Assert.Equal("Company", MainData.CompanyName);
+                Assert.Equal("Designer", MainData.DesignerName);
+                LadderForm ldb = form.GetActiveLDB();
+                Assert.Equal("X0", ldb.LadToStr(ldb.LdbMem, 0, 0, 0, -1));
+                Assert.Equal("Y0", ldb.LadToStr(ldb.LdbMem, 0, 14, 0, -1));
+                Assert.Contains("CWP0", form.Text);
+                Assert.False(form.TransData.SeriPort.IsOpen);
+                Assert.Equal(0, form.TransData.CommunicationType);
+            }
+        }
+
+        [Fact]
+        public void TransferWithoutPlcFails()
+        {
+            using (PlcStandIn plc = new PlcStandIn())
+            {
+                // No port at that path: the open fails with its reason and no job starts.
+                MainData.ComNumber = plc.Port + "x";
+                List<string> seen = RunJob(0, DialogResult.OK);
+                Assert.Equal(2, seen.Count);
+                Assert.Equal(0, form.TransData.CommunicationType);
+
+                // Nothing answers: five tries, the message, then No to "try again?" closes the port.
+                MainData.ComNumber = plc.Port;
+                plc.Pause();
+                Assert.Equal(new[] { Msg(0xc7), Msg(0x11d), form.TransData.Text }, RunJob(0, DialogResult.No));
+                Assert.False(form.TransData.SeriPort.IsOpen);
+                Assert.Equal(0, form.TransData.CommunicationType);
+            }
+        }
+    }
+}
