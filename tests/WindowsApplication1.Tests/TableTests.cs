@@ -3,6 +3,7 @@ using System.Collections.Generic;
 using System.IO;
 using System.Linq;
 using System.Reflection;
+using System.Threading;
 using System.Windows.Forms;
 using WindowsApplication1;
 using Xunit;
@@ -23,12 +24,10 @@ namespace WindowsApplication1.Tests
 
         public void Dispose()
         {
-            foreach (Form table in new Form[] { form.RegView, form.BitView })
-                if (table != null)
-                {
-                    Set(table, "ChangeFg", false);
-                    table.Close();
-                }
+            if (form.RegView != null)
+                Close(form.RegView);
+            if (form.BitView != null)
+                Close(form.BitView);
             form.Dispose();
             Directory.Delete(dir, true);
         }
@@ -45,11 +44,14 @@ namespace WindowsApplication1.Tests
             string path = Path.Combine(dir, "r");
 
             // No name yet: Save asks for one, then saves once.
-            using (new Answers(path, "OK"))
+            using (ModalAnswer modal = FileAnswer(path))
+            {
                 Click("MmSave_Click");
+                Assert.Equal(new[] { "Save file is compiled" }, modal.Seen);
+            }
             Assert.False(view.ChangeFg);
             Invoke(view, "DevRegInit");
-            using (new Answers(path + ".dvl"))
+            using (FileAnswer(path + ".dvl"))
                 Click("MmOpen_Click");
 
             Assert.Equal(-2, Get<short[]>(view, "D_Reg")[1535]);
@@ -67,10 +69,13 @@ namespace WindowsApplication1.Tests
                 Get<byte[]>(view, names[k])[k] = (byte)(0x81 + k);
             string path = Path.Combine(dir, "b.dvb");
 
-            using (new Answers(path, "OK"))
+            using (ModalAnswer modal = FileAnswer(path))
+            {
                 Click("MmSaveAs_Click");
+                Assert.Single(modal.Seen);
+            }
             Invoke(view, "DevStateInit");
-            using (new Answers(path))
+            using (FileAnswer(path))
                 Click("MmOpen_Click");
 
             for (int k = 0; k < names.Length; k++)
@@ -106,10 +111,10 @@ namespace WindowsApplication1.Tests
             ViewDevForm view = OpenTable<ViewDevForm>("MmRegView_Click");
             DataGridView grid = Get<DataGridView>(view, "RegGrid");
 
-            using (Answers box = new Answers("OK"))
+            using (ModalAnswer modal = new ModalAnswer(DialogResult.OK))
             {
                 Assert.False(Edit(grid, 3, 0, "32768"));
-                Assert.Equal(1, box.Shown);
+                Assert.Equal(new[] { MessageText.GetNormalMessage(18) }, modal.Seen);
             }
             grid.CancelEdit();
             Assert.Equal(0, Get<short[]>(view, "D_Reg")[3]);
@@ -127,11 +132,131 @@ namespace WindowsApplication1.Tests
             ViewDevForm view = OpenTable<ViewDevForm>("MmRegView_Click");
             view.ChangeFg = true;
 
-            using (new Answers("Cancel"))
+            using (new ModalAnswer(DialogResult.Cancel))
                 view.Close();
 
             Assert.Same(view, form.RegView);
             Assert.True(view.Visible);
+        }
+
+        [Theory]
+        [InlineData(3, "T_Reg", "T255=4660", 255, 4660)]
+        [InlineData(2, "HC_Reg", "C77=4275878552", 13, 0xFEDCBA98L)]
+        public void RegisterTableReadsAndWritesThePlc(int tab, string regs, string device, int index, long value)
+        {
+            using (new PlcStandIn(device))
+            {
+                ViewDevForm view = OpenTable<ViewDevForm>("MmRegView_Click");
+                Get<TabControl>(view, "PgContrl").SelectedIndex = tab;
+                Assert.Equal(new[] { MainData.MsgList[87].ToString() }, Transfer(view, false));
+                Assert.Equal(value, Convert.ToInt64(Get<Array>(view, regs).GetValue(index)) & 0xFFFFFFFF);
+
+                byte[] written = WriteRandom(view, regs, tab);
+                Close(view);
+                view = OpenTable<ViewDevForm>("MmRegView_Click");
+                Get<TabControl>(view, "PgContrl").SelectedIndex = tab;
+                Transfer(view, false);
+
+                Assert.Equal(written, Bytes(Get<Array>(view, regs)));
+            }
+        }
+
+        [Fact]
+        public void BitTableReadsAndWritesThePlc()
+        {
+            using (new PlcStandIn("Y257=1"))
+            {
+                ViewBitDevForm view = OpenTable<ViewBitDevForm>("MmBitView_Click");
+                Assert.Equal(new[] { MainData.MsgList[87].ToString() }, Transfer(view, false));
+                Assert.Equal(2, Get<byte[]>(view, "StateY")[32]);
+
+                byte[] written = WriteRandom(view, "StateY", 0);
+                Close(view);
+                view = OpenTable<ViewBitDevForm>("MmBitView_Click");
+                Transfer(view, false);
+
+                Assert.Equal(written, Get<byte[]>(view, "StateY"));
+            }
+        }
+
+        /// <summary>
+        /// Fills a table's array with random bytes, apart from Y bytes 10-31 (Y80-Y255), which no
+        /// transfer carries, and writes it to the PLC; returns its bytes.
+        /// </summary>
+        private byte[] WriteRandom(Form table, string name, int seed)
+        {
+            Array values = Get<Array>(table, name);
+            byte[] bytes = Bytes(values);
+            byte[] random = new byte[bytes.Length];
+            new Random(seed).NextBytes(random);
+            for (int i = 0; i < bytes.Length; i++)
+                if (name != "StateY" || i < 10 || i >= 32)
+                    bytes[i] = random[i];
+            Buffer.BlockCopy(bytes, 0, values, 0, bytes.Length);
+            Assert.Equal(new[] { MainData.MsgList[87].ToString() }, Transfer(table, true));
+            return bytes;
+        }
+
+        private static byte[] Bytes(Array values)
+        {
+            byte[] bytes = new byte[Buffer.ByteLength(values)];
+            Buffer.BlockCopy(values, 0, bytes, 0, bytes.Length);
+            return bytes;
+        }
+
+        /// <summary>
+        /// The table's Transfer button, Read or Write chosen, and the exchange run to its end;
+        /// returns the texts of the boxes shown.
+        /// </summary>
+        private List<string> Transfer(Form table, bool write)
+        {
+            ModalAnswer modal = new ModalAnswer((window, text) =>
+            {
+                if (!(window is DevNumCommDlg))
+                    return DialogResult.OK;
+                if (write)
+                    ((RadioButton)window.Controls.Find("WritePlcReg_Rdo", true)[0]).Checked = true;
+                ((Button)window.Controls.Find("Ok_Btn", true)[0]).PerformClick();
+                return DialogResult.None;
+            }, 30);
+            using (modal)
+            {
+                Get<Button>(table, "CommBtn").PerformClick();
+                DateTime end = DateTime.Now.AddSeconds(30);
+                while (form.TransData.CommunicationType != 0 && DateTime.Now < end)
+                {
+                    Application.DoEvents();
+                    Thread.Sleep(5);
+                }
+            }
+            Assert.False(form.TransData.SeriPort.IsOpen);
+            return modal.Seen;
+        }
+
+        /// <summary>
+        /// Types the name into a file dialog and confirms it; message boxes get OK.
+        /// </summary>
+        private static ModalAnswer FileAnswer(string path)
+        {
+            return new ModalAnswer((window, text) =>
+            {
+                ComboBox name = All(window).OfType<ComboBox>().FirstOrDefault(c => c.GetType() == typeof(ComboBox) && c.DropDownStyle == ComboBoxStyle.DropDown);
+                if (name == null)
+                    return DialogResult.OK;
+                name.Text = path;
+                All(window).OfType<Button>().First(b => b.Text == "Save" || b.Text == "Open").PerformClick();
+                return DialogResult.None;
+            });
+        }
+
+        private static IEnumerable<Control> All(Control parent)
+        {
+            foreach (Control c in parent.Controls)
+            {
+                yield return c;
+                foreach (Control k in All(c))
+                    yield return k;
+            }
         }
 
         private static bool Edit(DataGridView grid, int column, int row, string text)
@@ -149,6 +274,12 @@ namespace WindowsApplication1.Tests
             return Application.OpenForms.OfType<T>().Single();
         }
 
+        private static void Close(Form table)
+        {
+            table.GetType().GetField("ChangeFg").SetValue(table, false);
+            table.Close();
+        }
+
         private void Click(string handler)
         {
             typeof(MainForm).GetMethod(handler, BindingFlags.NonPublic | BindingFlags.Instance)
@@ -157,104 +288,12 @@ namespace WindowsApplication1.Tests
 
         private static T Get<T>(object obj, string name)
         {
-            return (T)obj.GetType().GetField(name, BindingFlags.NonPublic | BindingFlags.Public | BindingFlags.Instance).GetValue(obj);
-        }
-
-        private static void Set(object obj, string name, object value)
-        {
-            obj.GetType().GetField(name).SetValue(obj, value);
+            return (T)obj.GetType().GetField(name, BindingFlags.NonPublic | BindingFlags.Instance).GetValue(obj);
         }
 
         private static void Invoke(object obj, string name)
         {
             obj.GetType().GetMethod(name, BindingFlags.NonPublic | BindingFlags.Public | BindingFlags.Instance).Invoke(obj, null);
-        }
-    }
-
-    /// <summary>
-    /// Answers the modal windows the code opens, in order: a rooted path is typed into a file
-    /// dialog and confirmed, any other answer is the text or name of the control to press. A
-    /// window left without an answer is closed, so no test hangs.
-    /// </summary>
-    public sealed class Answers : IDisposable
-    {
-        private readonly Timer timer = new Timer();
-        private readonly Queue<string> answers;
-        private Form last;
-        public int Shown;
-        public int Unanswered;
-
-        public Answers(params string[] answers)
-        {
-            this.answers = new Queue<string>(answers);
-            timer.Interval = 50;
-            timer.Tick += Tick;
-            timer.Start();
-        }
-
-        private void Tick(object sender, EventArgs e)
-        {
-            Form box = Application.OpenForms.OfType<Form>().LastOrDefault(f => f.Modal && f.Visible);
-            if (box == last)
-                return;
-            last = box;
-            if (box == null)
-                return;
-            if (answers.Count == 0)
-            {
-                Unanswered++;
-                box.Close();
-                return;
-            }
-            // Pressed after the tick, so that a window the press opens gets its answer too.
-            box.BeginInvoke((Action)(() => Press(box)));
-        }
-
-        private void Press(Form box)
-        {
-            string[] steps = answers.Peek().Split(',');
-            Control[] controls = new Control[steps.Length];
-            for (int i = 0; i < steps.Length; i++)
-            {
-                string name = steps[i];
-                if (Path.IsPathRooted(name))
-                    name = All(box).OfType<Button>().Any(b => b.Text == "Save") ? "Save" : "Open";
-                controls[i] = All(box).FirstOrDefault(c => c.Text == name || c.Name == name);
-                // Not ready yet: the next tick tries again.
-                if (controls[i] == null || !controls[i].CanSelect)
-                {
-                    last = null;
-                    return;
-                }
-            }
-            answers.Dequeue();
-            Shown++;
-            for (int i = 0; i < steps.Length; i++)
-            {
-                if (Path.IsPathRooted(steps[i]))
-                    All(box).OfType<ComboBox>().First(c => c.GetType() == typeof(ComboBox) && c.DropDownStyle != ComboBoxStyle.DropDownList).Text = steps[i];
-                if (controls[i] is RadioButton)
-                    ((RadioButton)controls[i]).Checked = true;
-                else
-                    ((Button)controls[i]).PerformClick();
-            }
-        }
-
-        private static IEnumerable<Control> All(Control parent)
-        {
-            foreach (Control c in parent.Controls)
-            {
-                yield return c;
-                foreach (Control k in All(c))
-                    yield return k;
-            }
-        }
-
-        public void Dispose()
-        {
-            timer.Dispose();
-            Assert.Equal(0, Unanswered);
-            Assert.Empty(answers);
         }
     }
 }
