@@ -10,10 +10,23 @@ namespace WindowsApplication1
     {
         private void InitSearch()
         {
+            MmFind.ShortcutKeys = Keys.Control | Keys.F;
         }
 
+        /// <summary>
+        /// Finds or replaces a device in the active task's ladder or instruction list, whichever
+        /// is shown (MainData.EdDlgFlag).
+        /// </summary>
         private void MmFind_Click(object sender, EventArgs e)
         {
+            CPlcTask task = GetActiveTask();
+            if (task == null)
+                return;
+            using (SearchDlg dlg = new SearchDlg(this))
+            {
+                dlg.PlcTask = task;
+                dlg.ShowDialog(this);
+            }
         }
     }
 }

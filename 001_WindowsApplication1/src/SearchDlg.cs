@@ -180,8 +180,8 @@ namespace WindowsApplication1
 			}
 			else
 			{
-				StartSchX = 63;
-				StartSchY = plcTask.LadderWnd.LadLineEnd;
+				StartSchX = plcTask.LadderWnd.LadLineEnd;
+				StartSchY = 98;
 			}
 			ofindx = StartSchX;
 			ofindy = StartSchY;
@@ -348,15 +348,12 @@ namespace WindowsApplication1
 		private void DoCmpDevNum(ref string ansiSearchStr, ref string ansiCurPtStr)
 		{
 			int starPos = 0;
-			// A wildcard search keeps only the text before '*' and writes it back into
-			// SearchDevName.
+			// A wildcard search matches every cell whose text starts with the text before '*':
+			// the cell text is then given as the search text itself.
 			starPos = ansiSearchStr.IndexOf("*");
-			if (starPos != -1)
+			if (starPos != -1 && ansiCurPtStr != "" && ansiCurPtStr.StartsWith(ansiSearchStr.Substring(0, starPos)))
 			{
-				ansiSearchStr = ansiSearchStr.Substring(0, starPos);
-				SearchDevName.Text = ansiSearchStr;
-				ansiCurPtStr = ansiCurPtStr.Substring(0, starPos - 1);
-				ansiCurPtStr += "*";
+				ansiCurPtStr = ansiSearchStr;
 			}
 		}
 
@@ -909,10 +906,11 @@ namespace WindowsApplication1
 			{
 				return -1;
 			}
-			// Only the first occurrence is examined. The token runs to the next space and must
-			// equal SearchStr, either as is or with GetVZNum's suffix removed. For example, "LD
-			// X10" searched for "X10" returns 3.
-			pos = CmdStr.IndexOf(SearchStr);
+			// The first occurrence from CompareStart that is a token of its own is taken. The token
+			// runs to the next space and must equal SearchStr, either as is or with GetVZNum's
+			// suffix removed; one that follows a letter is part of another name ("X1" in "DX1").
+			// For example, "LD X10" searched for "X10" returns 3.
+			pos = CmdStr.IndexOf(SearchStr, CompareStart);
 			if (pos >= 0)
 			{
 				string token = CmdStr.Remove(0, pos);
@@ -920,6 +918,10 @@ namespace WindowsApplication1
 				if (spacePos >= 0)
 				{
 					token = token.Substring(0, spacePos);
+				}
+				if (pos > 0 && char.IsLetter(CmdStr[pos - 1]))
+				{
+					return StringCompare(pos + 1, SearchStr, CmdStr, SetString);
 				}
 				if (token == SearchStr)
 				{
@@ -933,9 +935,8 @@ namespace WindowsApplication1
 					{
 						return pos;
 					}
-					return -1;
 				}
-				return -1;
+				return StringCompare(pos + 1, SearchStr, CmdStr, SetString);
 			}
 			return -1;
 		}
@@ -962,7 +963,7 @@ namespace WindowsApplication1
 					string labelStr = ansiSearchStr;
 					// On the Find page, a P device also matches the row holding label P<n>, found
 					// by comparing LABEL_P[n] with the row. Answering No ends the search.
-					if (labelStr[0] == 'P')
+					if (labelStr[0] == 'P' && !labelStr.Contains("*"))
 					{
 						int labelNo = Convert.ToInt32(labelStr.Substring(1, labelStr.Length - 1));
 						if (plcTask.LadderWnd.LABEL_P[labelNo] == nMemX)
@@ -980,9 +981,9 @@ namespace WindowsApplication1
 				{
 					nMemY = 0;
 				}
-				// nMemY steps through cell offsets 0, 7, …, 63, and posY is the cell index from 0
-				// to 9.
-				while (nMemY < 70 && nMemY >= 0)
+				// nMemY steps through cell offsets 0, 7, …, 98, and posY is the cell index from 0
+				// to 14.
+				while (nMemY < 105 && nMemY >= 0)
 				{
 					int posY = nMemY / 7;
 					if (SearchPage.SelectedIndex == 3)
@@ -993,8 +994,7 @@ namespace WindowsApplication1
 					{
 						curPtStr = plcTask.LadderWnd.LadToStr(puchLadMem, nMemX, posY, uchRelayType, -1);
 					}
-					// Cuts the search text at '*' on every cell. Because it is passed by ref, the
-					// cut text is what later cells compare against.
+					// A cell that fits a wildcard search text compares as that text.
 					DoCmpDevNum(ref ansiSearchStr, ref curPtStr);
 					nPreMemY = LadCmdPost(puchLadMem, nMemX, nMemY);
 					if (nPreMemY < 0)
@@ -1026,11 +1026,11 @@ namespace WindowsApplication1
 						{
 							nMemY = DoLadCmdPrePost(puchLadMem, nMemX, nMemY);
 						}
-						// Stepping before the first cell moves to the previous row at offset 63.
+						// Stepping before the first cell moves to the previous row at offset 98.
 						if (nMemY < 0)
 						{
 							nMemX--;
-							nMemY = 63;
+							nMemY = 98;
 						}
 						ofindx = nMemX;
 						ofindy = nMemY;
@@ -1053,6 +1053,7 @@ namespace WindowsApplication1
 						// asking.
 						if (ret == 8)
 						{
+							Search_Rep_Fg = true;
 							repAllFg = 8;
 						}
 					}
@@ -1064,7 +1065,7 @@ namespace WindowsApplication1
 				}
 				else
 				{
-					nMemY = 63;
+					nMemY = 98;
 					nMemX--;
 				}
 			}
@@ -1117,27 +1118,52 @@ namespace WindowsApplication1
 
 		private void ReplaceDeviceComment()
 		{
+			DeviceCommentMove(CmtChg_Chk.Checked, RepDelCmt_Chk.Checked);
 		}
 
 		private void SpReplaceDeviceComment()
 		{
+			DeviceCommentMove(SetCmtChgChk.Checked, DelCmtChk.Checked);
+		}
+
+		private void DeviceCommentMove(bool copy, bool delete)
+		{
+			// After a replace, the replacement devices take the comments CmtListBackup kept of the
+			// source devices, and with delete the source devices lose theirs.
+			if (!copy || !Search_Rep_Fg)
+			{
+				return;
+			}
+			for (int i = 0; i < RepDevCmtList.Count && i < RepDevList.Count; i++)
+			{
+				string repDev = RepDevList[i].ToString();
+				string sourceDev = SourceDevList[i].ToString();
+				if (RepDevCmtList[i].ToString() != "")
+				{
+					MainData.DeviceCommentTable.SetDeviceComment(repDev.Substring(0, 1), Convert.ToInt32(repDev.Substring(1)), RepDevCmtList[i].ToString());
+				}
+				if (delete && sourceDev != repDev)
+				{
+					MainData.DeviceCommentTable.SetDeviceComment(sourceDev.Substring(0, 1), Convert.ToInt32(sourceDev.Substring(1)), "");
+				}
+			}
 		}
 
 		private int DoLadCmdNextPost(byte[] regmem, int memx, int memy)
 		{
 			memy += 7;
-			// A row whose first byte has high nibble 16 is passed over whole. Returning 70 ends
+			// A row whose first byte has high nibble 16 is passed over whole. Returning 105 ends
 			// the caller's cell loop for that row.
-			if ((regmem[memx * 70] & 240) == 16)
+			if ((regmem[memx * 105] & 240) == 16)
 			{
-				memy = 70;
+				memy = 105;
 			}
 			else
 			{
 				// Skips empty cells and cells typed 80, 96, 112, 64, 208 or 224, so each step
-				// lands on the next cell that starts an element. It stops at 70, one past the last
-				// cell offset of 63.
-				while ((regmem[memx * 70 + memy + 1] & 240) == 80 || (regmem[memx * 70 + memy + 1] & 240) == 96 || (regmem[memx * 70 + memy + 1] & 240) == 112 || (regmem[memx * 70 + memy + 1] & 240) == 64 || (regmem[memx * 70 + memy + 1] & 240) == 208 || (regmem[memx * 70 + memy + 1] & 240) == 224 || (regmem[memx * 70 + memy + 1] == 0 && memy < 70))
+				// lands on the next cell that starts an element. It stops at 105, one past the last
+				// cell offset of 98.
+				while (memy < 105 && ((regmem[memx * 105 + memy + 1] & 240) == 80 || (regmem[memx * 105 + memy + 1] & 240) == 96 || (regmem[memx * 105 + memy + 1] & 240) == 112 || (regmem[memx * 105 + memy + 1] & 240) == 64 || (regmem[memx * 105 + memy + 1] & 240) == 208 || (regmem[memx * 105 + memy + 1] & 240) == 224 || regmem[memx * 105 + memy + 1] == 0))
 				{
 					memy += 7;
 				}
@@ -1152,19 +1178,19 @@ namespace WindowsApplication1
 				return memy;
 			}
 			// Mirror of DoLadCmdNextPost. Any negative result tells the caller the row is
-			// exhausted, and it moves to the previous row at offset 63.
+			// exhausted, and it moves to the previous row at offset 98.
 			memy -= 7;
 			if (memy < 0)
 			{
 				return memy;
 			}
-			if ((regmem[memx * 70] & 240) == 16)
+			if ((regmem[memx * 105] & 240) == 16)
 			{
 				memy = -7;
 			}
 			else
 			{
-				while ((regmem[memx * 70 + memy + 1] & 240) == 80 || (regmem[memx * 70 + memy + 1] & 240) == 96 || (regmem[memx * 70 + memy + 1] & 240) == 112 || (regmem[memx * 70 + memy + 1] & 240) == 64 || (regmem[memx * 70 + memy + 1] & 240) == 208 || (regmem[memx * 70 + memy + 1] & 240) == 224 || (regmem[memx * 70 + memy + 1] == 0 && memy < 70 && memy >= 0))
+				while (memy >= 0 && ((regmem[memx * 105 + memy + 1] & 240) == 80 || (regmem[memx * 105 + memy + 1] & 240) == 96 || (regmem[memx * 105 + memy + 1] & 240) == 112 || (regmem[memx * 105 + memy + 1] & 240) == 64 || (regmem[memx * 105 + memy + 1] & 240) == 208 || (regmem[memx * 105 + memy + 1] & 240) == 224 || regmem[memx * 105 + memy + 1] == 0))
 				{
 					memy -= 7;
 				}
@@ -1175,13 +1201,13 @@ namespace WindowsApplication1
 		private int LadCmdPost(byte[] regmem, int memx, int memy)
 		{
 			// Walks left over cells typed 128 to the cell that heads the instruction.
-			while ((regmem[memx * 70 + memy + 1] & 240) == 128)
+			while ((regmem[memx * 105 + memy + 1] & 240) == 128)
 			{
 				memy -= 7;
 			}
 			// Only a head cell typed 64, 208 or 224 is reported. Otherwise -7 is returned and the
 			// caller falls back to the matched cell's own offset.
-			if ((regmem[memx * 70 + memy + 1] & 240) == 64 || (regmem[memx * 70 + memy + 1] & 240) == 208 || ((regmem[memx * 70 + memy + 1] & 240) == 224 && memy < 70))
+			if ((regmem[memx * 105 + memy + 1] & 240) == 64 || (regmem[memx * 105 + memy + 1] & 240) == 208 || ((regmem[memx * 105 + memy + 1] & 240) == 224 && memy < 105))
 			{
 				return memy;
 			}
@@ -1373,7 +1399,7 @@ namespace WindowsApplication1
 			// type with no name returns false.
 			if (ansiSearchType == "None" && ansiRepType == "None")
 			{
-				cellType = (byte)(puchRegMem[nMemX * 70 + nMemY + 1] & 240);
+				cellType = (byte)(puchRegMem[nMemX * 105 + nMemY + 1] & 240);
 				ansiSearchType = LadRelayTypeFromUChToAnsiStr(cellType);
 				if (ansiSearchType == "")
 				{
@@ -1402,9 +1428,9 @@ namespace WindowsApplication1
 			DevAnsiStrToLad(ansiRepStr, ref repBytes);
 			// Keeps the high nibble of byte 2, sets the device-name code and copies two number
 			// bytes. The relay type is left as it is, and the result is always true.
-			puchRegMem[nMemX * 70 + nMemY + 2] &= 240;
-			puchRegMem[nMemX * 70 + nMemY + 2] += repBytes[0];
-			Array.Copy(repBytes, 1, puchRegMem, nMemX * 70 + nMemY + 3, 2);
+			puchRegMem[nMemX * 105 + nMemY + 2] &= 240;
+			puchRegMem[nMemX * 105 + nMemY + 2] += repBytes[0];
+			Array.Copy(repBytes, 1, puchRegMem, nMemX * 105 + nMemY + 3, 2);
 			return true;
 		}
 
@@ -1619,10 +1645,10 @@ namespace WindowsApplication1
 		private bool StrToLad(string ansiRepStr, byte[] puchRegMem, int nPosX, int nPosY, byte uchRelayType)
 		{
 			bool result = false;
-			// A ladder row is 70 bytes holding ten 7-byte cells, so row 3, cell 2 starts at
-			// 3*70+2*7 = 224. Within a cell, the high nibble of byte 1 is the relay type, the low
+			// A ladder row is 105 bytes holding fifteen 7-byte cells, so row 3, cell 2 starts at
+			// 3*105+2*7 = 329. Within a cell, the high nibble of byte 1 is the relay type, the low
 			// nibble of byte 2 is the device-name code, and bytes 3–4 hold the number.
-			int pos = nPosX * 70 + nPosY * 7;
+			int pos = nPosX * 105 + nPosY * 7;
 			byte[] cellBytes = new byte[7];
 			Array.Copy(puchRegMem, pos, cellBytes, 0, 7);
 			byte cellType = (byte)(cellBytes[0] & 240);
@@ -1782,7 +1808,7 @@ namespace WindowsApplication1
 
 		private bool IsSearchRelayStateOfCommand(byte[] puchRegMem, int nMemX, int nMemY)
 		{
-			if ((puchRegMem[nMemX * 70 + nMemY + 1] & 240) == 128 || (puchRegMem[nMemX * 70 + nMemY + 1] & 240) == 144 || (puchRegMem[nMemX * 70 + nMemY + 1] & 240) == 48)
+			if ((puchRegMem[nMemX * 105 + nMemY + 1] & 240) == 128 || (puchRegMem[nMemX * 105 + nMemY + 1] & 240) == 144 || (puchRegMem[nMemX * 105 + nMemY + 1] & 240) == 48)
 			{
 				return true;
 			}
@@ -1796,17 +1822,17 @@ namespace WindowsApplication1
 			cmdCode.chnum = new byte[4];
 			while (nMemX >= 0 && nMemX <= nEndLine)
 			{
-				nMemY = 63;
-				// Offset 63 is a row's last cell. Only rows whose last cell is typed 128, 144 or
+				nMemY = 98;
+				// Offset 98 is a row's last cell. Only rows whose last cell is typed 128, 144 or
 				// 48 are examined, and rows whose first byte has type 16 are skipped.
-				if ((puchLadRegMem[nMemX * 70] & 240) != 16 && IsSearchRelayStateOfCommand(puchLadRegMem, nMemX, nMemY))
+				if ((puchLadRegMem[nMemX * 105] & 240) != 16 && IsSearchRelayStateOfCommand(puchLadRegMem, nMemX, nMemY))
 				{
 					nMemY = plcTask.LadderWnd.LadCmdFirstPost(puchLadRegMem, nMemX, nMemY);
-					Array.Copy(puchLadRegMem, nMemX * 70 + nMemY + 3, cmdCode.chnum, 0, 2);
+					Array.Copy(puchLadRegMem, nMemX * 105 + nMemY + 3, cmdCode.chnum, 0, 2);
 					cmdIndex = CodeTransfer.Dll_CmdIndexCatchFromCode(cmdCode.intnum[0]);
 					// An output cell (type 48) is taken as instruction index 6 whatever code it
 					// holds.
-					if ((puchLadRegMem[nMemX * 70 + nMemY + 1] & 240) == 48)
+					if ((puchLadRegMem[nMemX * 105 + nMemY + 1] & 240) == 48)
 					{
 						cmdIndex = 6;
 					}
@@ -1825,7 +1851,7 @@ namespace WindowsApplication1
 							nMemX--;
 						}
 						ofindx = nMemX;
-						ofindy = 63;
+						ofindy = 98;
 						return;
 					}
 				}
@@ -1926,9 +1952,9 @@ namespace WindowsApplication1
 			int cmdIndex = 0;
 			byte[] cmdBytes = new byte[7];
 			Array.Clear(cmdBytes, 0, 7);
-			// Steps back a cell at a time until it finds a cell typed 64, and assumes one exists
-			// at or before puchMempt.
-			while ((puchMemPos[puchMempt - offset + 1] & 240) != 64)
+			// Steps back a cell at a time until it finds the head of the box, typed 64 or (a
+			// compare) 224, and assumes one exists at or before puchMempt.
+			while ((puchMemPos[puchMempt - offset + 1] & 240) != 64 && (puchMemPos[puchMempt - offset + 1] & 240) != 224)
 			{
 				offset += 7;
 			}
@@ -2419,6 +2445,11 @@ namespace WindowsApplication1
 							return;
 						}
 					}
+					// PreCmdPostFind stays at 0, so the first instruction ends the walk.
+					if (curPt == 0u)
+					{
+						break;
+					}
 					curPt = Memoper.PreCmdPostFind(curPt, plcTask.EncodeData.PLCCode);
 					plcTask.InstructWnd.CurLine -= 1u;
 				}
@@ -2463,11 +2494,12 @@ namespace WindowsApplication1
 			string cmdText = InstCmdStr;
 			int found;
 			// StringCompare returns the match index, so only a match above index 0 keeps the loop
-			// going. Both -1 and 0 end it.
+			// going. Both -1 and 0 end it. Each match is answered once: the next search starts
+			// after it, in the text as edited so far.
 			while ((found = StringCompare(pos, CompareEle, cmdText, SetString)) > 0)
 			{
 				Search_Rep_Fg = true;
-				pos += found;
+				pos = found + 1;
 				if (found != 0)
 				{
 					// RepBox is asked again only while the last answer was Yes, Ignore or none
@@ -2491,15 +2523,13 @@ namespace WindowsApplication1
 							// success, CodeLen bytes overwrite the program from StartPt, and
 							// nothing after them is moved. A rejected line leaves the program
 							// unchanged.
-							cmdText = ReplacePara(InstCmdStr, pos, SourceDevice.Length, RepDevList, DevSeq);
+							cmdText = ReplacePara(cmdText, found, CompareEle.Length, RepDevList, DevSeq);
 							MainData.inputline = cmdText;
 							if (CodeTransfer.InputCodeTest(activeTask))
 							{
 								Array.Copy(MainData.CodeData, 0L, plcTask.EncodeData.PLCCode, (long)StartPt, (long)MainData.CodeLen);
 								plcTask.InstructWnd.Invalidate();
 							}
-							// Resetting pos restarts the search in the rewritten text.
-							pos = 0;
 						}
 					}
 				}
@@ -2543,7 +2573,7 @@ namespace WindowsApplication1
 			else if (MainData.EdDlgFlag == 2)
 			{
 				StartSchX = plcTask.LadderWnd.LadLineEnd;
-				StartSchY = 63;
+				StartSchY = 98;
 			}
 			else if (MainData.EdDlgFlag == 1)
 			{
@@ -2575,7 +2605,7 @@ namespace WindowsApplication1
 			else if (MainData.EdDlgFlag == 2)
 			{
 				StartSchX = plcTask.LadderWnd.LadLineEnd;
-				StartSchY = 63;
+				StartSchY = 98;
 			}
 			else if (MainData.EdDlgFlag == 1)
 			{
@@ -2607,7 +2637,7 @@ namespace WindowsApplication1
 			else if (MainData.EdDlgFlag == 2)
 			{
 				StartSchX = plcTask.LadderWnd.LadLineEnd;
-				StartSchY = 63;
+				StartSchY = 98;
 			}
 			else if (MainData.EdDlgFlag == 1)
 			{
@@ -2639,7 +2669,7 @@ namespace WindowsApplication1
 			else if (MainData.EdDlgFlag == 2)
 			{
 				StartSchX = plcTask.LadderWnd.LadLineEnd;
-				StartSchY = 63;
+				StartSchY = 98;
 			}
 			else if (MainData.EdDlgFlag == 1)
 			{
@@ -2671,7 +2701,7 @@ namespace WindowsApplication1
 			else if (MainData.EdDlgFlag == 2)
 			{
 				StartSchX = plcTask.LadderWnd.LadLineEnd;
-				StartSchY = 63;
+				StartSchY = 98;
 			}
 			else if (MainData.EdDlgFlag == 1)
 			{
@@ -2703,7 +2733,7 @@ namespace WindowsApplication1
 			else if (MainData.EdDlgFlag == 2)
 			{
 				StartSchX = plcTask.LadderWnd.LadLineEnd;
-				StartSchY = 63;
+				StartSchY = 98;
 			}
 			else if (MainData.EdDlgFlag == 1)
 			{
@@ -2735,7 +2765,7 @@ namespace WindowsApplication1
 			else if (MainData.EdDlgFlag == 2)
 			{
 				StartSchX = plcTask.LadderWnd.LadLineEnd;
-				StartSchY = 63;
+				StartSchY = 98;
 			}
 			else if (MainData.EdDlgFlag == 1)
 			{
@@ -2767,7 +2797,7 @@ namespace WindowsApplication1
 			else if (MainData.EdDlgFlag == 2)
 			{
 				StartSchX = plcTask.LadderWnd.LadLineEnd;
-				StartSchY = 63;
+				StartSchY = 98;
 			}
 			else if (MainData.EdDlgFlag == 1)
 			{

@@ -14,5 +14,16 @@ namespace WindowsApplication1
             string comment = (string)Comments[devType.ToUpper() + devNum];
             return comment == null ? "" : comment;
         }
+
+        /// <summary>
+        /// Sets the comment of a device; an empty comment deletes it.
+        /// </summary>
+        public void SetDeviceComment(string devType, int devNum, string comment)
+        {
+            if (string.IsNullOrEmpty(comment))
+                Comments.Remove(devType.ToUpper() + devNum);
+            else
+                Comments[devType.ToUpper() + devNum] = comment;
+        }
     }
 }
