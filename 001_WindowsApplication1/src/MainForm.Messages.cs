@@ -24,11 +24,15 @@ namespace WindowsApplication1
                     MainData.MsgList.Add(MessageText.GetAppUIMessage(id));
             }
             MessageUsers++;
-            Disposed += delegate
+            // Disposed comes again when a closed window is disposed: only the first counts.
+            EventHandler release = null;
+            release = delegate
             {
+                Disposed -= release;
                 if (--MessageUsers == 0)
                     MessageText.CloseDataBase();
             };
+            Disposed += release;
         }
     }
 }
