@@ -63,13 +63,7 @@ namespace WindowsApplication1.Tests
         {
             task.LadderWnd = new LadderForm();
             task.LadderWnd.plcTask = task;
-            int pt = 0;
-            foreach (string line in lines)
-            {
-                Assert.True(Assemble(line));
-                Array.Copy(MainData.CodeData, 0, task.EncodeData.PLCCode, pt, MainData.CodeLen);
-                pt += MainData.CodeLen;
-            }
+            TestUtil.PutCode(task, lines);
             MainData.EdDlgFlag = 2;
             MainData.FilePath = Path.Combine(Path.GetTempPath(), "CompilerTests.cwp");
             ConvertLadder converter = new ConvertLadder(null);

@@ -36,14 +36,7 @@ namespace WindowsApplication1.Tests
         {
             task.LadderWnd = new LadderForm();
             task.LadderWnd.plcTask = task;
-            int pt = 0;
-            foreach (string line in lines)
-            {
-                MainData.inputline = line;
-                Assert.True(CodeTransfer.InputCodeTest(task));
-                Array.Copy(MainData.CodeData, 0, task.EncodeData.PLCCode, pt, MainData.CodeLen);
-                pt += MainData.CodeLen;
-            }
+            TestUtil.PutCode(task, lines);
             MainData.EdDlgFlag = 2;
             MainData.FilePath = Path.Combine(Path.GetTempPath(), "LadderTests.cwp");
             ConvertLadder converter = new ConvertLadder(null);

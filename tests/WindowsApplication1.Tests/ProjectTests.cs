@@ -149,7 +149,7 @@ namespace WindowsApplication1.Tests
                 MainData.ProgramTitle = "Old";
                 MainData.FilePath = Path.Combine(dir, "old.cwp");
 
-                Click(form, "MmNew_Click");
+                TestUtil.Click(form, "MmNew_Click");
 
                 Assert.NotSame(task, form.GetActiveTask());
                 Assert.Equal("", MainData.ProgramTitle);
@@ -173,12 +173,6 @@ namespace WindowsApplication1.Tests
             RunDialog<LockForm>("MmPassWd_Click", "Password_Txt", "Lock_Ok", "pw1");
 
             Assert.Equal("pw1", MainData.ProjectSetting.PasswordString);
-        }
-
-        private static void Click(MainForm form, string handler)
-        {
-            typeof(MainForm).GetMethod(handler, BindingFlags.NonPublic | BindingFlags.Instance)
-                .Invoke(form, new object[] { null, EventArgs.Empty });
         }
 
         /// <summary>
@@ -205,7 +199,7 @@ namespace WindowsApplication1.Tests
                 };
                 form.Show();
                 timer.Start();
-                Click(form, handler);
+                TestUtil.Click(form, handler);
             }
             return shown;
         }

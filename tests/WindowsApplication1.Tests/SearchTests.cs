@@ -21,14 +21,7 @@ namespace WindowsApplication1.Tests
         public SearchTests()
         {
             task = form.GetActiveTask();
-            uint pt = 0;
-            foreach (string line in Program)
-            {
-                MainData.inputline = line;
-                Assert.True(CodeTransfer.InputCodeTest(task), line);
-                Array.Copy(MainData.CodeData, 0, task.EncodeData.PLCCode, pt, MainData.CodeLen);
-                pt += (uint)MainData.CodeLen;
-            }
+            TestUtil.PutCode(task, Program);
             form.Show();
             Call(form, "ShowProject");
         }

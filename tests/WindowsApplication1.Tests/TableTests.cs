@@ -46,13 +46,13 @@ namespace WindowsApplication1.Tests
             // No name yet: Save asks for one, then saves once.
             using (ModalAnswer modal = FileAnswer(path))
             {
-                Click("MmSave_Click");
+                TestUtil.Click(form, "MmSave_Click");
                 Assert.Equal(new[] { "Save file is compiled" }, modal.Seen);
             }
             Assert.False(view.ChangeFg);
             Invoke(view, "DevRegInit");
             using (FileAnswer(path + ".dvl"))
-                Click("MmOpen_Click");
+                TestUtil.Click(form, "MmOpen_Click");
 
             Assert.Equal(-2, Get<short[]>(view, "D_Reg")[1535]);
             Assert.Equal(65535, Get<ushort[]>(view, "C_Reg")[63]);
@@ -71,12 +71,12 @@ namespace WindowsApplication1.Tests
 
             using (ModalAnswer modal = FileAnswer(path))
             {
-                Click("MmSaveAs_Click");
+                TestUtil.Click(form, "MmSaveAs_Click");
                 Assert.Single(modal.Seen);
             }
             Invoke(view, "DevStateInit");
             using (FileAnswer(path))
-                Click("MmOpen_Click");
+                TestUtil.Click(form, "MmOpen_Click");
 
             for (int k = 0; k < names.Length; k++)
                 Assert.Equal(0x81 + k, Get<byte[]>(view, names[k])[k]);
@@ -269,7 +269,7 @@ namespace WindowsApplication1.Tests
 
         private T OpenTable<T>(string handler) where T : Form
         {
-            Click(handler);
+            TestUtil.Click(form, handler);
             Application.DoEvents();
             return Application.OpenForms.OfType<T>().Single();
         }
@@ -278,12 +278,6 @@ namespace WindowsApplication1.Tests
         {
             table.GetType().GetField("ChangeFg").SetValue(table, false);
             table.Close();
-        }
-
-        private void Click(string handler)
-        {
-            typeof(MainForm).GetMethod(handler, BindingFlags.NonPublic | BindingFlags.Instance)
-                .Invoke(form, new object[] { null, EventArgs.Empty });
         }
 
         private static T Get<T>(object obj, string name)

@@ -59,14 +59,7 @@ namespace WindowsApplication1.Tests
             using (new PlcStandIn())
             {
                 CPlcTask task = form.GetActiveTask();
-                int len = 0;
-                foreach (string line in new[] { "LD X0", "OUT Y0", "END" })
-                {
-                    MainData.inputline = line;
-                    Assert.True(CodeTransfer.InputCodeTest(task));
-                    Array.Copy(MainData.CodeData, 0, task.EncodeData.PLCCode, len, MainData.CodeLen);
-                    len += MainData.CodeLen;
-                }
+                int len = TestUtil.PutCode(task, "LD X0", "OUT Y0", "END");
                 byte[] code = task.EncodeData.PLCCode.Take(len).ToArray();
                 task.EncodeData.PTable[2] = 0x123456;
                 MainData.ProgramTitle = "Title";

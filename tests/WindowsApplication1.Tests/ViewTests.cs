@@ -50,25 +50,12 @@ namespace WindowsApplication1.Tests
         // Runs a menu handler; returns how many message boxes it showed (each is closed).
         private int Click(string handler)
         {
-            int boxes = 0;
-            using (Timer timer = new Timer())
+            using (ModalAnswer answer = new ModalAnswer(DialogResult.OK))
             {
-                timer.Interval = 50;
-                timer.Tick += (s, e) =>
-                {
-                    Form box = Application.OpenForms.Cast<Form>().FirstOrDefault(f => f.GetType().Name == "MessageBoxForm");
-                    if (box != null)
-                    {
-                        boxes++;
-                        box.Close();
-                    }
-                };
-                timer.Start();
-                typeof(MainForm).GetMethod(handler, BindingFlags.NonPublic | BindingFlags.Instance)
-                    .Invoke(form, new object[] { null, EventArgs.Empty });
+                TestUtil.Click(form, handler);
+                Application.DoEvents();
+                return answer.Seen.Count;
             }
-            Application.DoEvents();
-            return boxes;
         }
 
         // Puts the code of the lines into the active task and shows it as TransferDlg does
@@ -76,14 +63,7 @@ namespace WindowsApplication1.Tests
         private LadderForm CodeShown(params string[] lines)
         {
             CPlcTask task = form.GetActiveTask();
-            uint pt = 0;
-            foreach (string line in lines)
-            {
-                MainData.inputline = line;
-                Assert.True(CodeTransfer.InputCodeTest(task));
-                Array.Copy(MainData.CodeData, 0, task.EncodeData.PLCCode, pt, MainData.CodeLen);
-                pt += (uint)MainData.CodeLen;
-            }
+            TestUtil.PutCode(task, lines);
             ConvertLadder convert = new ConvertLadder(form);
             convert.PlcTask = task;
             convert.code_to_ladder();

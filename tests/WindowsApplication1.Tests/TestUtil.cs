@@ -1,0 +1,38 @@
+using System;
+using System.Reflection;
+using Xunit;
+
+namespace WindowsApplication1.Tests
+{
+    /// <summary>
+    /// What several tests do the same way: code put into a task, a main-window command run.
+    /// </summary>
+    internal static class TestUtil
+    {
+        /// <summary>
+        /// Assembles the lines one after the other into the task's code from its start; returns
+        /// the code's length.
+        /// </summary>
+        public static int PutCode(CPlcTask task, params string[] lines)
+        {
+            int pt = 0;
+            foreach (string line in lines)
+            {
+                MainData.inputline = line;
+                Assert.True(CodeTransfer.InputCodeTest(task), line);
+                Array.Copy(MainData.CodeData, 0, task.EncodeData.PLCCode, pt, MainData.CodeLen);
+                pt += MainData.CodeLen;
+            }
+            return pt;
+        }
+
+        /// <summary>
+        /// Runs the main window's handler of a menu command or toolbar button.
+        /// </summary>
+        public static void Click(MainForm form, string handler)
+        {
+            typeof(MainForm).GetMethod(handler, BindingFlags.NonPublic | BindingFlags.Instance)
+                .Invoke(form, new object[] { null, EventArgs.Empty });
+        }
+    }
+}
