@@ -40,6 +40,23 @@ namespace WindowsApplication1.Tests
         }
 
         [Fact]
+        public void RoutineIdsAndTaskNamesReachTheirTasks()
+        {
+            CSubRoutineTask sub = new CSubRoutineTask();
+            CMotionRoutineTask motion = new CMotionRoutineTask();
+            Assert.True(MainForm.TaskMgr.AddTask(sub, TASK_TYPE.SUBROUTINE_TASK, "Sub"));
+            Assert.True(MainForm.TaskMgr.AddTask(motion, TASK_TYPE.MOTIONROUTINE_TASK, "Motion"));
+            string path = WriteFile("SubRoutineID=" + sub.ID + ",Filling", "MotionRoutineID=" + motion.ID + ",Homing",
+                "Section=TaskInfo", "TaskTypeName=" + (int)TASK_TYPE.SUBROUTINE_TASK + ",Filling", "EncyptedGroup=3", "C_ID=2", "EndSection");
+
+            Assert.Equal(RETURN_READ_FILE.ERR_SUCCESS, new FilePRJ().Open(path));
+            Assert.Equal("Filling", sub.TaskName);
+            Assert.Equal("Homing", motion.TaskName);
+            Assert.Equal(3, sub.EncyptedGroup);
+            Assert.True(sub.CallList.ContainsKey(2));
+        }
+
+        [Fact]
         public void SaveThenOpenGivesTheSameProject()
         {
             MainData.ProgramTitle = "Line 2";
