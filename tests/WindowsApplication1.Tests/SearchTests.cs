@@ -149,6 +149,11 @@ namespace WindowsApplication1.Tests
                 new[] { Cell(0, 13), Cell(0, 14), Cell(1, 11), Cell(1, 12), Cell(1, 13), Cell(1, 14) });
             Assert.Equal("speed", MainData.DeviceCommentTable.GetDeviceComment("D", 12));
             Assert.Equal("", MainData.DeviceCommentTable.GetDeviceComment("D", 10));
+
+            // The changed ladder converts to the changed code.
+            using (new ModalAnswer(DialogResult.OK))
+                TestUtil.Click(form, "MmConvert_Click");
+            Assert.Equal(new[] { "LD X0", "AND X1", "MOV D12 D1", "LD X1", "AND X10", "ADD D12 D12 D20", "END" }, Lines());
         }
 
         [Fact]
