@@ -159,7 +159,7 @@ namespace WindowsApplication1
 				for (i = 0; i < (int)MainData.DevMonipt; i++)
 				{
 					Array.Copy(MainData.DevMoniDisp[i],getdev,6);
-					devstr = new string(getdev);
+					devstr = new string(getdev).TrimEnd('\0');
 					devnum = Convert.ToInt32(devstr.Remove(0,1));
 
 					DevGrid[0, i].Value = devstr;
@@ -337,7 +337,7 @@ namespace WindowsApplication1
 					#region T/C's value indication
 					if (getstr[0] == 'T' || getstr[0] == 'C')
 					{
-						string getstr1 = (string)DevGrid[3, i].Value;
+						string getstr1 = (string)DevGrid[3, i].Value ?? "";
 						// After a previous refresh the set value reads like "D12 (K100)". The text
 						// from the space before "(" onward is cut off to get "D12" back before the
 						// register is read again.
@@ -399,14 +399,14 @@ namespace WindowsApplication1
 								else if (MainData.DevMoniDisp[i][7] == Dig_Hex)
 								{
 									string nustr = "";
-									DigTest.NToString(ref nustr, 4, getdata.sintnum[0], 0x10);
+									DigTest.NToString(ref nustr, 4, getdata.usintnum[0], 0x10);
 									nustr = "H" + nustr.ToUpper();
 									DevGrid[3, i].Value = getstr1 + " (" + nustr + ")";
 								}
 								else if (MainData.DevMoniDisp[i][7] == Dig_Bin)
 								{
 									string nustr = "";
-									DigTest.NToString(ref nustr, 16, getdata.sintnum[0], 0x02);
+									DigTest.NToString(ref nustr, 16, getdata.usintnum[0], 0x02);
 									nustr = "B" + nustr.ToUpper();
 									DevGrid[3, i].Value = getstr1 + " (" + nustr + ")";
 								}
@@ -572,27 +572,26 @@ namespace WindowsApplication1
 				}
 				cmdnm = CodeTransfer.Dll_CmdIndexCatchFromCode(unionsame.usintnum[0]);
 				MainData.CodeLen = CodeTransfer.Dll_GetCommandCodeLen(cmdnm);
-				byte wide = (byte)CodeTransfer.Dll_GetCmdWideFromCmdIndex(MainData.CmdIndex);
+				byte wide = (byte)CodeTransfer.Dll_GetCmdWideFromCmdIndex(cmdnm);
 				MainData.bits32 = (byte)(wide & 0x10);
 				// The whole instruction, CodeLen bytes long, is copied into CodeData before its
 				// bytes are compared below.
 				Array.Copy(procode, dispendpt, MainData.CodeData, 0, MainData.CodeLen);
 
 				// Scans for the first instruction whose byte 1 is 217-218 for a timer or 219-222
-				// for a counter, and whose byte 0 equals this device's number. Only that first
-				// match sets the value shown.
-				if (((MainData.CodeData[1] >= 217 && MainData.CodeData[1] <= 218) && (getstr[0] == 'T') && (devnum == MainData.CodeData[0]))
-					|| ((MainData.CodeData[1] >= 219 && MainData.CodeData[1] <= 222) && (getstr[0] == 'C') && (devnum == MainData.CodeData[0])))
+				// for a counter, and whose word at byte 2 equals this device's number. Only that
+				// first match sets the value shown.
+				if (((MainData.CodeData[1] >= 217 && MainData.CodeData[1] <= 218) && (getstr[0] == 'T') && (devnum == BitConverter.ToUInt16(MainData.CodeData, 2)))
+					|| ((MainData.CodeData[1] >= 219 && MainData.CodeData[1] <= 222) && (getstr[0] == 'C') && (devnum == BitConverter.ToUInt16(MainData.CodeData, 2))))
 				{
 					#region Word
 					// Opcodes 218, 220 and 222, at an odd offset from 217, carry the set value as
 					// a data register instead of a constant.
 					if ((MainData.CodeData[1] - 217) % 2 == 1)
 					{
-						// The register number is ((byte2 - 12) / 4) * 256 + byte3. For example,
-						// byte2 = 16 and byte3 = 5 give D261. The register is also added to the
-						// monitor list so its live value can be shown beside it.
-						defvalstr = "D" + Convert.ToString((((MainData.CodeData[2] - 12) / 4)) * 256 + MainData.CodeData[3]);
+						// The register number is the word at byte 4. The register is also added to
+						// the monitor list so its live value can be shown beside it.
+						defvalstr = "D" + Convert.ToString(BitConverter.ToUInt16(MainData.CodeData, 4));
 
 						DevGrid[3, i].Value = defvalstr;
 						MainF.TransData.MonitorDeviceList.Add(defvalstr);
@@ -602,14 +601,14 @@ namespace WindowsApplication1
 					#region DWord or Setval
 					else
 					{
-						// A 4-byte constant is taken from bytes 2-5 in order. Any other constant
-						// is 2 bytes, with bytes 2 and 3 placed in swapped order.
-						if (MainData.CodeData[0] == 221)
+						// A 32-bit counter's constant is taken from bytes 4-7 in order, low word
+						// first. Any other constant is the word at byte 4.
+						if (MainData.CodeData[1] == 221)
 						{
-							unionsame.chnum[0] = MainData.CodeData[2];
-							unionsame.chnum[1] = MainData.CodeData[3];
-							unionsame.chnum[2] = MainData.CodeData[4];
-							unionsame.chnum[3] = MainData.CodeData[5];
+							unionsame.chnum[0] = MainData.CodeData[4];
+							unionsame.chnum[1] = MainData.CodeData[5];
+							unionsame.chnum[2] = MainData.CodeData[6];
+							unionsame.chnum[3] = MainData.CodeData[7];
 							if (MainData.DevMoniDisp[i][7] == Dig_Deci)
 							{
 								DevGrid[3, i].Value = unionsame.intnum[0].ToString();
@@ -631,8 +630,8 @@ namespace WindowsApplication1
 						}
 						else
 						{
-							unionsame.chnum[0] = MainData.CodeData[3];
-							unionsame.chnum[1] = MainData.CodeData[2];
+							unionsame.chnum[0] = MainData.CodeData[4];
+							unionsame.chnum[1] = MainData.CodeData[5];
 							if (MainData.DevMoniDisp[i][7] == Dig_Deci)
 							{
 								defvalstr = unionsame.sintnum[0].ToString();
@@ -642,14 +641,14 @@ namespace WindowsApplication1
 							else if (MainData.DevMoniDisp[i][7] == Dig_Hex)
 							{
 								defvalstr = "";
-								DigTest.NToString(ref defvalstr, 4, unionsame.sintnum[0], 0x10);
+								DigTest.NToString(ref defvalstr, 4, unionsame.usintnum[0], 0x10);
 								defvalstr = "H" + defvalstr.ToUpper();
 								DevGrid[3, i].Value = defvalstr;
 							}
 							else if (MainData.DevMoniDisp[i][7] == Dig_Bin)
 							{
 								defvalstr = "";
-								DigTest.NToString(ref defvalstr, 16, unionsame.sintnum[0], 0x02);
+								DigTest.NToString(ref defvalstr, 16, unionsame.usintnum[0], 0x02);
 								DevGrid[3, i].Value = "B" + defvalstr;
 							}
 						}
@@ -680,7 +679,7 @@ namespace WindowsApplication1
                     }
                     MoniInput.DevInput.Clear();
                     MoniInput.DevNumber.Value = 1;
-                    MoniInput.DevInput.Text = e.KeyData.ToString();
+                    MoniInput.DevInput.Text = ((char)e.KeyValue).ToString();
                     MoniInput.ShowDialog();
                     
                 }
@@ -1289,7 +1288,7 @@ namespace WindowsApplication1
 			}
 			#endregion
 
-			if (((string)DevGrid[0, DevGrid.CurrentCell.RowIndex].Value == "") && (DevGrid.SelectedCells.Count <= 1))
+			if (string.IsNullOrEmpty((string)DevGrid[0, DevGrid.CurrentCell.RowIndex].Value) && (DevGrid.SelectedCells.Count <= 1))
 			{
 				return;
 			}
@@ -1304,6 +1303,7 @@ namespace WindowsApplication1
 				}
 			}
 
+			int removed = 0;
 			for(int i=0;i<selarray.Count;i++)
 			{
 				DataGridViewRow row = selarray[i] as DataGridViewRow;
@@ -1314,13 +1314,14 @@ namespace WindowsApplication1
 					if (row.Index != MainData.DevMoniDisp.Length - 1)
 					{
 						Array.Copy(MainData.DevMoniDisp, row.Index + 1, MainData.DevMoniDisp, row.Index, MainData.DevMoniDisp.Length - row.Index - 1);
-						Array.Clear(MainData.DevMoniDisp[MainData.DevMoniDisp.Length - 1], 0, 8);
+						MainData.DevMoniDisp[MainData.DevMoniDisp.Length - 1] = new char[8];
 					}
 					else
 					{
 						Array.Clear(MainData.DevMoniDisp[MainData.DevMoniDisp.Length - 1], 0, 8);
 					}
 					DevGrid.Rows.Remove(row);
+					removed++;
 				}
 			}
 
@@ -1329,7 +1330,7 @@ namespace WindowsApplication1
 				DevGrid.Rows.Add();
 			}
 			
-			MainData.DevMonipt -= (uint)selarray.Count;	//Number of Pointer - 1
+			MainData.DevMonipt -= (uint)removed;	//Number of Pointer - 1
 			if (MainData.DeviceMonitorFlag == true)
 			{
 				MainF.TransData.DevStateList.Clear();
@@ -1399,88 +1400,33 @@ namespace WindowsApplication1
 			#endregion
 		}
 
-		private void PopPaste_Click(object sender, EventArgs e)
+		public void PopPaste_Click(object sender, EventArgs e)
 		{
             int i;
+            if (CopyBlkList.Count == 0)
+            {
+                return;
+            }
             if (MainData.InsertMode == true)
             {
-                int j;
                 if (MainData.DevMonipt + CopyBlkList.Count > 256)
                 {
                     MessageBox.Show(MessageText.GetNormalMessage(17));
-                    int endptr = 0;
-
-                    // Insert mode moves existing entries down by CopyBlkList.Count. It starts from
-                    // the last entry and steps back, so each entry is read before the paste target
-                    // overwrites it.
-                    for (int rowm = DevGrid.RowCount - DevGrid.CurrentCell.RowIndex; rowm > 0; rowm--)
-                    {
-                        if ((CopyBlkList.Count + endptr + MainData.DevMonipt) <= 256)
-                        {
-                            Array.Copy(MainData.DevMoniDisp[MainData.DevMonipt + endptr],
-                                            MainData.DevMoniDisp[CopyBlkList.Count + MainData.DevMonipt + endptr], 8);
-                            for (j = 0; j < 7; j++)
-                            {
-                                DevGrid[j, CopyBlkList.Count + (int)MainData.DevMonipt + endptr].Value
-                                    = DevGrid[j, (int)MainData.DevMonipt + endptr].Value;
-                                DevGrid[j, CopyBlkList.Count + (int)MainData.DevMonipt + endptr].Style
-                                    = DevGrid[j, (int)MainData.DevMonipt + endptr].Style;
-
-                            }
-                        }
-
-                        endptr--;
-                    }
-                    DevGrid.RowCount = 257;
                 }
-                else
+                int endptr = 0;
+
+                // Insert mode moves existing entries down by CopyBlkList.Count. It starts from
+                // the last entry and steps back, so each entry is read before the paste target
+                // overwrites it. Entries moved past the 256th are dropped.
+                for (int rowm = DevGrid.RowCount - DevGrid.CurrentCell.RowIndex; rowm > 0; rowm--)
                 {
-                    int endptr = 0;
-
-                    for (int rowm = DevGrid.RowCount - DevGrid.CurrentCell.RowIndex; rowm > 0; rowm--)
+                    if ((CopyBlkList.Count + endptr + MainData.DevMonipt) < 256)
                     {
-
-                        if (MainData.DevMonipt >= 256)
-                        {
-                            if ((CopyBlkList.Count + MainData.DevMonipt) <= 256)
-                            {
-                                Array.Copy(MainData.DevMoniDisp[MainData.DevMonipt + endptr],
-                                                MainData.DevMoniDisp[CopyBlkList.Count + MainData.DevMonipt + endptr], 8);
-
-                                for (j = 0; j < 7; j++)
-                                {
-                                    DevGrid[j, CopyBlkList.Count + (int)MainData.DevMonipt + endptr].Value
-                                        = DevGrid[j, (int)MainData.DevMonipt + endptr].Value;
-                                    DevGrid[j, CopyBlkList.Count + (int)MainData.DevMonipt + endptr].Style
-                                        = DevGrid[j, (int)MainData.DevMonipt + endptr].Style;
-                                }
-                            }
-                        }
-                        else
-                        {
-                            Array.Copy(MainData.DevMoniDisp[MainData.DevMonipt + endptr],
-                                            MainData.DevMoniDisp[CopyBlkList.Count + MainData.DevMonipt + endptr], 8);
-
-
-                            for (j = 0; j < 7; j++)
-                            {
-                                DevGrid[j, CopyBlkList.Count + (int)MainData.DevMonipt + endptr].Value
-                                    = DevGrid[j, (int)MainData.DevMonipt + endptr].Value;
-                                DevGrid[j, CopyBlkList.Count + (int)MainData.DevMonipt + endptr].Style
-                                    = DevGrid[j, (int)MainData.DevMonipt + endptr].Style;
-                            }
-                        }
-
-                        endptr--;
+                        Array.Copy(MainData.DevMoniDisp[MainData.DevMonipt + endptr],
+                                        MainData.DevMoniDisp[CopyBlkList.Count + MainData.DevMonipt + endptr], 8);
                     }
-                    if ((DevGrid.RowCount + CopyBlkList.Count) >= 256)
-                    {
-                        DevGrid.RowCount = 257;
-                    }
-                    else
-                    {
-                        DevGrid.RowCount += CopyBlkList.Count;
-                    }
+
+                    endptr--;
                 }
             }
             else
@@ -1504,14 +1450,25 @@ namespace WindowsApplication1
 
             }
 
-            if ((MainData.DevMonipt + CopyBlkList.Count) > 256)
+            if (MainData.InsertMode == false)
             {
-                MainData.DevMonipt = 257;
+                // Overwrite mode adds only the entries pasted past the last one.
+                MainData.DevMonipt = (uint)Math.Max(MainData.DevMonipt, DevGrid.CurrentCell.RowIndex + CopyBlkList.Count);
+            }
+            else if ((MainData.DevMonipt + CopyBlkList.Count) > 256)
+            {
+                MainData.DevMonipt = 256;
             }
             else
             {
                 MainData.DevMonipt += (uint)CopyBlkList.Count;      //Number of Pointer + the number of Copyblklist
             }
+            // The grid shows the list again from the paste target on.
+            if (MoniInput == null)
+            {
+                MoniInput = new DevMoniInput(this);
+            }
+            MoniInput.RowsShow(DevGrid.CurrentCell.RowIndex);
 
             if (MainData.DeviceMonitorFlag == true)
             {

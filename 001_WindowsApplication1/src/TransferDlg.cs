@@ -1084,6 +1084,7 @@ namespace WindowsApplication1
         public void MonitorDeviceAdd()
         {
             this.MonitorDeviceList.Clear();
+            this.SendPt = 0;
             if (MainData.MonitorFlag && (this.MainF.GetActiveLDB() != null))
             {
                 this.MainF.GetActiveLDB().MonitorDeviceAdd();
