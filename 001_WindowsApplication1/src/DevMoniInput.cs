@@ -51,6 +51,8 @@ namespace WindowsApplication1
             this.DevInput.Size = new Size(90, 22);
             this.DevInput.CharacterCasing = CharacterCasing.Upper;
             this.DevInput.TabIndex = 0;
+            this.DevInput.Enter += new EventHandler(this.DevInput_Enter);
+            base.FormClosed += new FormClosedEventHandler(this.DevMoniInput_FormClosed);
             this.label2.AutoSize = true;
             this.label2.Location = new Point(12, 45);
             this.label2.Text = "Count";
@@ -85,7 +87,6 @@ namespace WindowsApplication1
             base.ShowInTaskbar = false;
             base.StartPosition = FormStartPosition.CenterParent;
             this.Text = "Device";
-            base.Activated += new EventHandler(this.DevMoniInput_Activated);
             base.ResumeLayout(false);
             base.PerformLayout();
         }
@@ -122,11 +123,20 @@ namespace WindowsApplication1
             dlg.Controls.Add(width);
         }
 
-        private void DevMoniInput_Activated(object sender, EventArgs e)
+        private void DevInput_Enter(object sender, EventArgs e)
         {
             // A dialog opened by a key press carries that key; typing goes on after it.
-            this.DevInput.Focus();
-            this.DevInput.SelectionStart = this.DevInput.Text.Length;
+            this.BeginInvoke(new Action(() => this.DevInput.Select(this.DevInput.Text.Length, 0)));
+        }
+
+        private void DevMoniInput_FormClosed(object sender, FormClosedEventArgs e)
+        {
+            // The list takes the keys again once the dialog is gone.
+            this.MoniDlg.BeginInvoke(new Action(() =>
+            {
+                this.MoniDlg.Activate();
+                this.MoniDlg.DevGrid.Focus();
+            }));
         }
 
         /// <summary>

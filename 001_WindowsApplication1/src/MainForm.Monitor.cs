@@ -146,11 +146,11 @@ namespace WindowsApplication1
             {
                 return true;
             }
-            resumeTransferType = -1;
             if (!MonitorLinkFree())
             {
                 return false;
             }
+            resumeTransferType = -1;
             if (TransData.CommunicationType == 1)
             {
                 resumeTransferType = TransData.TransferType;
@@ -227,12 +227,10 @@ namespace WindowsApplication1
         }
 
         /// <summary>
-        /// Records the device monitor's place and size in AppSettings (DevMntLast*); a maximized or
-        /// minimized window is first brought back to its normal place and size, which are kept.
+        /// Records the device monitor's place and size in AppSettings (DevMntLast*).
         /// </summary>
         public void WindowSizeRecord(Form f)
         {
-            f.WindowState = FormWindowState.Normal;
             AppSettings.Settings.Default.DevMntLastPosition = f.Location;
             AppSettings.Settings.Default.DevMntLastSize = f.ClientSize;
         }
