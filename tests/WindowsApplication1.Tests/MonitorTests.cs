@@ -32,6 +32,92 @@ namespace WindowsApplication1.Tests
                 dlg.DevGrid[0, row].Selected = true;
         }
 
+        // Pumps the window events until the condition holds (or 20 s have gone).
+        private static void Until(Func<bool> done)
+        {
+            DateTime end = DateTime.Now.AddSeconds(20);
+            while (!done() && DateTime.Now < end)
+            {
+                Application.DoEvents();
+                System.Threading.Thread.Sleep(10);
+            }
+            Assert.True(done());
+        }
+
+        // Adds a device to the monitor list on its blank row: its first letter typed into the
+        // list opens the input dialog, where the rest is typed.
+        private static void Add(DevMoniDlg dlg, string name, bool bits32)
+        {
+            dlg.DevGrid.CurrentCell = dlg.DevGrid[0, (int)MainData.DevMonipt];
+            using (new ModalAnswer((window, text) =>
+            {
+                DevMoniInput input = (DevMoniInput)window;
+                input.DevInput.Text += name.Substring(1);
+                input.raBn32.Checked = bits32;
+                OK(input);
+                return DialogResult.None;
+            }))
+            {
+                KeyDown(dlg, (Keys)name[0]);
+            }
+        }
+
+        // OK pressed after the answer, so that a message it shows is answered too.
+        private static void OK(Form dialog)
+        {
+            dialog.BeginInvoke(new Action(((IButtonControl)dialog.AcceptButton).PerformClick));
+        }
+
+        private static void KeyDown(DevMoniDlg dlg, Keys key)
+        {
+            typeof(DevMoniDlg).GetMethod("DevGrid_KeyDown", BindingFlags.Instance | BindingFlags.NonPublic)
+                .Invoke(dlg, new object[] { null, new KeyEventArgs(key) });
+        }
+
+        // The device monitor opened with M5, D100, D200 (32 bits), M7, T3, C5 and C70.
+        private static MainForm Listed()
+        {
+            SetList();
+            MainForm form = new MainForm();
+            form.Show();
+            Click(form, "MmDevMonitor");
+            Add(form.DevMont, "M5", false);
+            Add(form.DevMont, "D100", false);
+            Add(form.DevMont, "D200", true);
+            Add(form.DevMont, "M7", false);
+            Add(form.DevMont, "T3", false);
+            Add(form.DevMont, "C5", false);
+            Add(form.DevMont, "C70", false);
+            return form;
+        }
+
+        // A current value typed into the list.
+        private static void Edit(DevMoniDlg dlg, int row, string value)
+        {
+            dlg.DevGrid[4, row].Value = value;
+            typeof(DevMoniDlg).GetMethod("DevGrid_CellEndEdit", BindingFlags.Instance | BindingFlags.NonPublic)
+                .Invoke(dlg, new object[] { null, new DataGridViewCellEventArgs(4, row) });
+        }
+
+        // The active task's code, assembled from instruction-list lines.
+        private static void Program(MainForm form, params string[] lines)
+        {
+            CPlcTask task = form.GetActiveTask();
+            int at = 0;
+            foreach (string line in lines)
+            {
+                MainData.inputline = line;
+                Assert.True(CodeTransfer.InputCodeTest(task));
+                Array.Copy(MainData.CodeData, 0, task.EncodeData.PLCCode, at, MainData.CodeLen);
+                at += MainData.CodeLen;
+            }
+        }
+
+        private static string Cell(MainForm form, int col, int row)
+        {
+            return (string)form.DevMont.DevGrid[col, row].Value;
+        }
+
         private static void SetList(params string[] names)
         {
             for (int i = 0; i < 256; i++)
@@ -54,6 +140,104 @@ namespace WindowsApplication1.Tests
                 .Select(i => (string)dlg.DevGrid[0, i].Value).Where(s => !string.IsNullOrEmpty(s)).ToArray();
             Assert.Equal(kept, shown);
             return shown;
+        }
+
+        [Fact]
+        public void MonitorShowsThePlcValues()
+        {
+            MainForm form = Listed();
+            // The set values of T3, C5 and C70 come from the program.
+            Program(form, "TMR T3 K100", "CNT C5 D10", "DCNT C70 K100000");
+            using (new PlcStandIn("M5=1", "D100=1234", "D200=0x5678", "D201=0x1234", "D10=7"))
+            using (ModalAnswer modal = new ModalAnswer(DialogResult.No))
+            {
+                form.BnMonitorDev.PerformClick();
+                Until(() => Cell(form, 4, 2) == "305419896" && Cell(form, 3, 5) == "D10 (K7)");
+                Assert.Equal("On", Cell(form, 2, 0));
+                Assert.Equal("1234", Cell(form, 4, 1));
+                Assert.Equal("Off", Cell(form, 2, 3));
+                Assert.Equal("100", Cell(form, 3, 4));
+                Assert.Equal("100000", Cell(form, 3, 6));
+                form.BnMonitorDev.PerformClick();
+                Assert.False(form.TransData.SeriPort.IsOpen);
+                Assert.Empty(modal.Seen);
+            }
+            form.Dispose();
+        }
+
+        [Fact]
+        public void ValuesAndBitsSetShowInTheMonitor()
+        {
+            MainForm form = Listed();
+            DevMoniDlg dlg = form.DevMont;
+            using (new PlcStandIn("M5=1"))
+            using (ModalAnswer modal = new ModalAnswer(DialogResult.No))
+            {
+                form.BnMonitorDev.PerformClick();
+                Until(() => Cell(form, 2, 0) == "On");
+
+                // Current values edited in the list; D200 as 32 bits, the low word in D200.
+                Edit(dlg, 1, "-2");
+                Edit(dlg, 2, "305419896");
+                Until(() => Cell(form, 4, 1) == "65534" && Cell(form, 4, 2) == "305419896");
+                // M5 off; a rising pulse on M7 is Off then On, one after the other.
+                Select(dlg, 0);
+                Pop(dlg, "PopOFF_Click");
+                Select(dlg, 3);
+                Pop(dlg, "PopPulseUp_Click");
+                Until(() => Cell(form, 2, 0) == "Off" && Cell(form, 2, 3) == "On");
+                form.BnMonitorDev.PerformClick();
+                Assert.Empty(modal.Seen);
+            }
+            form.Dispose();
+        }
+
+        [Fact]
+        public void LadderMonitorReadsTheLadderDevices()
+        {
+            MainForm form = new MainForm();
+            form.Show();
+            Program(form, "LD M5", "OUT Y0", "END");
+            MainData.FilePath = "";
+            form.OpenProject();
+            using (new PlcStandIn("M5=1"))
+            using (ModalAnswer modal = new ModalAnswer(DialogResult.No))
+            {
+                form.BnMonitorLad.PerformClick();
+                Until(() => form.TransData.BitStateReturn("M5"));
+                Assert.False(form.TransData.BitStateReturn("Y0"));
+                form.BnMonitorLad.PerformClick();
+                Assert.False(MainData.MonitorFlag);
+                Assert.False(form.TransData.SeriPort.IsOpen);
+                Assert.Empty(modal.Seen);
+            }
+            form.Dispose();
+        }
+
+        [Fact]
+        public void RejectedDeviceNameShowsTheMessage()
+        {
+            SetList();
+            MainForm form = new MainForm();
+            form.Show();
+            Click(form, "MmDevMonitor");
+            bool typed = false;
+            using (ModalAnswer modal = new ModalAnswer((window, text) =>
+            {
+                DevMoniInput input = window as DevMoniInput;
+                if (input == null || typed)
+                    return DialogResult.Cancel;
+                typed = true;
+                input.DevInput.Text = "D99999";
+                OK(input);
+                return DialogResult.None;
+            }))
+            {
+                KeyDown(form.DevMont, Keys.D);
+                Assert.Contains(MessageText.GetNormalMessage(18), modal.Seen);
+            }
+            Assert.Equal(0u, MainData.DevMonipt);
+            form.Dispose();
         }
 
         [Fact]
