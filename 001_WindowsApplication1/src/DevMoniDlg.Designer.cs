@@ -10,6 +10,10 @@ namespace WindowsApplication1
 			{
 				components.Dispose();
 			}
+			if (disposing && MoniInput != null && !MoniInput.IsDisposed)
+			{
+				MoniInput.Dispose();
+			}
 			base.Dispose(disposing);
 		}
 

@@ -1485,14 +1485,6 @@ namespace WindowsApplication1
         {
             this.Invalidate(); //Re-display
         }
-        ~DevMoniDlg()
-        {
-            if (MoniInput != null && !MoniInput.IsDisposed)
-            {
-                MoniInput.Dispose();
-            }
-
-        }
 
         private void DevGrid_EditingControlShowing(object sender, DataGridViewEditingControlShowingEventArgs e)
         {
