@@ -143,9 +143,9 @@ namespace WindowsApplication1
         {
             cu_x = (mem_y / 7 + 1) * whorzlen - HorizontalScrollBar.Value;
             cu_y = mem_x * wvertlen - VerticalScrollBar.Value;
-            // The rows on screen changed, so the monitor polls their devices.
+            // The rows on screen changed, so the monitor restarts with their devices.
             if (MainData.MonitorFlag && MdiParent is MainForm && ((MainForm)MdiParent).TransData != null)
-                ((MainForm)MdiParent).TransData.MonitorDeviceAdd();
+                ((MainForm)MdiParent).MonitorRestart();
             Invalidate();
         }
 

@@ -42,8 +42,8 @@ static unsigned short val[0x1000];
 static unsigned char bit[0x2400];
 static unsigned short bit_table[TABLE], val_table[TABLE];
 
-/* Register tables by DataType (5 T, 7 C, 8 D) and bit tables (0 X, 1 Y, 2 M, 3 A, 4 T, 6 C). */
-static const int reg_base[9] = { -1, -1, -1, -1, -1, 0x130, -1, 0x235, 0x295 };
+/* Register tables by DataType (5 T, 7 C, 8 D, 9 V and Z in turn) and bit tables (0 X, 1 Y, 2 M, 3 A, 4 T, 6 C). */
+static const int reg_base[10] = { -1, -1, -1, -1, -1, 0x130, -1, 0x235, 0x295, 0x895 };
 static const int bit_base[7] = { 0, 0x200, 0x400, 0x1000, 0x1200, -1, 0x2300 };
 
 static int getbit(unsigned a) { return a < sizeof bit ? bit[a] : 0; }
@@ -164,7 +164,7 @@ static void frame(int fd, const unsigned char *b)
         w = data[2 * i] << 8 | data[2 * i + 1];
         if (cmd == 0x1002 || cmd == 0x1005 || cmd == 0x1006)
             w = 0;
-        if (cmd == 0x1005 && type < 9 && reg_base[type] >= 0)
+        if (cmd == 0x1005 && type < 10 && reg_base[type] >= 0)
             w = getval(reg_base[type] + p1 + i);
         else if (cmd == 0x1005 && type < 7 && bit_base[type] >= 0)
             w = bit_word(bit_base[type], NULL, p1 + i);
@@ -172,7 +172,7 @@ static void frame(int fd, const unsigned char *b)
             w = bit_word(0, bit_table, p1 + i);
         else if (cmd == 0x1006 && type == 2)
             w = p1 + i < TABLE ? getval(val_table[p1 + i]) : 0;
-        else if (cmd == 0x2009 && type < 9 && reg_base[type] >= 0)
+        else if (cmd == 0x2009 && type < 10 && reg_base[type] >= 0)
             setval(reg_base[type] + p1 + i, w);
         else if (cmd == 0x2009 && type < 7 && bit_base[type] >= 0)
             for (unsigned bt = 0; bt < 16; bt++)
