@@ -710,6 +710,16 @@ namespace WindowsApplication1
 					MainF.StaBar.Items[1].Text = MainData.MsgList[29].ToString();
 				}
 			}
+			// Mono does not take the shortcut keys of the list's menu (given after its items were
+			// added), so Delete and Copy come here.
+			else if (e.KeyData == Keys.Delete)
+			{
+				PopDel_Click(sender, e);
+			}
+			else if (e.KeyData == (Keys.Control | Keys.C))
+			{
+				PopCopy_Click(sender, e);
+			}
 		}
 
 		private void DevGrid_KeyUp(object sender, KeyEventArgs e)

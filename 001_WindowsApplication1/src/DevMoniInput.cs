@@ -52,6 +52,7 @@ namespace WindowsApplication1
             this.DevInput.CharacterCasing = CharacterCasing.Upper;
             this.DevInput.TabIndex = 0;
             this.DevInput.Enter += new EventHandler(this.DevInput_Enter);
+            base.VisibleChanged += new EventHandler(this.DevInput_Enter);
             base.FormClosed += new FormClosedEventHandler(this.DevMoniInput_FormClosed);
             this.label2.AutoSize = true;
             this.label2.Location = new Point(12, 45);
@@ -125,8 +126,13 @@ namespace WindowsApplication1
 
         private void DevInput_Enter(object sender, EventArgs e)
         {
-            // A dialog opened by a key press carries that key; typing goes on after it.
-            this.BeginInvoke(new Action(() => this.DevInput.Select(this.DevInput.Text.Length, 0)));
+            // A dialog opened by a key press carries that key; typing goes on after it in the name,
+            // whichever field had the focus when the dialog was last closed.
+            this.BeginInvoke(new Action(() =>
+            {
+                this.DevInput.Focus();
+                this.DevInput.Select(this.DevInput.Text.Length, 0);
+            }));
         }
 
         private void DevMoniInput_FormClosed(object sender, FormClosedEventArgs e)

@@ -45,21 +45,26 @@ namespace WindowsApplication1.Tests
         }
 
         // Adds a device to the monitor list on its blank row: its first letter typed into the
-        // list opens the input dialog, where the rest is typed.
+        // list opens the input dialog, where the rest is typed: the name has the keys, also when
+        // the dialog was left from the count.
         private static void Add(DevMoniDlg dlg, string name, bool bits32)
         {
             dlg.DevGrid.CurrentCell = dlg.DevGrid[0, (int)MainData.DevMonipt];
+            bool typed = false;
             using (new ModalAnswer((window, text) =>
             {
                 DevMoniInput input = (DevMoniInput)window;
+                typed = input.DevInput.Focused;
                 input.DevInput.Text += name.Substring(1);
                 input.raBn32.Checked = bits32;
+                input.DevNumber.Focus();
                 OK(input);
                 return DialogResult.None;
             }))
             {
                 KeyDown(dlg, (Keys)name[0]);
             }
+            Assert.True(typed);
         }
 
         // OK pressed after the answer, so that a message it shows is answered too.
@@ -253,11 +258,11 @@ namespace WindowsApplication1.Tests
 
             // The blank row selected with T3 is not counted.
             Select(dlg, 3, 4);
-            Pop(dlg, "PopDel_Click");
+            KeyDown(dlg, Keys.Delete);
             Assert.Equal(new[] { "D0", "D1", "M5" }, Check(dlg));
 
             Select(dlg, 0);
-            Pop(dlg, "PopCopy_Click");
+            KeyDown(dlg, Keys.Control | Keys.C);
             MainData.InsertMode = true;
             MainData.EdDlgFlag = 7;
             Select(dlg, 1);
