@@ -203,9 +203,10 @@ namespace WindowsApplication1
         public static string GetDirectoryName(string strFilePath)
         {
             int idx = strFilePath.LastIndexOfAny(new char[] { '\\', '/' });
-            if (idx == -1 || idx == (strFilePath.Length - 1))
+            if (idx == (strFilePath.Length - 1))
                 return strFilePath;
 
+            // A name without a folder (idx -1) gives "".
             return strFilePath.Remove(idx + 1);
         }
 

@@ -1684,6 +1684,8 @@ namespace WindowsApplication1
                         {
                             MessageBox.Show(MainData.MsgList[0x57].ToString());
                         }
+                        // The code memory past what was read holds no code.
+                        Array.Clear(plccode, (int)this.EndPost, plccode.Length - (int)this.EndPost);
                         Memoper.MaxUsedPost(plcSize, ref plccode, ref codeTail);
                         string newFileName = "";
                         CommonUtil.GetProjectFileName(CommonUtil.GetDirectoryName(MainData.FilePath), this.MainF.OpenDlg.DefaultExt, ref newFileName, ref MainData.FilePath);

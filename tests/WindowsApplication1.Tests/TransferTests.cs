@@ -68,11 +68,14 @@ namespace WindowsApplication1.Tests
                 Assert.Equal(new[] { Msg(0x57), form.TransData.Text }, RunJob(1, DialogResult.OK));
                 Assert.False(form.TransData.SeriPort.IsOpen);
 
-                Array.Clear(task.EncodeData.PLCCode, 0, code.Length);
+                // The project's longer code gives way to the program read, on a second read too.
+                TestUtil.PutCode(task, "LD X1", "OUT Y1", "LD X2", "OUT Y2", "END");
                 task.EncodeData.PTable[2] = 0;
                 MainData.ProgramTitle = MainData.CompanyName = MainData.DesignerName = "";
                 Assert.Equal(new[] { Msg(0x57), form.TransData.Text }, RunJob(0, DialogResult.OK));
+                Assert.Equal(new[] { Msg(0x57), form.TransData.Text }, RunJob(0, DialogResult.OK));
                 Assert.Equal(code, task.EncodeData.PLCCode.Take(code.Length));
+                Assert.Equal((uint)code.Length, task.EncodeData.CodeTail);
                 Assert.Equal(0x123456, task.EncodeData.PTable[2]);
                 Assert.Equal("Title", MainData.ProgramTitle);
                 Assert.Equal("Company", MainData.CompanyName);
@@ -80,7 +83,7 @@ namespace WindowsApplication1.Tests
                 LadderForm ldb = form.GetActiveLDB();
                 Assert.Equal("X0", ldb.LadToStr(ldb.LdbMem, 0, 0, 0, -1));
                 Assert.Equal("Y0", ldb.LadToStr(ldb.LdbMem, 0, 14, 0, -1));
-                Assert.Contains("CWP0", form.Text);
+                Assert.StartsWith("PLC Editor - CWP0.cwp - ", form.Text);
                 Assert.False(form.TransData.SeriPort.IsOpen);
                 Assert.Equal(0, form.TransData.CommunicationType);
             }
