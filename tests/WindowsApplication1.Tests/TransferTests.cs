@@ -71,7 +71,7 @@ namespace WindowsApplication1.Tests
                 // The project's longer code gives way to the program read, on a second read too.
                 TestUtil.PutCode(task, "LD X1", "OUT Y1", "LD X2", "OUT Y2", "END");
                 task.EncodeData.PTable[2] = 0;
-                MainData.ProgramTitle = MainData.CompanyName = MainData.DesignerName = "";
+                MainData.ProgramTitle = MainData.CompanyName = MainData.DesignerName = MainData.FilePath = "";
                 Assert.Equal(new[] { Msg(0x57), form.TransData.Text }, RunJob(0, DialogResult.OK));
                 Assert.Equal(new[] { Msg(0x57), form.TransData.Text }, RunJob(0, DialogResult.OK));
                 Assert.Equal(code, task.EncodeData.PLCCode.Take(code.Length));
