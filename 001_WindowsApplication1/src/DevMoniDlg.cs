@@ -116,6 +116,15 @@ namespace WindowsApplication1
 			col.DisplayMember = "Display";
 			col.ValueMember = "Value";
 			col.DataSource = dt;
+			// Mono shows a combo cell's value, not the text of it; the text is given here.
+			DevGrid.CellFormatting += (s, cell) =>
+			{
+				if (cell.ColumnIndex == 5 && cell.Value is int)
+				{
+					cell.Value = dt.Rows[(int)cell.Value][1];
+					cell.FormattingApplied = true;
+				}
+			};
 
 			int i;
 			int devnum;

@@ -160,6 +160,7 @@ namespace WindowsApplication1.Tests
                 Until(() => Cell(form, 4, 2) == "305419896" && Cell(form, 3, 5) == "D10 (K7)");
                 Assert.Equal("On", Cell(form, 2, 0));
                 Assert.Equal("1234", Cell(form, 4, 1));
+                Assert.Equal(MainData.MsgList[4].ToString(), form.DevMont.DevGrid[5, 1].FormattedValue);
                 Assert.Equal("Off", Cell(form, 2, 3));
                 Assert.Equal("100", Cell(form, 3, 4));
                 Assert.Equal("100000", Cell(form, 3, 6));
