@@ -116,6 +116,15 @@ namespace WindowsApplication1
 			col.DisplayMember = "Display";
 			col.ValueMember = "Value";
 			col.DataSource = dt;
+			// Mono shows a combo cell's value, not the text of it; the text is given here.
+			DevGrid.CellFormatting += (s, cell) =>
+			{
+				if (cell.ColumnIndex == 5 && cell.Value is int)
+				{
+					cell.Value = dt.Rows[(int)cell.Value][1];
+					cell.FormattingApplied = true;
+				}
+			};
 
 			int i;
 			int devnum;
@@ -709,6 +718,16 @@ namespace WindowsApplication1
 				{
 					MainF.StaBar.Items[1].Text = MainData.MsgList[29].ToString();
 				}
+			}
+			// Mono does not take the shortcut keys of the list's menu (given after its items were
+			// added), so Delete and Copy come here.
+			else if (e.KeyData == Keys.Delete)
+			{
+				PopDel_Click(sender, e);
+			}
+			else if (e.KeyData == (Keys.Control | Keys.C))
+			{
+				PopCopy_Click(sender, e);
 			}
 		}
 
