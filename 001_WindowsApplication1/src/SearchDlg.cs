@@ -1,4 +1,4 @@
-using System;
+﻿using System;
 using System.Collections;
 using System.Drawing;
 using System.Windows.Forms;
@@ -728,13 +728,15 @@ namespace WindowsApplication1
 			{
 				curLine = Memoper.MemoryLineFind(curPt, plcTask.EncodeData.PLCCode, plcTask.EncodeData.PLCSize, 0u, 0u);
 				// With endPt 0 the unsigned condition never fails, so reaching curLine 0 is what
-				// ends the backward search. Backward search compares the whole decoded line as one
-				// token.
+				// ends the backward search. Each token of the decoded line is tested, as forward.
 				while (curPt >= endPt)
 				{
 					plcTask.InstructWnd.OPCodeDecode(plcTask.EncodeData.PLCCode, curPt);
 					token = MainData.prncode;
-					ret = SearchDevByToken(searchDev, token, (int)curLine, curPt);
+					ret = 7;
+					foreach (string part in token.Trim().Split(' '))
+						if (ret == 7)
+							ret = SearchDevByToken(searchDev, part, (int)curLine, curPt);
 					if (ret == 6)
 					{
 						Search_Rep_Fg = true;

@@ -133,6 +133,26 @@ namespace WindowsApplication1.Tests
         }
 
         [Fact]
+        public void FindBackwardInTheInstructionListStopsAtEachOperandsLine()
+        {
+            Call(form, "MmInstruct_Click");
+            List<uint> lines = new List<uint>();
+            Search(dlg =>
+            {
+                Get<RadioButton>(dlg, "SearchUDradio2").Checked = true;
+                Get<TextBox>(dlg, "SearchDevName").Text = "D10";
+                for (int i = 0; i < 3; i++)
+                {
+                    Get<Button>(dlg, "Find").PerformClick();
+                    lines.Add(task.InstructWnd.CurLine);
+                }
+            });
+
+            Assert.Equal(new uint[] { 5, 2, 2 }, lines);
+            Assert.Equal(new[] { "The search is finished." }, messages);
+        }
+
+        [Fact]
         public void ReplaceAllInTheLadderChangesThoseOperands()
         {
             MainData.DeviceCommentTable.SetDeviceComment("D", 10, "speed");
