@@ -804,7 +804,7 @@ namespace WindowsApplication1
             }
             else
             { 
-                DigLenGp.Enabled = true;
+                DigLenGp.Enabled = PgContrl.SelectedTab != C32Dev;
             }
             Invalidate();
         }

@@ -124,6 +124,11 @@ namespace WindowsApplication1.Tests
             Get<RadioButton>(view, "DigLenGp2").Checked = true;
             Assert.True(Edit(grid, 2, 1, "4294967295"));
             Assert.Equal(new ushort[] { 65535, 65535 }, Get<ushort[]>(view, "C_Reg").Skip(12).Take(2));
+
+            // The 32-bit counters keep their length locked whatever the format.
+            Get<TabControl>(view, "PgContrl").SelectedIndex = 2;
+            Get<RadioButton>(view, "DigTypeGp2").Checked = true;
+            Assert.False(Get<GroupBox>(view, "DigLenGp").Enabled);
         }
 
         [Fact]
