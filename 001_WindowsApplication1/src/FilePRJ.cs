@@ -128,6 +128,7 @@ namespace WindowsApplication1
             {
                 MainData.ProjectDescription = "";
             }
+            MainData.ProjectDescription = MainData.ProjectDescription.Replace('\u2028', '\n');
 
             return (int)RETURN_READ_FILE.ERR_SUCCESS;
         }
@@ -1215,8 +1216,8 @@ namespace WindowsApplication1
             str = String.Format("ProjectVersion={0}\r\n", MainData.ProjectVersion);
             fp.Write(str.ToCharArray());
 
-            // ProjectDescription
-            str = String.Format("ProjectDesc={0}\r\n", MainData.ProjectDescription);
+            // ProjectDescription; its line breaks are kept as U+2028, at which ReadLine does not split
+            str = String.Format("ProjectDesc={0}\r\n", MainData.ProjectDescription.Replace('\n', '\u2028'));
             fp.Write(str.ToCharArray());
 
             // HideLockedLadder=0

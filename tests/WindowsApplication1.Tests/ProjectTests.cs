@@ -61,7 +61,7 @@ namespace WindowsApplication1.Tests
         {
             MainData.ProgramTitle = "Line 2";
             MainData.ProjectVersion = "1.3";
-            MainData.ProjectDescription = "Press, a=b";
+            MainData.ProjectDescription = "Press, a=b\nsecond line";
             MainData.HideLockedLadder = true;
             MainData.ProjectSetting.TimerTask_MaxSwitchTime = 250;
             MainData.ProjectSetting.PasswordString = "s3cret";
@@ -80,7 +80,7 @@ namespace WindowsApplication1.Tests
 
             Assert.Equal("Line 2", MainData.ProgramTitle);
             Assert.Equal("1.3", MainData.ProjectVersion);
-            Assert.Equal("Press, a=b", MainData.ProjectDescription);
+            Assert.Equal("Press, a=b\nsecond line", MainData.ProjectDescription);
             Assert.True(MainData.HideLockedLadder);
             Assert.Equal(250u, MainData.ProjectSetting.TimerTask_MaxSwitchTime);
             Assert.Equal("s3cret", MainData.ProjectSetting.PasswordString);
