@@ -466,7 +466,7 @@ namespace WindowsApplication1
             {
                 // A 0x or 0X prefix is stripped, and the length shrinks with it. Any parse or
                 // substring failure returns false.
-                if (para.Substring(0, 2) == "0x" || para.Substring(0, 2) == "0X")
+                if (para.StartsWith("0x") || para.StartsWith("0X"))
                 {
                     para = para.Remove(0, 2);
                     lenreg -= 2;

@@ -125,10 +125,16 @@ namespace WindowsApplication1.Tests
             Assert.True(Edit(grid, 2, 1, "4294967295"));
             Assert.Equal(new ushort[] { 65535, 65535 }, Get<ushort[]>(view, "C_Reg").Skip(12).Take(2));
 
-            // The 32-bit counters keep their length locked whatever the format.
+            // The 32-bit counters keep their length locked whatever the format; one hex digit is a value.
             Get<TabControl>(view, "PgContrl").SelectedIndex = 2;
             Get<RadioButton>(view, "DigTypeGp2").Checked = true;
             Assert.False(Get<GroupBox>(view, "DigLenGp").Enabled);
+            bool taken;
+            using (new ModalAnswer(DialogResult.OK))
+                taken = Edit(grid, 4, 0, "B");
+            grid.CancelEdit();
+            Assert.True(taken);
+            Assert.Equal(11, Get<int[]>(view, "HC_Reg")[0]);
         }
 
         [Fact]
