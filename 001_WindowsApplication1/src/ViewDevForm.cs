@@ -826,12 +826,13 @@ namespace WindowsApplication1
                 minus_flg = true;
             }
             i = DigReg.IndexOf("+");
-            if (i == 1)
+            if (i == 0)
             { 
                 DigReg = DigReg.Remove(i, 1);              
             }
 
-            if (DigTest.isdigit(DigReg, DigReg.Length) == true)
+            // isdigit also takes "1.5": what is no whole number is refused here, not thrown below.
+            if (DigTest.isdigit(DigReg, DigReg.Length) == true && Int64.TryParse((minus_flg ? "-" : "") + DigReg, out num2))
             {
                 if (minus_flg == true)
                 {

@@ -114,10 +114,14 @@ namespace WindowsApplication1.Tests
             using (ModalAnswer modal = new ModalAnswer(DialogResult.OK))
             {
                 Assert.False(Edit(grid, 3, 0, "32768"));
-                Assert.Equal(new[] { MessageText.GetNormalMessage(18) }, modal.Seen);
+                grid.CancelEdit();
+                Assert.False(Edit(grid, 3, 0, "1.5"));
+                Assert.Equal(new[] { MessageText.GetNormalMessage(18), MessageText.GetNormalMessage(18) }, modal.Seen);
             }
             grid.CancelEdit();
             Assert.Equal(0, Get<short[]>(view, "D_Reg")[3]);
+            Assert.True(Edit(grid, 4, 0, "+5"));
+            Assert.Equal(5, Get<short[]>(view, "D_Reg")[4]);
 
             // A 32-bit C cell takes values up to 4294967295.
             Get<TabControl>(view, "PgContrl").SelectedIndex = 1;
