@@ -46,7 +46,7 @@ namespace WindowsApplication1.Tests
             CMotionRoutineTask motion = new CMotionRoutineTask();
             Assert.True(MainForm.TaskMgr.AddTask(sub, TASK_TYPE.SUBROUTINE_TASK, "Sub"));
             Assert.True(MainForm.TaskMgr.AddTask(motion, TASK_TYPE.MOTIONROUTINE_TASK, "Motion"));
-            string path = WriteFile("SubRoutineID=" + sub.ID + ",Filling", "MotionRoutineID=" + motion.ID + ",Homing",
+            string path = WriteFile("ID=PRJ2", "SubRoutineID=" + sub.ID + ",Filling", "MotionRoutineID=" + motion.ID + ",Homing",
                 "Section=TaskInfo", "TaskTypeName=" + (int)TASK_TYPE.SUBROUTINE_TASK + ",Filling", "EncyptedGroup=3", "C_ID=2", "EndSection");
 
             Assert.Equal(RETURN_READ_FILE.ERR_SUCCESS, new FilePRJ().Open(path));
@@ -61,7 +61,7 @@ namespace WindowsApplication1.Tests
         {
             MainData.ProgramTitle = "Line 2";
             MainData.ProjectVersion = "1.3";
-            MainData.ProjectDescription = "Press, a=b";
+            MainData.ProjectDescription = "Press, a=b\nsecond line";
             MainData.HideLockedLadder = true;
             MainData.ProjectSetting.TimerTask_MaxSwitchTime = 250;
             MainData.ProjectSetting.PasswordString = "s3cret";
@@ -80,7 +80,7 @@ namespace WindowsApplication1.Tests
 
             Assert.Equal("Line 2", MainData.ProgramTitle);
             Assert.Equal("1.3", MainData.ProjectVersion);
-            Assert.Equal("Press, a=b", MainData.ProjectDescription);
+            Assert.Equal("Press, a=b\nsecond line", MainData.ProjectDescription);
             Assert.True(MainData.HideLockedLadder);
             Assert.Equal(250u, MainData.ProjectSetting.TimerTask_MaxSwitchTime);
             Assert.Equal("s3cret", MainData.ProjectSetting.PasswordString);
@@ -106,6 +106,12 @@ namespace WindowsApplication1.Tests
         }
 
         [Fact]
+        public void FileWithoutIdIsNoProject()
+        {
+            Assert.Equal(RETURN_READ_FILE.ERR_GET_ID, new FilePRJ().Open(WriteFile("no key", "ProjectTitle=Other")));
+        }
+
+        [Fact]
         public void SubRoutineIdOfNoRoutineFails()
         {
             string path = WriteFile("ID=PRJ2", "SubRoutineID=5,Sub5");
@@ -126,7 +132,7 @@ namespace WindowsApplication1.Tests
         [Fact]
         public void OldFileWithModuleAtLastStationsLoads()
         {
-            string path = WriteFile("Section=GroupSetting", "11=M+1", "EndSection");
+            string path = WriteFile("ID=PRJ2", "Section=GroupSetting", "11=M+1", "EndSection");
             MainData.CodeFileVer = 3;
             try
             {

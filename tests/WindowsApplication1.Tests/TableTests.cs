@@ -114,16 +114,31 @@ namespace WindowsApplication1.Tests
             using (ModalAnswer modal = new ModalAnswer(DialogResult.OK))
             {
                 Assert.False(Edit(grid, 3, 0, "32768"));
-                Assert.Equal(new[] { MessageText.GetNormalMessage(18) }, modal.Seen);
+                grid.CancelEdit();
+                Assert.False(Edit(grid, 3, 0, "1.5"));
+                Assert.Equal(new[] { MessageText.GetNormalMessage(18), MessageText.GetNormalMessage(18) }, modal.Seen);
             }
             grid.CancelEdit();
             Assert.Equal(0, Get<short[]>(view, "D_Reg")[3]);
+            Assert.True(Edit(grid, 4, 0, "+5"));
+            Assert.Equal(5, Get<short[]>(view, "D_Reg")[4]);
 
             // A 32-bit C cell takes values up to 4294967295.
             Get<TabControl>(view, "PgContrl").SelectedIndex = 1;
             Get<RadioButton>(view, "DigLenGp2").Checked = true;
             Assert.True(Edit(grid, 2, 1, "4294967295"));
             Assert.Equal(new ushort[] { 65535, 65535 }, Get<ushort[]>(view, "C_Reg").Skip(12).Take(2));
+
+            // The 32-bit counters keep their length locked whatever the format; one hex digit is a value.
+            Get<TabControl>(view, "PgContrl").SelectedIndex = 2;
+            Get<RadioButton>(view, "DigTypeGp2").Checked = true;
+            Assert.False(Get<GroupBox>(view, "DigLenGp").Enabled);
+            bool taken;
+            using (new ModalAnswer(DialogResult.OK))
+                taken = Edit(grid, 4, 0, "B");
+            grid.CancelEdit();
+            Assert.True(taken);
+            Assert.Equal(11, Get<int[]>(view, "HC_Reg")[0]);
         }
 
         [Fact]
