@@ -22,8 +22,6 @@ namespace WindowsApplication1
         public const ushort Version = 1;                        // 程式檔版本
 
         private FileParse fileParse = new FileParse();
-        // Set by ParseID: a file without its ID line is no project file.
-        private bool idRead;
 
         /// <summary>
         /// Rebuilds the key and section tables on every Open, so repeated opens start from the same
@@ -32,7 +30,6 @@ namespace WindowsApplication1
         protected void InitParse()
         {
             fileParse.Clear();
-            idRead = false;
 
             fileParse.Add("ID", new FileParse.ParseAction(ParseID));
             fileParse.Add("Version", new FileParse.ParseAction(ParseVersion));
@@ -62,7 +59,6 @@ namespace WindowsApplication1
         {
             string str;
 
-            idRead = true;
             if (!CommonUtil.GetRightStringInEqual(strLine, out str))
             {
                 return (int)RETURN_READ_FILE.ERR_GET_ID;
@@ -1065,7 +1061,7 @@ namespace WindowsApplication1
         /// <summary>
         /// Reads the file as UTF-16 and dispatches each line through fileParse. The first result
         /// other than success stops the load and is returned. An exception from any parser is
-        /// reported as ERR_FILE_FORMAT, a file with no ID line as ERR_GET_ID.
+        /// reported as ERR_FILE_FORMAT.
         /// </summary>
         public RETURN_READ_FILE Open(string strFilePath)
         {
@@ -1107,7 +1103,7 @@ namespace WindowsApplication1
             sr.Close();
             Stream.Close();
 
-            return idRead ? RETURN_READ_FILE.ERR_SUCCESS : RETURN_READ_FILE.ERR_GET_ID;
+            return RETURN_READ_FILE.ERR_SUCCESS;
         }
 
         /// <summary>

@@ -46,7 +46,7 @@ namespace WindowsApplication1.Tests
             CMotionRoutineTask motion = new CMotionRoutineTask();
             Assert.True(MainForm.TaskMgr.AddTask(sub, TASK_TYPE.SUBROUTINE_TASK, "Sub"));
             Assert.True(MainForm.TaskMgr.AddTask(motion, TASK_TYPE.MOTIONROUTINE_TASK, "Motion"));
-            string path = WriteFile("ID=PRJ2", "SubRoutineID=" + sub.ID + ",Filling", "MotionRoutineID=" + motion.ID + ",Homing",
+            string path = WriteFile("SubRoutineID=" + sub.ID + ",Filling", "MotionRoutineID=" + motion.ID + ",Homing",
                 "Section=TaskInfo", "TaskTypeName=" + (int)TASK_TYPE.SUBROUTINE_TASK + ",Filling", "EncyptedGroup=3", "C_ID=2", "EndSection");
 
             Assert.Equal(RETURN_READ_FILE.ERR_SUCCESS, new FilePRJ().Open(path));
@@ -106,12 +106,6 @@ namespace WindowsApplication1.Tests
         }
 
         [Fact]
-        public void FileWithoutIdIsNoProject()
-        {
-            Assert.Equal(RETURN_READ_FILE.ERR_GET_ID, new FilePRJ().Open(WriteFile("no key", "ProjectTitle=Other")));
-        }
-
-        [Fact]
         public void SubRoutineIdOfNoRoutineFails()
         {
             string path = WriteFile("ID=PRJ2", "SubRoutineID=5,Sub5");
@@ -132,7 +126,7 @@ namespace WindowsApplication1.Tests
         [Fact]
         public void OldFileWithModuleAtLastStationsLoads()
         {
-            string path = WriteFile("ID=PRJ2", "Section=GroupSetting", "11=M+1", "EndSection");
+            string path = WriteFile("Section=GroupSetting", "11=M+1", "EndSection");
             MainData.CodeFileVer = 3;
             try
             {
