@@ -26,6 +26,6 @@ namespace WindowsApplication1
         /// <summary>
         /// The program memory size of each machine type, kept in the header of .dvl/.dvb files.
         /// </summary>
-        public static int[] MachineMem = { 0x10000 };
+        public static int[] MachineMem = { (int)TEncodeData.CodeSize };
     }
 }

@@ -154,6 +154,7 @@ namespace WindowsApplication1
             //
             this.MmFind.Name = "MmFind";
             this.MmFind.Text = "&Find / Replace...";
+            this.MmFind.ShortcutKeys = ((System.Windows.Forms.Keys)((System.Windows.Forms.Keys.Control | System.Windows.Forms.Keys.F)));
             this.MmFind.Click += new System.EventHandler(this.MmFind_Click);
             //
             // MmView

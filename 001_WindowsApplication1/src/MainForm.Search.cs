@@ -8,11 +8,6 @@ namespace WindowsApplication1
     /// </summary>
     public partial class MainForm
     {
-        private void InitSearch()
-        {
-            MmFind.ShortcutKeys = Keys.Control | Keys.F;
-        }
-
         /// <summary>
         /// Finds or replaces a device in the active task's ladder or instruction list, whichever
         /// is shown (MainData.EdDlgFlag).

@@ -31,7 +31,6 @@ namespace WindowsApplication1
             InitTransfer();
             InitProject();
             InitMonitor();
-            InitSearch();
             CaptionSet();
         }
 
