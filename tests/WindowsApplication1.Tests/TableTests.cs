@@ -286,7 +286,11 @@ namespace WindowsApplication1.Tests
         {
             TestUtil.Click(form, handler);
             Application.DoEvents();
-            return Application.OpenForms.OfType<T>().Single();
+            T table = Application.OpenForms.OfType<T>().Single();
+            // Mono's file dialogs start in the folder of the last one run, which may be gone.
+            Get<SaveFileDialog>(table, "SaveDlg").InitialDirectory = dir;
+            Get<OpenFileDialog>(table, "OpenDlg").InitialDirectory = dir;
+            return table;
         }
 
         private static void Close(Form table)
