@@ -1,5 +1,4 @@
 using System;
-using System.IO;
 using WindowsApplication1;
 using Xunit;
 
@@ -58,19 +57,6 @@ namespace WindowsApplication1.Tests
             Assert.Equal(new ArraySegment<byte>(code, 0, len), new ArraySegment<byte>(MainData.CodeData, 0, len));
         }
 
-        // Assembles the lines one after the other into the task's code, as converse_lad does.
-        private static ConvertLadder ConverterWithCode(CPlcTask task, params string[] lines)
-        {
-            task.LadderWnd = new LadderForm();
-            task.LadderWnd.plcTask = task;
-            TestUtil.PutCode(task, lines);
-            MainData.EdDlgFlag = 2;
-            MainData.FilePath = Path.Combine(Path.GetTempPath(), "CompilerTests.cwp");
-            ConvertLadder converter = new ConvertLadder(null);
-            converter.PlcTask = task;
-            return converter;
-        }
-
         // Draws the task's code as ladder and converts that ladder back into code.
         private static int LadderAndBack(CPlcTask task, ConvertLadder converter, ConvertParam param, out byte[] code)
         {
@@ -94,7 +80,7 @@ namespace WindowsApplication1.Tests
         public void CodeDecodesIntoLadderCells()
         {
             CPlcTask task = new CPlcTask();
-            ConverterWithCode(task, "LD X0", "OUT Y1", "LD X1", "MOV K10 D100", "END").code_to_ladder();
+            TestUtil.Converter(task, "LD X0", "OUT Y1", "LD X1", "MOV K10 D100", "END").code_to_ladder();
             Assert.False(MainData.ladderErrorfg);
             byte[] lad = task.EncodeData.LadderMemory;
             Assert.Equal(new byte[] { 0x10, 9, 0, 0 }, Cell(lad, 0, 0));
@@ -111,7 +97,7 @@ namespace WindowsApplication1.Tests
         public void SeriesRungConvertsBackIntoItsCode()
         {
             CPlcTask task = new CPlcTask();
-            ConvertLadder converter = ConverterWithCode(task, "LDP X0", "ANI M1", "AND= D0 K5", "INV", "OUT Y1",
+            ConvertLadder converter = TestUtil.Converter(task, "LDP X0", "ANI M1", "AND= D0 K5", "INV", "OUT Y1",
                                                         "LD X1", "DMOV K100000 D10V1", "END");
             byte[] expected = (byte[])task.EncodeData.PLCCode.Clone();
             byte[] code;
@@ -123,7 +109,7 @@ namespace WindowsApplication1.Tests
         public void ParallelBranchIsReportedAsAConversionError()
         {
             CPlcTask task = new CPlcTask();
-            ConvertLadder converter = ConverterWithCode(task, "LD X0", "OR X1", "OUT Y0", "END");
+            ConvertLadder converter = TestUtil.Converter(task, "LD X0", "OR X1", "OUT Y0", "END");
             ConvertParam param = new ConvertParam();
             byte[] code;
             Assert.Equal(0xC50A, LadderAndBack(task, converter, param, out code));

@@ -1,5 +1,4 @@
 using System;
-using System.IO;
 using WindowsApplication1;
 using Xunit;
 
@@ -34,13 +33,7 @@ namespace WindowsApplication1.Tests
         // Assembles the lines into a new task's code and draws it as ladder.
         private static ConvertLadder Drawn(CPlcTask task, params string[] lines)
         {
-            task.LadderWnd = new LadderForm();
-            task.LadderWnd.plcTask = task;
-            TestUtil.PutCode(task, lines);
-            MainData.EdDlgFlag = 2;
-            MainData.FilePath = Path.Combine(Path.GetTempPath(), "LadderTests.cwp");
-            ConvertLadder converter = new ConvertLadder(null);
-            converter.PlcTask = task;
+            ConvertLadder converter = TestUtil.Converter(task, lines);
             converter.code_to_ladder();
             Assert.False(MainData.ladderErrorfg);
             return converter;

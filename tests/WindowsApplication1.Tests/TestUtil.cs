@@ -1,11 +1,12 @@
 using System;
+using System.IO;
 using System.Reflection;
 using Xunit;
 
 namespace WindowsApplication1.Tests
 {
     /// <summary>
-    /// What several tests do the same way: code put into a task, a main-window command run.
+    /// What several tests do the same way: code put into a task, a converter on it, a main-window command run.
     /// </summary>
     internal static class TestUtil
     {
@@ -24,6 +25,22 @@ namespace WindowsApplication1.Tests
                 pt += MainData.CodeLen;
             }
             return pt;
+        }
+
+        /// <summary>
+        /// Assembles the lines into the task's code, gives the task a ladder window and returns
+        /// a converter on it, as converse_lad and code_to_ladder find them in the program.
+        /// </summary>
+        public static ConvertLadder Converter(CPlcTask task, params string[] lines)
+        {
+            task.LadderWnd = new LadderForm();
+            task.LadderWnd.plcTask = task;
+            PutCode(task, lines);
+            MainData.EdDlgFlag = 2;
+            MainData.FilePath = Path.Combine(Path.GetTempPath(), "WindowsApplication1.Tests.cwp");
+            ConvertLadder converter = new ConvertLadder(null);
+            converter.PlcTask = task;
+            return converter;
         }
 
         /// <summary>
