@@ -72,10 +72,18 @@ namespace WindowsApplication1
 
         private void MainForm_MdiChildActivate(object sender, EventArgs e)
         {
+            // The window's id is set here too: Mono does not run the child's OnActivated when a
+            // closed table gives way to it.
             if (ActiveMdiChild is LadderForm)
+            {
                 ActiveTask = ((LadderForm)ActiveMdiChild).plcTask;
+                MainData.EdDlgFlag = 2;
+            }
             else if (ActiveMdiChild is InstructForm)
+            {
                 ActiveTask = ((InstructForm)ActiveMdiChild).plcTask;
+                MainData.EdDlgFlag = 1;
+            }
         }
 
         private void MmLadder_Click(object sender, EventArgs e)

@@ -133,6 +133,22 @@ namespace WindowsApplication1.Tests
         }
 
         [Fact]
+        public void FindWorksOnTheLadderOnceATableIsClosed()
+        {
+            TestUtil.Click(form, "MmRegView_Click");
+            Application.DoEvents();
+            form.RegView.Close();
+            Application.DoEvents();
+            Search(dlg =>
+            {
+                Get<TextBox>(dlg, "SearchDevName").Text = "X10";
+                Get<Button>(dlg, "Find").PerformClick();
+            });
+
+            Assert.Equal("1,7", task.LadderWnd.mem_x + "," + task.LadderWnd.mem_y);
+        }
+
+        [Fact]
         public void FindBackwardInTheInstructionListStopsAtEachOperandsLine()
         {
             Call(form, "MmInstruct_Click");
