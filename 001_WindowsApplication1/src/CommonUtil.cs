@@ -156,8 +156,8 @@ namespace WindowsApplication1
         // lad 파일명을 돌려준다.
         public static string GetName_lad(string strFilePath)
         {
-            // For "d:\aaa\file.cwp" this gives "d:\aaa\file.lad". A path that ends in a separator or
-            // has none is repeated twice.
+            // For "d:\aaa\file.cwp" this gives "d:\aaa\file.lad". A path that ends in a separator is
+            // repeated twice.
             return CommonUtil.GetDirectoryName(strFilePath) + CommonUtil.GetFileName(strFilePath) + ".lad";
         }
 
@@ -172,12 +172,11 @@ namespace WindowsApplication1
         {
             ///"D:\Program Files\Application Name\xxxxxxx.txt"
             int idx = strFilePath.LastIndexOfAny(new char[] { '\\', '/' });
-            // With no "\" or "/", or with one at the end, the input comes back unchanged, extension
-            // included.
-            if (idx == -1 || idx == (strFilePath.Length - 1))
+            // With a "\" or "/" at the end, the input comes back unchanged, extension included.
+            if (idx == (strFilePath.Length - 1))
                 return strFilePath;
 
-            // "xxxxxxx.txt"
+            // "xxxxxxx.txt" (a name without a folder, idx -1, is taken whole)
             string strName = strFilePath.Substring(idx + 1);
 
             // Only the last dot is removed, so "a.b.txt" gives "a.b".

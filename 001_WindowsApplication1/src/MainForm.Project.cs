@@ -112,6 +112,8 @@ namespace WindowsApplication1
             MainData.ProgramTitle = "";
             MainData.ProjectVersion = "";
             MainData.ProjectDescription = "";
+            MainData.CompanyName = "";
+            MainData.DesignerName = "";
             MainData.HideLockedLadder = false;
             MainData.ProjectSetting = new TProjectSetting();
             MainData.GroupSetting = new TGroupSetting();

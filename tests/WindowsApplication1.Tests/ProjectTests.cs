@@ -13,6 +13,7 @@ namespace WindowsApplication1.Tests
     public class ProjectTests : IDisposable
     {
         private readonly string dir = Path.Combine(Path.GetTempPath(), "prj" + Guid.NewGuid().ToString("N"));
+        private readonly string cwd = Environment.CurrentDirectory;
 
         public ProjectTests()
         {
@@ -22,6 +23,7 @@ namespace WindowsApplication1.Tests
 
         public void Dispose()
         {
+            Environment.CurrentDirectory = cwd;
             Directory.Delete(dir, true);
             MainForm.ClearProject();
             MainData.FilePath = "";
@@ -172,6 +174,50 @@ namespace WindowsApplication1.Tests
                 Assert.Equal("", MainData.ProgramTitle);
                 Assert.Equal("", MainData.FilePath);
             }
+        }
+
+        [Fact]
+        public void ProgramReadThenSavedOpensWithItsCode()
+        {
+            int len = TestUtil.PutCode((CPlcTask)MainForm.TaskMgr.MainTaskOrderID[0], "LD X0", "OUT Y0", "END");
+            byte[] code = MainCode().Take(len).ToArray();
+            string image = Path.Combine(dir, "plc.img");
+            File.WriteAllBytes(image, new byte[1536].Concat(code).ToArray());
+            Environment.CurrentDirectory = dir;
+            using (MainForm form = new MainForm())
+            using (new PlcStandIn("-p", image))
+            {
+                form.Show();
+                TestUtil.Click(form, "MmNew_Click");
+
+                // The read names the project CWP0.cwp in the working folder; Save writes CWP0.lcm beside it.
+                TestUtil.RunJob(form, 0, DialogResult.OK);
+                TestUtil.Click(form, "MmSave_Click");
+                TestUtil.Click(form, "MmNew_Click");
+                MainData.FilePath = "CWP0.cwp";
+                form.OpenProject();
+
+                Assert.Equal(code, MainCode().Take(len));
+                Assert.True(File.Exists(Path.Combine(dir, "CWP0.lcm")));
+            }
+        }
+
+        [Fact]
+        public void NewProjectIsWrittenWithoutTheCompanyAndDesignerOfAnEarlierOne()
+        {
+            string image = Path.Combine(dir, "plc.img");
+            using (MainForm form = new MainForm())
+            using (new PlcStandIn("-p", image))
+            {
+                form.Show();
+                MainData.CompanyName = "ACME Corp";
+                MainData.DesignerName = "J. Smith";
+                TestUtil.Click(form, "MmNew_Click");
+                TestUtil.RunJob(form, 1, DialogResult.OK);
+            }
+
+            // The header's company and designer fields, 20 bytes each from 0x22.
+            Assert.Equal(new byte[40], File.ReadAllBytes(image).Skip(0x22).Take(40));
         }
 
         [Fact]

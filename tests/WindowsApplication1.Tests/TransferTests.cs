@@ -29,30 +29,6 @@ namespace WindowsApplication1.Tests
             return MainData.MsgList[id].ToString();
         }
 
-        /// <summary>
-        /// PLC > Transfer, the job chosen (0 read, 1 write) and Execute; message boxes get
-        /// boxAnswer, and the dialog is closed when the job has ended. Returns the texts shown.
-        /// </summary>
-        private List<string> RunJob(int job, DialogResult boxAnswer)
-        {
-            TransferDlg dlg = form.TransData;
-            bool started = false;
-            ModalAnswer modal = new ModalAnswer((window, text) =>
-            {
-                if (window != dlg)
-                    return boxAnswer;
-                if (started)
-                    return dlg.CommunicationType == 0 ? DialogResult.Cancel : DialogResult.None;
-                started = true;
-                dlg.WorkType.SelectedIndex = job;
-                ((IButtonControl)dlg.AcceptButton).PerformClick();
-                return DialogResult.None;
-            }, 30);
-            using (modal)
-                form.MmTrans.PerformClick();
-            return modal.Seen;
-        }
-
         [Fact]
         public void WrittenProgramReadsBack()
         {
@@ -65,15 +41,15 @@ namespace WindowsApplication1.Tests
                 MainData.ProgramTitle = "Title";
                 MainData.CompanyName = "Company";
                 MainData.DesignerName = "Designer";
-                Assert.Equal(new[] { Msg(0x57), form.TransData.Text }, RunJob(1, DialogResult.OK));
+                Assert.Equal(new[] { Msg(0x57), form.TransData.Text }, TestUtil.RunJob(form, 1, DialogResult.OK));
                 Assert.False(form.TransData.SeriPort.IsOpen);
 
                 // The project's longer code gives way to the program read, on a second read too.
                 TestUtil.PutCode(task, "LD X1", "OUT Y1", "LD X2", "OUT Y2", "END");
                 task.EncodeData.PTable[2] = 0;
                 MainData.ProgramTitle = MainData.CompanyName = MainData.DesignerName = MainData.FilePath = "";
-                Assert.Equal(new[] { Msg(0x57), form.TransData.Text }, RunJob(0, DialogResult.OK));
-                Assert.Equal(new[] { Msg(0x57), form.TransData.Text }, RunJob(0, DialogResult.OK));
+                Assert.Equal(new[] { Msg(0x57), form.TransData.Text }, TestUtil.RunJob(form, 0, DialogResult.OK));
+                Assert.Equal(new[] { Msg(0x57), form.TransData.Text }, TestUtil.RunJob(form, 0, DialogResult.OK));
                 Assert.Equal(code, task.EncodeData.PLCCode.Take(code.Length));
                 Assert.Equal((uint)code.Length, task.EncodeData.CodeTail);
                 Assert.Equal(0x123456, task.EncodeData.PTable[2]);
@@ -83,7 +59,7 @@ namespace WindowsApplication1.Tests
                 LadderForm ldb = form.GetActiveLDB();
                 Assert.Equal("X0", ldb.LadToStr(ldb.LdbMem, 0, 0, 0, -1));
                 Assert.Equal("Y0", ldb.LadToStr(ldb.LdbMem, 0, 14, 0, -1));
-                Assert.StartsWith("PLC Editor - CWP0.cwp - ", form.Text);
+                Assert.StartsWith("PLC Editor - CWP0 - ", form.Text);
                 Assert.False(form.TransData.SeriPort.IsOpen);
                 Assert.Equal(0, form.TransData.CommunicationType);
             }
@@ -96,14 +72,14 @@ namespace WindowsApplication1.Tests
             {
                 // No port at that path: the open fails with its reason and no job starts.
                 MainData.ComNumber = plc.Port + "x";
-                List<string> seen = RunJob(0, DialogResult.OK);
+                List<string> seen = TestUtil.RunJob(form, 0, DialogResult.OK);
                 Assert.Equal(2, seen.Count);
                 Assert.Equal(0, form.TransData.CommunicationType);
 
                 // Nothing answers: five tries, the message, then No to "try again?" closes the port.
                 MainData.ComNumber = plc.Port;
                 plc.Pause();
-                Assert.Equal(new[] { Msg(0xc7), Msg(0x11d), form.TransData.Text }, RunJob(0, DialogResult.No));
+                Assert.Equal(new[] { Msg(0xc7), Msg(0x11d), form.TransData.Text }, TestUtil.RunJob(form, 0, DialogResult.No));
                 Assert.False(form.TransData.SeriPort.IsOpen);
                 Assert.Equal(0, form.TransData.CommunicationType);
             }
