@@ -145,7 +145,7 @@ int instr_len(const Instr *in)
 {
     int n, len;
     switch (in->form) {
-    case F_NONE: return 2;
+    case F_NONE: case F_NOP: return 2;
     case F_TMR: return 6;
     case F_DCNT: case F_CJ: case F_CALL: return 8;
     case F_LAUNCH: case F_RK: return 12;

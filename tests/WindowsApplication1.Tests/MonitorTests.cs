@@ -199,6 +199,35 @@ namespace WindowsApplication1.Tests
         }
 
         [Fact]
+        public void TimerNotInTheProgramReadShowsItsMessage()
+        {
+            SetList();
+            MainForm form = new MainForm();
+            form.Show();
+            using (new PlcStandIn())
+            {
+                // The program (22 bytes, NOP words after it) written to the PLC and read back.
+                Program(form, "LD X2", "TMR T5 K50", "LD X3", "CNT C3 K10", "END");
+                TestUtil.RunJob(form, 1, DialogResult.OK);
+                TestUtil.RunJob(form, 0, DialogResult.OK);
+                Click(form, "MmDevMonitor");
+                Add(form.DevMont, "T5", false);
+                Add(form.DevMont, "T6", false);
+                using (ModalAnswer modal = new ModalAnswer(DialogResult.No))
+                {
+                    form.BnMonitorDev.PerformClick();
+                    Until(() => Cell(form, 3, 1) == MainData.MsgList[329].ToString());
+                    Assert.Equal("50", Cell(form, 3, 0));
+                    form.BnMonitorDev.PerformClick();
+                    Assert.Empty(modal.Seen);
+                }
+            }
+            form.Dispose();
+            MainForm.ClearProject();
+            MainData.FilePath = "";
+        }
+
+        [Fact]
         public void LadderMonitorReadsTheLadderDevices()
         {
             MainForm form = new MainForm();

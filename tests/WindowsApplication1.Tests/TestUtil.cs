@@ -1,12 +1,15 @@
 using System;
+using System.Collections.Generic;
 using System.IO;
 using System.Reflection;
+using System.Windows.Forms;
 using Xunit;
 
 namespace WindowsApplication1.Tests
 {
     /// <summary>
-    /// What several tests do the same way: code put into a task, a converter on it, a main-window command run.
+    /// What several tests do the same way: code put into a task, a converter on it, a main-window
+    /// command run, a transfer with the PLC.
     /// </summary>
     internal static class TestUtil
     {
@@ -50,6 +53,30 @@ namespace WindowsApplication1.Tests
         {
             typeof(MainForm).GetMethod(handler, BindingFlags.NonPublic | BindingFlags.Instance)
                 .Invoke(form, new object[] { null, EventArgs.Empty });
+        }
+
+        /// <summary>
+        /// PLC > Transfer, the job chosen (0 read, 1 write) and Execute; message boxes get
+        /// boxAnswer, and the dialog is closed when the job has ended. Returns the texts shown.
+        /// </summary>
+        public static List<string> RunJob(MainForm form, int job, DialogResult boxAnswer)
+        {
+            TransferDlg dlg = form.TransData;
+            bool started = false;
+            ModalAnswer modal = new ModalAnswer((window, text) =>
+            {
+                if (window != dlg)
+                    return boxAnswer;
+                if (started)
+                    return dlg.CommunicationType == 0 ? DialogResult.Cancel : DialogResult.None;
+                started = true;
+                dlg.WorkType.SelectedIndex = job;
+                ((IButtonControl)dlg.AcceptButton).PerformClick();
+                return DialogResult.None;
+            }, 30);
+            using (modal)
+                form.MmTrans.PerformClick();
+            return modal.Seen;
         }
     }
 }

@@ -29,28 +29,9 @@ namespace WindowsApplication1.Tests
             return MainData.MsgList[id].ToString();
         }
 
-        /// <summary>
-        /// PLC > Transfer, the job chosen (0 read, 1 write) and Execute; message boxes get
-        /// boxAnswer, and the dialog is closed when the job has ended. Returns the texts shown.
-        /// </summary>
         private List<string> RunJob(int job, DialogResult boxAnswer)
         {
-            TransferDlg dlg = form.TransData;
-            bool started = false;
-            ModalAnswer modal = new ModalAnswer((window, text) =>
-            {
-                if (window != dlg)
-                    return boxAnswer;
-                if (started)
-                    return dlg.CommunicationType == 0 ? DialogResult.Cancel : DialogResult.None;
-                started = true;
-                dlg.WorkType.SelectedIndex = job;
-                ((IButtonControl)dlg.AcceptButton).PerformClick();
-                return DialogResult.None;
-            }, 30);
-            using (modal)
-                form.MmTrans.PerformClick();
-            return modal.Seen;
+            return TestUtil.RunJob(form, job, boxAnswer);
         }
 
         [Fact]
