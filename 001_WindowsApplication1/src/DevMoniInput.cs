@@ -207,7 +207,8 @@ namespace WindowsApplication1
                 char[] disp = MainData.DevMoniDisp[row + i];
                 Array.Clear(disp, 0, 8);
                 names[i].CopyTo(0, disp, 0, names[i].Length);
-                disp[6] = this.MoniDlg.DeviceLen;
+                // Counters from C64 are 32-bit whatever the box.
+                disp[6] = (names[i][0] == 'C' && Convert.ToInt32(names[i].Substring(1)) >= 64) ? this.MoniDlg.Bit_32 : this.MoniDlg.DeviceLen;
                 disp[7] = this.MoniDlg.DeviceFormat;
             }
             MainData.DevMonipt += (uint)added;

@@ -228,6 +228,26 @@ namespace WindowsApplication1.Tests
         }
 
         [Fact]
+        public void CounterFrom64AddedAt16BitShowsItsValue()
+        {
+            SetList();
+            MainForm form = new MainForm();
+            form.Show();
+            Click(form, "MmDevMonitor");
+            Add(form.DevMont, "C64", false);
+            Assert.True((bool)form.DevMont.DevGrid[6, 0].Value);
+            using (new PlcStandIn("C64=123456"))
+            using (ModalAnswer modal = new ModalAnswer(DialogResult.No))
+            {
+                form.BnMonitorDev.PerformClick();
+                Until(() => Cell(form, 4, 0) == "123456");
+                form.BnMonitorDev.PerformClick();
+                Assert.Empty(modal.Seen);
+            }
+            form.Dispose();
+        }
+
+        [Fact]
         public void LadderMonitorReadsTheLadderDevices()
         {
             MainForm form = new MainForm();
