@@ -149,7 +149,6 @@ namespace WindowsApplication1
 			this.Column5.HeaderText = "Column5";
 			this.Column5.MinimumWidth = 70;
 			this.Column5.Name = "Column5";
-			this.Column5.ReadOnly = true;
 			this.Column5.SortMode = System.Windows.Forms.DataGridViewColumnSortMode.NotSortable;
 			// 
 			// Column6
@@ -166,7 +165,6 @@ namespace WindowsApplication1
 			"Binary (32 bits)"});
 			this.Column6.MinimumWidth = 50;
 			this.Column6.Name = "Column6";
-			this.Column6.ReadOnly = true;
 			this.Column6.Resizable = System.Windows.Forms.DataGridViewTriState.True;
 			this.Column6.SortMode = System.Windows.Forms.DataGridViewColumnSortMode.Automatic;
 			// 
@@ -179,7 +177,6 @@ namespace WindowsApplication1
 			this.CheckBoxes.HeaderText = "CheckBoxes";
 			this.CheckBoxes.MinimumWidth = 40;
 			this.CheckBoxes.Name = "CheckBoxes";
-			this.CheckBoxes.ReadOnly = true;
 			this.CheckBoxes.Resizable = System.Windows.Forms.DataGridViewTriState.True;
 			this.CheckBoxes.SortMode = System.Windows.Forms.DataGridViewColumnSortMode.Automatic;
 			// 

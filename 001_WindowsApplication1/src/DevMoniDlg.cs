@@ -102,6 +102,11 @@ namespace WindowsApplication1
 			#endregion
 
 			DevGrid.CurrentCell = DevGrid[0, 0];
+			// The value, format and width columns are not read-only, as Mono edits no cell of a
+			// read-only column: each row's cells are locked by its device, the blank row's here.
+			DevGrid[4, DevGrid.NewRowIndex].ReadOnly = true;
+			DevGrid[5, DevGrid.NewRowIndex].ReadOnly = true;
+			DevGrid[6, DevGrid.NewRowIndex].ReadOnly = true;
 			
 			// Format combo values 0, 1 and 2 mean decimal, hex and binary. This order must match
 			// the Dig_* mapping below, PopDeci/PopHexi/PopBin, and combo_SelectedIndexChanged,
@@ -174,20 +179,20 @@ namespace WindowsApplication1
 					DevGrid[0, i].Value = devstr;
 
 					#region set boxes in grid
-					if (getdev[0] == 'T' || getdev[0] == 'C' || getdev[0] == 'D' || getdev[0] == 'V' ||getdev[0] == 'Z')
+					if (devstr[0] == 'X' || devstr[0] == 'Y' || devstr[0] == 'M')
 					{
-						if (devstr[0] == 'X' || devstr[0] == 'Y' || devstr[0] == 'M')
-						{
-							DevGrid[2, i].ReadOnly = true;
-							DevGrid[4, i].ReadOnly = true;
-							DevGrid[5, i].ReadOnly = true;
-							DevGrid[6, i].ReadOnly = true;
-							DevGrid[2, i].Style.BackColor = Color.White;
-							DevGrid[4, i].Style.BackColor = Color.FromKnownColor(KnownColor.Control);
-							DevGrid[5, i].Style.BackColor = Color.FromKnownColor(KnownColor.Control);
-							DevGrid[6, i].Style.BackColor = Color.FromKnownColor(KnownColor.Control);
-						}
-						else if (devstr[0] == 'D' || devstr[0] == 'V' || devstr[0] == 'Z')
+						DevGrid[2, i].ReadOnly = true;
+						DevGrid[4, i].ReadOnly = true;
+						DevGrid[5, i].ReadOnly = true;
+						DevGrid[6, i].ReadOnly = true;
+						DevGrid[2, i].Style.BackColor = Color.White;
+						DevGrid[4, i].Style.BackColor = Color.FromKnownColor(KnownColor.Control);
+						DevGrid[5, i].Style.BackColor = Color.FromKnownColor(KnownColor.Control);
+						DevGrid[6, i].Style.BackColor = Color.FromKnownColor(KnownColor.Control);
+					}
+					else if (getdev[0] == 'T' || getdev[0] == 'C' || getdev[0] == 'D' || getdev[0] == 'V' ||getdev[0] == 'Z')
+					{
+						if (devstr[0] == 'D' || devstr[0] == 'V' || devstr[0] == 'Z')
 						{
 							DevGrid[2, i].ReadOnly = true;
 							DevGrid[4, i].ReadOnly = false;

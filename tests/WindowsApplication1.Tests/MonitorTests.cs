@@ -248,6 +248,32 @@ namespace WindowsApplication1.Tests
         }
 
         [Fact]
+        public void ListCellsAreEditedInPlace()
+        {
+            SetList();
+            MainForm form = new MainForm();
+            form.Show();
+            Click(form, "MmDevMonitor");
+            DataGridView grid = form.DevMont.DevGrid;
+            Add(form.DevMont, "D100", false);
+            using (new PlcStandIn("D100=1234"))
+            using (ModalAnswer modal = new ModalAnswer(DialogResult.No))
+            {
+                form.BnMonitorDev.PerformClick();
+                Until(() => Cell(form, 4, 0) == "1234");
+                // A value typed into the cell's own editor, as the user does, reaches the PLC.
+                grid.CurrentCell = grid[4, 0];
+                Assert.True(grid.BeginEdit(true));
+                grid.EditingControl.Text = "4321";
+                Assert.True(grid.EndEdit());
+                Until(() => form.TransData.ValStateReturn("D100").usintnum[0] == 4321);
+                form.BnMonitorDev.PerformClick();
+                Assert.Empty(modal.Seen);
+            }
+            form.Dispose();
+        }
+
+        [Fact]
         public void LadderMonitorReadsTheLadderDevices()
         {
             MainForm form = new MainForm();
