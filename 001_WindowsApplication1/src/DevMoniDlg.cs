@@ -1525,7 +1525,8 @@ namespace WindowsApplication1
         }
 
         /// <summary>
-        /// Stores the chosen format for the current row in char 7 of its DevMoniDisp entry.
+        /// Stores the chosen format for the current row in char 7 of its DevMoniDisp entry and in its
+        /// format cell.
         /// </summary>
         void combo_SelectedIndexChanged(object sender, EventArgs e)
         {
@@ -1541,6 +1542,10 @@ namespace WindowsApplication1
             {
                 MainData.DevMoniDisp[DevGrid.CurrentCell.RowIndex][7] = Dig_Bin;
             }
+            // Mono would parse the chosen text as the cell's number and keep the cell in edit:
+            // the choice's number goes into the cell and the edit ends here.
+            DevGrid.CurrentCell.Value = combo.SelectedIndex;
+            DevGrid.CancelEdit();
         }
 	}
 }

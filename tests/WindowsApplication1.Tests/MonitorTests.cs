@@ -267,6 +267,12 @@ namespace WindowsApplication1.Tests
                 grid.EditingControl.Text = "4321";
                 Assert.True(grid.EndEdit());
                 Until(() => form.TransData.ValStateReturn("D100").usintnum[0] == 4321);
+                // Hexadecimal chosen in the format cell's list.
+                grid.CurrentCell = grid[5, 0];
+                Assert.True(grid.BeginEdit(true));
+                ((ComboBox)grid.EditingControl).SelectedIndex = 1;
+                Until(() => Cell(form, 4, 0) == "H10E1");
+                Assert.Equal(1, grid[5, 0].Value);
                 form.BnMonitorDev.PerformClick();
                 Assert.Empty(modal.Seen);
             }
