@@ -199,6 +199,87 @@ namespace WindowsApplication1.Tests
         }
 
         [Fact]
+        public void TimerNotInTheProgramReadShowsItsMessage()
+        {
+            SetList();
+            MainForm form = new MainForm();
+            form.Show();
+            using (new PlcStandIn())
+            {
+                // The program (22 bytes, NOP words after it) written to the PLC and read back.
+                Program(form, "LD X2", "TMR T5 K50", "LD X3", "CNT C3 K10", "END");
+                TestUtil.RunJob(form, 1, DialogResult.OK);
+                TestUtil.RunJob(form, 0, DialogResult.OK);
+                Click(form, "MmDevMonitor");
+                Add(form.DevMont, "T5", false);
+                Add(form.DevMont, "T6", false);
+                using (ModalAnswer modal = new ModalAnswer(DialogResult.No))
+                {
+                    form.BnMonitorDev.PerformClick();
+                    Until(() => Cell(form, 3, 1) == MainData.MsgList[329].ToString());
+                    Assert.Equal("50", Cell(form, 3, 0));
+                    form.BnMonitorDev.PerformClick();
+                    Assert.Empty(modal.Seen);
+                }
+            }
+            form.Dispose();
+            MainForm.ClearProject();
+            MainData.FilePath = "";
+        }
+
+        [Fact]
+        public void CounterFrom64AddedAt16BitShowsItsValue()
+        {
+            SetList();
+            MainForm form = new MainForm();
+            form.Show();
+            Click(form, "MmDevMonitor");
+            Add(form.DevMont, "C64", false);
+            Assert.True((bool)form.DevMont.DevGrid[6, 0].Value);
+            using (new PlcStandIn("C64=123456"))
+            using (ModalAnswer modal = new ModalAnswer(DialogResult.No))
+            {
+                form.BnMonitorDev.PerformClick();
+                Until(() => Cell(form, 4, 0) == "123456");
+                form.BnMonitorDev.PerformClick();
+                Assert.Empty(modal.Seen);
+            }
+            form.Dispose();
+        }
+
+        [Fact]
+        public void ListCellsAreEditedInPlace()
+        {
+            SetList();
+            MainForm form = new MainForm();
+            form.Show();
+            Click(form, "MmDevMonitor");
+            DataGridView grid = form.DevMont.DevGrid;
+            Add(form.DevMont, "D100", false);
+            using (new PlcStandIn("D100=1234"))
+            using (ModalAnswer modal = new ModalAnswer(DialogResult.No))
+            {
+                form.BnMonitorDev.PerformClick();
+                Until(() => Cell(form, 4, 0) == "1234");
+                // A value typed into the cell's own editor, as the user does, reaches the PLC.
+                grid.CurrentCell = grid[4, 0];
+                Assert.True(grid.BeginEdit(true));
+                grid.EditingControl.Text = "4321";
+                Assert.True(grid.EndEdit());
+                Until(() => form.TransData.ValStateReturn("D100").usintnum[0] == 4321);
+                // Hexadecimal chosen in the format cell's list.
+                grid.CurrentCell = grid[5, 0];
+                Assert.True(grid.BeginEdit(true));
+                ((ComboBox)grid.EditingControl).SelectedIndex = 1;
+                Until(() => Cell(form, 4, 0) == "H10E1");
+                Assert.Equal(1, grid[5, 0].Value);
+                form.BnMonitorDev.PerformClick();
+                Assert.Empty(modal.Seen);
+            }
+            form.Dispose();
+        }
+
+        [Fact]
         public void LadderMonitorReadsTheLadderDevices()
         {
             MainForm form = new MainForm();
