@@ -79,13 +79,20 @@ namespace WindowsApplication1.Tests
                 .Invoke(dlg, new object[] { null, new KeyEventArgs(key) });
         }
 
-        // The device monitor opened with M5, D100, D200 (32 bits), M7, T3, C5 and C70.
-        private static MainForm Listed()
+        // The device monitor opened from the main window's menu on the list of these devices.
+        private static MainForm Opened(params string[] names)
         {
-            SetList();
+            SetList(names);
             MainForm form = new MainForm();
             form.Show();
             Click(form, "MmDevMonitor");
+            return form;
+        }
+
+        // The device monitor opened with M5, D100, D200 (32 bits), M7, T3, C5 and C70.
+        private static MainForm Listed()
+        {
+            MainForm form = Opened();
             Add(form.DevMont, "M5", false);
             Add(form.DevMont, "D100", false);
             Add(form.DevMont, "D200", true);
@@ -102,20 +109,6 @@ namespace WindowsApplication1.Tests
             dlg.DevGrid[4, row].Value = value;
             typeof(DevMoniDlg).GetMethod("DevGrid_CellEndEdit", BindingFlags.Instance | BindingFlags.NonPublic)
                 .Invoke(dlg, new object[] { null, new DataGridViewCellEventArgs(4, row) });
-        }
-
-        // The active task's code, assembled from instruction-list lines.
-        private static void Program(MainForm form, params string[] lines)
-        {
-            CPlcTask task = form.GetActiveTask();
-            int at = 0;
-            foreach (string line in lines)
-            {
-                MainData.inputline = line;
-                Assert.True(CodeTransfer.InputCodeTest(task));
-                Array.Copy(MainData.CodeData, 0, task.EncodeData.PLCCode, at, MainData.CodeLen);
-                at += MainData.CodeLen;
-            }
         }
 
         private static string Cell(MainForm form, int col, int row)
@@ -152,7 +145,7 @@ namespace WindowsApplication1.Tests
         {
             MainForm form = Listed();
             // The set values of T3, C5 and C70 come from the program.
-            Program(form, "TMR T3 K100", "CNT C5 D10", "DCNT C70 K100000");
+            TestUtil.PutCode(form.GetActiveTask(), "TMR T3 K100", "CNT C5 D10", "DCNT C70 K100000");
             using (new PlcStandIn("M5=1", "D100=1234", "D200=0x5678", "D201=0x1234", "D10=7"))
             using (ModalAnswer modal = new ModalAnswer(DialogResult.No))
             {
@@ -207,7 +200,7 @@ namespace WindowsApplication1.Tests
             using (new PlcStandIn())
             {
                 // The program (22 bytes, NOP words after it) written to the PLC and read back.
-                Program(form, "LD X2", "TMR T5 K50", "LD X3", "CNT C3 K10", "END");
+                TestUtil.PutCode(form.GetActiveTask(), "LD X2", "TMR T5 K50", "LD X3", "CNT C3 K10", "END");
                 TestUtil.RunJob(form, 1, DialogResult.OK);
                 TestUtil.RunJob(form, 0, DialogResult.OK);
                 Click(form, "MmDevMonitor");
@@ -230,10 +223,7 @@ namespace WindowsApplication1.Tests
         [Fact]
         public void CounterFrom64AddedAt16BitShowsItsValue()
         {
-            SetList();
-            MainForm form = new MainForm();
-            form.Show();
-            Click(form, "MmDevMonitor");
+            MainForm form = Opened();
             Add(form.DevMont, "C64", false);
             Assert.True((bool)form.DevMont.DevGrid[6, 0].Value);
             using (new PlcStandIn("C64=123456"))
@@ -250,10 +240,7 @@ namespace WindowsApplication1.Tests
         [Fact]
         public void ListCellsAreEditedInPlace()
         {
-            SetList();
-            MainForm form = new MainForm();
-            form.Show();
-            Click(form, "MmDevMonitor");
+            MainForm form = Opened();
             DataGridView grid = form.DevMont.DevGrid;
             Add(form.DevMont, "D100", false);
             using (new PlcStandIn("D100=1234"))
@@ -284,7 +271,7 @@ namespace WindowsApplication1.Tests
         {
             MainForm form = new MainForm();
             form.Show();
-            Program(form, "LD M5", "OUT Y0", "END");
+            TestUtil.PutCode(form.GetActiveTask(), "LD M5", "OUT Y0", "END");
             MainData.FilePath = "";
             form.OpenProject();
             using (new PlcStandIn("M5=1"))
@@ -304,10 +291,7 @@ namespace WindowsApplication1.Tests
         [Fact]
         public void RejectedDeviceNameShowsTheMessage()
         {
-            SetList();
-            MainForm form = new MainForm();
-            form.Show();
-            Click(form, "MmDevMonitor");
+            MainForm form = Opened();
             bool typed = false;
             using (ModalAnswer modal = new ModalAnswer((window, text) =>
             {
@@ -330,10 +314,7 @@ namespace WindowsApplication1.Tests
         [Fact]
         public void DeleteAndPasteKeepTheCountOfTheListShown()
         {
-            SetList("D0", "D1", "M5", "T3");
-            MainForm form = new MainForm();
-            form.Show();
-            Click(form, "MmDevMonitor");
+            MainForm form = Opened("D0", "D1", "M5", "T3");
             DevMoniDlg dlg = form.DevMont;
             Assert.False(form.MmTrans.Enabled);
             Assert.Equal(new[] { "D0", "D1", "M5", "T3" }, Check(dlg));
