@@ -18,6 +18,8 @@ namespace WindowsApplication1
         {
             BitSet = new SetBitDlg(this);
             ValSet = new SetValDlg(this);
+            // Goes with the main window: a message box it owned, finalized at exit, lays it out.
+            FormClosed += delegate { ValSet.Dispose(); };
         }
 
         private void MmDevMonitor_Click(object sender, EventArgs e)

@@ -311,6 +311,24 @@ namespace WindowsApplication1.Tests
             form.Dispose();
         }
 
+        // A message box of the Set Value dialog, finalized at exit, lays the dialog out again:
+        // File > Exit disposes the dialog, which the main window keeps.
+        [Fact]
+        public void ValueRefusedThenExitLeavesNoSetValueDialog()
+        {
+            MainForm form = new MainForm();
+            form.Show();
+            using (ModalAnswer modal = new ModalAnswer(DialogResult.OK))
+            {
+                form.ValSet.DevNameCombox.Text = "D";
+                form.ValSet.CurValText.Text = "70000";
+                form.ValSet.BOK_Click(null, EventArgs.Empty);
+                Assert.Equal(new[] { MessageText.GetNormalMessage(18) }, modal.Seen);
+            }
+            Click(form, "MmExit");
+            Assert.True(form.ValSet.IsDisposed);
+        }
+
         [Fact]
         public void DeleteAndPasteKeepTheCountOfTheListShown()
         {
