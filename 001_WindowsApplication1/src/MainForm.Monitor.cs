@@ -18,7 +18,8 @@ namespace WindowsApplication1
         {
             BitSet = new SetBitDlg(this);
             ValSet = new SetValDlg(this);
-            // Goes with the main window: a message box it owned, finalized at exit, lays it out.
+            // Disposed with the main window: a message box it owned, finalized at exit, would lay it
+            // out after its font is gone.
             FormClosed += delegate { ValSet.Dispose(); };
         }
 
