@@ -349,7 +349,7 @@ namespace HMC_LogViewer
             binReader.Close();
             fs.Close();
 
-            if (fileData == null)
+            if (fileData == null || fileData.Length != 33632)
             {
                 return -4;
             }
@@ -505,7 +505,7 @@ namespace HMC_LogViewer
             binReader.Close();
             fs.Close();
 
-            if (fileData == null)
+            if (fileData == null || fileData.Length != 19232)
             {
                 return -4;
             }
@@ -612,7 +612,7 @@ namespace HMC_LogViewer
             binReader.Close();
             fs.Close();
 
-            if (fileData == null)
+            if (fileData == null || fileData.Length != 33632)
             {
                 return -4;
             }
