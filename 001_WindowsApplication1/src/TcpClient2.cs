@@ -258,9 +258,8 @@ namespace WindowsApplication1
                     // 受信可能かチェック
                     if (tcpStream.CanRead)
                     {
-                        // A return of 0 (peer closed) leaves nRemainSize unchanged. The
-                        // DataAvailable check below then ends the loop, and the call returns
-                        // false.
+                        // A return of 0 (peer closed) leaves nRemainSize unchanged. The check
+                        // below then ends the loop, and the call returns false.
                         nSize = tcpStream.Read(byteData, nDataSize - nRemainSize, nRecvSize);
                         nRemainSize -= nSize;
 
@@ -270,10 +269,9 @@ namespace WindowsApplication1
                             Thread.Sleep(2);
                         }
 
-                        // Stops as soon as no more bytes are buffered. A reply that arrives in
-                        // pieces slower than the 2 ms pause therefore makes Read return false,
-                        // even though the connection is fine.
-                        if (tcpStream.DataAvailable == false)
+                        // Stops only when the peer has closed. A reply that arrives in pieces is
+                        // waited for, each piece up to TcpReadTimeOut.
+                        if (nSize == 0)
                         {
                             // 継続して受信可能なデータが無ければループを抜ける.
                             break;

@@ -1,4 +1,8 @@
 using System.IO;
+using System.Net;
+using System.Net.Sockets;
+using System.Threading;
+using System.Threading.Tasks;
 using HMC_LogViewer;
 using Xunit;
 
@@ -46,6 +50,33 @@ namespace WindowsApplication1.Tests
             {
                 File.Delete(path);
             }
+        }
+    }
+
+    public class TcpClient2Tests
+    {
+        [Fact]
+        public void ReadTakesReplyInTwoSegments()
+        {
+            TcpListener listener = new TcpListener(IPAddress.Loopback, 0);
+            listener.Start();
+            Task peer = Task.Run(() =>
+            {
+                using (TcpClient client = listener.AcceptTcpClient())
+                {
+                    client.GetStream().Write(new byte[] { 1, 2 }, 0, 2);
+                    Thread.Sleep(200);
+                    client.GetStream().Write(new byte[] { 3, 4 }, 0, 2);
+                }
+            });
+            TcpClient2 tcp = new TcpClient2();
+            Assert.True(tcp.Open("127.0.0.1", ((IPEndPoint)listener.LocalEndpoint).Port, 3000));
+            byte[] reply = new byte[4];
+            Assert.True(tcp.Read(reply, reply.Length));
+            Assert.Equal(new byte[] { 1, 2, 3, 4 }, reply);
+            tcp.Close();
+            peer.Wait();
+            listener.Stop();
         }
     }
 }
