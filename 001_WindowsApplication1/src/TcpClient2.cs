@@ -126,7 +126,7 @@ namespace WindowsApplication1
         {
             try
             {
-                if (threadClient != null)
+                if (threadClient != null || tcpClient != null)
                 {
                     // 切断してから接続しなおしてください.
                     return false;
