@@ -41,19 +41,6 @@ namespace SqlBulkInsertLib
         {
             SqlCeEngine sqlce = new SqlCeEngine(connectionString);
             SqlCeConnection conn = new SqlCeConnection(connectionString);
-            // Takes the first three characters of the engine version, such as "3.0", and parses
-            // them with the invariant culture so the decimal point reads the same on every locale.
-            string strSqlCeVersion = conn.ServerVersion.Substring(0, 3);
-            double sqlVer = Convert.ToDouble(strSqlCeVersion, CultureInfo.InvariantCulture);
-
-
-            //Sql Ce Upgrade : 3.0 -> 3.5
-            if (sqlVer < 3.5)
-            {
-                // Files older than 3.5 must be upgraded before this engine can open them.
-                sqlce.Upgrade(connectionString);
-
-            }
 
             try
             {
@@ -61,7 +48,10 @@ namespace SqlBulkInsertLib
             }
             catch (SqlCeInvalidDatabaseFormatException)
             {
-                conn.Close();
+                //Sql Ce Upgrade : 3.0 -> 3.5
+                // Files older than 3.5 must be upgraded before this engine can open them.
+                sqlce.Upgrade(connectionString);
+                conn.Open();
             }
 
             return conn;

@@ -18,19 +18,30 @@ namespace System.Data.SqlServerCe
             file = SqlCeConnection.DataSource(connectionString);
         }
 
-        // This engine writes one file format only, so an upgrade converts nothing: the file is
-        // upgraded in place, or copied when the destination names another file.
+        // The tables need no conversion, so an upgrade only stamps the file with this engine's
+        // version: in place, or on a copy when the destination names another file.
         public void Upgrade(string destConnectionString)
         {
             string dest = SqlCeConnection.DataSource(destConnectionString);
             if (Path.GetFullPath(dest) != Path.GetFullPath(file))
                 File.Copy(file, dest);
+            using (SqlCeConnection conn = new SqlCeConnection(destConnectionString))
+            using (SqliteCommand cmd = conn.Sqlite.CreateCommand())
+            {
+                conn.Sqlite.Open();
+                cmd.CommandText = "PRAGMA user_version = " + SqlCeConnection.FileVersion;
+                cmd.ExecuteNonQuery();
+            }
         }
     }
 
     internal class SqlCeConnection : IDisposable
     {
         internal readonly SqliteConnection Sqlite;
+
+        // A file's version is kept in SQLite's user_version as major * 10 + minor (30 for 3.0);
+        // 0, as SQLite leaves it, is this engine's version, which opens no older file.
+        internal const int FileVersion = 35;
 
         public SqlCeConnection(string connectionString)
         {
@@ -55,6 +66,14 @@ namespace System.Data.SqlServerCe
                 {
                     cmd.CommandText = "SELECT COUNT(*) FROM sqlite_master";
                     cmd.ExecuteScalar();
+                    cmd.CommandText = "PRAGMA user_version";
+                    long version = (long)cmd.ExecuteScalar();
+                    if (version > 0 && version < FileVersion)
+                    {
+                        Sqlite.Close();
+                        throw new SqlCeInvalidDatabaseFormatException(
+                            "The database file was made by an earlier version; upgrade it first.", null);
+                    }
                 }
             }
             catch (SqliteException e) when (e.ErrorCode == SQLiteErrorCode.NotADatabase)

@@ -44,6 +44,14 @@ namespace WindowsApplication1.Tests
             Assert.Empty(Rows("Group1"));
         }
 
+        [Fact]
+        public void FileOfVersion30IsUpgraded()
+        {
+            Run("PRAGMA user_version = 30");
+            Insert(0, 0x07, 0x00);
+            Assert.Equal(new[] { "0:7" }, Rows("Group0"));
+        }
+
         private unsafe void Insert(int group, params byte[] buffer)
         {
             fixed (byte* p = buffer)
