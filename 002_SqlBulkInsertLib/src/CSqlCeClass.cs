@@ -113,17 +113,23 @@ namespace SqlBulkInsertLib
                 }
             }
 
-            using (ErikEJ.SqlCe.SqlCeBulkCopy copy = new ErikEJ.SqlCe.SqlCeBulkCopy(conn, options))
+            try
             {
-                // The destination table is named by group, so group 2 writes into table "Group2".
-                string strGroupName = "Group" + nGroupNum.ToString();
-                copy.DestinationTableName = strGroupName;
-                copy.WriteToServer(dt, DataRowState.Added);
+                using (ErikEJ.SqlCe.SqlCeBulkCopy copy = new ErikEJ.SqlCe.SqlCeBulkCopy(conn, options))
+                {
+                    // The destination table is named by group, so group 2 writes into table
+                    // "Group2".
+                    string strGroupName = "Group" + nGroupNum.ToString();
+                    copy.DestinationTableName = strGroupName;
+                    copy.WriteToServer(dt, DataRowState.Added);
+                }
             }
+            finally
+            {
+                conn.Close();
 
-            conn.Close();
-
-            conn.Dispose();
+                conn.Dispose();
+            }
 
         }
     }
