@@ -416,6 +416,9 @@ namespace WindowsApplication1
                                     {
                                         if (strOld != strRight)
                                         {
+                                            // Stations of the same type that follow are the same
+                                            // module, and are not filled again.
+                                            strOld = strRight;
                                             // An "M" station spans 3 consecutive slots and "M+1"
                                             // spans 4. For example, "M" at station 5 sets
                                             // StationNo[4..6] to 5, 6 and 7.

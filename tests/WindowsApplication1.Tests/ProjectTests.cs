@@ -142,6 +142,22 @@ namespace WindowsApplication1.Tests
         }
 
         [Fact]
+        public void OldFileModuleOverThreeStationsNumbersOnlyThose()
+        {
+            string path = WriteFile("Section=GroupSetting", "1=M", "2=M", "3=M", "4=", "EndSection");
+            MainData.CodeFileVer = 3;
+            try
+            {
+                Assert.Equal(RETURN_READ_FILE.ERR_SUCCESS, new FilePRJ().Open(path));
+            }
+            finally
+            {
+                MainData.CodeFileVer = 4;
+            }
+            Assert.Equal(new[] { 1, 2, 3, 0, 0 }, MainData.GroupSetting.StationNo.Take(5));
+        }
+
+        [Fact]
         public void OpenProjectOfAProgramJustReadKeepsItsTasks()
         {
             using (MainForm form = new MainForm())
