@@ -308,14 +308,14 @@ namespace WindowsApplication1
                 {
                     if ((BkSize - cmdlen) > (MemSize - codetail)) 
                         return false;
-                    Array.Copy(MemData, MemPt+cmdlen, MemData, MemPt + BkSize, codetail - MemPt);
+                    Array.Copy(MemData, MemPt+cmdlen, MemData, MemPt + BkSize, codetail - MemPt - cmdlen);
                 }
 		        else
                 {
-                    Array.Copy(MemData, MemPt + cmdlen, MemData, MemPt + BkSize, codetail - MemPt);
+                    Array.Copy(MemData, MemPt + cmdlen, MemData, MemPt + BkSize, codetail - MemPt - cmdlen);
                     cmdlen = (int)(codetail - cmdlen + BkSize);
                     // When the block is shorter, the words left over at the old tail are cleared.
-                    for (;(cmdlen)<=codetail; cmdlen+=2)
+                    for (;(cmdlen)<codetail; cmdlen+=2)
                         { MemData[cmdlen] = 0; MemData[cmdlen + 1] = 0; }//清字
                 }
                 Array.Copy(BkData, 0, MemData, MemPt, BkSize);
