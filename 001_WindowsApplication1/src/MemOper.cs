@@ -255,7 +255,7 @@ namespace WindowsApplication1
                 // the first non-zero word or at MemSize.
                 for (; cmdpt < BkSize; cmdpt+=2)
                 {
-                    if ((MemData[MemPt + cmdpt] != 0) || MemData[MemPt + cmdpt + 1] != 0 || ((MemPt + cmdpt) >= MemSize))
+                    if (((MemPt + cmdpt) >= MemSize) || (MemData[MemPt + cmdpt] != 0) || MemData[MemPt + cmdpt + 1] != 0)
                         break;
                 }
                 if (cmdpt < BkSize)//左侧有空间，但不够插入的数据
