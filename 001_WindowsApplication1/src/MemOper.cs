@@ -278,6 +278,7 @@ namespace WindowsApplication1
                     {
                         if (BkSize > (MemSize - MemPt)) 
                             return false;
+                        Array.Copy(BkData, 0, MemData, MemPt, BkSize);
                     }                  
                 }
                 else
