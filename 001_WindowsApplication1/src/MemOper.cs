@@ -224,8 +224,9 @@ namespace WindowsApplication1
                 // by one instruction length.
                 for (i = MemPt; i<len ; i+=InsLen)
                 {
-                    Array.Copy(MemData, i, regist2, 0, InsLen);
-                    Array.Copy(regist1, 0, MemData, i, InsLen);
+                    // The last pass carries only what is left up to len.
+                    Array.Copy(MemData, i, regist2, 0, Math.Min(InsLen, len - i));
+                    Array.Copy(regist1, 0, MemData, i, Math.Min(InsLen, len - i));
                     Array.Copy(regist2, 0, regist1, 0, InsLen);
                 }
             }
