@@ -87,7 +87,9 @@ namespace WindowsApplication1
                 if (codept > MinMem) //上半指令，不可能是一行代号点的开始
                     break;
                 int ch = BitConverter.ToUInt16(codereg, (int)codept);
-                etlen = (uint)CodeTransfer.Dll_GetCmdLenFromCode(ch);
+                int cmdlen = CodeTransfer.Dll_GetCmdLenFromCode(ch);
+                // An unknown header is stepped over as one 2-byte word, as PreCmdPostFind does.
+                etlen = (cmdlen != -1) ? (uint)cmdlen : 2;
                 // A step is taken only if the next instruction starts inside the buffer. Otherwise
                 // the search stops at the last instruction it reached, even if instline was not
                 // reached.
@@ -122,7 +124,9 @@ namespace WindowsApplication1
                     break;
                 Array.Copy(codereg, memtotal, string1.chnum, 0, 2);
                 wOpCode = CodeTransfer.Dll_CmdIndexCatchFromCode(string1.sintnum[0]);
-                memtotal += (uint)CodeTransfer.Dll_GetCommandCodeLen(wOpCode);
+                int cmdlen = CodeTransfer.Dll_GetCommandCodeLen(wOpCode);
+                // An unknown header counts as a line of one 2-byte word, as PreCmdPostFind steps.
+                memtotal += (cmdlen != -1) ? (uint)cmdlen : 2;
                 mem++;
             }
             return mem;
@@ -201,7 +205,9 @@ namespace WindowsApplication1
             {
                 Array.Copy(codereg, codept, string1.chnum, 0, 2);
                 wOpCode = CodeTransfer.Dll_CmdIndexCatchFromCode(string1.intnum[0]);
-                codept += (uint)CodeTransfer.Dll_GetCommandCodeLen(wOpCode);
+                // An unknown header (length -1) leaves codept unchanged.
+                if (wOpCode != -1)
+                    codept += (uint)CodeTransfer.Dll_GetCommandCodeLen(wOpCode);
             }
             return codept;
         }
