@@ -425,10 +425,16 @@ namespace WindowsApplication1
         {
             int structSize = System.Runtime.InteropServices.Marshal.SizeOf(obj);
             IntPtr structPtr = System.Runtime.InteropServices.Marshal.AllocHGlobal(structSize);
-            // bytearray must hold at least SizeOf(obj) bytes, or the copy throws.
-            System.Runtime.InteropServices.Marshal.Copy(bytearray, 0, structPtr, structSize);
-            obj = System.Runtime.InteropServices.Marshal.PtrToStructure(structPtr, obj.GetType());
-            System.Runtime.InteropServices.Marshal.FreeHGlobal(structPtr);
+            try
+            {
+                // bytearray must hold at least SizeOf(obj) bytes, or the copy throws.
+                System.Runtime.InteropServices.Marshal.Copy(bytearray, 0, structPtr, structSize);
+                obj = System.Runtime.InteropServices.Marshal.PtrToStructure(structPtr, obj.GetType());
+            }
+            finally
+            {
+                System.Runtime.InteropServices.Marshal.FreeHGlobal(structPtr);
+            }
         }
     }
 
