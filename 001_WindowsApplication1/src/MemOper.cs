@@ -445,7 +445,7 @@ namespace WindowsApplication1
             if(string.IsNullOrEmpty(str))
                 return false;
             System.Text.RegularExpressions.Regex reg = 
-                new System.Text.RegularExpressions.Regex(@"^(-?[0-9]*[.]?[0-9]{0,60})$");
+                new System.Text.RegularExpressions.Regex(@"^(?=-?[.]?[0-9])(-?[0-9]*[.]?[0-9]{0,60})$");
             return reg.IsMatch(str);
         }
 
