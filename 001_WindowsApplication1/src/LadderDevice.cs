@@ -23,10 +23,9 @@ namespace WindowsApplication1
         public static Hashtable htDataMem = new Hashtable();
 
         /// <summary>
-        /// The static table is filled here, so lookups return null or -1 until one instance exists.
-        /// Hashtable.Add throws on an existing key, so only the first construction can complete.
+        /// The static table is filled once, before its first use.
         /// </summary>
-        public LadderDevice()
+        static LadderDevice()
         {
             htDataMem.Add(1, MEM_BIT_NAME);
             htDataMem.Add(2, MEM_WORD_NAME);
