@@ -281,7 +281,7 @@ namespace WindowsApplication1
                 wnd.HorizontalScrollBar.Value = 0;
                 #endregion
                 #region Vert
-                adjust = wnd.VerticalScrollBar.Value % wnd.wvertlen;
+                adjust = wnd.VerticalScrollBar.Value % oldvertlen;
                 // Keeps the same top row: the value is divided by the old height, multiplied by
                 // the new one, and the offset within the row is added.
                 wnd.VerticalScrollBar.Value = (wnd.VerticalScrollBar.Value / oldvertlen) * wnd.wvertlen + adjust;
