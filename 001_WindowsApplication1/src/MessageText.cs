@@ -56,6 +56,7 @@ namespace WindowsApplication1
             DeviceDBAdapter.Dispose();
             DataBaseTable.Dispose();
             DevCommentAdapter.Dispose();
+            AppUIAdapter.Dispose();
         }
 
         // 지정된 Adapter와 SQL 문에 기초해서 Data Table을 얻어낸다.
