@@ -87,7 +87,9 @@ namespace WindowsApplication1
                 if (codept > MinMem) //上半指令，不可能是一行代号点的开始
                     break;
                 int ch = BitConverter.ToUInt16(codereg, (int)codept);
-                etlen = (uint)CodeTransfer.Dll_GetCmdLenFromCode(ch);
+                int cmdlen = CodeTransfer.Dll_GetCmdLenFromCode(ch);
+                // An unknown header is stepped over as one 2-byte word, as PreCmdPostFind does.
+                etlen = (cmdlen != -1) ? (uint)cmdlen : 2;
                 // A step is taken only if the next instruction starts inside the buffer. Otherwise
                 // the search stops at the last instruction it reached, even if instline was not
                 // reached.
@@ -122,7 +124,9 @@ namespace WindowsApplication1
                     break;
                 Array.Copy(codereg, memtotal, string1.chnum, 0, 2);
                 wOpCode = CodeTransfer.Dll_CmdIndexCatchFromCode(string1.sintnum[0]);
-                memtotal += (uint)CodeTransfer.Dll_GetCommandCodeLen(wOpCode);
+                int cmdlen = CodeTransfer.Dll_GetCommandCodeLen(wOpCode);
+                // An unknown header counts as a line of one 2-byte word, as PreCmdPostFind steps.
+                memtotal += (cmdlen != -1) ? (uint)cmdlen : 2;
                 mem++;
             }
             return mem;
@@ -201,7 +205,9 @@ namespace WindowsApplication1
             {
                 Array.Copy(codereg, codept, string1.chnum, 0, 2);
                 wOpCode = CodeTransfer.Dll_CmdIndexCatchFromCode(string1.intnum[0]);
-                codept += (uint)CodeTransfer.Dll_GetCommandCodeLen(wOpCode);
+                // An unknown header (length -1) leaves codept unchanged.
+                if (wOpCode != -1)
+                    codept += (uint)CodeTransfer.Dll_GetCommandCodeLen(wOpCode);
             }
             return codept;
         }
@@ -224,8 +230,9 @@ namespace WindowsApplication1
                 // by one instruction length.
                 for (i = MemPt; i<len ; i+=InsLen)
                 {
-                    Array.Copy(MemData, i, regist2, 0, InsLen);
-                    Array.Copy(regist1, 0, MemData, i, InsLen);
+                    // The last pass carries only what is left up to len.
+                    Array.Copy(MemData, i, regist2, 0, Math.Min(InsLen, len - i));
+                    Array.Copy(regist1, 0, MemData, i, Math.Min(InsLen, len - i));
                     Array.Copy(regist2, 0, regist1, 0, InsLen);
                 }
             }
@@ -255,7 +262,7 @@ namespace WindowsApplication1
                 // the first non-zero word or at MemSize.
                 for (; cmdpt < BkSize; cmdpt+=2)
                 {
-                    if ((MemData[MemPt + cmdpt] != 0) || MemData[MemPt + cmdpt + 1] != 0 || ((MemPt + cmdpt) >= MemSize))
+                    if (((MemPt + cmdpt) >= MemSize) || (MemData[MemPt + cmdpt] != 0) || MemData[MemPt + cmdpt + 1] != 0)
                         break;
                 }
                 if (cmdpt < BkSize)//左侧有空间，但不够插入的数据
@@ -278,6 +285,7 @@ namespace WindowsApplication1
                     {
                         if (BkSize > (MemSize - MemPt)) 
                             return false;
+                        Array.Copy(BkData, 0, MemData, MemPt, BkSize);
                     }                  
                 }
                 else
@@ -308,14 +316,14 @@ namespace WindowsApplication1
                 {
                     if ((BkSize - cmdlen) > (MemSize - codetail)) 
                         return false;
-                    Array.Copy(MemData, MemPt+cmdlen, MemData, MemPt + BkSize, codetail - MemPt);
+                    Array.Copy(MemData, MemPt+cmdlen, MemData, MemPt + BkSize, codetail - MemPt - cmdlen);
                 }
 		        else
                 {
-                    Array.Copy(MemData, MemPt + cmdlen, MemData, MemPt + BkSize, codetail - MemPt);
+                    Array.Copy(MemData, MemPt + cmdlen, MemData, MemPt + BkSize, codetail - MemPt - cmdlen);
                     cmdlen = (int)(codetail - cmdlen + BkSize);
                     // When the block is shorter, the words left over at the old tail are cleared.
-                    for (;(cmdlen)<=codetail; cmdlen+=2)
+                    for (;(cmdlen)<codetail; cmdlen+=2)
                         { MemData[cmdlen] = 0; MemData[cmdlen + 1] = 0; }//清字
                 }
                 Array.Copy(BkData, 0, MemData, MemPt, BkSize);
@@ -417,10 +425,16 @@ namespace WindowsApplication1
         {
             int structSize = System.Runtime.InteropServices.Marshal.SizeOf(obj);
             IntPtr structPtr = System.Runtime.InteropServices.Marshal.AllocHGlobal(structSize);
-            // bytearray must hold at least SizeOf(obj) bytes, or the copy throws.
-            System.Runtime.InteropServices.Marshal.Copy(bytearray, 0, structPtr, structSize);
-            obj = System.Runtime.InteropServices.Marshal.PtrToStructure(structPtr, obj.GetType());
-            System.Runtime.InteropServices.Marshal.FreeHGlobal(structPtr);
+            try
+            {
+                // bytearray must hold at least SizeOf(obj) bytes, or the copy throws.
+                System.Runtime.InteropServices.Marshal.Copy(bytearray, 0, structPtr, structSize);
+                obj = System.Runtime.InteropServices.Marshal.PtrToStructure(structPtr, obj.GetType());
+            }
+            finally
+            {
+                System.Runtime.InteropServices.Marshal.FreeHGlobal(structPtr);
+            }
         }
     }
 
@@ -431,7 +445,7 @@ namespace WindowsApplication1
             if(string.IsNullOrEmpty(str))
                 return false;
             System.Text.RegularExpressions.Regex reg = 
-                new System.Text.RegularExpressions.Regex(@"^(-?[0-9]*[.]?[0-9]{0,60})$");
+                new System.Text.RegularExpressions.Regex(@"^(?=-?[.]?[0-9])(-?[0-9]*[.]?[0-9]{0,60})$");
             return reg.IsMatch(str);
         }
 
