@@ -477,12 +477,6 @@ namespace WindowsApplication1
 			string maxRepDev = "";
 			string setCmd;
 			int nDevNum = 1;
-			nMemX = ofindx;
-			nMemY = ofindy;
-			if (nMemY < 0)
-			{
-				nMemY = 0;
-			}
 			if (SearchPage.SelectedIndex == 0)
 			{
 				searchDev = SearchDevString(SearchDevName.Text);
@@ -636,6 +630,14 @@ namespace WindowsApplication1
 				SearchStpradio2.Checked = SearchStartradio2.Checked;
 				SearchUDradio1.Checked = SearchDirectradio1.Checked;
 				SearchUDradio2.Checked = SearchDirectradio2.Checked;
+			}
+			// The start is read once the page's own start and direction have been copied, whose
+			// handlers set ofindx/ofindy.
+			nMemX = ofindx;
+			nMemY = ofindy;
+			if (nMemY < 0)
+			{
+				nMemY = 0;
 			}
 			ToDoLadSearchDev(nMemX, nMemY, nDevNum, searchDev, searchType, repDev, repType);
 		}

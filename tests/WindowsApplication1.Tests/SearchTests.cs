@@ -193,6 +193,20 @@ namespace WindowsApplication1.Tests
         }
 
         [Fact]
+        public void ReplaceInTheLadderStartsWhereItsOwnPageSays()
+        {
+            // Backward on the Find page, forward from the top on the Replace page.
+            Search(dlg =>
+            {
+                Get<RadioButton>(dlg, "SearchUDradio2").Checked = true;
+                Replace(dlg, "D10", "D12");
+            }, 8);
+
+            Assert.Equal(new[] { "The replacement is finished." }, messages);
+            Assert.Equal(new[] { "D12", "D12", "D12" }, new[] { Cell(0, 13), Cell(1, 12), Cell(1, 13) });
+        }
+
+        [Fact]
         public void ReplaceAllInTheInstructionListEditsEachOperand()
         {
             Call(form, "MmInstruct_Click");
