@@ -1628,8 +1628,8 @@ namespace WindowsApplication1
 			uint result = 0u;
 			// For a Kn operand the number starts after the third character, so "K4M100" gives 100.
 			// Otherwise everything after the first letter is parsed, so "D200" gives 200.
-			// Convert.ToUInt32 throws on non-digit text.
-			if (puchArgStr[0] == 'K' && char.IsLetter(puchArgStr[2]))
+			// A negative K constant gives its two's complement. Convert throws on non-digit text.
+			if (puchArgStr[0] == 'K' && puchArgStr.Length > 2 && char.IsLetter(puchArgStr[2]))
 			{
 				string numStr = puchArgStr.Substring(3, puchArgStr.Length - 3);
 				result = Convert.ToUInt32(numStr);
@@ -1637,7 +1637,7 @@ namespace WindowsApplication1
 			else if (char.IsLetter(puchArgStr[0]))
 			{
 				string numStr = puchArgStr.Substring(1, puchArgStr.Length - 1);
-				result = Convert.ToUInt32(numStr);
+				result = (uint)Convert.ToInt32(numStr);
 			}
 			else
 			{

@@ -207,6 +207,19 @@ namespace WindowsApplication1.Tests
         }
 
         [Fact]
+        public void ReplaceInTheLadderTakesOneDigitAndNegativeConstants()
+        {
+            TestUtil.PutCode(task, "LD X0", "MOV K10 D1", "LD X1", "MOV K20 D2", "END");
+            Call(form, "ShowProject");
+            Search(dlg => Replace(dlg, "K10", "K5"), 8);
+            Search(dlg => Replace(dlg, "K20", "K-5"), 8);
+
+            using (new ModalAnswer(DialogResult.OK))
+                TestUtil.Click(form, "MmConvert_Click");
+            Assert.Equal(new[] { "LD X0", "MOV K5 D1", "LD X1", "MOV K-5 D2", "END" }, Lines());
+        }
+
+        [Fact]
         public void ReplaceAllInTheInstructionListEditsEachOperand()
         {
             Call(form, "MmInstruct_Click");
