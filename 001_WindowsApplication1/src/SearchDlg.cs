@@ -136,16 +136,6 @@ namespace WindowsApplication1
 			InitializeComponent();
 		}
 
-		~SearchDlg()
-		{
-			// RepBox is not in components, so Dispose(bool) leaves it and this finalizer releases
-			// it.
-			if (RepBox != null && !RepBox.IsDisposed)
-			{
-				RepBox.Dispose();
-			}
-		}
-
 		private void SearchDlg_Load(object sender, EventArgs e)
 		{
 			FindType.SelectedIndex = 0;
@@ -2816,6 +2806,11 @@ namespace WindowsApplication1
 			if (disposing && components != null)
 			{
 				components.Dispose();
+			}
+			// RepBox is not in components, so it is released here with the dialog.
+			if (disposing && RepBox != null && !RepBox.IsDisposed)
+			{
+				RepBox.Dispose();
 			}
 			base.Dispose(disposing);
 		}
