@@ -136,16 +136,6 @@ namespace WindowsApplication1
 			InitializeComponent();
 		}
 
-		~SearchDlg()
-		{
-			// RepBox is not in components, so Dispose(bool) leaves it and this finalizer releases
-			// it.
-			if (RepBox != null && !RepBox.IsDisposed)
-			{
-				RepBox.Dispose();
-			}
-		}
-
 		private void SearchDlg_Load(object sender, EventArgs e)
 		{
 			FindType.SelectedIndex = 0;
@@ -477,12 +467,6 @@ namespace WindowsApplication1
 			string maxRepDev = "";
 			string setCmd;
 			int nDevNum = 1;
-			nMemX = ofindx;
-			nMemY = ofindy;
-			if (nMemY < 0)
-			{
-				nMemY = 0;
-			}
 			if (SearchPage.SelectedIndex == 0)
 			{
 				searchDev = SearchDevString(SearchDevName.Text);
@@ -636,6 +620,14 @@ namespace WindowsApplication1
 				SearchStpradio2.Checked = SearchStartradio2.Checked;
 				SearchUDradio1.Checked = SearchDirectradio1.Checked;
 				SearchUDradio2.Checked = SearchDirectradio2.Checked;
+			}
+			// The start is read once the page's own start and direction have been copied, whose
+			// handlers set ofindx/ofindy.
+			nMemX = ofindx;
+			nMemY = ofindy;
+			if (nMemY < 0)
+			{
+				nMemY = 0;
 			}
 			ToDoLadSearchDev(nMemX, nMemY, nDevNum, searchDev, searchType, repDev, repType);
 		}
@@ -1626,8 +1618,8 @@ namespace WindowsApplication1
 			uint result = 0u;
 			// For a Kn operand the number starts after the third character, so "K4M100" gives 100.
 			// Otherwise everything after the first letter is parsed, so "D200" gives 200.
-			// Convert.ToUInt32 throws on non-digit text.
-			if (puchArgStr[0] == 'K' && char.IsLetter(puchArgStr[2]))
+			// A negative K constant gives its two's complement. Convert throws on non-digit text.
+			if (puchArgStr[0] == 'K' && puchArgStr.Length > 2 && char.IsLetter(puchArgStr[2]))
 			{
 				string numStr = puchArgStr.Substring(3, puchArgStr.Length - 3);
 				result = Convert.ToUInt32(numStr);
@@ -1635,7 +1627,7 @@ namespace WindowsApplication1
 			else if (char.IsLetter(puchArgStr[0]))
 			{
 				string numStr = puchArgStr.Substring(1, puchArgStr.Length - 1);
-				result = Convert.ToUInt32(numStr);
+				result = (uint)Convert.ToInt32(numStr);
 			}
 			else
 			{
@@ -2814,6 +2806,11 @@ namespace WindowsApplication1
 			if (disposing && components != null)
 			{
 				components.Dispose();
+			}
+			// RepBox is not in components, so it is released here with the dialog.
+			if (disposing && RepBox != null && !RepBox.IsDisposed)
+			{
+				RepBox.Dispose();
 			}
 			base.Dispose(disposing);
 		}

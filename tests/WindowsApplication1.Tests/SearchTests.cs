@@ -193,6 +193,33 @@ namespace WindowsApplication1.Tests
         }
 
         [Fact]
+        public void ReplaceInTheLadderStartsWhereItsOwnPageSays()
+        {
+            // Backward on the Find page, forward from the top on the Replace page.
+            Search(dlg =>
+            {
+                Get<RadioButton>(dlg, "SearchUDradio2").Checked = true;
+                Replace(dlg, "D10", "D12");
+            }, 8);
+
+            Assert.Equal(new[] { "The replacement is finished." }, messages);
+            Assert.Equal(new[] { "D12", "D12", "D12" }, new[] { Cell(0, 13), Cell(1, 12), Cell(1, 13) });
+        }
+
+        [Fact]
+        public void ReplaceInTheLadderTakesOneDigitAndNegativeConstants()
+        {
+            TestUtil.PutCode(task, "LD X0", "MOV K10 D1", "LD X1", "MOV K20 D2", "END");
+            Call(form, "ShowProject");
+            Search(dlg => Replace(dlg, "K10", "K5"), 8);
+            Search(dlg => Replace(dlg, "K20", "K-5"), 8);
+
+            using (new ModalAnswer(DialogResult.OK))
+                TestUtil.Click(form, "MmConvert_Click");
+            Assert.Equal(new[] { "LD X0", "MOV K5 D1", "LD X1", "MOV K-5 D2", "END" }, Lines());
+        }
+
+        [Fact]
         public void ReplaceAllInTheInstructionListEditsEachOperand()
         {
             Call(form, "MmInstruct_Click");
