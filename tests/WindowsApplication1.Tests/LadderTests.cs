@@ -62,6 +62,17 @@ namespace WindowsApplication1.Tests
         }
 
         [Fact]
+        public void EdgeBranchAfterMppKeepsTheContactAbove()
+        {
+            // After MPP the cursor cell is X1's; the ORP branch goes on the row below it.
+            CPlcTask task = new CPlcTask();
+            Drawn(task, "LD X0", "MPS", "AND X1", "OUT Y0", "MPP", "ORP X2", "OUT Y1", "END");
+            byte[] lad = task.EncodeData.LadderMemory;
+            Assert.Equal("X1", task.LadderWnd.LadToStr(lad, 0, 1, 0, -1));
+            Assert.Equal("X2", task.LadderWnd.LadToStr(lad, 1, 0, 0, -1));
+        }
+
+        [Fact]
         public void WideRungGoesIntoBandsAndBack()
         {
             CPlcTask task = new CPlcTask();
