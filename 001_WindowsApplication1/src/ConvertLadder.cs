@@ -997,7 +997,7 @@ namespace WindowsApplication1
             }
             // Rows stored with the CodeTail address follow the last instruction and are appended
             // after all code has been drawn.
-            if ((temp_pt.intnum[0] == (short)CodeTail) && (strmreadersm != null) && (!MainData.ladderErrorfg))
+            if ((temp_pt.intnum[0] == (ushort)CodeTail) && (strmreadersm != null) && (!MainData.ladderErrorfg))
             {
                 if ((strmreadersm.PeekChar() != -1) && (filestreamsm.Length > 0))
                 {

@@ -1,4 +1,6 @@
 using System;
+using System.Collections.Generic;
+using System.IO;
 using WindowsApplication1;
 using Xunit;
 
@@ -70,6 +72,37 @@ namespace WindowsApplication1.Tests
             byte[] lad = task.EncodeData.LadderMemory;
             Assert.Equal("X1", task.LadderWnd.LadToStr(lad, 0, 1, 0, -1));
             Assert.Equal("X2", task.LadderWnd.LadToStr(lad, 1, 0, 0, -1));
+        }
+
+        [Fact]
+        public void RowKeptAtTheEndOfAFullCodeIsDrawn()
+        {
+            // Code that fills the program memory, and the temp file's row kept at its end address.
+            CPlcTask task = new CPlcTask();
+            List<string> lines = new List<string>();
+            for (int i = 0; i < 4094; i++)
+                lines.AddRange(new[] { "LD X0", "OUT Y0" });
+            lines.AddRange(new[] { "LD X1", "TMR T0 K10", "OUT Y1", "END" });
+            ConvertLadder converter = TestUtil.Converter(task, lines.ToArray());
+            MainData.FilePath = Path.Combine(Path.GetTempPath(), Guid.NewGuid().ToString("N") + ".cwp");
+            string tms = Path.Combine(DefineSymbol.SystemTempDir, CommonUtil.GetFileName(MainData.FilePath) + ".tms");
+            byte[] record = new byte[2 + 105];
+            record[1] = 0x80;
+            record[2] = 0x10;
+            record[3] = 0x12;
+            record[4] = 9;
+            File.WriteAllBytes(tms, record);
+            try
+            {
+                converter.code_to_ladder();
+            }
+            finally
+            {
+                File.Delete(tms);
+            }
+            Assert.Equal(TEncodeData.CodeSize, task.EncodeData.CodeTail);
+            int last = task.EncodeData.LineEnd - 1;
+            Assert.Equal(new ArraySegment<byte>(record, 2, 105), new ArraySegment<byte>(task.EncodeData.LadderMemory, last * 105, 105));
         }
 
         [Fact]
