@@ -894,8 +894,9 @@ namespace WindowsApplication1
             if (Outsr != null && !Outsr.EndOfStream)
             {
                 substring1 = Outsr.ReadLine();
-                // With no "::" in the line, IndexOf gives -1 and the substring starts at index 1.
-                substring2 = substring1.Substring(substring1.IndexOf("::") + 2);
+                // A line with no "::" holds no comment.
+                if (substring1.IndexOf("::") >= 0)
+                    substring2 = substring1.Substring(substring1.IndexOf("::") + 2);
                 if (substring2 != "")
                 {
                     if ((plcTask.EncodeData.ladmem[ladptr[0].UR_x * 105 + 98 + 1] & 0xf0) == 0x40 ||

@@ -1,6 +1,7 @@
 using System;
 using System.Collections.Generic;
 using System.IO;
+using System.Linq;
 using WindowsApplication1;
 using Xunit;
 
@@ -103,6 +104,26 @@ namespace WindowsApplication1.Tests
             Assert.Equal(TEncodeData.CodeSize, task.EncodeData.CodeTail);
             int last = task.EncodeData.LineEnd - 1;
             Assert.Equal(new ArraySegment<byte>(record, 2, 105), new ArraySegment<byte>(task.EncodeData.LadderMemory, last * 105, 105));
+        }
+
+        [Fact]
+        public void CommentFileLinesWithoutSeparatorAreNoComments()
+        {
+            // One comment line per output: a comment, a line without "::", an empty line.
+            CPlcTask task = new CPlcTask();
+            ConvertLadder converter = TestUtil.Converter(task, "LD X0", "OUT Y0", "LD X1", "OUT Y1", "LD X2", "OUT Y2", "END");
+            MainData.FilePath = Path.Combine(Path.GetTempPath(), Guid.NewGuid().ToString("N") + ".cwp");
+            string tml = Path.Combine(DefineSymbol.SystemTempDir, CommonUtil.GetFileName(MainData.FilePath) + ".tml");
+            File.WriteAllLines(tml, new[] { "1::Start", "Pump", "" });
+            try
+            {
+                converter.code_to_ladder();
+            }
+            finally
+            {
+                File.Delete(tml);
+            }
+            Assert.Equal(new object[] { "Start" }, task.EncodeData.LineCmtList.Values.Cast<object>());
         }
 
         [Fact]
