@@ -431,7 +431,7 @@ namespace WindowsApplication1
                     return -1;
                 Step = CodeLen;
             }
-            return curIndex;
+            return -1;
         }
         /// <summary>
         /// Returns the step count of everything before the command at curIndex: total steps up to

@@ -57,6 +57,14 @@ namespace WindowsApplication1.Tests
             Assert.Equal(new ArraySegment<byte>(code, 0, len), new ArraySegment<byte>(MainData.CodeData, 0, len));
         }
 
+        [Fact]
+        public void OnlyNopsToTheEndGiveNoInstructionPosition()
+        {
+            CPlcTask task = new CPlcTask();
+            int len = TestUtil.PutCode(task, "LD X0", "OUT Y0", "NOP", "NOP");
+            Assert.Equal(-1, CodeTransfer.GetNextNotNOPCodePos(task.EncodeData.PLCCode, len, 8));
+        }
+
         // Draws the task's code as ladder and converts that ladder back into code.
         private static int LadderAndBack(CPlcTask task, ConvertLadder converter, ConvertParam param, out byte[] code)
         {
