@@ -196,6 +196,8 @@ namespace WindowsApplication1
 			    ladsmtsw.Close();
 			    ladsmtptr.Close();
 			    Outsw.Close();
+			    ladsmtptr = null;
+			    Outsw = null;
             }
             plcTask.EncodeData.ladmem = null;
             return ErrNO;
