@@ -476,9 +476,11 @@ namespace WindowsApplication1
                 byte[] CodeData,
                 int CodeLen)
             {
-                // Unlike the other relay routines, RST does not test for OPDevice == -1 before the
-                // cast.
                 int OPDevice = CodeTransfer.Dll_GetOPDeviceFromCode(OpCode);
+
+                if (-1 == OPDevice)
+                { return false; }
+
                 byte RelayNo = (byte)ConvertLadder.DeviceType2RelayName(
                     (OP_DEVICE_TYPE)OPDevice);
 
