@@ -992,7 +992,7 @@ namespace WindowsApplication1
                     }
                     codept += (uint)MainData.CodeLen;
                 }
-                if (MainData.CmdIndex != 9 || MainData.CmdIndex != 8)
+                if (MainData.CmdIndex != 9 && MainData.CmdIndex != 8)
                 {
                     savetoladder(ref ladder_point);
                 }
