@@ -382,14 +382,16 @@ namespace WindowsApplication1
             Memoper.MaxUsedPost(task.EncodeData.PLCSize, ref task.EncodeData.PLCCode, ref  task.EncodeData.CodeTail, ref task.EncodeData.TailCmd);
             // The native side receives a pointer to this two-int block and may write through it or
             // replace the pointer; the result is read back from whatever the pointer holds after
-            // the call.
+            // the call, and the block itself is freed then.
             IntPtr ErrLocationPtr = Marshal.AllocHGlobal(sizeof(int) * 2);
+            IntPtr ErrLocationMem = ErrLocationPtr;
             Marshal.Copy(ErrLocation, 0, ErrLocationPtr,2);
 
             int retval=Dll_pass1(task_type, task.EncodeData.PLCCode, task.EncodeData.CodeTail, ref ErrLocationPtr, ref MainData.ErrorCode, SubRoutineIndex, 
                                                  nSubRoutineCount, MotionRoutineIndex, nMotionRoutineCount);
 
             Marshal.Copy(ErrLocationPtr, ErrLocation, 0, 2);
+            Marshal.FreeHGlobal(ErrLocationMem);
             ErrLocationPtr = IntPtr.Zero;
             return retval;
         }
