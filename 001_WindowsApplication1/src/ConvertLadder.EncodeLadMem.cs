@@ -471,8 +471,8 @@ namespace WindowsApplication1
                     int xflg = ConvertLadder.DeviceType2RelayName((OP_DEVICE_TYPE)System.BitConverter.ToUInt16(CodeData, 2));
                     Outer.Fillinladmem(Outer.ladptr[0].UR_x, cy + 7, Outer.maxlength, 128, (byte)xflg, CodeData, 4);      // '- VZ 1'
                     // VZ for the first operand is read from byte 10 and for the second from byte
-                    // 12. The K3 and KVZ1_VZ2_K3 variants read them from 14 and 18 because K data
-                    // sits between.
+                    // 12. The K3 variant reads them from 14 and 16, and KVZ1_VZ2_K3 from 14 and 18
+                    // because the first operand's K word sits between.
                     Outer.ModifyLadMemVZ(Outer.ladptr[0].UR_x, cy + 7, Outer.maxlength, System.BitConverter.ToUInt16(CodeData, 10));
                     xflg = ConvertLadder.DeviceType2RelayName((OP_DEVICE_TYPE)System.BitConverter.ToUInt16(CodeData, 6));
                     Outer.Fillinladmem(Outer.ladptr[0].UR_x, cy + 14, Outer.maxlength, 128, (byte)xflg, CodeData, 8);     // '- VZ 3' 계산결과를 저장하는 operand 4byte
