@@ -196,6 +196,8 @@ namespace WindowsApplication1
 			    ladsmtsw.Close();
 			    ladsmtptr.Close();
 			    Outsw.Close();
+			    ladsmtptr = null;
+			    Outsw = null;
             }
             plcTask.EncodeData.ladmem = null;
             return ErrNO;
@@ -990,14 +992,14 @@ namespace WindowsApplication1
                     }
                     codept += (uint)MainData.CodeLen;
                 }
-                if (MainData.CmdIndex != 9 || MainData.CmdIndex != 8)
+                if (MainData.CmdIndex != 9 && MainData.CmdIndex != 8)
                 {
                     savetoladder(ref ladder_point);
                 }
             }
             // Rows stored with the CodeTail address follow the last instruction and are appended
             // after all code has been drawn.
-            if ((temp_pt.intnum[0] == (short)CodeTail) && (strmreadersm != null) && (!MainData.ladderErrorfg))
+            if ((temp_pt.intnum[0] == (ushort)CodeTail) && (strmreadersm != null) && (!MainData.ladderErrorfg))
             {
                 if ((strmreadersm.PeekChar() != -1) && (filestreamsm.Length > 0))
                 {

@@ -1,4 +1,7 @@
 using System;
+using System.Collections.Generic;
+using System.IO;
+using System.Linq;
 using WindowsApplication1;
 using Xunit;
 
@@ -59,6 +62,68 @@ namespace WindowsApplication1.Tests
             Assert.Equal("", ladder.LadToStr(lad, 3, 14, 0, 1));
             Assert.Equal(new ushort[] { 0, 1, 2, 3, 4 }, ladder.LadAddrList.Keys);
             Assert.Equal(new ushort[] { 0, 6, 21, 32, 36 }, ladder.LadAddrList.Values);
+        }
+
+        [Fact]
+        public void EdgeBranchAfterMppKeepsTheContactAbove()
+        {
+            // After MPP the cursor cell is X1's; the ORP branch goes on the row below it.
+            CPlcTask task = new CPlcTask();
+            Drawn(task, "LD X0", "MPS", "AND X1", "OUT Y0", "MPP", "ORP X2", "OUT Y1", "END");
+            byte[] lad = task.EncodeData.LadderMemory;
+            Assert.Equal("X1", task.LadderWnd.LadToStr(lad, 0, 1, 0, -1));
+            Assert.Equal("X2", task.LadderWnd.LadToStr(lad, 1, 0, 0, -1));
+        }
+
+        [Fact]
+        public void RowKeptAtTheEndOfAFullCodeIsDrawn()
+        {
+            // Code that fills the program memory, and the temp file's row kept at its end address.
+            CPlcTask task = new CPlcTask();
+            List<string> lines = new List<string>();
+            for (int i = 0; i < 4094; i++)
+                lines.AddRange(new[] { "LD X0", "OUT Y0" });
+            lines.AddRange(new[] { "LD X1", "TMR T0 K10", "OUT Y1", "END" });
+            ConvertLadder converter = TestUtil.Converter(task, lines.ToArray());
+            MainData.FilePath = Path.Combine(Path.GetTempPath(), Guid.NewGuid().ToString("N") + ".cwp");
+            string tms = Path.Combine(DefineSymbol.SystemTempDir, CommonUtil.GetFileName(MainData.FilePath) + ".tms");
+            byte[] record = new byte[2 + 105];
+            record[1] = 0x80;
+            record[2] = 0x10;
+            record[3] = 0x12;
+            record[4] = 9;
+            File.WriteAllBytes(tms, record);
+            try
+            {
+                converter.code_to_ladder();
+            }
+            finally
+            {
+                File.Delete(tms);
+            }
+            Assert.Equal(TEncodeData.CodeSize, task.EncodeData.CodeTail);
+            int last = task.EncodeData.LineEnd - 1;
+            Assert.Equal(new ArraySegment<byte>(record, 2, 105), new ArraySegment<byte>(task.EncodeData.LadderMemory, last * 105, 105));
+        }
+
+        [Fact]
+        public void CommentFileLinesWithoutSeparatorAreNoComments()
+        {
+            // One comment line per output: a comment, a line without "::", an empty line.
+            CPlcTask task = new CPlcTask();
+            ConvertLadder converter = TestUtil.Converter(task, "LD X0", "OUT Y0", "LD X1", "OUT Y1", "LD X2", "OUT Y2", "END");
+            MainData.FilePath = Path.Combine(Path.GetTempPath(), Guid.NewGuid().ToString("N") + ".cwp");
+            string tml = Path.Combine(DefineSymbol.SystemTempDir, CommonUtil.GetFileName(MainData.FilePath) + ".tml");
+            File.WriteAllLines(tml, new[] { "1::Start", "Pump", "" });
+            try
+            {
+                converter.code_to_ladder();
+            }
+            finally
+            {
+                File.Delete(tml);
+            }
+            Assert.Equal(new object[] { "Start" }, task.EncodeData.LineCmtList.Values.Cast<object>());
         }
 
         [Fact]
