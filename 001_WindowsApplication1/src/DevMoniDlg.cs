@@ -856,8 +856,8 @@ namespace WindowsApplication1
 
 		/// <summary>
 		/// Sets each selected device On by filling SetBitDlg's fields and calling its OK handler.
-		/// Data registers D, V and Z have no bit and are skipped. Nothing is sent until
-		/// communication has succeeded.
+		/// Data registers D, V and Z have no bit and are skipped, as is the blank row. Nothing is
+		/// sent until communication has succeeded.
 		/// </summary>
 		private void PopON_Click(object sender, EventArgs e)
 		{
@@ -877,7 +877,7 @@ namespace WindowsApplication1
 			{
 				num = DevGrid.CurrentCell.RowIndex;
 				getstr = (string)DevGrid[0, num].Value;
-				if (getstr[0] == 'D' || getstr[0] == 'V' || getstr[0] == 'Z')
+				if (string.IsNullOrEmpty(getstr) || getstr[0] == 'D' || getstr[0] == 'V' || getstr[0] == 'Z')
 				{
 					return;
 				}
@@ -892,7 +892,7 @@ namespace WindowsApplication1
 					num = DevGrid.SelectedCells[selitem].RowIndex;
 					getstr = (string)DevGrid[0, num].Value;
 					selitem++;
-					if (getstr[0] != 'D' && getstr[0] != 'V' && getstr[0] != 'Z')
+					if (!string.IsNullOrEmpty(getstr) && getstr[0] != 'D' && getstr[0] != 'V' && getstr[0] != 'Z')
 					{
 						MainF.BitSet.DevNameTBox.Text = getstr;
 						MainF.BitSet.SetOnRadio.Checked = true;
@@ -921,7 +921,7 @@ namespace WindowsApplication1
 			{
 				num = DevGrid.CurrentCell.RowIndex;	//single cell select
 				getstr = (string)DevGrid[0, num].Value;
-				if (getstr[0] == 'D' || getstr[0] == 'V' || getstr[0] == 'Z')
+				if (string.IsNullOrEmpty(getstr) || getstr[0] == 'D' || getstr[0] == 'V' || getstr[0] == 'Z')
 				{
 					return;
 				}
@@ -937,7 +937,7 @@ namespace WindowsApplication1
 					num = DevGrid.SelectedCells[selitem].RowIndex;
 					getstr = (string)DevGrid[0, num].Value;
 					selitem++;
-					if (getstr[0] != 'D' && getstr[0] != 'V' && getstr[0] != 'Z')
+					if (!string.IsNullOrEmpty(getstr) && getstr[0] != 'D' && getstr[0] != 'V' && getstr[0] != 'Z')
 					{
 						MainF.BitSet.DevNameTBox.Text = getstr;
 						MainF.BitSet.SetOffRadio.Checked = true;
@@ -965,7 +965,7 @@ namespace WindowsApplication1
 			{
 				num = DevGrid.CurrentCell.RowIndex;
 				getstr = (string)DevGrid[0, num].Value;
-				if (getstr[0] == 'D' || getstr[0] == 'V' || getstr[0] == 'Z')
+				if (string.IsNullOrEmpty(getstr) || getstr[0] == 'D' || getstr[0] == 'V' || getstr[0] == 'Z')
 				{
 					return;
 				}
@@ -984,7 +984,7 @@ namespace WindowsApplication1
 					getstr = (string)DevGrid[0, num].Value;
 					MainF.BitSet.DevNameTBox.Text = getstr;
 					selitem++;
-					if (getstr[0] != 'D' && getstr[0] != 'V' && getstr[0] != 'Z')
+					if (!string.IsNullOrEmpty(getstr) && getstr[0] != 'D' && getstr[0] != 'V' && getstr[0] != 'Z')
 					{
 						MainF.BitSet.SetOffRadio.Checked = true;
 						MainF.BitSet.SetOK_Click(sender, e);
@@ -1013,7 +1013,7 @@ namespace WindowsApplication1
 			{
 				num = DevGrid.CurrentCell.RowIndex;
 				getstr = (string)DevGrid[0, num].Value;
-				if (getstr[0] == 'D' || getstr[0] == 'V' || getstr[0] == 'Z')
+				if (string.IsNullOrEmpty(getstr) || getstr[0] == 'D' || getstr[0] == 'V' || getstr[0] == 'Z')
 				{
 					return;
 				}
@@ -1033,7 +1033,7 @@ namespace WindowsApplication1
 					MainF.BitSet.DevNameTBox.Text = getstr;
 
 					selitem++;
-					if (getstr[0] != 'D' && getstr[0] != 'V' && getstr[0] != 'Z')
+					if (!string.IsNullOrEmpty(getstr) && getstr[0] != 'D' && getstr[0] != 'V' && getstr[0] != 'Z')
 					{
 						MainF.BitSet.SetOnRadio.Checked = true;
 						MainF.BitSet.SetOK_Click(sender, e);

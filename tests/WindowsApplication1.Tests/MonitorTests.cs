@@ -192,6 +192,25 @@ namespace WindowsApplication1.Tests
         }
 
         [Fact]
+        public void SetOnWithTheBlankRowSelectedSetsTheDevices()
+        {
+            MainForm form = Listed();
+            DevMoniDlg dlg = form.DevMont;
+            using (new PlcStandIn())
+            using (ModalAnswer modal = new ModalAnswer(DialogResult.No))
+            {
+                form.BnMonitorDev.PerformClick();
+                Until(() => Cell(form, 2, 3) == "Off");
+                Select(dlg, 3, 7);
+                Pop(dlg, "PopON_Click");
+                Until(() => Cell(form, 2, 3) == "On");
+                form.BnMonitorDev.PerformClick();
+                Assert.Empty(modal.Seen);
+            }
+            form.Dispose();
+        }
+
+        [Fact]
         public void TimerNotInTheProgramReadShowsItsMessage()
         {
             SetList();
