@@ -1172,7 +1172,6 @@ namespace WindowsApplication1
 				getstr = getstr.Trim();
 				getstr = getstr.ToUpper();
 				MainData.inputline = getstr;
-				ushort devnum = Convert.ToUInt16(getstr.Remove(0, 1));
 
 				MainData.inputlinefg = 0;
 				CodeTransfer.spaceskip();
@@ -1188,6 +1187,7 @@ namespace WindowsApplication1
 				}
 				else
 				{
+					ushort devnum = Convert.ToUInt16(getstr.Remove(0, 1));
 					DevGrid[0, e.RowIndex].Value = getstr;
 					DevGrid[1, e.RowIndex].Value = MainData.DeviceCommentTable.GetDeviceComment(devtype[0].ToString(), (int)devnum);
 					if (DevGrid[5, e.RowIndex].Value == null)
