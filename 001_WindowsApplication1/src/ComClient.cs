@@ -141,8 +141,8 @@ namespace WindowsApplication1
             try
             {
                 // A second Open without a Close in between returns false instead of starting
-                // another connect thread.
-                if (threadClient != null)
+                // another connect thread or opening the port again.
+                if (threadClient != null || IsOpen())
                 {
                     // 切断してから接続しなおしてください.
                     return false;

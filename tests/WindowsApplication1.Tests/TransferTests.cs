@@ -84,5 +84,20 @@ namespace WindowsApplication1.Tests
                 Assert.Equal(0, form.TransData.CommunicationType);
             }
         }
+
+        // The serial client opened again before Close refuses, and its port stays open.
+        [Fact]
+        public void SerialClientOpenedTwiceKeepsItsPort()
+        {
+            using (PlcStandIn plc = new PlcStandIn())
+            {
+                ComClient client = new ComClient();
+                Assert.True(client.Open(plc.Port, 3000));
+                Assert.False(client.Open(plc.Port, 3000));
+                client.Close();
+                Assert.True(client.Open(plc.Port, 3000));
+                client.Close();
+            }
+        }
     }
 }
