@@ -17,8 +17,9 @@ namespace WindowsApplication1
         private enum CONNECT_STATE {FAIL, FAIL_TIMEOUT, OK}
 
         /// <summary>
-        /// Written by the connect thread and read by Open after Join, so it reports whatever stage
-        /// the thread had reached when the wait ended.
+        /// Set to FAIL_TIMEOUT by Open before the connect thread starts, written by that thread
+        /// (the exception first) and read by Open after Join and Abort, so it reports whatever
+        /// stage the thread had reached when the wait ended; an aborted thread leaves it.
         /// </summary>
         private CONNECT_STATE ConnectState;
 
@@ -53,9 +54,6 @@ namespace WindowsApplication1
         {
             try
             {
-                // Set before the blocking open so that a thread still stuck here when the Join
-                // times out leaves FAIL_TIMEOUT, which Open turns into a TimeoutException.
-                ConnectState = CONNECT_STATE.FAIL_TIMEOUT;
                 comClient = new SerialPort(ComPort);
                 comClient.Open();
 
@@ -73,13 +71,22 @@ namespace WindowsApplication1
             }
             catch (System.IO.IOException ex)
             {
-                ConnectState = CONNECT_STATE.FAIL;
                 ConnectException = ex;
+                ConnectState = CONNECT_STATE.FAIL;
+            }
+            catch (ThreadAbortException)
+            {
+                // Aborted by Open once its wait ended: FAIL_TIMEOUT stands, and a port opened
+                // after that is closed again.
+                if (ConnectState != CONNECT_STATE.OK && comClient != null)
+                {
+                    comClient.Close();
+                }
             }
             catch (Exception ex)
             {
-                ConnectState = CONNECT_STATE.FAIL;
                 ConnectException = ex;
+                ConnectState = CONNECT_STATE.FAIL;
             }
         }
 
@@ -154,6 +161,10 @@ namespace WindowsApplication1
                     // 接続が完了するまで処理が戻ってこない為
                     // 接続だけはスレッドを作成する
                     ComPort = strPortName;
+                    // Set before the thread starts, so that a thread still opening (or not yet
+                    // started) when the Join times out leaves FAIL_TIMEOUT, which is turned into
+                    // a TimeoutException below.
+                    ConnectState = CONNECT_STATE.FAIL_TIMEOUT;
                     threadClient = new Thread(new ThreadStart(ComConnect));
                     if (threadClient == null)
                     {
