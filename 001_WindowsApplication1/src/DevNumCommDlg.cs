@@ -151,7 +151,7 @@ namespace WindowsApplication1
                     else
                     {
                         this.RegView.MainF.TransData.CommunicationType = 9;
-                        this.RegView.MainF.TransData.TransferType = 12;
+                        this.RegView.MainF.TransData.TransferType = 11;
                         this.RegView.TransferType = 11;
                     }
                     // Nothing here waits for the transfer: enabling ComTmr is the last step before
