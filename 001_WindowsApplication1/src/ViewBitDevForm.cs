@@ -53,8 +53,8 @@ namespace WindowsApplication1
 
         private uint SendPt;
         /// <summary>
-        /// This flag is set when a cell is toggled and cleared by loading and saving. It is checked
-        /// before closing and before importing.
+        /// This flag is set when a cell is toggled or set on or off from the menu, and cleared by
+        /// loading and saving. It is checked before closing and before importing.
         /// </summary>
         public Boolean ChangeFg;
 
@@ -562,6 +562,7 @@ namespace WindowsApplication1
                         DevBitMem[seat] &= (byte)~MemChar;
                 }
             }
+            this.ChangeFg = true;
 
 
         }

@@ -154,6 +154,23 @@ namespace WindowsApplication1.Tests
             Assert.True(view.Visible);
         }
 
+        [Fact]
+        public void SetOnFromTheMenuAsksToSaveOnClose()
+        {
+            ViewBitDevForm view = OpenTable<ViewBitDevForm>("MmBitView_Click");
+            DataGridView grid = Get<DataGridView>(view, "BitGrid");
+            grid.CurrentCell = grid[1, 0];
+            Get<ToolStripMenuItem>(view, "PopSetOn").PerformClick();
+
+            using (ModalAnswer modal = new ModalAnswer(DialogResult.Cancel))
+            {
+                view.Close();
+                Assert.Single(modal.Seen);
+            }
+            Assert.True(view.Visible);
+            Assert.Equal(2, Get<byte[]>(view, "StateY")[0]);
+        }
+
         [Theory]
         [InlineData(3, "T_Reg", "T255=4660", 255, 4660)]
         [InlineData(2, "HC_Reg", "C77=4275878552", 13, 0xFEDCBA98L)]
