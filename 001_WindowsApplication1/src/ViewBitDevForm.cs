@@ -392,8 +392,8 @@ namespace WindowsApplication1
                     SaveAs();
                     return;
                 }
-                SaveData();
-                MessageBox.Show("Save file is compiled");
+                if (SaveData())
+                    MessageBox.Show("Save file is compiled");
                                              
         }
 
@@ -404,15 +404,22 @@ namespace WindowsApplication1
         }
 
         /// <summary>
-        /// FileMode.Create replaces any existing file at SaveDlg.FileName.
+        /// FileMode.Create replaces any existing file at SaveDlg.FileName. A file that cannot be
+        /// opened (locked, read-only) gets the failure message and false.
         /// </summary>
-        public void SaveData()
+        public bool SaveData()
         {
             FileStream fp = null;
             int i;
 
-            if ((fp = File.Open(SaveDlg.FileName, FileMode.Create,
-                                FileAccess.ReadWrite, FileShare.Read)) != null)
+            try
+            {
+                fp = File.Open(SaveDlg.FileName, FileMode.Create,
+                               FileAccess.ReadWrite, FileShare.Read);
+            }
+            catch (IOException) { }
+            catch (UnauthorizedAccessException) { }
+            if (fp != null)
             {
                 fp.Write(BitConverter.GetBytes((int)MainData.PLCVersion), 0, 4);
                 fp.Write(BitConverter.GetBytes(MainData.MachineType), 0, 4);
@@ -440,10 +447,11 @@ namespace WindowsApplication1
                 this.ChangeFg = false;
                 fp.Close();
 
-                return;
+                return true;
             }
             MessageBox.Show(String.Format("{0}: {1}", 
                 this.SaveDlg.FileName, MessageText.GetNormalMessage(35)));                
+            return false;
         }
 
         private void ViewBitDev_Paint(object sender, PaintEventArgs e)

@@ -735,8 +735,8 @@ namespace WindowsApplication1
                 SaveAs();
                 return;
             }
-            SaveData();
-            MessageBox.Show("Save file is compiled");
+            if (SaveData())
+                MessageBox.Show("Save file is compiled");
         }
 
         // SaveDlg_FileOk saves to the chosen name.
@@ -749,14 +749,21 @@ namespace WindowsApplication1
         /// Layout: offset 0 PLCVersion, 4 MachineType, 8 MachineMem for that type. The reserve loop
         /// writes 29 zero int32s (i = 12..124) to fill bytes 12..127. From 128 come D, C, HC, T,
         /// each led by its int32 byte count. C gives 64×2 = 128 and HC gives 14×4 = 56. ReadData
-        /// depends on this order and on the machine type at offset 4.
+        /// depends on this order and on the machine type at offset 4. A file that cannot be opened
+        /// (locked, read-only) gets the failure message and false.
         /// </summary>
         public bool SaveData()//File Save
         {
             FileStream fs = null;
             Byte[] Head = new Byte[4];
             Byte[] Temp = new Byte[128];
-            if ((fs = File.Open(SaveDlg.FileName, FileMode.Create, FileAccess.ReadWrite, FileShare.Read)) != null)
+            try
+            {
+                fs = File.Open(SaveDlg.FileName, FileMode.Create, FileAccess.ReadWrite, FileShare.Read);
+            }
+            catch (IOException) { }
+            catch (UnauthorizedAccessException) { }
+            if (fs != null)
             {//File Version No.
 
                 fs.Write(BitConverter.GetBytes((Int32)MainData.PLCVersion), 0, 4);

@@ -171,6 +171,25 @@ namespace WindowsApplication1.Tests
             Assert.Equal(2, Get<byte[]>(view, "StateY")[0]);
         }
 
+        [Fact]
+        public void SaveToALockedFileShowsTheFailure()
+        {
+            ViewDevForm reg = OpenTable<ViewDevForm>("MmRegView_Click");
+            ViewBitDevForm bit = OpenTable<ViewBitDevForm>("MmBitView_Click");
+            string path = Path.Combine(dir, "locked");
+            using (File.Open(path, FileMode.Create, FileAccess.ReadWrite, FileShare.None))
+                foreach (Form table in new Form[] { reg, bit })
+                {
+                    table.Activate();
+                    Get<SaveFileDialog>(table, "SaveDlg").FileName = path;
+                    using (ModalAnswer modal = new ModalAnswer(DialogResult.OK))
+                    {
+                        TestUtil.Click(form, "MmSave_Click");
+                        Assert.Equal(new[] { path + ": " + MessageText.GetNormalMessage(35) }, modal.Seen);
+                    }
+                }
+        }
+
         [Theory]
         [InlineData(3, "T_Reg", "T255=4660", 255, 4660)]
         [InlineData(2, "HC_Reg", "C77=4275878552", 13, 0xFEDCBA98L)]
