@@ -322,9 +322,9 @@ namespace WindowsApplication1
                             }
                             else
                             {
-                                // The next register is read only while n+1 is below the bound.
+                                // The next register is read only while n+1 is within the bound.
                                 // Otherwise the high word is set to 0.
-                                if ((i * 10 + j + 1) < DefineSymbol.DevMaxBound[MainData.MachineType, 6])
+                                if ((i * 10 + j + 1) <= DefineSymbol.DevMaxBound[MainData.MachineType, 6])
                                 {
                                     Dtemp.sintnum[1] = D_Reg[i * 10 + j + 1];
                                 }
@@ -407,6 +407,8 @@ namespace WindowsApplication1
                                 Ctemp.sintnum[0] = C_Reg[i * 10 + j];
                                 if ((i * 10 + j + 1) < 64)
                                     Ctemp.sintnum[1] = C_Reg[i * 10 + j + 1];
+                                else
+                                    Ctemp.sintnum[1] = 0;
                                 if (DigTypeGp1.Checked == true)
                                 {
                                     RegGrid[j, i].Value = Ctemp.intnum[0].ToString();
@@ -506,7 +508,7 @@ namespace WindowsApplication1
                             else
                             {
                                 Ctemp.sintnum[0] = T_Reg[i * 10 + j];
-                                if ((i * 10 + j + 1) < DefineSymbol.DevMaxBound[MainData.MachineType, 4])
+                                if ((i * 10 + j + 1) <= DefineSymbol.DevMaxBound[MainData.MachineType, 4])
                                 {
                                     Ctemp.sintnum[1] = T_Reg[i * 10 + j + 1];
                                 }
@@ -1133,7 +1135,7 @@ namespace WindowsApplication1
                     else
                     {
                         T_Reg[i + j * 10] = 0;
-                        if ((DigLenGp2.Checked == true) && ((i + j * 10 + 1) < DefineSymbol.DevMaxBound[MainData.MachineType, 4]))
+                        if ((DigLenGp2.Checked == true) && ((i + j * 10 + 1) <= DefineSymbol.DevMaxBound[MainData.MachineType, 4]))
                         {
                             T_Reg[i + j * 10 + 1] = 0;
                         }
