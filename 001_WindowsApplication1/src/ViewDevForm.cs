@@ -322,9 +322,9 @@ namespace WindowsApplication1
                             }
                             else
                             {
-                                // The next register is read only while n+1 is below the bound.
+                                // The next register is read only while n+1 is within the bound.
                                 // Otherwise the high word is set to 0.
-                                if ((i * 10 + j + 1) < DefineSymbol.DevMaxBound[MainData.MachineType, 6])
+                                if ((i * 10 + j + 1) <= DefineSymbol.DevMaxBound[MainData.MachineType, 6])
                                 {
                                     Dtemp.sintnum[1] = D_Reg[i * 10 + j + 1];
                                 }
@@ -407,6 +407,8 @@ namespace WindowsApplication1
                                 Ctemp.sintnum[0] = C_Reg[i * 10 + j];
                                 if ((i * 10 + j + 1) < 64)
                                     Ctemp.sintnum[1] = C_Reg[i * 10 + j + 1];
+                                else
+                                    Ctemp.sintnum[1] = 0;
                                 if (DigTypeGp1.Checked == true)
                                 {
                                     RegGrid[j, i].Value = Ctemp.intnum[0].ToString();
@@ -506,7 +508,7 @@ namespace WindowsApplication1
                             else
                             {
                                 Ctemp.sintnum[0] = T_Reg[i * 10 + j];
-                                if ((i * 10 + j + 1) < DefineSymbol.DevMaxBound[MainData.MachineType, 4])
+                                if ((i * 10 + j + 1) <= DefineSymbol.DevMaxBound[MainData.MachineType, 4])
                                 {
                                     Ctemp.sintnum[1] = T_Reg[i * 10 + j + 1];
                                 }
@@ -735,8 +737,8 @@ namespace WindowsApplication1
                 SaveAs();
                 return;
             }
-            SaveData();
-            MessageBox.Show("Save file is compiled");
+            if (SaveData())
+                MessageBox.Show("Save file is compiled");
         }
 
         // SaveDlg_FileOk saves to the chosen name.
@@ -749,14 +751,21 @@ namespace WindowsApplication1
         /// Layout: offset 0 PLCVersion, 4 MachineType, 8 MachineMem for that type. The reserve loop
         /// writes 29 zero int32s (i = 12..124) to fill bytes 12..127. From 128 come D, C, HC, T,
         /// each led by its int32 byte count. C gives 64×2 = 128 and HC gives 14×4 = 56. ReadData
-        /// depends on this order and on the machine type at offset 4.
+        /// depends on this order and on the machine type at offset 4. A file that cannot be opened
+        /// (locked, read-only) gets the failure message and false.
         /// </summary>
         public bool SaveData()//File Save
         {
             FileStream fs = null;
             Byte[] Head = new Byte[4];
             Byte[] Temp = new Byte[128];
-            if ((fs = File.Open(SaveDlg.FileName, FileMode.Create, FileAccess.ReadWrite, FileShare.Read)) != null)
+            try
+            {
+                fs = File.Open(SaveDlg.FileName, FileMode.Create, FileAccess.ReadWrite, FileShare.Read);
+            }
+            catch (IOException) { }
+            catch (UnauthorizedAccessException) { }
+            if (fs != null)
             {//File Version No.
 
                 fs.Write(BitConverter.GetBytes((Int32)MainData.PLCVersion), 0, 4);
@@ -1126,7 +1135,7 @@ namespace WindowsApplication1
                     else
                     {
                         T_Reg[i + j * 10] = 0;
-                        if ((DigLenGp2.Checked == true) && ((i + j * 10 + 1) < DefineSymbol.DevMaxBound[MainData.MachineType, 4]))
+                        if ((DigLenGp2.Checked == true) && ((i + j * 10 + 1) <= DefineSymbol.DevMaxBound[MainData.MachineType, 4]))
                         {
                             T_Reg[i + j * 10 + 1] = 0;
                         }
