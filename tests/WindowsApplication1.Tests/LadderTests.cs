@@ -2,6 +2,7 @@ using System;
 using System.Collections.Generic;
 using System.IO;
 using System.Linq;
+using System.Text;
 using WindowsApplication1;
 using Xunit;
 
@@ -40,6 +41,23 @@ namespace WindowsApplication1.Tests
             converter.code_to_ladder();
             Assert.False(MainData.ladderErrorfg);
             return converter;
+        }
+
+        // Draws the converter's code with the project's temp file of that extension (.tms rows,
+        // .tml comments) holding the bytes; the file is removed after.
+        private static void DrawnWithTempFile(ConvertLadder converter, string extension, byte[] bytes)
+        {
+            MainData.FilePath = Path.Combine(Path.GetTempPath(), Guid.NewGuid().ToString("N") + ".cwp");
+            string path = Path.Combine(DefineSymbol.SystemTempDir, CommonUtil.GetFileName(MainData.FilePath) + extension);
+            File.WriteAllBytes(path, bytes);
+            try
+            {
+                converter.code_to_ladder();
+            }
+            finally
+            {
+                File.Delete(path);
+            }
         }
 
         [Fact]
@@ -84,23 +102,12 @@ namespace WindowsApplication1.Tests
             for (int i = 0; i < 4094; i++)
                 lines.AddRange(new[] { "LD X0", "OUT Y0" });
             lines.AddRange(new[] { "LD X1", "TMR T0 K10", "OUT Y1", "END" });
-            ConvertLadder converter = TestUtil.Converter(task, lines.ToArray());
-            MainData.FilePath = Path.Combine(Path.GetTempPath(), Guid.NewGuid().ToString("N") + ".cwp");
-            string tms = Path.Combine(DefineSymbol.SystemTempDir, CommonUtil.GetFileName(MainData.FilePath) + ".tms");
             byte[] record = new byte[2 + 105];
             record[1] = 0x80;
             record[2] = 0x10;
             record[3] = 0x12;
             record[4] = 9;
-            File.WriteAllBytes(tms, record);
-            try
-            {
-                converter.code_to_ladder();
-            }
-            finally
-            {
-                File.Delete(tms);
-            }
+            DrawnWithTempFile(TestUtil.Converter(task, lines.ToArray()), ".tms", record);
             Assert.Equal(TEncodeData.CodeSize, task.EncodeData.CodeTail);
             int last = task.EncodeData.LineEnd - 1;
             Assert.Equal(new ArraySegment<byte>(record, 2, 105), new ArraySegment<byte>(task.EncodeData.LadderMemory, last * 105, 105));
@@ -112,17 +119,7 @@ namespace WindowsApplication1.Tests
             // One comment line per output: a comment, a line without "::", an empty line.
             CPlcTask task = new CPlcTask();
             ConvertLadder converter = TestUtil.Converter(task, "LD X0", "OUT Y0", "LD X1", "OUT Y1", "LD X2", "OUT Y2", "END");
-            MainData.FilePath = Path.Combine(Path.GetTempPath(), Guid.NewGuid().ToString("N") + ".cwp");
-            string tml = Path.Combine(DefineSymbol.SystemTempDir, CommonUtil.GetFileName(MainData.FilePath) + ".tml");
-            File.WriteAllLines(tml, new[] { "1::Start", "Pump", "" });
-            try
-            {
-                converter.code_to_ladder();
-            }
-            finally
-            {
-                File.Delete(tml);
-            }
+            DrawnWithTempFile(converter, ".tml", Encoding.UTF8.GetBytes("1::Start\nPump\n\n"));
             Assert.Equal(new object[] { "Start" }, task.EncodeData.LineCmtList.Values.Cast<object>());
         }
 
