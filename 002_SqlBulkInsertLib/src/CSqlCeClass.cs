@@ -41,6 +41,19 @@ namespace SqlBulkInsertLib
         {
             SqlCeEngine sqlce = new SqlCeEngine(connectionString);
             SqlCeConnection conn = new SqlCeConnection(connectionString);
+            // Takes the first three characters of the engine version, such as "3.0", and parses
+            // them with the invariant culture so the decimal point reads the same on every locale.
+            string strSqlCeVersion = conn.ServerVersion.Substring(0, 3);
+            double sqlVer = Convert.ToDouble(strSqlCeVersion, CultureInfo.InvariantCulture);
+
+
+            //Sql Ce Upgrade : 3.0 -> 3.5
+            if (sqlVer < 3.5)
+            {
+                // Files older than 3.5 must be upgraded before this engine can open them.
+                sqlce.Upgrade(connectionString);
+
+            }
 
             try
             {
@@ -48,8 +61,8 @@ namespace SqlBulkInsertLib
             }
             catch (SqlCeInvalidDatabaseFormatException)
             {
-                //Sql Ce Upgrade : 3.0 -> 3.5
-                // Files older than 3.5 must be upgraded before this engine can open them.
+                // The engine's version above is never below 3.5; a file older than the engine
+                // fails to open as an older format, so it is upgraded here and opened again.
                 sqlce.Upgrade(connectionString);
                 conn.Open();
             }
@@ -117,8 +130,7 @@ namespace SqlBulkInsertLib
             {
                 using (ErikEJ.SqlCe.SqlCeBulkCopy copy = new ErikEJ.SqlCe.SqlCeBulkCopy(conn, options))
                 {
-                    // The destination table is named by group, so group 2 writes into table
-                    // "Group2".
+                    // The destination table is named by group, so group 2 writes into table "Group2".
                     string strGroupName = "Group" + nGroupNum.ToString();
                     copy.DestinationTableName = strGroupName;
                     copy.WriteToServer(dt, DataRowState.Added);
