@@ -136,6 +136,16 @@ namespace WindowsApplication1
 			InitializeComponent();
 		}
 
+		~SearchDlg()
+		{
+			// Dispose(bool) releases RepBox with the dialog, and a disposed dialog is not
+			// finalized, so this finalizer releases it only for a dialog never disposed.
+			if (RepBox != null && !RepBox.IsDisposed)
+			{
+				RepBox.Dispose();
+			}
+		}
+
 		private void SearchDlg_Load(object sender, EventArgs e)
 		{
 			FindType.SelectedIndex = 0;
