@@ -835,13 +835,13 @@ namespace WindowsApplication1
                 minus_flg = true;
             }
             i = DigReg.IndexOf("+");
-            if (i == 0)
+            if ((i == 0) && (minus_flg == false))
             { 
                 DigReg = DigReg.Remove(i, 1);              
             }
 
-            // isdigit also takes "1.5": what is no whole number is refused here, not thrown below.
-            if (DigTest.isdigit(DigReg, DigReg.Length) == true && Int64.TryParse((minus_flg ? "-" : "") + DigReg, out num2))
+            // isdigit also takes "1.5" and a second sign ("+-5"): what is no whole number is refused here, not thrown below.
+            if (DigTest.isdigit(DigReg, DigReg.Length) == true && Int64.TryParse(DigReg, System.Globalization.NumberStyles.None, null, out num2))
             {
                 if (minus_flg == true)
                 {

@@ -116,7 +116,11 @@ namespace WindowsApplication1.Tests
                 Assert.False(Edit(grid, 3, 0, "32768"));
                 grid.CancelEdit();
                 Assert.False(Edit(grid, 3, 0, "1.5"));
-                Assert.Equal(new[] { MessageText.GetNormalMessage(18), MessageText.GetNormalMessage(18) }, modal.Seen);
+                grid.CancelEdit();
+                Assert.False(Edit(grid, 3, 0, "-+5"));
+                grid.CancelEdit();
+                Assert.False(Edit(grid, 3, 0, "+-5"));
+                Assert.Equal(Enumerable.Repeat(MessageText.GetNormalMessage(18), 4), modal.Seen);
             }
             grid.CancelEdit();
             Assert.Equal(0, Get<short[]>(view, "D_Reg")[3]);
