@@ -41,11 +41,11 @@ namespace WindowsApplication1.Tests
         public void StartGivesEveryMessageIdOfTheSourcesItsText()
         {
             string dir = AppDomain.CurrentDomain.BaseDirectory;
-            while (!Directory.Exists(Path.Combine(dir, "001_WindowsApplication1", "src")))
+            while (!Directory.Exists(Path.Combine(dir, "WindowsApplication1", "src")))
                 dir = Path.GetDirectoryName(dir.TrimEnd('/', '\\'));
             using (new MainForm())
             {
-                foreach (string file in Directory.GetFiles(Path.Combine(dir, "001_WindowsApplication1", "src"), "*.cs", SearchOption.AllDirectories))
+                foreach (string file in Directory.GetFiles(Path.Combine(dir, "WindowsApplication1", "src"), "*.cs", SearchOption.AllDirectories))
                 {
                     string code = File.ReadAllText(file);
                     foreach (Match m in Regex.Matches(code, @"(MsgList\[|GetNormalMessage\()(0x[0-9a-fA-F]+|\d+)[\])]"))
