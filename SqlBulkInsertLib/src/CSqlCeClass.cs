@@ -2,7 +2,7 @@ using System;
 using System.Globalization;
 using System.Data;
 using System.Data.SqlServerCe;
-using System.Data.SqlClient;
+using ErikEJ.SqlCe;
 
 
 namespace SqlBulkInsertLib
@@ -15,9 +15,9 @@ namespace SqlBulkInsertLib
         /// </summary>
         private ushort ToUShort(byte byte1, byte byte2)
         {
-            ushort word = (ushort)byte2;
+            ushort word = byte2;
             word <<= 8;
-            word += (ushort)byte1;
+            word += byte1;
             return word;
         }
 
@@ -27,12 +27,11 @@ namespace SqlBulkInsertLib
         /// </summary>
         private int ToInt(byte byte1, byte byte2, byte byte3, byte byte4)
         {
-            int integer = 0;
-            integer = byte4;
+            int integer = byte4;
             integer <<= 24;
-            integer += (int)((int)byte3 << 16);
-            integer += (int)((int)byte2 << 8);
-            integer += (int)byte1;
+            integer += byte3 << 16;
+            integer += byte2 << 8;
+            integer += byte1;
             return integer;
         }
 
@@ -78,20 +77,12 @@ namespace SqlBulkInsertLib
         public unsafe void BulkInsert(string FilePath, int nGroupNum, int nSize, Byte* Buff)
         {
             string connectionString = "Data Source=" + FilePath;
-            bool printMessages = true;
             SqlCeConnection conn = InitConnect(connectionString);
 
-            ErikEJ.SqlCe.SqlCeBulkCopyOptions options = new ErikEJ.SqlCe.SqlCeBulkCopyOptions();
-            if (printMessages)
-            {
-                options |= ErikEJ.SqlCe.SqlCeBulkCopyOptions.FireTriggers;
-            }
+            SqlCeBulkCopyOptions options = SqlCeBulkCopyOptions.FireTriggers;
 
 
             DataTable dt = new DataTable();
-
-
-            dt = new DataTable();
             dt.Columns.Add(new DataColumn("RCP", typeof(int)));
 
             dt.Columns.Add(new DataColumn("data", typeof(int)));
@@ -103,10 +94,9 @@ namespace SqlBulkInsertLib
 
                     DataRow row = dt.NewRow();
                     // Row number counts values, not bytes. Byte offset 6 becomes row 3.
-                    row["RCP"] = ((i) / 2);
+                    row["RCP"] = i / 2;
 
-                    ushort nTemp = (ToUShort(Buff[i], Buff[i + 1]));
-                    row["data"] = nTemp.ToString();
+                    row["data"] = ToUShort(Buff[i], Buff[i + 1]).ToString();
 
                     dt.Rows.Add(row);
                 }
@@ -117,10 +107,9 @@ namespace SqlBulkInsertLib
                 {
 
                     DataRow row = dt.NewRow();
-                    row["RCP"] = ((i) / 4);
+                    row["RCP"] = i / 4;
 
-                    int nTemp = (ToInt(Buff[i], Buff[i + 1], Buff[i + 2], Buff[i + 3]));
-                    row["data"] = nTemp.ToString();
+                    row["data"] = ToInt(Buff[i], Buff[i + 1], Buff[i + 2], Buff[i + 3]).ToString();
 
                     dt.Rows.Add(row);
                 }
@@ -128,11 +117,10 @@ namespace SqlBulkInsertLib
 
             try
             {
-                using (ErikEJ.SqlCe.SqlCeBulkCopy copy = new ErikEJ.SqlCe.SqlCeBulkCopy(conn, options))
+                using (SqlCeBulkCopy copy = new SqlCeBulkCopy(conn, options))
                 {
                     // The destination table is named by group, so group 2 writes into table "Group2".
-                    string strGroupName = "Group" + nGroupNum.ToString();
-                    copy.DestinationTableName = strGroupName;
+                    copy.DestinationTableName = "Group" + nGroupNum.ToString();
                     copy.WriteToServer(dt, DataRowState.Added);
                 }
             }
