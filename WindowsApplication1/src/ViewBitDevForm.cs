@@ -25,7 +25,7 @@ namespace WindowsApplication1
 
         private Memoper memoper = new Memoper();
 
-        public short Xcoli = 0;
+        public short Xcoil = 0;
 
         public MainForm MainF;
         private DevNumCommDlg DevNumComm;
@@ -224,10 +224,9 @@ namespace WindowsApplication1
             else
                 this.BitGrid.RowCount = (devnums / 10) + 1;
 
-            int a = this.BitPgCtrl.SelectedIndex;
             // The index order Y, M, A, T, C follows the order in which the tabs are added to
             // BitPgCtrl.
-            switch (a)
+            switch (this.BitPgCtrl.SelectedIndex)
             {
                 case 0:
                     labelname = "Y";
@@ -271,10 +270,10 @@ namespace WindowsApplication1
         private void ShowBitDisplay()
         {
             int i, j;
-            int TheDevicesByteNumber;
-            int bitSeat;
+            int DeviceNumber;
+            int byteIndex;
             byte BitStateOfTheByte = 0;
-            byte seat = 0x1;
+            byte bitMask;
             byte[] BitState;
             int DeviceMaxBound;
 
@@ -298,28 +297,27 @@ namespace WindowsApplication1
                     // The device number is row*10+column, matching the ten +0 to +9 columns, and
                     // its state is bit n%8 of byte n/8. Row 3, column 7 is device 37, which is
                     // byte 4, bit 5.
-                    TheDevicesByteNumber = (i * 10) + j;
-                    bitSeat = TheDevicesByteNumber / 8;
-                    int r = TheDevicesByteNumber % 8;
+                    DeviceNumber = (i * 10) + j;
+                    byteIndex = DeviceNumber / 8;
+                    int bitIndex = DeviceNumber % 8;
 
                     // The array is indexed only within the bound. For cells beyond it the N/A
                     // branch below is taken, so the leftover BitStateOfTheByte is never used.
-                    if (TheDevicesByteNumber <= DeviceMaxBound)
-                        BitStateOfTheByte = BitState[bitSeat];
-                    seat = 0x1;
-                    seat <<= r;
+                    if (DeviceNumber <= DeviceMaxBound)
+                        BitStateOfTheByte = BitState[byteIndex];
+                    bitMask = (byte)(0x1 << bitIndex);
                     // On machine type 0, Y devices 24 to 255 are shown as N/A even though they lie
                     // inside the array.
-                    if ((TheDevicesByteNumber > DeviceMaxBound) ||
+                    if ((DeviceNumber > DeviceMaxBound) ||
                         ((this.BitPgCtrl.SelectedTab == Y_Sheet) &&
                          (MainData.MachineType == 0) &&
-                         (TheDevicesByteNumber >= 24) &&
-                         (TheDevicesByteNumber <= 255)))
+                         (DeviceNumber >= 24) &&
+                         (DeviceNumber <= 255)))
                     {
                         this.BitGrid[j, i].Value = "N/A";
                         this.BitGrid[j, i].Style.BackColor = Color.FromKnownColor(KnownColor.Control);
                     }
-                    else if ((BitStateOfTheByte & seat) != 0)
+                    else if ((BitStateOfTheByte & bitMask) != 0)
                     {
                         this.BitGrid[j, i].Value = "ON";
                         this.BitGrid[j, i].Style.BackColor = Color.Lime;
@@ -343,14 +341,14 @@ namespace WindowsApplication1
 
         private void UpdateMainStaBar()
         {
-            string dialogname;
-            string titlename;
+            string colStr;
+            string rowStr;
 
-            dialogname = this.BitGrid.Columns[this.BitGrid.CurrentCell.ColumnIndex].HeaderCell.Value.ToString();
-            titlename = this.BitGrid.Rows[this.BitGrid.CurrentCell.RowIndex].HeaderCell.Value.ToString();
+            colStr = this.BitGrid.Columns[this.BitGrid.CurrentCell.ColumnIndex].HeaderCell.Value.ToString();
+            rowStr = this.BitGrid.Rows[this.BitGrid.CurrentCell.RowIndex].HeaderCell.Value.ToString();
             // The status text is the letter from the row header plus the row base plus the offset
             // from the "+n" column header. Row "M120" and column "+7" give "M127".
-            this.MainF.StaBar.Items[2].Text = titlename.Substring(0, 1) + Convert.ToString(Convert.ToInt32(titlename.Substring(1)) + Convert.ToInt32(dialogname.Substring(1)));
+            this.MainF.StaBar.Items[2].Text = rowStr.Substring(0, 1) + Convert.ToString(Convert.ToInt32(rowStr.Substring(1)) + Convert.ToInt32(colStr.Substring(1)));
 
         }
 
@@ -360,8 +358,8 @@ namespace WindowsApplication1
             // changes, and Cancel or unsaved changes keep the form open.
             if (this.ChangeFg == true)
             {
-                string filename = MessageText.GetNormalMessage(42) + " " + this.SaveDlg.FileName + "?";
-                switch (MessageBox.Show(filename, MessageText.GetNormalMessage(34),
+                string message = MessageText.GetNormalMessage(42) + " " + this.SaveDlg.FileName + "?";
+                switch (MessageBox.Show(message, MessageText.GetNormalMessage(34),
                                    MessageBoxButtons.YesNoCancel,
                                    MessageBoxIcon.Question))
                 {
@@ -478,9 +476,9 @@ namespace WindowsApplication1
 
         private void BitGrid_CellDoubleClick(object sender, DataGridViewCellEventArgs e)
         {
-            int bitSeat, r;
-            int TheDevicesByteNumber;
-            byte seat = 0x1;
+            int byteIndex, bitIndex;
+            int DeviceNumber;
+            byte bitMask = 0x1;
             int DeviceMaxBound;
 
             // Toggling applies only to a single selected cell; changes to several cells go through
@@ -488,14 +486,14 @@ namespace WindowsApplication1
             if (this.BitGrid.SelectedCells.Count > 1)
                 return;
 
-            TheDevicesByteNumber = this.BitGrid.CurrentCell.ColumnIndex + (this.BitGrid.CurrentCell.RowIndex * 10);
-            bitSeat = TheDevicesByteNumber / 8;
-            r = TheDevicesByteNumber % 8;
+            DeviceNumber = this.BitGrid.CurrentCell.ColumnIndex + (this.BitGrid.CurrentCell.RowIndex * 10);
+            byteIndex = DeviceNumber / 8;
+            bitIndex = DeviceNumber % 8;
             byte bitState;
             byte[] DevBitMem;
             DeviceMaxBound = GetTabPageDeviceMaxBound(this.BitPgCtrl.SelectedTab);
             // Cells past the device bound show N/A and hold no bit.
-            if (TheDevicesByteNumber > DeviceMaxBound)
+            if (DeviceNumber > DeviceMaxBound)
                 return;
 
             if (this.BitPgCtrl.SelectedTab == M_Sheet)
@@ -509,15 +507,15 @@ namespace WindowsApplication1
             else
                 DevBitMem = this.StateC;
 
-            bitState = DevBitMem[bitSeat];
-            seat <<= r;
+            bitState = DevBitMem[byteIndex];
+            bitMask <<= bitIndex;
 
             // The bit is tested first, so subtracting or adding the mask flips only that bit.
-            if ((bitState & seat) == seat)
-                bitState -= seat;
+            if ((bitState & bitMask) == bitMask)
+                bitState -= bitMask;
             else
-                bitState += seat;
-            DevBitMem[bitSeat] = bitState;
+                bitState += bitMask;
+            DevBitMem[byteIndex] = bitState;
 
             this.ChangeFg = true;
             this.Invalidate();
@@ -529,17 +527,17 @@ namespace WindowsApplication1
             // Header clicks report index -1 and have no device behind them.
             if ((e.RowIndex >= 0) && (e.ColumnIndex >= 0))
             {
-                string dialogname = (string)this.BitGrid.Columns[e.ColumnIndex].HeaderCell.Value;
-                string titlename = (string)this.BitGrid.Rows[e.RowIndex].HeaderCell.Value;
-                this.MainF.StaBar.Items[2].Text = titlename.Substring(0, 1) + Convert.ToString(Convert.ToInt32(titlename.Substring(1)) + Convert.ToInt32(dialogname.Substring(1)));
+                string colStr = (string)this.BitGrid.Columns[e.ColumnIndex].HeaderCell.Value;
+                string rowStr = (string)this.BitGrid.Rows[e.RowIndex].HeaderCell.Value;
+                this.MainF.StaBar.Items[2].Text = rowStr.Substring(0, 1) + Convert.ToString(Convert.ToInt32(rowStr.Substring(1)) + Convert.ToInt32(colStr.Substring(1)));
             }
         }
 
         private void BitStateSet(bool BitState)
         {
-            int seat, r;
+            int byteIndex, bitIndex;
             byte[] DevBitMem = null;
-            byte MemChar;
+            byte bitMask;
             int DeviceMaxBound;
             // If no known tab is selected the bound is -1, so no cell passes the check below and
             // the null DevBitMem is never indexed.
@@ -557,17 +555,16 @@ namespace WindowsApplication1
 
             foreach (DataGridViewCell cell in this.BitGrid.SelectedCells)
             {
-                seat = ((cell.RowIndex * 10) + cell.ColumnIndex) / 8;
-                r = ((cell.RowIndex * 10) + cell.ColumnIndex) % 8;
-                MemChar = 0x1;
-                MemChar <<= r;
+                byteIndex = ((cell.RowIndex * 10) + cell.ColumnIndex) / 8;
+                bitIndex = ((cell.RowIndex * 10) + cell.ColumnIndex) % 8;
+                bitMask = (byte)(0x1 << bitIndex);
                 // Selected cells past the device bound are skipped.
                 if ((cell.RowIndex * 10) + cell.ColumnIndex <= DeviceMaxBound)
                 {
                     if (BitState == true)
-                        DevBitMem[seat] |= MemChar;
+                        DevBitMem[byteIndex] |= bitMask;
                     else
-                        DevBitMem[seat] &= (byte)~MemChar;
+                        DevBitMem[byteIndex] &= (byte)~bitMask;
                 }
             }
             this.ChangeFg = true;
@@ -1075,8 +1072,8 @@ namespace WindowsApplication1
         {
             if (ChangeFg)
             {
-                string filename = MessageText.GetNormalMessage(42) + " " + this.SaveDlg.FileName + "?";
-                DialogResult result = MessageBox.Show(filename, MessageText.GetNormalMessage(34),
+                string message = MessageText.GetNormalMessage(42) + " " + this.SaveDlg.FileName + "?";
+                DialogResult result = MessageBox.Show(message, MessageText.GetNormalMessage(34),
                                    MessageBoxButtons.YesNoCancel,
                                    MessageBoxIcon.Question);
                 if (result == DialogResult.Yes)
