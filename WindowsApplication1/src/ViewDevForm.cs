@@ -100,12 +100,7 @@ namespace WindowsApplication1
             int ptr;
             int byte_Nu;
             Byte[] Temp = new Byte[4];
-            int RegSize;
-            int num;
-            RegSize = D_Reg.Length * 2 / 1;
-            RegSize = T_Reg.Length * 2 / 1;
-            RegSize = C_Reg.Length * 2 / 1;
-            RegSize = HC_Reg.Length * 4 / 1;
+            int i;
 
             if (File.Exists(OpenDlg.FileName) == true)
             {
@@ -127,9 +122,9 @@ namespace WindowsApplication1
                         {
                             Byte[] Reg = new Byte[D_Reg.Length * 2];
                             fs.Read(Reg, 0, byte_Nu);
-                            for (num = 0; num < byte_Nu / 2; num++)
+                            for (i = 0; i < byte_Nu / 2; i++)
                             {
-                                D_Reg[num] = BitConverter.ToInt16(Reg, num * 2);
+                                D_Reg[i] = BitConverter.ToInt16(Reg, i * 2);
                             }
                         }
                         ptr += byte_Nu + 4;
@@ -140,9 +135,9 @@ namespace WindowsApplication1
                         {
                             Byte[] Reg = new Byte[C_Reg.Length * 2];
                             fs.Read(Reg, 0, byte_Nu);
-                            for (num = 0; num < byte_Nu / 2; num++)
+                            for (i = 0; i < byte_Nu / 2; i++)
                             {
-                                C_Reg[num] = BitConverter.ToUInt16(Reg, num * 2);
+                                C_Reg[i] = BitConverter.ToUInt16(Reg, i * 2);
                             }
                         }
                         ptr += byte_Nu + 4;
@@ -153,9 +148,9 @@ namespace WindowsApplication1
                         {
                             Byte[] Reg = new Byte[HC_Reg.Length * 4];
                             fs.Read(Reg, 0, byte_Nu);
-                            for (num = 0; num < byte_Nu / 4; num++)
+                            for (i = 0; i < byte_Nu / 4; i++)
                             {
-                                HC_Reg[num] = BitConverter.ToInt32(Reg, num * 4);
+                                HC_Reg[i] = BitConverter.ToInt32(Reg, i * 4);
                             }
 
                         }
@@ -167,9 +162,9 @@ namespace WindowsApplication1
                         {
                             Byte[] Reg = new Byte[T_Reg.Length * 2];
                             fs.Read(Reg, 0, byte_Nu);
-                            for (num = 0; num < byte_Nu / 2; num++)
+                            for (i = 0; i < byte_Nu / 2; i++)
                             {
-                                T_Reg[num] = BitConverter.ToUInt16(Reg, num * 2);
+                                T_Reg[i] = BitConverter.ToUInt16(Reg, i * 2);
                             }
                         }
                         fs.Close();
@@ -822,8 +817,8 @@ namespace WindowsApplication1
         //Decial value Test
         private bool DecimalTest(String DigReg,int digtype)
         {
-            Int64 num2;
-            UInt64 num;
+            Int64 value;
+            UInt64 unsignedValue;
             int i;
             bool minus_flg = false;
 
@@ -841,41 +836,38 @@ namespace WindowsApplication1
             }
 
             // isdigit also takes "1.5" and a second sign ("+-5"): what is no whole number is refused here, not thrown below.
-            if (DigTest.isdigit(DigReg, DigReg.Length) == true && Int64.TryParse(DigReg, System.Globalization.NumberStyles.None, null, out num2))
+            if (DigTest.isdigit(DigReg, DigReg.Length) == true && Int64.TryParse(DigReg, System.Globalization.NumberStyles.None, null, out value))
             {
                 if (minus_flg == true)
                 {
                     DigReg = "-" + DigReg;
                 }
                
-                num2 = Convert.ToInt64(DigReg);
+                value = Convert.ToInt64(DigReg);
                 // For 16-bit, D (tab 0) accepts -32768..32767. C and T accept 0..65535.
                 if (digtype == 0)
                 {
                     if (PgContrl.SelectedIndex == 0)
                     {
-                        if ((num2 < -32768) || (num2 > 32767))
+                        if ((value < -32768) || (value > 32767))
                             return false;
                         return true;
                     }
                     else
                     {
-                        if ((num2 < 0) || (num2 > 65535))
+                        if ((value < 0) || (value > 65535))
                             return false;
                         return true;
                     }
                 }
                 else
                 {
-                    num2 = Convert.ToInt64(DigReg);
                     // For 32-bit, D and the 32-bit counters accept the Int32 range. C and T reject
                     // any minus sign and accept 0..4294967295.
                     if (PgContrl.SelectedIndex == 0 || PgContrl.SelectedIndex == 2)
                     {
-                        num2 = Convert.ToInt64(DigReg);
-                        long Max = 2147483648;
-                        Max = -Max;
-                        if ((num2 < Max || (num2 > 2147483647)))
+                        long Max = -2147483648;
+                        if ((value < Max || (value > 2147483647)))
                             return false;
                         return true;
                     }
@@ -883,8 +875,8 @@ namespace WindowsApplication1
                     {
                         if (minus_flg == true)
                             return false;
-                        num = Convert.ToUInt64(DigReg);
-                        if ((num < 0) || (num > 4294967295))
+                        unsignedValue = Convert.ToUInt64(DigReg);
+                        if ((unsignedValue < 0) || (unsignedValue > 4294967295))
                             return false;
                         return true;
                     }
