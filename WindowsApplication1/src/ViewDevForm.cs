@@ -188,7 +188,6 @@ namespace WindowsApplication1
         {
             string value="";
             string binary = "";
-            string Bintemp;
             int NBits = 16;
             
             if (DigLenGp1.Checked == true)
@@ -199,15 +198,14 @@ namespace WindowsApplication1
             else
             {
                 NBits = 32;
-                DigTest.NToString(ref value, NBits, (Int32)SetVal, 2);
+                DigTest.NToString(ref value, NBits, SetVal, 2);
             }
             value = value.ToUpper();
             for (int i = 0; i < value.Length; i++)
             {
                 if ((i % 8) == 0)
                     binary += "  ";
-                Bintemp = value[i].ToString();
-                binary += Bintemp;
+                binary += value[i].ToString();
             }
             return(binary);
         }
@@ -220,7 +218,6 @@ namespace WindowsApplication1
         {
             string value = "";
             string binary = "";
-            string Bintemp;
             int NBits = 16;
 
             if (DigLenGp1.Checked == true)
@@ -231,15 +228,14 @@ namespace WindowsApplication1
             else
             {
                 NBits = 32;
-                DigTest.NToString(ref value, NBits, (UInt32)SetVal, 2);
+                DigTest.NToString(ref value, NBits, SetVal, 2);
             }
             value = value.ToUpper();
             for (int i = 0; i < value.Length; i++)
             {
                 if ((i % 8) == 0)
                     binary += "  ";
-                Bintemp = value[i].ToString();
-                binary += Bintemp;
+                binary += value[i].ToString();
             }
             return (binary);
         }
@@ -593,8 +589,7 @@ namespace WindowsApplication1
             {
                 RegGrid.RowCount = (MaxBound / 10) + 1;
             }
-            int i = PgContrl.SelectedIndex;
-            switch (i)
+            switch (PgContrl.SelectedIndex)
             {
                 case 0:
                     IncCh = "D";
@@ -666,7 +661,7 @@ namespace WindowsApplication1
         private void UpdateMainStaBar()
         {
             string colStr = RegGrid.Columns[RegGrid.CurrentCell.ColumnIndex].HeaderCell.Value.ToString();
-            string rowStr = RegGrid.Rows[(int )RegGrid.CurrentCell.RowIndex].HeaderCell.Value.ToString();
+            string rowStr = RegGrid.Rows[RegGrid.CurrentCell.RowIndex].HeaderCell.Value.ToString();
                     
             MainF.StaBar.Items[2].Text = rowStr.Substring(0, 1) + Convert.ToString(Convert.ToInt32( rowStr.Substring(1))+ Convert.ToInt32(colStr.Substring(1)));
         }
@@ -752,7 +747,6 @@ namespace WindowsApplication1
         public bool SaveData()//File Save
         {
             FileStream fs = null;
-            Byte[] Head = new Byte[4];
             Byte[] Temp = new Byte[128];
             try
             {
@@ -769,7 +763,7 @@ namespace WindowsApplication1
                 //reserve
                 for (int i = 12; i < 128; i += 4)
                 {
-                    fs.Write(BitConverter.GetBytes((Int32)0), 0, 4);
+                    fs.Write(BitConverter.GetBytes(0), 0, 4);
                 }
 
                 fs.Write(BitConverter.GetBytes(D_Reg.Length * 2), 0, 4);
@@ -959,15 +953,12 @@ namespace WindowsApplication1
             }
             else if (DigTypeGp3.Checked == true)
             {
-                String cbuf;
-
                 // The spaces added by ToBinaryMode are removed here before conversion.
                 temp = temp.Trim();
                 String[] cbuf1;
 
-                cbuf = temp;
                 char[] charSeparators = new char[] { ' ' };
-                cbuf1 = cbuf.Split(charSeparators);
+                cbuf1 = temp.Split(charSeparators);
                 temp = "";
                 foreach (String str in cbuf1)
                 {
@@ -980,7 +971,6 @@ namespace WindowsApplication1
             {
                 // Rounded to 3 decimals, the same precision as the F3 display.
                 Value.fintnum[0] = (Single)Math.Round(Convert.ToSingle(temp), 3);
-                float f = Value.fintnum[0];
             }
 
 
@@ -1091,11 +1081,6 @@ namespace WindowsApplication1
         {
             int i;
             int j;
-            union4 Value;
-            Value = new union4();
-            Value.chnum = new byte[4];
-
-            Value.intnum[0] = 0;
             foreach (DataGridViewCell cell in RegGrid.SelectedCells)
             {
                
@@ -1148,7 +1133,7 @@ namespace WindowsApplication1
         //*************************************
         private void CommBtn_Click(object sender, EventArgs e)
         {
-            if (MainF.TransData.CommunicationType != 0 || (MainF.TransData.MonitorList != null && MainF.TransData.MonitorList.Count > 0))//判斷有沒有在使用中
+            if (MainF.TransData.CommunicationType != MainData.TransNone || (MainF.TransData.MonitorList != null && MainF.TransData.MonitorList.Count > 0))//判斷有沒有在使用中
             {
                 MessageBox.Show(MainData.MsgList[439].ToString(), MainData.MsgList[315].ToString(), MessageBoxButtons.OK, MessageBoxIcon.Warning);
                 return;
@@ -1382,10 +1367,6 @@ namespace WindowsApplication1
         //Receive Communication Data
         public void ReceiveData()
         {
-            Uunion2 tempU;
-            tempU = new Uunion2();
-            tempU.chnum = new byte[2];
-
             switch (TransferType)
             {
                 case 11:
@@ -1570,14 +1551,11 @@ namespace WindowsApplication1
             }
             else if (DigTypeGp3.Checked == true)
             {
-                String cbuf;
-             
                 // Grouping spaces are removed so the shown binary text passes the length check.
                 temp = temp.Trim();
                 String[] cbuf1;
-                cbuf = temp;
                 char[] charSeparators = new char[] { ' ' };
-                cbuf1 = cbuf.Split(charSeparators);
+                cbuf1 = temp.Split(charSeparators);
                 temp = "";
                 foreach (String str in cbuf1)
                 {
