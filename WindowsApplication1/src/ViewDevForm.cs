@@ -100,12 +100,7 @@ namespace WindowsApplication1
             int ptr;
             int byte_Nu;
             Byte[] Temp = new Byte[4];
-            int RegSize;
-            int num;
-            RegSize = D_Reg.Length * 2 / 1;
-            RegSize = T_Reg.Length * 2 / 1;
-            RegSize = C_Reg.Length * 2 / 1;
-            RegSize = HC_Reg.Length * 4 / 1;
+            int i;
 
             if (File.Exists(OpenDlg.FileName) == true)
             {
@@ -127,9 +122,9 @@ namespace WindowsApplication1
                         {
                             Byte[] Reg = new Byte[D_Reg.Length * 2];
                             fs.Read(Reg, 0, byte_Nu);
-                            for (num = 0; num < byte_Nu / 2; num++)
+                            for (i = 0; i < byte_Nu / 2; i++)
                             {
-                                D_Reg[num] = BitConverter.ToInt16(Reg, num * 2);
+                                D_Reg[i] = BitConverter.ToInt16(Reg, i * 2);
                             }
                         }
                         ptr += byte_Nu + 4;
@@ -140,9 +135,9 @@ namespace WindowsApplication1
                         {
                             Byte[] Reg = new Byte[C_Reg.Length * 2];
                             fs.Read(Reg, 0, byte_Nu);
-                            for (num = 0; num < byte_Nu / 2; num++)
+                            for (i = 0; i < byte_Nu / 2; i++)
                             {
-                                C_Reg[num] = BitConverter.ToUInt16(Reg, num * 2);
+                                C_Reg[i] = BitConverter.ToUInt16(Reg, i * 2);
                             }
                         }
                         ptr += byte_Nu + 4;
@@ -153,9 +148,9 @@ namespace WindowsApplication1
                         {
                             Byte[] Reg = new Byte[HC_Reg.Length * 4];
                             fs.Read(Reg, 0, byte_Nu);
-                            for (num = 0; num < byte_Nu / 4; num++)
+                            for (i = 0; i < byte_Nu / 4; i++)
                             {
-                                HC_Reg[num] = BitConverter.ToInt32(Reg, num * 4);
+                                HC_Reg[i] = BitConverter.ToInt32(Reg, i * 4);
                             }
 
                         }
@@ -167,9 +162,9 @@ namespace WindowsApplication1
                         {
                             Byte[] Reg = new Byte[T_Reg.Length * 2];
                             fs.Read(Reg, 0, byte_Nu);
-                            for (num = 0; num < byte_Nu / 2; num++)
+                            for (i = 0; i < byte_Nu / 2; i++)
                             {
-                                T_Reg[num] = BitConverter.ToUInt16(Reg, num * 2);
+                                T_Reg[i] = BitConverter.ToUInt16(Reg, i * 2);
                             }
                         }
                         fs.Close();
@@ -193,7 +188,6 @@ namespace WindowsApplication1
         {
             string value="";
             string binary = "";
-            string Bintemp;
             int NBits = 16;
             
             if (DigLenGp1.Checked == true)
@@ -204,15 +198,14 @@ namespace WindowsApplication1
             else
             {
                 NBits = 32;
-                DigTest.NToString(ref value, NBits, (Int32)SetVal, 2);
+                DigTest.NToString(ref value, NBits, SetVal, 2);
             }
             value = value.ToUpper();
             for (int i = 0; i < value.Length; i++)
             {
                 if ((i % 8) == 0)
                     binary += "  ";
-                Bintemp = value[i].ToString();
-                binary += Bintemp;
+                binary += value[i].ToString();
             }
             return(binary);
         }
@@ -225,7 +218,6 @@ namespace WindowsApplication1
         {
             string value = "";
             string binary = "";
-            string Bintemp;
             int NBits = 16;
 
             if (DigLenGp1.Checked == true)
@@ -236,15 +228,14 @@ namespace WindowsApplication1
             else
             {
                 NBits = 32;
-                DigTest.NToString(ref value, NBits, (UInt32)SetVal, 2);
+                DigTest.NToString(ref value, NBits, SetVal, 2);
             }
             value = value.ToUpper();
             for (int i = 0; i < value.Length; i++)
             {
                 if ((i % 8) == 0)
                     binary += "  ";
-                Bintemp = value[i].ToString();
-                binary += Bintemp;
+                binary += value[i].ToString();
             }
             return (binary);
         }
@@ -598,8 +589,7 @@ namespace WindowsApplication1
             {
                 RegGrid.RowCount = (MaxBound / 10) + 1;
             }
-            int i = PgContrl.SelectedIndex;
-            switch (i)
+            switch (PgContrl.SelectedIndex)
             {
                 case 0:
                     IncCh = "D";
@@ -671,7 +661,7 @@ namespace WindowsApplication1
         private void UpdateMainStaBar()
         {
             string colStr = RegGrid.Columns[RegGrid.CurrentCell.ColumnIndex].HeaderCell.Value.ToString();
-            string rowStr = RegGrid.Rows[(int )RegGrid.CurrentCell.RowIndex].HeaderCell.Value.ToString();
+            string rowStr = RegGrid.Rows[RegGrid.CurrentCell.RowIndex].HeaderCell.Value.ToString();
                     
             MainF.StaBar.Items[2].Text = rowStr.Substring(0, 1) + Convert.ToString(Convert.ToInt32( rowStr.Substring(1))+ Convert.ToInt32(colStr.Substring(1)));
         }
@@ -757,7 +747,6 @@ namespace WindowsApplication1
         public bool SaveData()//File Save
         {
             FileStream fs = null;
-            Byte[] Head = new Byte[4];
             Byte[] Temp = new Byte[128];
             try
             {
@@ -774,7 +763,7 @@ namespace WindowsApplication1
                 //reserve
                 for (int i = 12; i < 128; i += 4)
                 {
-                    fs.Write(BitConverter.GetBytes((Int32)0), 0, 4);
+                    fs.Write(BitConverter.GetBytes(0), 0, 4);
                 }
 
                 fs.Write(BitConverter.GetBytes(D_Reg.Length * 2), 0, 4);
@@ -822,8 +811,8 @@ namespace WindowsApplication1
         //Decial value Test
         private bool DecimalTest(String DigReg,int digtype)
         {
-            Int64 num2;
-            UInt64 num;
+            Int64 value;
+            UInt64 unsignedValue;
             int i;
             bool minus_flg = false;
 
@@ -841,41 +830,38 @@ namespace WindowsApplication1
             }
 
             // isdigit also takes "1.5" and a second sign ("+-5"): what is no whole number is refused here, not thrown below.
-            if (DigTest.isdigit(DigReg, DigReg.Length) == true && Int64.TryParse(DigReg, System.Globalization.NumberStyles.None, null, out num2))
+            if (DigTest.isdigit(DigReg, DigReg.Length) == true && Int64.TryParse(DigReg, System.Globalization.NumberStyles.None, null, out value))
             {
                 if (minus_flg == true)
                 {
                     DigReg = "-" + DigReg;
                 }
                
-                num2 = Convert.ToInt64(DigReg);
+                value = Convert.ToInt64(DigReg);
                 // For 16-bit, D (tab 0) accepts -32768..32767. C and T accept 0..65535.
                 if (digtype == 0)
                 {
                     if (PgContrl.SelectedIndex == 0)
                     {
-                        if ((num2 < -32768) || (num2 > 32767))
+                        if ((value < -32768) || (value > 32767))
                             return false;
                         return true;
                     }
                     else
                     {
-                        if ((num2 < 0) || (num2 > 65535))
+                        if ((value < 0) || (value > 65535))
                             return false;
                         return true;
                     }
                 }
                 else
                 {
-                    num2 = Convert.ToInt64(DigReg);
                     // For 32-bit, D and the 32-bit counters accept the Int32 range. C and T reject
                     // any minus sign and accept 0..4294967295.
                     if (PgContrl.SelectedIndex == 0 || PgContrl.SelectedIndex == 2)
                     {
-                        num2 = Convert.ToInt64(DigReg);
-                        long Max = 2147483648;
-                        Max = -Max;
-                        if ((num2 < Max || (num2 > 2147483647)))
+                        long Max = -2147483648;
+                        if ((value < Max || (value > 2147483647)))
                             return false;
                         return true;
                     }
@@ -883,8 +869,8 @@ namespace WindowsApplication1
                     {
                         if (minus_flg == true)
                             return false;
-                        num = Convert.ToUInt64(DigReg);
-                        if ((num < 0) || (num > 4294967295))
+                        unsignedValue = Convert.ToUInt64(DigReg);
+                        if ((unsignedValue < 0) || (unsignedValue > 4294967295))
                             return false;
                         return true;
                     }
@@ -967,15 +953,12 @@ namespace WindowsApplication1
             }
             else if (DigTypeGp3.Checked == true)
             {
-                String cbuf;
-
                 // The spaces added by ToBinaryMode are removed here before conversion.
                 temp = temp.Trim();
                 String[] cbuf1;
 
-                cbuf = temp;
                 char[] charSeparators = new char[] { ' ' };
-                cbuf1 = cbuf.Split(charSeparators);
+                cbuf1 = temp.Split(charSeparators);
                 temp = "";
                 foreach (String str in cbuf1)
                 {
@@ -988,7 +971,6 @@ namespace WindowsApplication1
             {
                 // Rounded to 3 decimals, the same precision as the F3 display.
                 Value.fintnum[0] = (Single)Math.Round(Convert.ToSingle(temp), 3);
-                float f = Value.fintnum[0];
             }
 
 
@@ -1099,11 +1081,6 @@ namespace WindowsApplication1
         {
             int i;
             int j;
-            union4 Value;
-            Value = new union4();
-            Value.chnum = new byte[4];
-
-            Value.intnum[0] = 0;
             foreach (DataGridViewCell cell in RegGrid.SelectedCells)
             {
                
@@ -1156,7 +1133,7 @@ namespace WindowsApplication1
         //*************************************
         private void CommBtn_Click(object sender, EventArgs e)
         {
-            if (MainF.TransData.CommunicationType != 0 || (MainF.TransData.MonitorList != null && MainF.TransData.MonitorList.Count > 0))//判斷有沒有在使用中
+            if (MainF.TransData.CommunicationType != MainData.TransNone || (MainF.TransData.MonitorList != null && MainF.TransData.MonitorList.Count > 0))//判斷有沒有在使用中
             {
                 MessageBox.Show(MainData.MsgList[439].ToString(), MainData.MsgList[315].ToString(), MessageBoxButtons.OK, MessageBoxIcon.Warning);
                 return;
@@ -1390,10 +1367,6 @@ namespace WindowsApplication1
         //Receive Communication Data
         public void ReceiveData()
         {
-            Uunion2 tempU;
-            tempU = new Uunion2();
-            tempU.chnum = new byte[2];
-
             switch (TransferType)
             {
                 case 11:
@@ -1578,14 +1551,11 @@ namespace WindowsApplication1
             }
             else if (DigTypeGp3.Checked == true)
             {
-                String cbuf;
-             
                 // Grouping spaces are removed so the shown binary text passes the length check.
                 temp = temp.Trim();
                 String[] cbuf1;
-                cbuf = temp;
                 char[] charSeparators = new char[] { ' ' };
-                cbuf1 = cbuf.Split(charSeparators);
+                cbuf1 = temp.Split(charSeparators);
                 temp = "";
                 foreach (String str in cbuf1)
                 {
