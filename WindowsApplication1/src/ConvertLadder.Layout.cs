@@ -47,7 +47,7 @@ namespace WindowsApplication1
             int func_ref = 0;
             // Skips leading NOP words, so the rung's start pointer lands on the first real
             // instruction.
-            codept = (uint)CodeTransfer.GetNextNotNOPCodePos((byte[])regcode, (int)maxsize, codept);
+            codept = (uint)CodeTransfer.GetNextNotNOPCodePos(regcode, (int)maxsize, codept);
             ladstartpt1 = codept;
             ladendpt1 = codept;
             // The loop stops on the error flag as well as at the end of the buffer. Once the flag
@@ -656,12 +656,12 @@ namespace WindowsApplication1
         {
             int pos1 = regx * max_width + regy;
             int pos2 = regx * max_width + regy + 5;
-            if (((ushort)vz & (ushort)0xc000) == (ushort)0xc000)
+            if ((vz & 0xc000) == 0xc000)
             {
                 plcTask.EncodeData.ladmem[pos1] |= (byte)0x80;
                 plcTask.EncodeData.ladmem[pos2] = (byte)(vz & 0x00ff);
             }
-            else if (((ushort)vz & (ushort)0x8000) == (ushort)0x8000)
+            else if ((vz & 0x8000) == 0x8000)
             {
                 plcTask.EncodeData.ladmem[pos1] |= (byte)0x40;
                 plcTask.EncodeData.ladmem[pos2] = (byte)(vz & 0x00ff);
@@ -1014,7 +1014,6 @@ namespace WindowsApplication1
                     }//外部if
                     if (newpos < columncorr)
                     {
-                        memmiddle = 0;
                         memmiddle = (byte)(regmem[max_width * count + newpos + 1] & 0x0f);
                         memmiddle |= (byte)(regmem[max_width * count + newpos + 2] & 0x10);
                         Array.Copy(regmem, max_width * count + columncorr, regmem, max_width * count + newpos, max_width - columncorr);

@@ -807,12 +807,10 @@ namespace WindowsApplication1
         public void code_to_ladder()
         {
             CPlcTask task = plcTask;
-            Uunion2 tcode2ladder = new Uunion2();
             MainData.ladderErrorfg = false;
 
             labline = -1;
             mppt = -1;
-            tcode2ladder.chnum = new byte[2];
             string tmpFlieName;
             System.String fileName = CommonUtil.GetFileName(MainData.FilePath);
             tmpFlieName = DefineSymbol.SystemTempDir + "\\" + fileName + ".tml";
@@ -878,7 +876,6 @@ namespace WindowsApplication1
             temp_pt.chnum = new byte[2];
             Plccode.chnum = new byte[2];
             NextCode.chnum = new byte[2];
-            strmreadersm = null;
             temp_pt.intnum[0] = 0;
             ladptr = new List<ladpt>();
             makeladbk();

@@ -233,7 +233,7 @@ namespace WindowsApplication1
                 Outer.LD_comd();
                 int pos = Outer.ladptr[0].UR_x * Outer.maxlength + Outer.ladptr[0].UR_y;
                 Byte lastLn = (Byte)(Outer.plcTask.EncodeData.ladmem[pos + 1] & 0x0F);  //取原来线段数
-                Byte lastSign = (Byte)(Outer.plcTask.EncodeData.ladmem[pos + 2] & (Byte)(0x00 | 0x10));  //取原来标志
+                Byte lastSign = (Byte)(Outer.plcTask.EncodeData.ladmem[pos + 2] & 0x10);  //取原来标志
 
                 int redevType = CodeTransfer.Dll_GetOPDeviceFromCode(OpCode);      //指定操作数的设备类型
                 if (redevType == -1) return false;
@@ -264,7 +264,7 @@ namespace WindowsApplication1
                 Outer.MulOutPro();
                 int pos = Outer.ladptr[0].UR_x * Outer.maxlength + Outer.ladptr[0].UR_y;
                 Byte lastLn = (Byte)(Outer.plcTask.EncodeData.ladmem[pos + 1] & 0x0F);  //取原来线段数
-                Byte lastSign = (Byte)(Outer.plcTask.EncodeData.ladmem[pos + 2] & (Byte)(0x00 | 0x10));  //取原来标志
+                Byte lastSign = (Byte)(Outer.plcTask.EncodeData.ladmem[pos + 2] & 0x10);  //取原来标志
 
                 int redevType = CodeTransfer.Dll_GetOPDeviceFromCode(OpCode);      //指定操作数的设备类型
                 if (redevType == -1) return false;
@@ -300,7 +300,7 @@ namespace WindowsApplication1
                 int i = Outer.ladptr[0].DL_x, j = Outer.ladptr[0].DL_y;
                 int pos = Outer.ladptr[0].UR_x * Outer.maxlength + Outer.ladptr[0].UR_y;
                 Byte lastLn = (Byte)(Outer.plcTask.EncodeData.ladmem[pos + 1] & 0x0F);  //取原来线段数
-                Byte lastSign = (Byte)(Outer.plcTask.EncodeData.ladmem[pos + 2] & (Byte)(0x00 | 0x10));  //取原来标志
+                Byte lastSign = (Byte)(Outer.plcTask.EncodeData.ladmem[pos + 2] & 0x10);  //取原来标志
 
                 int redevType = CodeTransfer.Dll_GetOPDeviceFromCode(OpCode);      //指定操作数的设备类型
                 if (redevType == -1) return false;

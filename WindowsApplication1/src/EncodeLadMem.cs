@@ -301,7 +301,6 @@ namespace WindowsApplication1
                 byte[] CodeData,
                 int CodeLen)
             {
-                byte[] temple = new byte[6];
                 byte sg = Outer.GetRelaySign(CmdIndex);
                 int OPDevice = CodeTransfer.Dll_GetOPDeviceFromCode(OpCode);
 
@@ -361,7 +360,6 @@ namespace WindowsApplication1
                 byte[] CodeData,
                 int CodeLen)
             {
-                byte sg = Outer.GetRelaySign(CmdIndex);
                 int OPDevice =
                     CodeTransfer.Dll_GetOPDeviceFromCode(OpCode);
 
@@ -415,7 +413,6 @@ namespace WindowsApplication1
                 byte[] CodeData,
                 int CodeLen)
             {
-                byte sg = Outer.GetRelaySign(CmdIndex);
                 int OPDevice =
                     CodeTransfer.Dll_GetOPDeviceFromCode(OpCode);
 
@@ -564,7 +561,6 @@ namespace WindowsApplication1
                 byte[] CodeData,
                 int CodeLen)
             {
-                byte[] temple = new byte[6];
 
                 Outer.MulOutPro();
 
@@ -615,7 +611,6 @@ namespace WindowsApplication1
                 byte[] CodeData,
                 int CodeLen)
             {
-                byte[] temple = new byte[6];
 
                 Outer.MulOutPro();
 
@@ -667,7 +662,6 @@ namespace WindowsApplication1
                 int CodeLen)
             {
                 int RelayNo;
-                byte[] temple = new byte[6];
 
                 Outer.MulOutPro();
 

@@ -210,8 +210,7 @@ namespace WindowsApplication1
 
 			if (!IsSegEmpty(conmem, maxlength, Source.nx, Source.ny, 105))
 			{
-				x = Source.nx;
-				return x;
+				return Source.nx;
 			}
 			// Each segment is one 105-byte row copied from its old position (ox, oy) into the
 			// wider conmem at (nx, ny).
@@ -484,7 +483,6 @@ namespace WindowsApplication1
 			i = 7;
 
 			byte iRU = CodeTransfer.Dll_GetCmdWideFromCmdIndex(MainData.CmdIndex);
-			byte size = (byte)CodeTransfer.GetCellWideByCmdIndex(MainData.CmdIndex);
 			bool byDWord = ((iRU & 0x10) == 0x10);
 
 			// Operands follow the opcode cell. Each takes 7 bytes, or 14 for double-word commands,
@@ -655,12 +653,10 @@ namespace WindowsApplication1
         private void LadExtendPostOrg( System.Collections.ArrayList LDLinkListReg, 
             TLDLink Root, ref int[] laddata, byte[] conmem, byte[] ladmem, int maxlength)
 		{
-			TLDLink Source;
 			System.Collections.ArrayList StackList = new System.Collections.ArrayList();
 			System.Collections.ArrayList UseList = new System.Collections.ArrayList();
 
-			Source = Root;
-			FillinVertData(LDLinkListReg, Source, 0, conmem, ladmem, maxlength, StackList, UseList);
+			FillinVertData(LDLinkListReg, Root, 0, conmem, ladmem, maxlength, StackList, UseList);
 		
 			TLDLink tmpLDLink;
 			for (int j = 0; j < LDLinkListReg.Count; j++)
