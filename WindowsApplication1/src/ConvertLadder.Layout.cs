@@ -84,7 +84,7 @@ namespace WindowsApplication1
                                 break;
                             }
                         }
-                        else if (cmdindex >= 84 && cmdindex <= 95)
+                        else if (cmdindex >= (int)TCmdSet.LDe && cmdindex <= (int)TCmdSet.DLDge)
                         {
                             if (count < 63)
                             {
@@ -103,7 +103,7 @@ namespace WindowsApplication1
                                 break;
                             }
                         }
-                        else if (cmdindex >= 108 && cmdindex <= 119)
+                        else if (cmdindex >= (int)TCmdSet.ORe && cmdindex <= (int)TCmdSet.DORge)
                         {
                             if (cmdindex % 2 == 1)
                             {
@@ -130,26 +130,26 @@ namespace WindowsApplication1
                                 break;
                             }
                         }
-                        else if (cmdindex >= 96 && cmdindex <= 107)
+                        else if (cmdindex >= (int)TCmdSet.ANDe && cmdindex <= (int)TCmdSet.DANDge)
                         {
                             if (cmdindex % 2 == 1)
                                 ldlength[count] += 35;
                             else
                                 ldlength[count] += 21;
                         }
-                        else if (cmdindex == 15)
+                        else if (cmdindex == (int)TCmdSet.INV)
                         {
                             ldlength[count] += 7;
                         }
-                        else if (cmdindex == 147)
+                        else if (cmdindex == (int)TCmdSet.NP)
                         {
                             ldlength[count] += 7;
                         }
-                        else if (cmdindex == 148)
+                        else if (cmdindex == (int)TCmdSet.PN)
                         {
                             ldlength[count] += 7;
                         }
-                        else if (cmdindex == 12)
+                        else if (cmdindex == (int)TCmdSet.BMPS)
                         {
                             // The stack push needs one more slot. When counter is at the last
                             // index, the array is grown by 11 before the increment.
@@ -168,7 +168,7 @@ namespace WindowsApplication1
                                 break;
                             }
                         }
-                        else if (cmdindex == 13)
+                        else if (cmdindex == (int)TCmdSet.BMRD)
                         {
                             // MRD restores the width saved at the top of the stack without popping
                             // it. MPP (index 14) restores the width and then pops it.
@@ -177,7 +177,7 @@ namespace WindowsApplication1
                                 ldlength[count] = mpsld[counter];
                             }
                         }
-                        else if (cmdindex == 14)
+                        else if (cmdindex == (int)TCmdSet.BMPP)
                         {
                             if (count != -1 && counter != -1)
                             {
@@ -239,14 +239,14 @@ namespace WindowsApplication1
                             ladendpt1 = codept + cmd_len;
                             OriginalNumber = 1;
                         }
-                        else if (cmdindex == 10 || cmdindex == 11)
+                        else if (cmdindex == (int)TCmdSet.ANB || cmdindex == (int)TCmdSet.ORB)
                         {
                             // Indexes 10 and 11 merge the top block into the one below it. Index
                             // 10 adds the two widths (series), and index 11 keeps the larger width
                             // (parallel).
                             if (count > 0)
                             {
-                                if (cmdindex == 10)
+                                if (cmdindex == (int)TCmdSet.ANB)
                                 {
                                     ldlength[count - 1] = ldlength[count - 1] + ldlength[count];
                                 }
@@ -323,7 +323,7 @@ namespace WindowsApplication1
                         {
                             break;
                         }
-                        else if (cmdindex == 12)
+                        else if (cmdindex == (int)TCmdSet.BMPS)
                         {
                             if (counter == mpsbound - 1)
                             {
@@ -333,11 +333,11 @@ namespace WindowsApplication1
                             counter = counter + 1;
                             mpsld[counter] = ldlength[count];
                         }
-                        else if (cmdindex == 13)
+                        else if (cmdindex == (int)TCmdSet.BMRD)
                         {
                             ldlength[count] = mpsld[counter];
                         }
-                        else if (cmdindex == 14)
+                        else if (cmdindex == (int)TCmdSet.BMPP)
                         {
                             ldlength[count] = mpsld[counter];
                             counter--;
@@ -354,7 +354,7 @@ namespace WindowsApplication1
                             ldlength[count] = 7;
                             ornameno++;
                         }
-                        else if (cmdindex >= 84 && cmdindex <= 95)
+                        else if (cmdindex >= (int)TCmdSet.LDe && cmdindex <= (int)TCmdSet.DLDge)
                         {
                             if (count == LengthBound - 1)
                             {
@@ -368,7 +368,7 @@ namespace WindowsApplication1
                                 ldlength[count = count + 1] = 21;
                             ornameno++;
                         }
-                        else if (cmdindex >= 108 && cmdindex <= 119)
+                        else if (cmdindex >= (int)TCmdSet.ORe && cmdindex <= (int)TCmdSet.DORge)
                         {
                             if (cmdindex % 2 == 1)
                             {
@@ -385,30 +385,30 @@ namespace WindowsApplication1
                         {
                             ldlength[count] += 7;
                         }
-                        else if (cmdindex >= 96 && cmdindex <= 107)
+                        else if (cmdindex >= (int)TCmdSet.ANDe && cmdindex <= (int)TCmdSet.DANDge)
                         {
                             if (cmdindex % 2 == 1)
                                 ldlength[count] += 35;
                             else
                                 ldlength[count] += 21;
                         }
-                        else if (cmdindex == 15)
+                        else if (cmdindex == (int)TCmdSet.INV)
                         {
                             ldlength[count] += 7;
                         }
-                        else if (cmdindex == 147)
+                        else if (cmdindex == (int)TCmdSet.NP)
                         {
                             ldlength[count] += 7;
                         }
-                        else if (cmdindex == 148)
+                        else if (cmdindex == (int)TCmdSet.PN)
                         {
                             ldlength[count] += 7;
                         }
-                        else if (cmdindex == 10 || cmdindex == 11)
+                        else if (cmdindex == (int)TCmdSet.ANB || cmdindex == (int)TCmdSet.ORB)
                         {
                             if (count > 0)
                             {
-                                if (cmdindex == 10)
+                                if (cmdindex == (int)TCmdSet.ANB)
                                 {
                                     ldlength[count - 1] = ldlength[count - 1] + ldlength[count];
                                 }
@@ -512,13 +512,13 @@ namespace WindowsApplication1
         {
             switch (CmdIndex)
             {
-                case 0:
-                case 2:
-                case 4:
+                case (int)TCmdSet.BLD:
+                case (int)TCmdSet.BAND:
+                case (int)TCmdSet.BOR:
                     return 16;
-                case 1:
-                case 3:
-                case 5:
+                case (int)TCmdSet.BLDI:
+                case (int)TCmdSet.BANI:
+                case (int)TCmdSet.BORI:
                     return 32;
                 default:
                     return 255;
@@ -793,11 +793,11 @@ namespace WindowsApplication1
                 int current_x, rangex;
                 if (ladptr[0].ladbknum > 0)
                 {
-                    if (MainData.CmdIndex == 11) rangex = ladptr[1].UR_x;
+                    if (MainData.CmdIndex == (int)TCmdSet.ORB) rangex = ladptr[1].UR_x;
                     else rangex = ladptr[0].UR_x;
                 }
                 else rangex = 0;
-                if (MainData.CmdIndex == 11)
+                if (MainData.CmdIndex == (int)TCmdSet.ORB)
                 {
                     current_x = ladptr[0].UR_x;
                 }
@@ -815,7 +815,7 @@ namespace WindowsApplication1
                           ((plcTask.EncodeData.ladmem[current_x * maxlength + ladptr[0].DL_y + 1] & 0xf0) == 0 ||
                           (plcTask.EncodeData.ladmem[current_x * maxlength + ladptr[0].DL_y + 1] & 0xf0) == 0x60));//for
                 pr_plcTask.LadderWnd.ladmemcorstate(current_x, ladptr[0].DL_y, maxlength, ref plcTask.EncodeData.ladmem, MainData.ladmemline - 1);
-                if (MainData.CmdIndex == 11)
+                if (MainData.CmdIndex == (int)TCmdSet.ORB)
                 {
                     current_x = ladptr[0].UR_x;
                 }

@@ -284,16 +284,16 @@ namespace WindowsApplication1
                                 cmdIndex = CodeTransfer.Dll_CmdIndexCatchFromCode(Case_switch_run.intnum[0]);
                                 switch (cmdIndex)
                                 {
-                                    case 18:
-                                    case 19:
-                                    case 20:
-                                    case 26:
-                                    case 27:
-                                    case 28:
-                                    case 29:
-                                    case 30:
-                                    case 31:
-                                    case 32:
+                                    case (int)TCmdSet.MCR:
+                                    case (int)TCmdSet.FOR:
+                                    case (int)TCmdSet.RST:
+                                    case (int)TCmdSet.NEXT:
+                                    case (int)TCmdSet.EI:
+                                    case (int)TCmdSet.DI:
+                                    case (int)TCmdSet.SRET:
+                                    case (int)TCmdSet.END:
+                                    case (int)TCmdSet.IRET:
+                                    case (int)TCmdSet.MRET:
                                         break;
                                     default:
                                         internal_Err = true;
@@ -960,7 +960,7 @@ namespace WindowsApplication1
                         // === catch END (no OrgEND) ===
                         if (MainData.CmdIndex == 143)
                         {
-                            MainData.CmdIndex = 30;
+                            MainData.CmdIndex = (int)TCmdSet.END;
                             tcode = endCode;
                             MainData.CodeLen = CodeTransfer.Dll_GetCmdLenFromCode(tcode);
                             Array.Copy(endCodeData, 0, PLC_Code, codept, MainData.CodeLen);

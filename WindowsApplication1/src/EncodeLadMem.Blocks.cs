@@ -402,9 +402,9 @@ namespace WindowsApplication1
                 , byte[] CodeData, int CodeLen)
             {
                 int mem_ypnt;
-                // For command index 18, a new rung is opened with LD_comd before the output is
+                // For MCR, a new rung is opened with LD_comd before the output is
                 // placed.
-                if (CmdIndex == 18)
+                if (CmdIndex == (int)TCmdSet.MCR)
                 {
                     Outer.LD_comd();
                 }
@@ -449,10 +449,10 @@ namespace WindowsApplication1
                 Outer.Fillinladmem(Outer.ladptr[0].UR_x, mem_ypnt + 7, Outer.maxlength
                     , 0x80, 7, CodeData, 2);
                 // The third cell's operand kind depends on the opcode. It is 2 when it matches the
-                // opcode from Dll_GetOPCode(20, 6), and 4 otherwise. ParseCNT and ParseDCNT use
+                // opcode from Dll_GetOPCode(20, OPD_D), and 4 otherwise. ParseCNT and ParseDCNT use
                 // the same rule with 21 and 22.
                 Outer.Fillinladmem(Outer.ladptr[0].UR_x, mem_ypnt + 14, Outer.maxlength,
-                    0x80, (OpCode == CodeTransfer.Dll_GetOPCode(20, 6)) ? (byte)2 : (byte)4
+                    0x80, (OpCode == CodeTransfer.Dll_GetOPCode(20, (int)OP_DEVICE_TYPE.OPD_D)) ? (byte)2 : (byte)4
                     , CodeData, 4);
                 Outer.LineCmtFillin();
                 return true;
@@ -477,7 +477,7 @@ namespace WindowsApplication1
                 Outer.Fillinladmem(Outer.ladptr[0].UR_x, mem_ypnt + 7, Outer.maxlength
                     , 0x80, 1, CodeData, 2);
                 Outer.Fillinladmem(Outer.ladptr[0].UR_x, mem_ypnt + 14, Outer.maxlength
-                    , 0x80, (OpCode == CodeTransfer.Dll_GetOPCode(21, 6)) ? (byte)2 : (byte)4
+                    , 0x80, (OpCode == CodeTransfer.Dll_GetOPCode(21, (int)OP_DEVICE_TYPE.OPD_D)) ? (byte)2 : (byte)4
                     , CodeData, 4);
                 Outer.LineCmtFillin();
                 return true;
@@ -502,12 +502,12 @@ namespace WindowsApplication1
                 Outer.Fillinladmem(Outer.ladptr[0].UR_x, mem_ypnt + 7, Outer.maxlength
                     , 0x80, 1, CodeData, 2);
                 Outer.Fillinladmem(Outer.ladptr[0].UR_x, mem_ypnt + 14, Outer.maxlength,
-                    0x80, (OpCode == CodeTransfer.Dll_GetOPCode(22, 6)) ? (byte)2 : (byte)4
+                    0x80, (OpCode == CodeTransfer.Dll_GetOPCode(22, (int)OP_DEVICE_TYPE.OPD_D)) ? (byte)2 : (byte)4
                     , CodeData, 4);
                 // For this opcode variant a fourth operand is placed in cell +21 as a 0x90 cell.
                 // Otherwise cell +21 only gets kind 0x90 and flag 0x10 ORed into its existing
                 // bytes.
-                if (OpCode == CodeTransfer.Dll_GetOPCode(22, 0x200))
+                if (OpCode == CodeTransfer.Dll_GetOPCode(22, (int)OP_DEVICE_TYPE.OPD_K))
                 {
                     Outer.Fillinladmem(Outer.ladptr[0].UR_x, mem_ypnt + 21, Outer.maxlength
                         , 0x90, 0x4, CodeData, 6);
@@ -652,7 +652,7 @@ namespace WindowsApplication1
                 {
                     // With device 4, a word of 0x201 at offset 4 causes the operand to be shown as
                     // an F device instead.
-                    if (System.BitConverter.ToUInt16(CodeData, 4) == 0x201)
+                    if (System.BitConverter.ToUInt16(CodeData, 4) == (int)OP_DEVICE_TYPE.OPD_F)
                         Device = ConvertLadder.DeviceType2RelayName(OP_DEVICE_TYPE.OPD_F);
                     if (LadderForm.Lad_IsSignedCmd(CodeTransfer.Dll_GetOPCmdFromCode(OpCode)))
                     {

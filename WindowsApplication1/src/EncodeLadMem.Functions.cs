@@ -163,7 +163,7 @@ namespace WindowsApplication1
                 {
                     // Only the raw value 0x201 in the first operand word switches the mark to the
                     // name of OPD_F. Any other value keeps the mark derived from the type word.
-                    if (BitConverter.ToUInt16(CodeData, 4) == 0x201)
+                    if (BitConverter.ToUInt16(CodeData, 4) == (int)OP_DEVICE_TYPE.OPD_F)
                     {
                         pnamark = (byte)DeviceType2RelayName(OP_DEVICE_TYPE.OPD_F);
                     }

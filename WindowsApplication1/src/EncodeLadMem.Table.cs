@@ -239,8 +239,8 @@ namespace WindowsApplication1
                 if (redevType == -1) return false;
 
                 Byte fromDeviceType = (Byte)DeviceType2RelayName((OP_DEVICE_TYPE)redevType);
-                // CmdIndex 78 selects cell kind 0xB0; every other index routed here gets 0xC0.
-                Byte opDeviceBit = ((CmdIndex== 78)? (Byte)0xB0 : (Byte)0xC0);
+                // LDP selects cell kind 0xB0; every other index routed here gets 0xC0.
+                Byte opDeviceBit = ((CmdIndex == (int)TCmdSet.LDP)? (Byte)0xB0 : (Byte)0xC0);
                 Outer.Fillinladmem(Outer.ladptr[0].UR_x, Outer.ladptr[0].UR_y, Outer.maxlength, opDeviceBit, fromDeviceType, CodeData, 2);//插入元件
                 Outer.plcTask.EncodeData.ladmem[pos + 1] &= (Byte)0xF0;      //线段清0
                 Outer.plcTask.EncodeData.ladmem[pos + 1] |= lastLn;    //恢复线段
@@ -270,7 +270,7 @@ namespace WindowsApplication1
                 if (redevType == -1) return false;
 
                 Byte fromDeviceType = (Byte)DeviceType2RelayName((OP_DEVICE_TYPE)redevType);
-                Byte opDeviceBit = ((CmdIndex == 80) ? (Byte)0xB0 : (Byte)0xC0);
+                Byte opDeviceBit = ((CmdIndex == (int)TCmdSet.ANDP) ? (Byte)0xB0 : (Byte)0xC0);
                 Outer.Fillinladmem(Outer.ladptr[0].UR_x, Outer.ladptr[0].UR_y, Outer.maxlength, opDeviceBit, fromDeviceType, CodeData, 2);//插入元件
                 Outer.plcTask.EncodeData.ladmem[pos + 1] &= (Byte)0xF0;      //线段清0
                 Outer.plcTask.EncodeData.ladmem[pos + 1] |= lastLn;    //恢复线段
@@ -306,7 +306,7 @@ namespace WindowsApplication1
                 if (redevType == -1) return false;
 
                 Byte fromDeviceType = (Byte)DeviceType2RelayName((OP_DEVICE_TYPE)redevType);
-                Byte opDeviceBit = ((CmdIndex == 82) ? (Byte)0xB0 : (Byte)0xC0);
+                Byte opDeviceBit = ((CmdIndex == (int)TCmdSet.ORP) ? (Byte)0xB0 : (Byte)0xC0);
                 Outer.Fillinladmem(i, j, Outer.maxlength, opDeviceBit, fromDeviceType, CodeData, 2);//插入元件
                 Outer.plcTask.EncodeData.ladmem[pos + 1] &= (Byte)0xF0;      //线段清0
                 Outer.plcTask.EncodeData.ladmem[pos + 1] |= lastLn;    //恢复线段

@@ -27,14 +27,14 @@ namespace WindowsApplication1
         /// </summary>
         static LadderDevice()
         {
-            htDataMem.Add(1, MEM_BIT_NAME);
-            htDataMem.Add(2, MEM_WORD_NAME);
-            htDataMem.Add(3, MEM_DWORD_NAME);
-            htDataMem.Add(0x10, MEM_SIGNED_NAME);
-            htDataMem.Add(0x20, MEM_UNSIGNED_NAME);
-            htDataMem.Add(0x30, MEM_HEX_NAME);
-            htDataMem.Add(0x40, MEM_FLOAT_NAME);
-            htDataMem.Add(80, MEM_BCD_NAME);
+            htDataMem.Add(MEM_BIT, MEM_BIT_NAME);
+            htDataMem.Add(MEM_WORD, MEM_WORD_NAME);
+            htDataMem.Add(MEM_DWORD, MEM_DWORD_NAME);
+            htDataMem.Add(MEM_SIGNED, MEM_SIGNED_NAME);
+            htDataMem.Add(MEM_UNSIGNED, MEM_UNSIGNED_NAME);
+            htDataMem.Add(MEM_HEX, MEM_HEX_NAME);
+            htDataMem.Add(MEM_FLOAT, MEM_FLOAT_NAME);
+            htDataMem.Add(MEM_BCD, MEM_BCD_NAME);
         }
 
         public static string GetName(int mem)

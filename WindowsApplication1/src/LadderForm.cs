@@ -493,12 +493,12 @@ namespace WindowsApplication1
 				Spectokenmemin(OpCode, ans[j], memx, memy);
 				int devLen = 7;
 				
-				if (MainData.CmdIndex == 145 && (j == 1 || j == 2) || 
-					MainData.CmdIndex == 146 && (j == 1 || j == 2))
+				if (MainData.CmdIndex == (int)TCmdSet.RSVP && (j == 1 || j == 2) || 
+					MainData.CmdIndex == (int)TCmdSet.WSVP && (j == 1 || j == 2))
 				{ }
 				else
 				{
-					if (MainData.CmdIndex == 23 && j == 1)
+					if (MainData.CmdIndex == (int)TCmdSet.DCNT && j == 1)
 					{
 
 					}
