@@ -12,7 +12,7 @@ namespace WindowsApplication1
         /// </summary>
         int ladderrange(byte[] regcode, uint maxsize)
         {
-            byte curordno, OriginalNumber, ornameno;
+            byte curordno, outputFound, ornameno;
             int[] ldlength;
             int[] outlength;
             // ldlength holds the running width of each open block and outlength holds the widest
@@ -20,7 +20,7 @@ namespace WindowsApplication1
             // three grow in steps (64, 64 and 11) when they fill up.
             int LengthBound = 64, mpsbound = 11;
             curordno = 0;
-            OriginalNumber = 0;
+            outputFound = 0;
             ornameno = 0;
 
             ldlength = new int[LengthBound];
@@ -64,9 +64,9 @@ namespace WindowsApplication1
                 // loop then ends because it tests that flag.
                 if (cmdindex < 162)
                 {
-                    // OriginalNumber stays 0 until the first output of the rung has been measured.
+                    // outputFound stays 0 until the first output of the rung has been measured.
                     // After that the else branch decides how far the rung extends.
-                    if (OriginalNumber == 0)                 //计算本列最左边方框的长度，放在其中
+                    if (outputFound == 0)                 //计算本列最左边方框的长度，放在其中
                     {
                         if (cmdindex == 0 || cmdindex == 1 || cmdindex == 78 || cmdindex == 79 || cmdindex == 131 || cmdindex == 132)
                         {
@@ -237,7 +237,7 @@ namespace WindowsApplication1
                                 break;
                             }
                             ladendpt1 = codept + cmd_len;
-                            OriginalNumber = 1;
+                            outputFound = 1;
                         }
                         else if (cmdindex == (int)TCmdSet.ANB || cmdindex == (int)TCmdSet.ORB)
                         {
@@ -530,9 +530,9 @@ namespace WindowsApplication1
         /// </summary>
         int Spectokenlength()
         {
-            byte lenth;
-            lenth = (byte)CodeTransfer.GetCellWideByCmdIndex(MainData.CmdIndex);
-            return (lenth - 1) * 4 + 2;
+            byte cellWide;
+            cellWide = (byte)CodeTransfer.GetCellWideByCmdIndex(MainData.CmdIndex);
+            return (cellWide - 1) * 4 + 2;
         }//Spectokenlength()
         void LD_comd()
         {
@@ -654,17 +654,17 @@ namespace WindowsApplication1
         /// </summary>
         public void ModifyLadMemVZ(int regx, int regy, int max_width, ushort vz)
         {
-            int pos1 = regx * max_width + regy;
-            int pos2 = regx * max_width + regy + 5;
+            int flagPos = regx * max_width + regy;
+            int indexPos = regx * max_width + regy + 5;
             if ((vz & 0xc000) == 0xc000)
             {
-                plcTask.EncodeData.ladmem[pos1] |= (byte)0x80;
-                plcTask.EncodeData.ladmem[pos2] = (byte)(vz & 0x00ff);
+                plcTask.EncodeData.ladmem[flagPos] |= (byte)0x80;
+                plcTask.EncodeData.ladmem[indexPos] = (byte)(vz & 0x00ff);
             }
             else if ((vz & 0x8000) == 0x8000)
             {
-                plcTask.EncodeData.ladmem[pos1] |= (byte)0x40;
-                plcTask.EncodeData.ladmem[pos2] = (byte)(vz & 0x00ff);
+                plcTask.EncodeData.ladmem[flagPos] |= (byte)0x40;
+                plcTask.EncodeData.ladmem[indexPos] = (byte)(vz & 0x00ff);
             }
         }//ModifyLadMemVZ()
         /// <summary>
@@ -753,7 +753,7 @@ namespace WindowsApplication1
         bool testspace(int memx, int memy)
         {
             int i;
-            bool temp = false;
+            bool occupied = false;
             i = memy;
             if ((plcTask.EncodeData.ladmem[memx * maxlength + i + 2] & 0x10) == 0x10 ||
                 (plcTask.EncodeData.ladmem[memx * maxlength + i + 1] & 0xf0) == 0x60) i += 7;
@@ -767,11 +767,11 @@ namespace WindowsApplication1
             {
                 if (plcTask.EncodeData.ladmem[memx * maxlength + i] != 0)
                 {
-                    temp = true;
+                    occupied = true;
                     break;
                 }
             }//for
-            if (temp) return false;
+            if (occupied) return false;
             else return true;
         }
         /// <summary>
@@ -889,23 +889,23 @@ namespace WindowsApplication1
         {
             CPlcTask pr_plcTask = plcTask;
             HybridDictionary Line_Cmt_List = pr_plcTask.EncodeData.LineCmtList;
-            string substring1 = "";
-            string substring2 = "";
+            string line = "";
+            string comment = "";
             if (Outsr != null && !Outsr.EndOfStream)
             {
-                substring1 = Outsr.ReadLine();
+                line = Outsr.ReadLine();
                 // A line with no "::" holds no comment.
-                if (substring1.IndexOf("::") >= 0)
-                    substring2 = substring1.Substring(substring1.IndexOf("::") + 2);
-                if (substring2 != "")
+                if (line.IndexOf("::") >= 0)
+                    comment = line.Substring(line.IndexOf("::") + 2);
+                if (comment != "")
                 {
                     if ((plcTask.EncodeData.ladmem[ladptr[0].UR_x * 105 + 98 + 1] & 0xf0) == 0x40 ||
                         (plcTask.EncodeData.ladmem[ladptr[0].UR_x * 105 + 98 + 1] & 0xf0) == 0x30 ||
                         (plcTask.EncodeData.ladmem[ladptr[0].UR_x * 105 + 98 + 1] & 0xf0) == 0x80 ||
                         (plcTask.EncodeData.ladmem[ladptr[0].UR_x * 105 + 98 + 1] & 0xf0) == 0x90)
                     {
-                        if (!string.IsNullOrEmpty(substring2))
-                            Line_Cmt_List.Add(labline + ladptr[0].UR_x + 1, substring2);
+                        if (!string.IsNullOrEmpty(comment))
+                            Line_Cmt_List.Add(labline + ladptr[0].UR_x + 1, comment);
                     }
                 }
             }
@@ -919,7 +919,7 @@ namespace WindowsApplication1
         void savetoladder(ref int nFileLen)
         {
             CPlcTask pr_plcTask = plcTask;
-            byte[] temp = pr_plcTask.EncodeData.LadderMemory;
+            byte[] ladderMemory = pr_plcTask.EncodeData.LadderMemory;
             int maxitem, count;
             int totalline = 0;   //storing the total line of saved ladder;
             int format_flag = 0;
@@ -952,7 +952,7 @@ namespace WindowsApplication1
                 {
                     if (!Memoper.memzero(plcTask.EncodeData.ladmem, count * maxlength + ilinestart))//QTVer1.89h 20170414 消除不必要的行
                     {
-                        Array.Copy(plcTask.EncodeData.ladmem, count * maxlength + ilinestart, temp, nFileLen, 105);
+                        Array.Copy(plcTask.EncodeData.ladmem, count * maxlength + ilinestart, ladderMemory, nFileLen, 105);
                         nFileLen = nFileLen + 105;
                         pr_plcTask.EncodeData.LineEnd++;
                         totalline++;

@@ -223,8 +223,8 @@ namespace WindowsApplication1
                 return false;
             }
             // Holds the 2-byte operand taken from a cell so it can be read as an instruction code.
-            Uunion2 Case_switch_run=new Uunion2();
-            Case_switch_run.chnum = new byte[2];
+            Uunion2 cellCode=new Uunion2();
+            cellCode.chnum = new byte[2];
             int stack_x = 0;
             int[] code2ladder = new int[4];
             bool internal_Err = false;
@@ -259,29 +259,29 @@ namespace WindowsApplication1
                 }
                 if (MainData.EdDlgFlag == 1)
                 {
-                    Case_switch_run = new Uunion2();
-                    Case_switch_run.chnum = new byte[2];
+                    cellCode = new Uunion2();
+                    cellCode.chnum = new byte[2];
                     int col;
-                    // checkout Case_switch_run command
+                    // checkout cellCode command
                     for (col = 0; col < 105; col += 7)
                     {
-                        byte Temp_FUN;
+                        byte cellKind;
 
-                        Temp_FUN = (byte)(plcTask.EncodeData.ladmem[col + 1] & 0xf0);
-                        if ((Temp_FUN != 0x50) && (Temp_FUN != 0x00))
+                        cellKind = (byte)(plcTask.EncodeData.ladmem[col + 1] & 0xf0);
+                        if ((cellKind != 0x50) && (cellKind != 0x00))
                         {
-                            if ((Temp_FUN == 0x10) || (Temp_FUN == 0x20) || (Temp_FUN == 0xB0)
-                                || (Temp_FUN == 0xC0) || (Temp_FUN == 0xE0))
+                            if ((cellKind == 0x10) || (cellKind == 0x20) || (cellKind == 0xB0)
+                                || (cellKind == 0xC0) || (cellKind == 0xE0))
                             {
                                 break;
                             }
-                            if (Temp_FUN == 0x40)
+                            if (cellKind == 0x40)
                             {
-                                Array.Copy(plcTask.EncodeData.ladmem, col + 3, Case_switch_run.chnum, 0, 2);
+                                Array.Copy(plcTask.EncodeData.ladmem, col + 3, cellCode.chnum, 0, 2);
                                 int cmdIndex;
                                 // Only the command indexes listed below may appear in such a cell.
                                 // Any other index stops conversion with 0xC401.
-                                cmdIndex = CodeTransfer.Dll_CmdIndexCatchFromCode(Case_switch_run.intnum[0]);
+                                cmdIndex = CodeTransfer.Dll_CmdIndexCatchFromCode(cellCode.intnum[0]);
                                 switch (cmdIndex)
                                 {
                                     case (int)TCmdSet.MCR:
@@ -307,7 +307,7 @@ namespace WindowsApplication1
                             }
                             else
                             {
-                                if (Temp_FUN == 0x30)
+                                if (cellKind == 0x30)
                                 {
                                     internal_Err = true;
                                     ErrNO = 0xC401;
@@ -469,29 +469,29 @@ namespace WindowsApplication1
         private void outextend(int max_width, int max_height, ref byte[] conmem, LadderForm LDBReg)
         {
             int n, outptr;
-            byte r_temp;
+            byte corner;
 
             for (n = 0; n <= max_height; n++)
             {
                 outptr = LDBReg.OutPutPosition(n, max_width, conmem);
-                r_temp = LDBReg.catchcornor(n, outptr, max_width, conmem);
+                corner = LDBReg.catchcornor(n, outptr, max_width, conmem);
 				if (outptr < (max_width - 105)) 
 				{
-					int endptr, tmpn;
-					tmpn = outptr;
-					// Steps tmpn by 105 until it reaches the last band. For example, with
-					// max_width 315 and outptr 14, tmpn goes 14, 119, 224, so the output moves to
+					int endptr, newptr;
+					newptr = outptr;
+					// Steps newptr by 105 until it reaches the last band. For example, with
+					// max_width 315 and outptr 14, newptr goes 14, 119, 224, so the output moves to
 					// offset 224.
-					for (; tmpn < (max_width - 105); tmpn += 105); // boundary ->cloumns
-					Array.Copy(conmem, (n * max_width) + outptr, conmem, (n * max_width) + tmpn, max_width - tmpn);
+					for (; newptr < (max_width - 105); newptr += 105); // boundary ->cloumns
+					Array.Copy(conmem, (n * max_width) + outptr, conmem, (n * max_width) + newptr, max_width - newptr);
 					// The low nibble of the first moved byte is forced to 2, and the cell kind in
 					// its high nibble is kept.
-					conmem[n * max_width + tmpn] &= 0xF0;
-					conmem[n * max_width + tmpn] |= 0x02;
+					conmem[n * max_width + newptr] &= 0xF0;
+					conmem[n * max_width + newptr] |= 0x02;
 					endptr = outptr;
 					// Every cell from outptr up to the new position becomes kind 0x5 with low
 					// nibble 2.
-					for (; endptr < tmpn; endptr += 7)
+					for (; endptr < newptr; endptr += 7)
 					{
 						conmem[(n * max_width) + endptr + 1] = 0x50;
 						conmem[(n * max_width) + endptr + 1] |= 0x02;
@@ -499,7 +499,7 @@ namespace WindowsApplication1
 					// The cell at the old output position keeps its kind, and its low nibble is
 					// replaced by the corner value taken before the move.
 					conmem[(n * max_width) + outptr + 1] &= 0xF0;
-					conmem[(n * max_width) + outptr + 1] |= r_temp;
+					conmem[(n * max_width) + outptr + 1] |= corner;
 				}
 			}
 		}
@@ -586,8 +586,8 @@ namespace WindowsApplication1
                     // output cmt
                     if (Outsw != null)
                     {
-                        string modifystrg;
-                        modifystrg = "";
+                        string cmtLine;
+                        cmtLine = "";
                         // A comment line is written only when the last cell, at offset 98, has one
                         // of these kinds.
                         if (((plcTask.EncodeData.ladmem[j * 105 + 98 + 1] & 0xF0) == 0x40)
@@ -595,15 +595,15 @@ namespace WindowsApplication1
                             || ((plcTask.EncodeData.ladmem[j * 105 + 98 + 1] & 0xF0) == 0x80)
                             || ((plcTask.EncodeData.ladmem[j * 105 + 98 + 1] & 0xF0) == 0x90))
                         {
-                            modifystrg = Convert.ToString(convertParam.convert_start + j + 1) + "::";
+                            cmtLine = Convert.ToString(convertParam.convert_start + j + 1) + "::";
                             // LineCmtList keys are zero-based rows, while the written row number
                             // is one-based.
                             if (lineCmtList.Contains(convertParam.convert_start + j))
-                                modifystrg += lineCmtList[convertParam.convert_start + j].ToString();
-                            Outsw.WriteLine(modifystrg);
+                                cmtLine += lineCmtList[convertParam.convert_start + j].ToString();
+                            Outsw.WriteLine(cmtLine);
                         }
                     }
-                    Emptystate = EmptyCmt(j);
+                    Emptystate = EmptyLine(j);
                     // Emptycounter stays 0 only while rows are empty. Once a non-empty row is
                     // seen, the do-loop stops repeating for empty rows.
                     if ((Emptystate == 1) && (Emptycounter == 0)) Emptycounter = 0;
@@ -690,12 +690,12 @@ namespace WindowsApplication1
                 // itself opens another link in its last column.
                 if (j > 0 && LadStartTest(plcTask.EncodeData.ladmem, j * 105, 105) && UR_lineptr != 0)
                 {
-                    bool ten = false;
+                    bool opensLink = false;
                     if ((plcTask.EncodeData.ladmem[j * 105 + 98 + 1] & 0xF0) == 0x70)
                     {
-                        ten = true;
+                        opensLink = true;
                     }
-                    if (!ten) break;
+                    if (!opensLink) break;
                 }
                 j++;
                 // The buffer grows by 256 rows. ladmemline is raised only after the copy, so later
@@ -769,7 +769,7 @@ namespace WindowsApplication1
         /// <summary>
         /// Returns 1 only when all 105 bytes of the row are zero.
         /// </summary>
-        private int EmptyCmt(int regx)// Empty
+        private int EmptyLine(int regx)// Empty
         {
             int n;
             for (n = 0; n < 105; n++)
@@ -967,9 +967,9 @@ namespace WindowsApplication1
                         }
                         // 2. copy instruction into CodeData
                         MainData.CodeLen = CodeTransfer.Dll_GetCmdLenFromCode(tcode);
-                        byte tbyte = CodeTransfer.Dll_GetCmdWideFromCmdIndex(MainData.CmdIndex);
+                        byte cmdWide = CodeTransfer.Dll_GetCmdWideFromCmdIndex(MainData.CmdIndex);
 
-                        MainData.bits32 = (byte)(tbyte & 16);
+                        MainData.bits32 = (byte)(cmdWide & 16);
                         // Limits the copy so an instruction near the end of PLC_Code does not read
                         // past the array.
                         int needLen = Math.Min(PLC_Code.Length - (int)codept, MainData.CodeLen);

@@ -547,11 +547,11 @@ namespace WindowsApplication1
                 }
 
                 // Convert two bytes to Uint
-                byte m = (byte)BitConverter.ToUInt16(CodeData, 2);
+                byte label = (byte)BitConverter.ToUInt16(CodeData, 2);
 
                 // The label table stores the ladder line one past labline, which is where the
                 // label's rung begins.
-                Outer.plcTask.EncodeData.Ladder_LABEL_P[m] = Outer.labline + 1;
+                Outer.plcTask.EncodeData.Ladder_LABEL_P[label] = Outer.labline + 1;
                 return true;
             }
 

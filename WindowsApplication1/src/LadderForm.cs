@@ -284,7 +284,7 @@ namespace WindowsApplication1
 		private void fillinmem(int memx, int memy, int maxline)
 		{
 			byte cornorstore;
-			byte lreg;
+			byte linkBit;
 
 			// Item type 8 draws a vertical line. It only sets the down-link flag and marks an
 			// empty cell as kind 0x60, so any existing element is kept.
@@ -301,7 +301,7 @@ namespace WindowsApplication1
 				// The corner code and link bit are saved before the cell is cleared and restored
 				// afterwards, so replacing an element does not break its wiring.
 				cornorstore = catchcornor(memx, memy, 105, LdbMem);
-				lreg = (byte)(LdbMem[memx*105 + memy + 2]&0x10);
+				linkBit = (byte)(LdbMem[memx*105 + memy + 2]&0x10);
 
 				switch(MainData.ItemType)
 				{
@@ -356,7 +356,7 @@ namespace WindowsApplication1
                             break;
 				}
 				copycornor(memx, memy, 105, cornorstore, ref LdbMem);
-				LdbMem[memx*105 + memy + 2] |=lreg;
+				LdbMem[memx*105 + memy + 2] |=linkBit;
 
 			}
 			// Placing an element changes the neighbours' corner codes, so the cell, the cells
@@ -482,8 +482,8 @@ namespace WindowsApplication1
 			memy += 7;
 			i = 7;
 
-			byte iRU = CodeTransfer.Dll_GetCmdWideFromCmdIndex(MainData.CmdIndex);
-			bool byDWord = ((iRU & 0x10) == 0x10);
+			byte cmdWide = CodeTransfer.Dll_GetCmdWideFromCmdIndex(MainData.CmdIndex);
+			bool byDWord = ((cmdWide & 0x10) == 0x10);
 
 			// Operands follow the opcode cell. Each takes 7 bytes, or 14 for double-word commands,
 			// except the listed CmdIndex/operand pairs, which stay single width.
@@ -589,7 +589,7 @@ namespace WindowsApplication1
 
 		private void Spectokenmemin(int OpCode, string para, int memx, int memy)
 		{
-			int reg = CodeTransfer.Dll_GetOPCmdFromCode(OpCode);
+			int opCmd = CodeTransfer.Dll_GetOPCmdFromCode(OpCode);
 			
 			byte[] Data = TexttoladType(para);
 
@@ -616,12 +616,12 @@ namespace WindowsApplication1
 			// example, Kn=4 gives 0x84.
 			LdbMem[105*memx + memy + 1] += 0x80;
 			
-			if(reg == 0x7F){
+			if(opCmd == 0x7F){
 				LdbMem[105*memx + memy ] |= 0x08;
 			}
 
 			byte iCmdInfo = CodeTransfer.Dll_GetCmdWideFromCmdIndex(MainData.CmdIndex);
-            byte lreg;
+            byte relayName;
 			if ((iCmdInfo &0x10) == 0x10)
             {
                 // A double-word operand spans two cells. The second is kind 0x90 and holds value
@@ -629,8 +629,8 @@ namespace WindowsApplication1
                 LdbMem[105 * memx + memy + 7 + 1] &= 0x0f;
                 LdbMem[105 * memx + memy + 7 + 1] |= 0x90;
 
-                lreg = (byte)(LdbMem[memx * 105 + memy + 2] & 239);
-                if (lreg == 4 || lreg == 3)
+                relayName = (byte)(LdbMem[memx * 105 + memy + 2] & 239);
+                if (relayName == 4 || relayName == 3)
                 {
                     Array.Copy(Data, 1, LdbMem, 105 * memx + memy + 3, 2);
                     Array.Copy(Data, 3, LdbMem, 105 * memx + memy + 7 + 3, 2);
@@ -639,7 +639,7 @@ namespace WindowsApplication1
             }
 
             int iType = LdbMem[memx * 105 + memy + 2] & 239;
-            if (iType == 4 && Lad_IsSignedCmd(reg))
+            if (iType == 4 && Lad_IsSignedCmd(opCmd))
             {
                 LdbMem[105 * memx + memy + 6] = 0;
                 LdbMem[105 * memx + memy + 6] |= 0x01;
