@@ -7,7 +7,7 @@ namespace WindowsApplication1
     {
         /// <summary>
         /// Measures one rung starting at codept and returns its grid width in ladmem bytes, never
-        /// less than 105. It also sets ladstartpt1 and ladendpt1 to the code span of the rung. Each
+        /// less than 105. It also sets ladstartpt and ladendpt to the code span of the rung. Each
         /// cell is 7 bytes wide, so 105 bytes hold 15 cells.
         /// </summary>
         int ladderrange(byte[] regcode, uint maxsize)
@@ -48,8 +48,8 @@ namespace WindowsApplication1
             // Skips leading NOP words, so the rung's start pointer lands on the first real
             // instruction.
             codept = (uint)CodeTransfer.GetNextNotNOPCodePos(regcode, (int)maxsize, codept);
-            ladstartpt1 = codept;
-            ladendpt1 = codept;
+            ladstartpt = codept;
+            ladendpt = codept;
             // The loop stops on the error flag as well as at the end of the buffer. Once the flag
             // is set, no more words are measured.
             while (codept < maxsize && !MainData.ladderErrorfg) // QTVer1.89h 20170324 防止多余的Length从非梯形图单元中跨出
@@ -189,13 +189,13 @@ namespace WindowsApplication1
                                  cmdindex == 143 || cmdindex == 8 || cmdindex == 9)
                         {
                             // These instructions end the rung. They are only valid when no block
-                            // is open, and ladendpt1 then includes the instruction itself.
+                            // is open, and ladendpt then includes the instruction itself.
                             if (curordno >= 1)
                             {
                                 MainData.ladderErrorfg = true;
                                 break;
                             }
-                            ladendpt1 = codept + cmd_len;
+                            ladendpt = codept + cmd_len;
                             break;
                         }
                         else if (cmdindex == 6 || cmdindex == 7 ||
@@ -236,7 +236,7 @@ namespace WindowsApplication1
                                 MainData.ladderErrorfg = true;
                                 break;
                             }
-                            ladendpt1 = codept + cmd_len;
+                            ladendpt = codept + cmd_len;
                             outputFound = 1;
                         }
                         else if (cmdindex == (int)TCmdSet.ANB || cmdindex == (int)TCmdSet.ORB)
@@ -314,7 +314,7 @@ namespace WindowsApplication1
                             // advancing codept.
                             if (curordno == 1 && ornameno == 0)
                             {
-                                ladendpt1 = codept + cmd_len;
+                                ladendpt = codept + cmd_len;
                             }
                             else
                                 break;
@@ -438,7 +438,7 @@ namespace WindowsApplication1
             }//while
             // Running off the end of the buffer makes the whole remaining code part of this rung.
             if (codept >= maxsize)
-                ladendpt1 = codept;
+                ladendpt = codept;
             // The rung width is the widest output recorded for the bottom block. It has a floor of
             // 105, one full row.
             ldlength[0] = outlength[0];

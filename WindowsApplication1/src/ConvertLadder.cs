@@ -29,8 +29,8 @@ namespace WindowsApplication1
         private int convertmaxline;
         private int ladmaxlength;
         private List<ladpt> ladptr;
-        private uint ladstartpt1;
-        private uint ladendpt1;
+        private uint ladstartpt;
+        private uint ladendpt;
         private int labline;
         private int mppt;
         private int maxlength;
@@ -925,20 +925,20 @@ namespace WindowsApplication1
                         }
                     }
                 }
-                // ladderrange sets ladstartpt1 and ladendpt1 for the next rung. Equal bounds
+                // ladderrange sets ladstartpt and ladendpt for the next rung. Equal bounds
                 // before PLCSize mean the code cannot be drawn.
                 maxlength = ladderrange(PLC_Code, PLCSize);
-                codept = ladstartpt1;
-                if (ladstartpt1 != ladendpt1)
+                codept = ladstartpt;
+                if (ladstartpt != ladendpt)
                 {
                     task.LadderWnd.LadAddrListAdd(
                     (ushort)(labline + 1),
-                    (ushort)CodeTransfer.GetCodePreSteps(PLC_Code, ladstartpt1));
+                    (ushort)CodeTransfer.GetCodePreSteps(PLC_Code, ladstartpt));
                 }
                 else
                 {
-                    // ladstartpt1 == ladendpt1 and that is not end of file
-                    if (ladstartpt1 == ladendpt1 && ladstartpt1 < PLCSize)
+                    // ladstartpt == ladendpt and that is not end of file
+                    if (ladstartpt == ladendpt && ladstartpt < PLCSize)
                     {
                         // lad file is error and cant convert to ladder
                         MainData.ladderErrorfg = true;
@@ -950,7 +950,7 @@ namespace WindowsApplication1
                 endCode = (ushort)CodeTransfer.Dll_GetOPCode(28, -1);
                 endCodeData = BitConverter.GetBytes(endCode);
                 Array.Clear(plcTask.EncodeData.ladmem, 0, 105 * MainData.ladmemline);
-                while ((codept < ladendpt1) && !MainData.ladderErrorfg)
+                while ((codept < ladendpt) && !MainData.ladderErrorfg)
                 {
                     tcode = BitConverter.ToUInt16(PLC_Code, (int)codept);
                     // 1. catch index of opcode...  =======================

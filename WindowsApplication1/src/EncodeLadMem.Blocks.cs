@@ -14,7 +14,7 @@ namespace WindowsApplication1
             protected bool ParseANB(int OpCode, int CmdIndex
                 , byte[] CodeData, int CodeLen)
             {
-                int i, j, m = 0;
+                int i, j, newRight = 0;
                 int mem_loc0 = -1, mem_loc1 = -1;
                 if (Outer.ladptr[0].ladbknum <= 1)
                 {
@@ -65,7 +65,7 @@ namespace WindowsApplication1
                 // Block 1's new right edge is the sum of both blocks' widths, because block 0's
                 // cells are appended after block 1's end. It is saved now because the loop below
                 // changes the bounds.
-                m = Outer.ladptr[1].UR_y + Outer.ladptr[0].UR_y;
+                newRight = Outer.ladptr[1].UR_y + Outer.ladptr[0].UR_y;
                 // Scans from the bottom to find the last row of block 0 whose column 0 has a
                 // non-zero high nibble. Rows above this one need a vertical link down to the next
                 // row.
@@ -123,7 +123,7 @@ namespace WindowsApplication1
                     mem_loc1++;
                     mem_loc0 = Outer.ladptr[1].UR_y;
                 }
-                Outer.ladptr[1].UR_y = m;
+                Outer.ladptr[1].UR_y = newRight;
                 // Clears bit 0x10 on rows from block 1's old bottom up to block 0's bottom, which
                 // drops stale links in the joined area.
                 for (i = Outer.ladptr[1].DL_x; i < Outer.ladptr[0].DL_x; i++)

@@ -48,14 +48,14 @@ namespace WindowsApplication1
 		/// </summary>
 		public CEventTask task = null;
 
-		public LIST_ITEM_EVENT_TASK(string str, CEventTask form) : base(str)
+		public LIST_ITEM_EVENT_TASK(string str, CEventTask eventTask) : base(str)
 		{
-			task = form;
+			task = eventTask;
 		}
 
-		public LIST_ITEM_EVENT_TASK(string str, CEventTask form, bool bError) : base(str)
+		public LIST_ITEM_EVENT_TASK(string str, CEventTask eventTask, bool bError) : base(str)
 		{
-			task = form;
+			task = eventTask;
 			ErrFlag = bError;
 		}
 
