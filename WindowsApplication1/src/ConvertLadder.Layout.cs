@@ -7,12 +7,12 @@ namespace WindowsApplication1
     {
         /// <summary>
         /// Measures one rung starting at codept and returns its grid width in ladmem bytes, never
-        /// less than 105. It also sets ladstartpt1 and ladendpt1 to the code span of the rung. Each
+        /// less than 105. It also sets ladstartpt and ladendpt to the code span of the rung. Each
         /// cell is 7 bytes wide, so 105 bytes hold 15 cells.
         /// </summary>
         int ladderrange(byte[] regcode, uint maxsize)
         {
-            byte curordno, OriginalNumber, ornameno;
+            byte curordno, outputFound, ornameno;
             int[] ldlength;
             int[] outlength;
             // ldlength holds the running width of each open block and outlength holds the widest
@@ -20,7 +20,7 @@ namespace WindowsApplication1
             // three grow in steps (64, 64 and 11) when they fill up.
             int LengthBound = 64, mpsbound = 11;
             curordno = 0;
-            OriginalNumber = 0;
+            outputFound = 0;
             ornameno = 0;
 
             ldlength = new int[LengthBound];
@@ -47,9 +47,9 @@ namespace WindowsApplication1
             int func_ref = 0;
             // Skips leading NOP words, so the rung's start pointer lands on the first real
             // instruction.
-            codept = (uint)CodeTransfer.GetNextNotNOPCodePos((byte[])regcode, (int)maxsize, codept);
-            ladstartpt1 = codept;
-            ladendpt1 = codept;
+            codept = (uint)CodeTransfer.GetNextNotNOPCodePos(regcode, (int)maxsize, codept);
+            ladstartpt = codept;
+            ladendpt = codept;
             // The loop stops on the error flag as well as at the end of the buffer. Once the flag
             // is set, no more words are measured.
             while (codept < maxsize && !MainData.ladderErrorfg) // QTVer1.89h 20170324 防止多余的Length从非梯形图单元中跨出
@@ -64,9 +64,9 @@ namespace WindowsApplication1
                 // loop then ends because it tests that flag.
                 if (cmdindex < 162)
                 {
-                    // OriginalNumber stays 0 until the first output of the rung has been measured.
+                    // outputFound stays 0 until the first output of the rung has been measured.
                     // After that the else branch decides how far the rung extends.
-                    if (OriginalNumber == 0)                 //计算本列最左边方框的长度，放在其中
+                    if (outputFound == 0)                 //计算本列最左边方框的长度，放在其中
                     {
                         if (cmdindex == 0 || cmdindex == 1 || cmdindex == 78 || cmdindex == 79 || cmdindex == 131 || cmdindex == 132)
                         {
@@ -84,7 +84,7 @@ namespace WindowsApplication1
                                 break;
                             }
                         }
-                        else if (cmdindex >= 84 && cmdindex <= 95)
+                        else if (cmdindex >= (int)TCmdSet.LDe && cmdindex <= (int)TCmdSet.DLDge)
                         {
                             if (count < 63)
                             {
@@ -103,7 +103,7 @@ namespace WindowsApplication1
                                 break;
                             }
                         }
-                        else if (cmdindex >= 108 && cmdindex <= 119)
+                        else if (cmdindex >= (int)TCmdSet.ORe && cmdindex <= (int)TCmdSet.DORge)
                         {
                             if (cmdindex % 2 == 1)
                             {
@@ -130,26 +130,26 @@ namespace WindowsApplication1
                                 break;
                             }
                         }
-                        else if (cmdindex >= 96 && cmdindex <= 107)
+                        else if (cmdindex >= (int)TCmdSet.ANDe && cmdindex <= (int)TCmdSet.DANDge)
                         {
                             if (cmdindex % 2 == 1)
                                 ldlength[count] += 35;
                             else
                                 ldlength[count] += 21;
                         }
-                        else if (cmdindex == 15)
+                        else if (cmdindex == (int)TCmdSet.INV)
                         {
                             ldlength[count] += 7;
                         }
-                        else if (cmdindex == 147)
+                        else if (cmdindex == (int)TCmdSet.NP)
                         {
                             ldlength[count] += 7;
                         }
-                        else if (cmdindex == 148)
+                        else if (cmdindex == (int)TCmdSet.PN)
                         {
                             ldlength[count] += 7;
                         }
-                        else if (cmdindex == 12)
+                        else if (cmdindex == (int)TCmdSet.BMPS)
                         {
                             // The stack push needs one more slot. When counter is at the last
                             // index, the array is grown by 11 before the increment.
@@ -168,7 +168,7 @@ namespace WindowsApplication1
                                 break;
                             }
                         }
-                        else if (cmdindex == 13)
+                        else if (cmdindex == (int)TCmdSet.BMRD)
                         {
                             // MRD restores the width saved at the top of the stack without popping
                             // it. MPP (index 14) restores the width and then pops it.
@@ -177,7 +177,7 @@ namespace WindowsApplication1
                                 ldlength[count] = mpsld[counter];
                             }
                         }
-                        else if (cmdindex == 14)
+                        else if (cmdindex == (int)TCmdSet.BMPP)
                         {
                             if (count != -1 && counter != -1)
                             {
@@ -189,13 +189,13 @@ namespace WindowsApplication1
                                  cmdindex == 143 || cmdindex == 8 || cmdindex == 9)
                         {
                             // These instructions end the rung. They are only valid when no block
-                            // is open, and ladendpt1 then includes the instruction itself.
+                            // is open, and ladendpt then includes the instruction itself.
                             if (curordno >= 1)
                             {
                                 MainData.ladderErrorfg = true;
                                 break;
                             }
-                            ladendpt1 = codept + cmd_len;
+                            ladendpt = codept + cmd_len;
                             break;
                         }
                         else if (cmdindex == 6 || cmdindex == 7 ||
@@ -236,17 +236,17 @@ namespace WindowsApplication1
                                 MainData.ladderErrorfg = true;
                                 break;
                             }
-                            ladendpt1 = codept + cmd_len;
-                            OriginalNumber = 1;
+                            ladendpt = codept + cmd_len;
+                            outputFound = 1;
                         }
-                        else if (cmdindex == 10 || cmdindex == 11)
+                        else if (cmdindex == (int)TCmdSet.ANB || cmdindex == (int)TCmdSet.ORB)
                         {
                             // Indexes 10 and 11 merge the top block into the one below it. Index
                             // 10 adds the two widths (series), and index 11 keeps the larger width
                             // (parallel).
                             if (count > 0)
                             {
-                                if (cmdindex == 10)
+                                if (cmdindex == (int)TCmdSet.ANB)
                                 {
                                     ldlength[count - 1] = ldlength[count - 1] + ldlength[count];
                                 }
@@ -314,7 +314,7 @@ namespace WindowsApplication1
                             // advancing codept.
                             if (curordno == 1 && ornameno == 0)
                             {
-                                ladendpt1 = codept + cmd_len;
+                                ladendpt = codept + cmd_len;
                             }
                             else
                                 break;
@@ -323,7 +323,7 @@ namespace WindowsApplication1
                         {
                             break;
                         }
-                        else if (cmdindex == 12)
+                        else if (cmdindex == (int)TCmdSet.BMPS)
                         {
                             if (counter == mpsbound - 1)
                             {
@@ -333,11 +333,11 @@ namespace WindowsApplication1
                             counter = counter + 1;
                             mpsld[counter] = ldlength[count];
                         }
-                        else if (cmdindex == 13)
+                        else if (cmdindex == (int)TCmdSet.BMRD)
                         {
                             ldlength[count] = mpsld[counter];
                         }
-                        else if (cmdindex == 14)
+                        else if (cmdindex == (int)TCmdSet.BMPP)
                         {
                             ldlength[count] = mpsld[counter];
                             counter--;
@@ -354,7 +354,7 @@ namespace WindowsApplication1
                             ldlength[count] = 7;
                             ornameno++;
                         }
-                        else if (cmdindex >= 84 && cmdindex <= 95)
+                        else if (cmdindex >= (int)TCmdSet.LDe && cmdindex <= (int)TCmdSet.DLDge)
                         {
                             if (count == LengthBound - 1)
                             {
@@ -368,7 +368,7 @@ namespace WindowsApplication1
                                 ldlength[count = count + 1] = 21;
                             ornameno++;
                         }
-                        else if (cmdindex >= 108 && cmdindex <= 119)
+                        else if (cmdindex >= (int)TCmdSet.ORe && cmdindex <= (int)TCmdSet.DORge)
                         {
                             if (cmdindex % 2 == 1)
                             {
@@ -385,30 +385,30 @@ namespace WindowsApplication1
                         {
                             ldlength[count] += 7;
                         }
-                        else if (cmdindex >= 96 && cmdindex <= 107)
+                        else if (cmdindex >= (int)TCmdSet.ANDe && cmdindex <= (int)TCmdSet.DANDge)
                         {
                             if (cmdindex % 2 == 1)
                                 ldlength[count] += 35;
                             else
                                 ldlength[count] += 21;
                         }
-                        else if (cmdindex == 15)
+                        else if (cmdindex == (int)TCmdSet.INV)
                         {
                             ldlength[count] += 7;
                         }
-                        else if (cmdindex == 147)
+                        else if (cmdindex == (int)TCmdSet.NP)
                         {
                             ldlength[count] += 7;
                         }
-                        else if (cmdindex == 148)
+                        else if (cmdindex == (int)TCmdSet.PN)
                         {
                             ldlength[count] += 7;
                         }
-                        else if (cmdindex == 10 || cmdindex == 11)
+                        else if (cmdindex == (int)TCmdSet.ANB || cmdindex == (int)TCmdSet.ORB)
                         {
                             if (count > 0)
                             {
-                                if (cmdindex == 10)
+                                if (cmdindex == (int)TCmdSet.ANB)
                                 {
                                     ldlength[count - 1] = ldlength[count - 1] + ldlength[count];
                                 }
@@ -438,7 +438,7 @@ namespace WindowsApplication1
             }//while
             // Running off the end of the buffer makes the whole remaining code part of this rung.
             if (codept >= maxsize)
-                ladendpt1 = codept;
+                ladendpt = codept;
             // The rung width is the widest output recorded for the bottom block. It has a floor of
             // 105, one full row.
             ldlength[0] = outlength[0];
@@ -512,13 +512,13 @@ namespace WindowsApplication1
         {
             switch (CmdIndex)
             {
-                case 0:
-                case 2:
-                case 4:
+                case (int)TCmdSet.BLD:
+                case (int)TCmdSet.BAND:
+                case (int)TCmdSet.BOR:
                     return 16;
-                case 1:
-                case 3:
-                case 5:
+                case (int)TCmdSet.BLDI:
+                case (int)TCmdSet.BANI:
+                case (int)TCmdSet.BORI:
                     return 32;
                 default:
                     return 255;
@@ -530,9 +530,9 @@ namespace WindowsApplication1
         /// </summary>
         int Spectokenlength()
         {
-            byte lenth;
-            lenth = (byte)CodeTransfer.GetCellWideByCmdIndex(MainData.CmdIndex);
-            return (lenth - 1) * 4 + 2;
+            byte cellWide;
+            cellWide = (byte)CodeTransfer.GetCellWideByCmdIndex(MainData.CmdIndex);
+            return (cellWide - 1) * 4 + 2;
         }//Spectokenlength()
         void LD_comd()
         {
@@ -654,17 +654,17 @@ namespace WindowsApplication1
         /// </summary>
         public void ModifyLadMemVZ(int regx, int regy, int max_width, ushort vz)
         {
-            int pos1 = regx * max_width + regy;
-            int pos2 = regx * max_width + regy + 5;
-            if (((ushort)vz & (ushort)0xc000) == (ushort)0xc000)
+            int flagPos = regx * max_width + regy;
+            int indexPos = regx * max_width + regy + 5;
+            if ((vz & 0xc000) == 0xc000)
             {
-                plcTask.EncodeData.ladmem[pos1] |= (byte)0x80;
-                plcTask.EncodeData.ladmem[pos2] = (byte)(vz & 0x00ff);
+                plcTask.EncodeData.ladmem[flagPos] |= (byte)0x80;
+                plcTask.EncodeData.ladmem[indexPos] = (byte)(vz & 0x00ff);
             }
-            else if (((ushort)vz & (ushort)0x8000) == (ushort)0x8000)
+            else if ((vz & 0x8000) == 0x8000)
             {
-                plcTask.EncodeData.ladmem[pos1] |= (byte)0x40;
-                plcTask.EncodeData.ladmem[pos2] = (byte)(vz & 0x00ff);
+                plcTask.EncodeData.ladmem[flagPos] |= (byte)0x40;
+                plcTask.EncodeData.ladmem[indexPos] = (byte)(vz & 0x00ff);
             }
         }//ModifyLadMemVZ()
         /// <summary>
@@ -753,7 +753,7 @@ namespace WindowsApplication1
         bool testspace(int memx, int memy)
         {
             int i;
-            bool temp = false;
+            bool occupied = false;
             i = memy;
             if ((plcTask.EncodeData.ladmem[memx * maxlength + i + 2] & 0x10) == 0x10 ||
                 (plcTask.EncodeData.ladmem[memx * maxlength + i + 1] & 0xf0) == 0x60) i += 7;
@@ -767,11 +767,11 @@ namespace WindowsApplication1
             {
                 if (plcTask.EncodeData.ladmem[memx * maxlength + i] != 0)
                 {
-                    temp = true;
+                    occupied = true;
                     break;
                 }
             }//for
-            if (temp) return false;
+            if (occupied) return false;
             else return true;
         }
         /// <summary>
@@ -793,11 +793,11 @@ namespace WindowsApplication1
                 int current_x, rangex;
                 if (ladptr[0].ladbknum > 0)
                 {
-                    if (MainData.CmdIndex == 11) rangex = ladptr[1].UR_x;
+                    if (MainData.CmdIndex == (int)TCmdSet.ORB) rangex = ladptr[1].UR_x;
                     else rangex = ladptr[0].UR_x;
                 }
                 else rangex = 0;
-                if (MainData.CmdIndex == 11)
+                if (MainData.CmdIndex == (int)TCmdSet.ORB)
                 {
                     current_x = ladptr[0].UR_x;
                 }
@@ -815,7 +815,7 @@ namespace WindowsApplication1
                           ((plcTask.EncodeData.ladmem[current_x * maxlength + ladptr[0].DL_y + 1] & 0xf0) == 0 ||
                           (plcTask.EncodeData.ladmem[current_x * maxlength + ladptr[0].DL_y + 1] & 0xf0) == 0x60));//for
                 pr_plcTask.LadderWnd.ladmemcorstate(current_x, ladptr[0].DL_y, maxlength, ref plcTask.EncodeData.ladmem, MainData.ladmemline - 1);
-                if (MainData.CmdIndex == 11)
+                if (MainData.CmdIndex == (int)TCmdSet.ORB)
                 {
                     current_x = ladptr[0].UR_x;
                 }
@@ -889,23 +889,23 @@ namespace WindowsApplication1
         {
             CPlcTask pr_plcTask = plcTask;
             HybridDictionary Line_Cmt_List = pr_plcTask.EncodeData.LineCmtList;
-            string substring1 = "";
-            string substring2 = "";
+            string line = "";
+            string comment = "";
             if (Outsr != null && !Outsr.EndOfStream)
             {
-                substring1 = Outsr.ReadLine();
+                line = Outsr.ReadLine();
                 // A line with no "::" holds no comment.
-                if (substring1.IndexOf("::") >= 0)
-                    substring2 = substring1.Substring(substring1.IndexOf("::") + 2);
-                if (substring2 != "")
+                if (line.IndexOf("::") >= 0)
+                    comment = line.Substring(line.IndexOf("::") + 2);
+                if (comment != "")
                 {
                     if ((plcTask.EncodeData.ladmem[ladptr[0].UR_x * 105 + 98 + 1] & 0xf0) == 0x40 ||
                         (plcTask.EncodeData.ladmem[ladptr[0].UR_x * 105 + 98 + 1] & 0xf0) == 0x30 ||
                         (plcTask.EncodeData.ladmem[ladptr[0].UR_x * 105 + 98 + 1] & 0xf0) == 0x80 ||
                         (plcTask.EncodeData.ladmem[ladptr[0].UR_x * 105 + 98 + 1] & 0xf0) == 0x90)
                     {
-                        if (!string.IsNullOrEmpty(substring2))
-                            Line_Cmt_List.Add(labline + ladptr[0].UR_x + 1, substring2);
+                        if (!string.IsNullOrEmpty(comment))
+                            Line_Cmt_List.Add(labline + ladptr[0].UR_x + 1, comment);
                     }
                 }
             }
@@ -919,7 +919,7 @@ namespace WindowsApplication1
         void savetoladder(ref int nFileLen)
         {
             CPlcTask pr_plcTask = plcTask;
-            byte[] temp = pr_plcTask.EncodeData.LadderMemory;
+            byte[] ladderMemory = pr_plcTask.EncodeData.LadderMemory;
             int maxitem, count;
             int totalline = 0;   //storing the total line of saved ladder;
             int format_flag = 0;
@@ -952,7 +952,7 @@ namespace WindowsApplication1
                 {
                     if (!Memoper.memzero(plcTask.EncodeData.ladmem, count * maxlength + ilinestart))//QTVer1.89h 20170414 消除不必要的行
                     {
-                        Array.Copy(plcTask.EncodeData.ladmem, count * maxlength + ilinestart, temp, nFileLen, 105);
+                        Array.Copy(plcTask.EncodeData.ladmem, count * maxlength + ilinestart, ladderMemory, nFileLen, 105);
                         nFileLen = nFileLen + 105;
                         pr_plcTask.EncodeData.LineEnd++;
                         totalline++;
@@ -1014,7 +1014,6 @@ namespace WindowsApplication1
                     }//外部if
                     if (newpos < columncorr)
                     {
-                        memmiddle = 0;
                         memmiddle = (byte)(regmem[max_width * count + newpos + 1] & 0x0f);
                         memmiddle |= (byte)(regmem[max_width * count + newpos + 2] & 0x10);
                         Array.Copy(regmem, max_width * count + columncorr, regmem, max_width * count + newpos, max_width - columncorr);

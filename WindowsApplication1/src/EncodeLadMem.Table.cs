@@ -233,14 +233,14 @@ namespace WindowsApplication1
                 Outer.LD_comd();
                 int pos = Outer.ladptr[0].UR_x * Outer.maxlength + Outer.ladptr[0].UR_y;
                 Byte lastLn = (Byte)(Outer.plcTask.EncodeData.ladmem[pos + 1] & 0x0F);  //取原来线段数
-                Byte lastSign = (Byte)(Outer.plcTask.EncodeData.ladmem[pos + 2] & (Byte)(0x00 | 0x10));  //取原来标志
+                Byte lastSign = (Byte)(Outer.plcTask.EncodeData.ladmem[pos + 2] & 0x10);  //取原来标志
 
                 int redevType = CodeTransfer.Dll_GetOPDeviceFromCode(OpCode);      //指定操作数的设备类型
                 if (redevType == -1) return false;
 
                 Byte fromDeviceType = (Byte)DeviceType2RelayName((OP_DEVICE_TYPE)redevType);
-                // CmdIndex 78 selects cell kind 0xB0; every other index routed here gets 0xC0.
-                Byte opDeviceBit = ((CmdIndex== 78)? (Byte)0xB0 : (Byte)0xC0);
+                // LDP selects cell kind 0xB0; every other index routed here gets 0xC0.
+                Byte opDeviceBit = ((CmdIndex == (int)TCmdSet.LDP)? (Byte)0xB0 : (Byte)0xC0);
                 Outer.Fillinladmem(Outer.ladptr[0].UR_x, Outer.ladptr[0].UR_y, Outer.maxlength, opDeviceBit, fromDeviceType, CodeData, 2);//插入元件
                 Outer.plcTask.EncodeData.ladmem[pos + 1] &= (Byte)0xF0;      //线段清0
                 Outer.plcTask.EncodeData.ladmem[pos + 1] |= lastLn;    //恢复线段
@@ -264,13 +264,13 @@ namespace WindowsApplication1
                 Outer.MulOutPro();
                 int pos = Outer.ladptr[0].UR_x * Outer.maxlength + Outer.ladptr[0].UR_y;
                 Byte lastLn = (Byte)(Outer.plcTask.EncodeData.ladmem[pos + 1] & 0x0F);  //取原来线段数
-                Byte lastSign = (Byte)(Outer.plcTask.EncodeData.ladmem[pos + 2] & (Byte)(0x00 | 0x10));  //取原来标志
+                Byte lastSign = (Byte)(Outer.plcTask.EncodeData.ladmem[pos + 2] & 0x10);  //取原来标志
 
                 int redevType = CodeTransfer.Dll_GetOPDeviceFromCode(OpCode);      //指定操作数的设备类型
                 if (redevType == -1) return false;
 
                 Byte fromDeviceType = (Byte)DeviceType2RelayName((OP_DEVICE_TYPE)redevType);
-                Byte opDeviceBit = ((CmdIndex == 80) ? (Byte)0xB0 : (Byte)0xC0);
+                Byte opDeviceBit = ((CmdIndex == (int)TCmdSet.ANDP) ? (Byte)0xB0 : (Byte)0xC0);
                 Outer.Fillinladmem(Outer.ladptr[0].UR_x, Outer.ladptr[0].UR_y, Outer.maxlength, opDeviceBit, fromDeviceType, CodeData, 2);//插入元件
                 Outer.plcTask.EncodeData.ladmem[pos + 1] &= (Byte)0xF0;      //线段清0
                 Outer.plcTask.EncodeData.ladmem[pos + 1] |= lastLn;    //恢复线段
@@ -300,13 +300,13 @@ namespace WindowsApplication1
                 int i = Outer.ladptr[0].DL_x, j = Outer.ladptr[0].DL_y;
                 int pos = Outer.ladptr[0].UR_x * Outer.maxlength + Outer.ladptr[0].UR_y;
                 Byte lastLn = (Byte)(Outer.plcTask.EncodeData.ladmem[pos + 1] & 0x0F);  //取原来线段数
-                Byte lastSign = (Byte)(Outer.plcTask.EncodeData.ladmem[pos + 2] & (Byte)(0x00 | 0x10));  //取原来标志
+                Byte lastSign = (Byte)(Outer.plcTask.EncodeData.ladmem[pos + 2] & 0x10);  //取原来标志
 
                 int redevType = CodeTransfer.Dll_GetOPDeviceFromCode(OpCode);      //指定操作数的设备类型
                 if (redevType == -1) return false;
 
                 Byte fromDeviceType = (Byte)DeviceType2RelayName((OP_DEVICE_TYPE)redevType);
-                Byte opDeviceBit = ((CmdIndex == 82) ? (Byte)0xB0 : (Byte)0xC0);
+                Byte opDeviceBit = ((CmdIndex == (int)TCmdSet.ORP) ? (Byte)0xB0 : (Byte)0xC0);
                 Outer.Fillinladmem(i, j, Outer.maxlength, opDeviceBit, fromDeviceType, CodeData, 2);//插入元件
                 Outer.plcTask.EncodeData.ladmem[pos + 1] &= (Byte)0xF0;      //线段清0
                 Outer.plcTask.EncodeData.ladmem[pos + 1] |= lastLn;    //恢复线段

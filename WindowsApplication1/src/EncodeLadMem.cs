@@ -301,7 +301,6 @@ namespace WindowsApplication1
                 byte[] CodeData,
                 int CodeLen)
             {
-                byte[] temple = new byte[6];
                 byte sg = Outer.GetRelaySign(CmdIndex);
                 int OPDevice = CodeTransfer.Dll_GetOPDeviceFromCode(OpCode);
 
@@ -361,7 +360,6 @@ namespace WindowsApplication1
                 byte[] CodeData,
                 int CodeLen)
             {
-                byte sg = Outer.GetRelaySign(CmdIndex);
                 int OPDevice =
                     CodeTransfer.Dll_GetOPDeviceFromCode(OpCode);
 
@@ -415,7 +413,6 @@ namespace WindowsApplication1
                 byte[] CodeData,
                 int CodeLen)
             {
-                byte sg = Outer.GetRelaySign(CmdIndex);
                 int OPDevice =
                     CodeTransfer.Dll_GetOPDeviceFromCode(OpCode);
 
@@ -550,11 +547,11 @@ namespace WindowsApplication1
                 }
 
                 // Convert two bytes to Uint
-                byte m = (byte)BitConverter.ToUInt16(CodeData, 2);
+                byte label = (byte)BitConverter.ToUInt16(CodeData, 2);
 
                 // The label table stores the ladder line one past labline, which is where the
                 // label's rung begins.
-                Outer.plcTask.EncodeData.Ladder_LABEL_P[m] = Outer.labline + 1;
+                Outer.plcTask.EncodeData.Ladder_LABEL_P[label] = Outer.labline + 1;
                 return true;
             }
 
@@ -564,7 +561,6 @@ namespace WindowsApplication1
                 byte[] CodeData,
                 int CodeLen)
             {
-                byte[] temple = new byte[6];
 
                 Outer.MulOutPro();
 
@@ -615,7 +611,6 @@ namespace WindowsApplication1
                 byte[] CodeData,
                 int CodeLen)
             {
-                byte[] temple = new byte[6];
 
                 Outer.MulOutPro();
 
@@ -667,7 +662,6 @@ namespace WindowsApplication1
                 int CodeLen)
             {
                 int RelayNo;
-                byte[] temple = new byte[6];
 
                 Outer.MulOutPro();
 

@@ -210,8 +210,7 @@ namespace WindowsApplication1
 
 			if (!IsSegEmpty(conmem, maxlength, Source.nx, Source.ny, 105))
 			{
-				x = Source.nx;
-				return x;
+				return Source.nx;
 			}
 			// Each segment is one 105-byte row copied from its old position (ox, oy) into the
 			// wider conmem at (nx, ny).
@@ -285,7 +284,7 @@ namespace WindowsApplication1
 		private void fillinmem(int memx, int memy, int maxline)
 		{
 			byte cornorstore;
-			byte lreg;
+			byte linkBit;
 
 			// Item type 8 draws a vertical line. It only sets the down-link flag and marks an
 			// empty cell as kind 0x60, so any existing element is kept.
@@ -302,7 +301,7 @@ namespace WindowsApplication1
 				// The corner code and link bit are saved before the cell is cleared and restored
 				// afterwards, so replacing an element does not break its wiring.
 				cornorstore = catchcornor(memx, memy, 105, LdbMem);
-				lreg = (byte)(LdbMem[memx*105 + memy + 2]&0x10);
+				linkBit = (byte)(LdbMem[memx*105 + memy + 2]&0x10);
 
 				switch(MainData.ItemType)
 				{
@@ -357,7 +356,7 @@ namespace WindowsApplication1
                             break;
 				}
 				copycornor(memx, memy, 105, cornorstore, ref LdbMem);
-				LdbMem[memx*105 + memy + 2] |=lreg;
+				LdbMem[memx*105 + memy + 2] |=linkBit;
 
 			}
 			// Placing an element changes the neighbours' corner codes, so the cell, the cells
@@ -483,9 +482,8 @@ namespace WindowsApplication1
 			memy += 7;
 			i = 7;
 
-			byte iRU = CodeTransfer.Dll_GetCmdWideFromCmdIndex(MainData.CmdIndex);
-			byte size = (byte)CodeTransfer.GetCellWideByCmdIndex(MainData.CmdIndex);
-			bool byDWord = ((iRU & 0x10) == 0x10);
+			byte cmdWide = CodeTransfer.Dll_GetCmdWideFromCmdIndex(MainData.CmdIndex);
+			bool byDWord = ((cmdWide & 0x10) == 0x10);
 
 			// Operands follow the opcode cell. Each takes 7 bytes, or 14 for double-word commands,
 			// except the listed CmdIndex/operand pairs, which stay single width.
@@ -495,12 +493,12 @@ namespace WindowsApplication1
 				Spectokenmemin(OpCode, ans[j], memx, memy);
 				int devLen = 7;
 				
-				if (MainData.CmdIndex == 145 && (j == 1 || j == 2) || 
-					MainData.CmdIndex == 146 && (j == 1 || j == 2))
+				if (MainData.CmdIndex == (int)TCmdSet.RSVP && (j == 1 || j == 2) || 
+					MainData.CmdIndex == (int)TCmdSet.WSVP && (j == 1 || j == 2))
 				{ }
 				else
 				{
-					if (MainData.CmdIndex == 23 && j == 1)
+					if (MainData.CmdIndex == (int)TCmdSet.DCNT && j == 1)
 					{
 
 					}
@@ -591,7 +589,7 @@ namespace WindowsApplication1
 
 		private void Spectokenmemin(int OpCode, string para, int memx, int memy)
 		{
-			int reg = CodeTransfer.Dll_GetOPCmdFromCode(OpCode);
+			int opCmd = CodeTransfer.Dll_GetOPCmdFromCode(OpCode);
 			
 			byte[] Data = TexttoladType(para);
 
@@ -618,12 +616,12 @@ namespace WindowsApplication1
 			// example, Kn=4 gives 0x84.
 			LdbMem[105*memx + memy + 1] += 0x80;
 			
-			if(reg == 0x7F){
+			if(opCmd == 0x7F){
 				LdbMem[105*memx + memy ] |= 0x08;
 			}
 
 			byte iCmdInfo = CodeTransfer.Dll_GetCmdWideFromCmdIndex(MainData.CmdIndex);
-            byte lreg;
+            byte relayName;
 			if ((iCmdInfo &0x10) == 0x10)
             {
                 // A double-word operand spans two cells. The second is kind 0x90 and holds value
@@ -631,8 +629,8 @@ namespace WindowsApplication1
                 LdbMem[105 * memx + memy + 7 + 1] &= 0x0f;
                 LdbMem[105 * memx + memy + 7 + 1] |= 0x90;
 
-                lreg = (byte)(LdbMem[memx * 105 + memy + 2] & 239);
-                if (lreg == 4 || lreg == 3)
+                relayName = (byte)(LdbMem[memx * 105 + memy + 2] & 239);
+                if (relayName == 4 || relayName == 3)
                 {
                     Array.Copy(Data, 1, LdbMem, 105 * memx + memy + 3, 2);
                     Array.Copy(Data, 3, LdbMem, 105 * memx + memy + 7 + 3, 2);
@@ -641,7 +639,7 @@ namespace WindowsApplication1
             }
 
             int iType = LdbMem[memx * 105 + memy + 2] & 239;
-            if (iType == 4 && Lad_IsSignedCmd(reg))
+            if (iType == 4 && Lad_IsSignedCmd(opCmd))
             {
                 LdbMem[105 * memx + memy + 6] = 0;
                 LdbMem[105 * memx + memy + 6] |= 0x01;
@@ -655,12 +653,10 @@ namespace WindowsApplication1
         private void LadExtendPostOrg( System.Collections.ArrayList LDLinkListReg, 
             TLDLink Root, ref int[] laddata, byte[] conmem, byte[] ladmem, int maxlength)
 		{
-			TLDLink Source;
 			System.Collections.ArrayList StackList = new System.Collections.ArrayList();
 			System.Collections.ArrayList UseList = new System.Collections.ArrayList();
 
-			Source = Root;
-			FillinVertData(LDLinkListReg, Source, 0, conmem, ladmem, maxlength, StackList, UseList);
+			FillinVertData(LDLinkListReg, Root, 0, conmem, ladmem, maxlength, StackList, UseList);
 		
 			TLDLink tmpLDLink;
 			for (int j = 0; j < LDLinkListReg.Count; j++)
