@@ -188,7 +188,7 @@ namespace WindowsApplication1
 			// A new session starts with no earlier hit and no pending answer from RepBox.
 			Search_Rep_Fg = false;
 			SearchPageChange();
-			RepBox.RetFlag = 0;
+			RepBox.RetFlag = mrNone;
 		}
 
 		private void LadCurPosition(int nMemX, int nMemY)
@@ -710,14 +710,14 @@ namespace WindowsApplication1
 							MainData.prncode = "";
 						}
 						ret = SearchDevByToken(searchDev, token, (int)curLine, curPt);
-						if (ret == 6)
+						if (ret == mrYes)
 						{
 							Search_Rep_Fg = true;
 							curPt += cmdLen;
 							ofindx = (int)curPt;
 							return;
 						}
-						if (ret == 2)
+						if (ret == mrCancel)
 						{
 							return;
 						}
@@ -735,18 +735,18 @@ namespace WindowsApplication1
 				{
 					plcTask.InstructWnd.OPCodeDecode(plcTask.EncodeData.PLCCode, curPt);
 					token = MainData.prncode;
-					ret = 7;
+					ret = mrNo;
 					foreach (string part in token.Trim().Split(' '))
-						if (ret == 7)
+						if (ret == mrNo)
 							ret = SearchDevByToken(searchDev, part, (int)curLine, curPt);
-					if (ret == 6)
+					if (ret == mrYes)
 					{
 						Search_Rep_Fg = true;
 						curPt = Memoper.PreCmdPostFind(curPt, plcTask.EncodeData.PLCCode);
 						ofindx = (int)curPt;
 						return;
 					}
-					if (ret == 2)
+					if (ret == mrCancel)
 					{
 						return;
 					}
@@ -833,14 +833,14 @@ namespace WindowsApplication1
 					cmdLen = plcTask.InstructWnd.OPCodeDecode(plcTask.EncodeData.PLCCode, StartPt);
 					cmdText = MainData.prncode;
 					ret = SearchDevByToken(CmdStr, cmdText, (int)curLine, StartPt);
-					if (ret == 6)
+					if (ret == mrYes)
 					{
 						Search_Rep_Fg = true;
 						StartPt += cmdLen;
 						ofindx = (int)StartPt;
 						return;
 					}
-					if (ret == 2)
+					if (ret == mrCancel)
 					{
 						return;
 					}
@@ -858,14 +858,14 @@ namespace WindowsApplication1
 					plcTask.InstructWnd.OPCodeDecode(plcTask.EncodeData.PLCCode, StartPt);
 					cmdText = MainData.prncode;
 					ret = SearchDevByToken(CmdStr, cmdText, (int)curLine, StartPt);
-					if (ret == 6)
+					if (ret == mrYes)
 					{
 						Search_Rep_Fg = true;
 						StartPt = Memoper.PreCmdPostFind(StartPt, plcTask.EncodeData.PLCCode);
 						ofindx = (int)StartPt;
 						return;
 					}
-					if (ret == 2)
+					if (ret == mrCancel)
 					{
 						return;
 					}
@@ -957,8 +957,8 @@ namespace WindowsApplication1
 			{
 				nEndLine = nMemX;
 			}
-			int ret = 6;
-			int repAllFg = 7;
+			int ret = mrYes;
+			int repAllFg = mrNo;
 			int nPreMemY = -7;
 			while (nMemX <= nEndLine && nMemX >= 0)
 			{
@@ -1013,13 +1013,13 @@ namespace WindowsApplication1
 					{
 						ret = LadSearchReplace(repAllFg, nDevNum, ansiSearchStr, ansiSearchType, curPtStr, ansiRepStr, ansiRepType, puchLadMem, nMemX, nMemY, nPreMemY);
 					}
-					if (ret == 2)
+					if (ret == mrCancel)
 					{
 						return;
 					}
 					// Find stops at the first hit and keeps the next position in ofindx/ofindy,
 					// while Replace scans the whole range.
-					if (ret == 6)
+					if (ret == mrYes)
 					{
 						Search_Rep_Fg = true;
 						if (SearchUDradio1.Checked)
@@ -1055,10 +1055,10 @@ namespace WindowsApplication1
 						}
 						// An All answer is kept in repAllFg so later matches are replaced without
 						// asking.
-						if (ret == 8)
+						if (ret == mrAll)
 						{
 							Search_Rep_Fg = true;
-							repAllFg = 8;
+							repAllFg = mrAll;
 						}
 					}
 				}
@@ -1221,28 +1221,28 @@ namespace WindowsApplication1
 
 		private int LadSearchFind(string ansiSearchStr, string ansiCurPtStr, int nMemX, int nMemY, int nPreMemY)
 		{
-			int result = 7;
+			int result = mrNo;
 			result = SearchDevByToken(ansiSearchStr, ansiCurPtStr, nMemX, (uint)nPreMemY);
 			return result;
 		}
 
 		private int LadSearchReplace(int nRepAllFg, int nDevNum, string ansiSearchStr, string ansiSearchType, string ansiCurPtStr, string ansiRepStr, string ansiRepType, byte[] puchLadMem, int nMemX, int nMemY, int nPreMemY)
 		{
-			int ret = 6;
+			int ret = mrYes;
 			// Tries up to nDevNum consecutive pairs at this cell. With D100→D200 and nDevNum 3 it
 			// tests D100, D101 and D102, replacing with D200, D201 and D202. A Cancel (2) from the
 			// prompt is passed straight up.
 			while (nDevNum > 0)
 			{
 				ret = SearchDevByToken(ansiSearchStr, ansiCurPtStr, nMemX, (uint)nPreMemY);
-				if (ret == 2)
+				if (ret == mrCancel)
 				{
 					return ret;
 				}
-				if (ret == 6)
+				if (ret == mrYes)
 				{
 					ret = DoLadRepDev(nRepAllFg, ansiSearchStr, ansiSearchType, ansiRepStr, ansiRepType, puchLadMem, nMemX, nMemY, nPreMemY);
-					if (ret != 2)
+					if (ret != mrCancel)
 					{
 						break;
 					}
@@ -1271,9 +1271,9 @@ namespace WindowsApplication1
 				if (ansiArgCurPtStr.IndexOf(ansiArgSearchStr) != -1)
 				{
 					InstPostOrg(nArgCurLine, unArgCurPt);
-					return 6;
+					return mrYes;
 				}
-				return 7;
+				return mrNo;
 			}
 			else
 			{
@@ -1303,9 +1303,9 @@ namespace WindowsApplication1
 						plcTask.LadderWnd.CursorReOrg();
 					}
 					// The view is moved to the match before 6 is returned.
-					return 6;
+					return mrYes;
 				}
-				return 7;
+				return mrNo;
 			}
 		}
 
@@ -1319,19 +1319,19 @@ namespace WindowsApplication1
 		private int DoLadRepDev(int nRepFg, string ansiSearchStr, string ansiSearchType, string ansiRepStr, string ansiRepType, byte[] puchRegMem, int nMemX, int nMemY, int nPreMemY)
 		{
 			bool repOk = false;
-			if (nRepFg == 6 || nRepFg == 7)
+			if (nRepFg == mrYes || nRepFg == mrNo)
 			{
 				// A RepBox answer of 2 is Cancel, 5 Ignore (skip this match) and 8 All. Any other
 				// answer replaces this match.
-				if ((nRepFg = RepBox.RepDlg(Rep.Text)) == 2)
+				if ((nRepFg = RepBox.RepDlg(Rep.Text)) == mrCancel)
 				{
-					return 2;
+					return mrCancel;
 				}
-				if (nRepFg == 5)
+				if (nRepFg == mrIgnore)
 				{
-					return 5;
+					return mrIgnore;
 				}
-				if (nRepFg == 8)
+				if (nRepFg == mrAll)
 				{
 					if (SearchPage.SelectedIndex == 1)
 					{
@@ -1345,7 +1345,7 @@ namespace WindowsApplication1
 					{
 						LadPostOrg(nMemX, nPreMemY);
 					}
-					return 8;
+					return mrAll;
 				}
 				if (SearchPage.SelectedIndex == 1)
 				{
@@ -1358,16 +1358,16 @@ namespace WindowsApplication1
 				if (repOk)
 				{
 					LadPostOrg(nMemX, nPreMemY);
-					return 6;
+					return mrYes;
 				}
 				// If a match cannot be replaced, the user is asked whether to go on. Answering No
 				// ends the run as a Cancel.
 				if (MessageBox.Show(MainData.MsgList[68].ToString(), MessageText.GetNormalMessage(34), MessageBoxButtons.YesNo, MessageBoxIcon.Question) == DialogResult.No)
 				{
-					return 2;
+					return mrCancel;
 				}
 				// 继续
-				return 7;
+				return mrNo;
 			}
 			else
 			{
@@ -1387,7 +1387,7 @@ namespace WindowsApplication1
 					//有效
 					LadPostOrg(nMemX, nPreMemY);
 				}
-				return 8;
+				return mrAll;
 			}
 		}
 
@@ -2342,7 +2342,7 @@ namespace WindowsApplication1
 			string setCmd = "";
 			// Cleared so that the first match always opens the confirmation box.
 			Search_Rep_Fg = false;
-			RepBox.RetFlag = 0;
+			RepBox.RetFlag = mrNone;
 			if (SearchPage.SelectedTab == ReplaceSheet)
 			{
 				setCmd = "";
@@ -2425,7 +2425,7 @@ namespace WindowsApplication1
 						string instCmdStr = MainData.prncode;
 						// 指令替换 : 装置替换
 						InstCmdRepMatch(curPt, instCmdStr, SourceDevList[i].ToString(), i, setCmd);
-						if (RepBox.RetFlag == 2)
+						if (RepBox.RetFlag == mrCancel)
 						{
 							return;
 						}
@@ -2444,7 +2444,7 @@ namespace WindowsApplication1
 						string instCmdStr = MainData.prncode;
 						// 指令替换 : 装置替换
 						InstCmdRepMatch(curPt, instCmdStr, SourceDevList[i].ToString(), i, setCmd);
-						if (RepBox.RetFlag == 2)
+						if (RepBox.RetFlag == mrCancel)
 						{
 							return;
 						}
@@ -2509,19 +2509,19 @@ namespace WindowsApplication1
 					// RepBox is asked again only while the last answer was Yes, Ignore or none
 					// yet. After All (8), later matches are replaced without asking, and Cancel
 					// (2) stops at once.
-					if (RepBox.RetFlag == 5 || RepBox.RetFlag == 6 || RepBox.RetFlag == 0)
+					if (RepBox.RetFlag == mrIgnore || RepBox.RetFlag == mrYes || RepBox.RetFlag == mrNone)
 					{
 						plcTask.InstructWnd.VerticalScrollBar.Value = (int)plcTask.InstructWnd.CurLine * plcTask.InstructWnd.VInterval;
 						plcTask.InstructWnd.Invalidate();
 						RepBox.RetFlag = RepBox.RepDlg(Rep.Text);
 					}
-					if (RepBox.RetFlag == 2)
+					if (RepBox.RetFlag == mrCancel)
 					{
 						return;
 					}
-					if (RepBox.RetFlag != 5)
+					if (RepBox.RetFlag != mrIgnore)
 					{
-						if (RepBox.RetFlag == 6 || RepBox.RetFlag == 8)
+						if (RepBox.RetFlag == mrYes || RepBox.RetFlag == mrAll)
 						{
 							// InputCodeTest assembles the edited text into MainData.CodeData. On
 							// success, CodeLen bytes overwrite the program from StartPt, and

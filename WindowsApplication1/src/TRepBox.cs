@@ -29,7 +29,7 @@ namespace WindowsApplication1
         public int RepDlg(string repText)
         {
             Text = repText;
-            Answer = 2;
+            Answer = SearchDlg.mrCancel;
             ShowDialog();
             return Answer;
         }
@@ -55,7 +55,7 @@ namespace WindowsApplication1
             Button[] buttons = { Yes_Btn, All_Btn, Ignore_Btn, Cancel_Btn };
             string[] names = { "Yes_Btn", "All_Btn", "Ignore_Btn", "Cancel_Btn" };
             string[] texts = { "Yes", "All", "Ignore", "Cancel" };
-            int[] answers = { 6, 8, 5, 2 };
+            int[] answers = { SearchDlg.mrYes, SearchDlg.mrAll, SearchDlg.mrIgnore, SearchDlg.mrCancel };
             for (int i = 0; i < buttons.Length; i++)
             {
                 buttons[i].Location = new System.Drawing.Point(12 + i * 74, 40);
