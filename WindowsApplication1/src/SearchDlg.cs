@@ -234,14 +234,14 @@ namespace WindowsApplication1
 
 		private void SearchPageChange()
 		{
-			if (SearchPage.SelectedIndex == 0)
+			if (SearchPage.SelectedIndex == Search_Find)
 			{
 				// Setting CancelButton lets Esc trigger the cancel button of the visible page.
 				CancelButton = Cancel;
 				// 查找一个指定的装置
 				SearchStyle_Find();
 			}
-			else if (SearchPage.SelectedIndex == 1)
+			else if (SearchPage.SelectedIndex == Search_Replace)
 			{
 				CancelButton = RCancel;
 				// 取代一个指定的装置
@@ -251,7 +251,7 @@ namespace WindowsApplication1
 
 		private void SearchStyle_Find()
 		{
-			SearchPage.SelectedIndex = 0;
+			SearchPage.SelectedIndex = Search_Find;
 			if (MainData.EdDlgFlag == 1)
 			{
 				label2.Enabled = false;
@@ -266,7 +266,7 @@ namespace WindowsApplication1
 
 		private void SearchStyle_Replace()
 		{
-			SearchPage.SelectedIndex = 1;
+			SearchPage.SelectedIndex = Search_Replace;
 			// Replacing is disabled while monitoring.
 			if (MainData.MonitorFlag)
 			{
@@ -325,7 +325,7 @@ namespace WindowsApplication1
 			{
 				if (devStr.Contains("*"))
 				{
-					if (SearchPage.SelectedIndex == 0)
+					if (SearchPage.SelectedIndex == Search_Find)
 					{
 						return ansiTextStr;
 					}
@@ -442,7 +442,7 @@ namespace WindowsApplication1
 			string numberPart = "";
 			if (DevStr.Contains("*"))
 			{
-				if (SearchPage.SelectedIndex == 0)
+				if (SearchPage.SelectedIndex == Search_Find)
 				{
 					return DevStr;
 				}
@@ -477,7 +477,7 @@ namespace WindowsApplication1
 			string maxRepDev = "";
 			string setCmd;
 			int nDevNum = 1;
-			if (SearchPage.SelectedIndex == 0)
+			if (SearchPage.SelectedIndex == Search_Find)
 			{
 				searchDev = SearchDevString(SearchDevName.Text);
 				if (MainData.UserDevSetFg && string.IsNullOrEmpty(searchDev))
@@ -492,7 +492,7 @@ namespace WindowsApplication1
 					return;
 				}
 			}
-			if (SearchPage.SelectedIndex == 1)
+			if (SearchPage.SelectedIndex == Search_Replace)
 			{
 				searchDev = SearchDevString(SearchDev.Text);
 				repDev = SearchDevString(RepDev.Text);
@@ -554,7 +554,7 @@ namespace WindowsApplication1
 				SearchUDradio1.Checked = SearchDirectradio1.Checked;
 				SearchUDradio2.Checked = SearchDirectradio2.Checked;
 			}
-			if (SearchPage.SelectedIndex == 3)
+			if (SearchPage.SelectedIndex == Search_SetRep)
 			{
 				setCmd = SetBox.Items[SetBox.SelectedIndex].ToString();
 				searchDev = SearchDevString(SetSearchDev.Text);
@@ -962,7 +962,7 @@ namespace WindowsApplication1
 			int nPreMemY = -7;
 			while (nMemX <= nEndLine && nMemX >= 0)
 			{
-				if (SearchPage.SelectedIndex == 0)
+				if (SearchPage.SelectedIndex == Search_Find)
 				{
 					string labelStr = ansiSearchStr;
 					// On the Find page, a P device also matches the row holding label P<n>, found
@@ -990,7 +990,7 @@ namespace WindowsApplication1
 				while (nMemY < 105 && nMemY >= 0)
 				{
 					int posY = nMemY / 7;
-					if (SearchPage.SelectedIndex == 3)
+					if (SearchPage.SelectedIndex == Search_SetRep)
 					{
 						curPtStr = plcTask.LadderWnd.LadToStr(puchLadMem, nMemX, posY, uchRelayType, SetBox.SelectedIndex);
 					}
@@ -1005,11 +1005,11 @@ namespace WindowsApplication1
 					{
 						nPreMemY = nMemY;
 					}
-					if (SearchPage.SelectedIndex == 0)
+					if (SearchPage.SelectedIndex == Search_Find)
 					{
 						ret = LadSearchFind(ansiSearchStr, curPtStr, nMemX, nMemY, nPreMemY);
 					}
-					else if (SearchPage.SelectedIndex == 1 || SearchPage.SelectedIndex == 3)
+					else if (SearchPage.SelectedIndex == Search_Replace || SearchPage.SelectedIndex == Search_SetRep)
 					{
 						ret = LadSearchReplace(repAllFg, nDevNum, ansiSearchStr, ansiSearchType, curPtStr, ansiRepStr, ansiRepType, puchLadMem, nMemX, nMemY, nPreMemY);
 					}
@@ -1038,7 +1038,7 @@ namespace WindowsApplication1
 						}
 						ofindx = nMemX;
 						ofindy = nMemY;
-						if (SearchPage.SelectedIndex != 1)
+						if (SearchPage.SelectedIndex != Search_Replace)
 						{
 							return;
 						}
@@ -1073,15 +1073,15 @@ namespace WindowsApplication1
 					nMemX--;
 				}
 			}
-			if (SearchPage.SelectedIndex == 1)
+			if (SearchPage.SelectedIndex == Search_Replace)
 			{
 				ReplaceDeviceComment();
 			}
-			else if (SearchPage.SelectedIndex == 3)
+			else if (SearchPage.SelectedIndex == Search_SetRep)
 			{
 				SpReplaceDeviceComment();
 			}
-			if (SearchPage.SelectedIndex == 3 || SearchPage.SelectedIndex == 1)
+			if (SearchPage.SelectedIndex == Search_SetRep || SearchPage.SelectedIndex == Search_Replace)
 			{
 				if (Search_Rep_Fg)
 				{
@@ -1266,7 +1266,7 @@ namespace WindowsApplication1
 		{
 			// The instruction page matches by substring, while the device pages need an exact
 			// match.
-			if (SearchPage.SelectedIndex == 2)
+			if (SearchPage.SelectedIndex == Search_FindCmd)
 			{
 				if (ansiArgCurPtStr.IndexOf(ansiArgSearchStr) != -1)
 				{
@@ -1333,7 +1333,7 @@ namespace WindowsApplication1
 				}
 				if (nRepFg == mrAll)
 				{
-					if (SearchPage.SelectedIndex == 1)
+					if (SearchPage.SelectedIndex == Search_Replace)
 					{
 						repOk = LadRepDevOK(ansiSearchStr, ansiSearchType, ansiRepStr, ansiRepType, puchRegMem, nMemX, nMemY);
 					}
@@ -1347,7 +1347,7 @@ namespace WindowsApplication1
 					}
 					return mrAll;
 				}
-				if (SearchPage.SelectedIndex == 1)
+				if (SearchPage.SelectedIndex == Search_Replace)
 				{
 					repOk = LadRepDevOK(ansiSearchStr, ansiSearchType, ansiRepStr, ansiRepType, puchRegMem, nMemX, nMemY);
 				}
@@ -1372,7 +1372,7 @@ namespace WindowsApplication1
 			else
 			{
 				//全部替换时
-				if (SearchPage.SelectedIndex == 1)
+				if (SearchPage.SelectedIndex == Search_Replace)
 				{
 					//替换装置
 					repOk = LadRepDevOK(ansiSearchStr, ansiSearchType, ansiRepStr, ansiRepType, puchRegMem, nMemX, nMemY);
@@ -2092,14 +2092,14 @@ namespace WindowsApplication1
 
 		private void Rep_Click(object sender, EventArgs e)
 		{
-			if (SearchPage.SelectedIndex == 1)
+			if (SearchPage.SelectedIndex == Search_Replace)
 			{
 				if (!InputDeviceTest(SearchDev.Text, RepDev.Text, DevNumber.Text, CmtChg_Chk.Checked))
 				{
 					return;
 				}
 			}
-			else if (SearchPage.SelectedIndex == 3 && !InputDeviceTest(SetSearchDev.Text, SetRepDev.Text, SetDevCount.Text, SetCmtChgChk.Checked))
+			else if (SearchPage.SelectedIndex == Search_SetRep && !InputDeviceTest(SetSearchDev.Text, SetRepDev.Text, SetDevCount.Text, SetCmtChgChk.Checked))
 			{
 				return;
 			}
@@ -2311,14 +2311,14 @@ namespace WindowsApplication1
 
 		private void SetRepBtn_Click(object sender, EventArgs e)
 		{
-			if (SearchPage.SelectedIndex == 1)
+			if (SearchPage.SelectedIndex == Search_Replace)
 			{
 				if (!InputDeviceTest(SearchDev.Text, RepDev.Text, DevNumber.Text, CmtChg_Chk.Checked))
 				{
 					return;
 				}
 			}
-			else if (SearchPage.SelectedIndex == 3 && !InputDeviceTest(SetSearchDev.Text, SetRepDev.Text, SetDevCount.Text, SetCmtChgChk.Checked))
+			else if (SearchPage.SelectedIndex == Search_SetRep && !InputDeviceTest(SetSearchDev.Text, SetRepDev.Text, SetDevCount.Text, SetCmtChgChk.Checked))
 			{
 				return;
 			}
@@ -2458,11 +2458,11 @@ namespace WindowsApplication1
 					plcTask.InstructWnd.CurLine -= 1u;
 				}
 			}
-			if (SearchPage.SelectedIndex == 1)
+			if (SearchPage.SelectedIndex == Search_Replace)
 			{
 				ReplaceDeviceComment();
 			}
-			else if (SearchPage.SelectedIndex == 3)
+			else if (SearchPage.SelectedIndex == Search_SetRep)
 			{
 				SpReplaceDeviceComment();
 			}
