@@ -1396,7 +1396,7 @@ namespace WindowsApplication1
 			bool result = false;
 			bool canRep = false;
 			int posY = nMemY / 7;
-			int repKind = 5;
+			int repKind = NOTYPE;
 			byte repRelayType = 0;
 			byte cellType = 0;
 			// When neither side has a type chosen, the type of the matched cell is used. A cell
@@ -1440,7 +1440,7 @@ namespace WindowsApplication1
 
 		private int KindOfLadRepType(ref string ansiSearchType, ref string ansiRepType)
 		{
-			int result = 5;
+			int result = NOTYPE;
 			// A None side takes the other side's type. LD, LDI, LDP and LDF are interchangeable
 			// (0), Out pairs only with Out (2) and Fun. only with Fun. (3). Both None gives 4, and
 			// anything else gives 5, which CanRepDev refuses.
@@ -1454,30 +1454,30 @@ namespace WindowsApplication1
 			}
 			else if (ansiSearchType == "None" && ansiRepType == "None")
 			{
-				return 4;
+				return NONETYPE;
 			}
 			if (ansiSearchType == "LD" || ansiSearchType == "LDI" || ansiSearchType == "LDP" || ansiSearchType == "LDF")
 			{
 				if (ansiRepType == "LD" || ansiRepType == "LDI" || ansiRepType == "LDP" || ansiRepType == "LDF")
 				{
-					result = 0;
+					result = LDTYPE;
 				}
 				else
 				{
-					result = 5;
+					result = NOTYPE;
 				}
 			}
 			else if (ansiSearchType == "Out" && ansiRepType == "Out")
 			{
-				result = 2;
+				result = OUTTYPE;
 			}
 			else if (ansiSearchType == "Fun." && ansiRepType == "Fun.")
 			{
-				result = 3;
+				result = FUNTYPE;
 			}
 			else
 			{
-				result = 5;
+				result = NOTYPE;
 			}
 			return result;
 		}
@@ -1502,7 +1502,7 @@ namespace WindowsApplication1
 			searchDev = searchDev.Trim();
 			// Kind 0 needs both devices in X, Y, C, T, S or M, and kind 2 both in Y or M. Kinds 3
 			// and 4 need the same device letter.
-			if (nRepType == 0)
+			if (nRepType == LDTYPE)
 			{
 				if (IsRelay_C_S_T_M_X_Y(searchDev[0]) && IsRelay_C_S_T_M_X_Y(repDev[0]))
 				{
@@ -1513,7 +1513,7 @@ namespace WindowsApplication1
 					result = false;
 				}
 			}
-			else if (nRepType == 2)
+			else if (nRepType == OUTTYPE)
 			{
 				if (IsRelay_Y_M_S(searchDev[0]) && IsRelay_Y_M_S(repDev[0]))
 				{
@@ -1524,7 +1524,7 @@ namespace WindowsApplication1
 					result = false;
 				}
 			}
-			else if (nRepType == 3)
+			else if (nRepType == FUNTYPE)
 			{
 				if (searchDev[0] == repDev[0])
 				{
@@ -1535,7 +1535,7 @@ namespace WindowsApplication1
 					result = false;
 				}
 			}
-			else if (nRepType == 4)
+			else if (nRepType == NONETYPE)
 			{
 				if (searchDev[0] == repDev[0])
 				{
@@ -1971,7 +1971,7 @@ namespace WindowsApplication1
 			{
 				return cmdIndex;
 			}
-			return 0;
+			return NotTmrCntCode;
 		}
 
 		private bool BeRepMust32bs(byte uchRepDevName, uint unRepDevNumber)
