@@ -347,10 +347,9 @@ namespace WindowsApplication1
 
 		private void DoCmpDevNum(ref string ansiSearchStr, ref string ansiCurPtStr)
 		{
-			int starPos = 0;
 			// A wildcard search matches every cell whose text starts with the text before '*':
 			// the cell text is then given as the search text itself.
-			starPos = ansiSearchStr.IndexOf("*");
+			int starPos = ansiSearchStr.IndexOf("*");
 			if (starPos != -1 && ansiCurPtStr != "" && ansiCurPtStr.StartsWith(ansiSearchStr.Substring(0, starPos)))
 			{
 				ansiCurPtStr = ansiSearchStr;
@@ -1221,9 +1220,7 @@ namespace WindowsApplication1
 
 		private int LadSearchFind(string ansiSearchStr, string ansiCurPtStr, int nMemX, int nMemY, int nPreMemY)
 		{
-			int result = mrNo;
-			result = SearchDevByToken(ansiSearchStr, ansiCurPtStr, nMemX, (uint)nPreMemY);
-			return result;
+			return SearchDevByToken(ansiSearchStr, ansiCurPtStr, nMemX, (uint)nPreMemY);
 		}
 
 		private int LadSearchReplace(int nRepAllFg, int nDevNum, string ansiSearchStr, string ansiSearchType, string ansiCurPtStr, string ansiRepStr, string ansiRepType, byte[] puchLadMem, int nMemX, int nMemY, int nPreMemY)
@@ -1312,8 +1309,7 @@ namespace WindowsApplication1
 		private string NextDevAnsiStr(string ansiStr)
 		{
 			// Adds one to the number, so "D100" becomes "D101".
-			ansiStr = MaxDevAfterDevNum(ansiStr, 2);
-			return ansiStr;
+			return MaxDevAfterDevNum(ansiStr, 2);
 		}
 
 		private int DoLadRepDev(int nRepFg, string ansiSearchStr, string ansiSearchType, string ansiRepStr, string ansiRepType, byte[] puchRegMem, int nMemX, int nMemY, int nPreMemY)
@@ -1394,29 +1390,25 @@ namespace WindowsApplication1
 		private bool LadRepDevOK(string ansiSearchStr, string ansiSearchType, string ansiRepStr, string ansiRepType, byte[] puchRegMem, int nMemX, int nMemY)
 		{
 			bool result = false;
-			bool canRep = false;
 			int posY = nMemY / 7;
-			int repKind = NOTYPE;
-			byte repRelayType = 0;
-			byte cellType = 0;
 			// When neither side has a type chosen, the type of the matched cell is used. A cell
 			// type with no name returns false.
 			if (ansiSearchType == "None" && ansiRepType == "None")
 			{
-				cellType = (byte)(puchRegMem[nMemX * 105 + nMemY + 1] & 240);
+				byte cellType = (byte)(puchRegMem[nMemX * 105 + nMemY + 1] & 240);
 				ansiSearchType = LadRelayTypeFromUChToAnsiStr(cellType);
 				if (ansiSearchType == "")
 				{
 					return false;
 				}
 			}
-			repKind = KindOfLadRepType(ref ansiSearchType, ref ansiRepType);
-			canRep = CanRepDev(repKind, ansiSearchStr, ansiRepStr);
+			int repKind = KindOfLadRepType(ref ansiSearchType, ref ansiRepType);
+			bool canRep = CanRepDev(repKind, ansiSearchStr, ansiRepStr);
 			SourceDevice = "";
 			if (canRep)
 			{
 				SourceDevice = ansiSearchStr;
-				repRelayType = LadRelayTypeFromAnsiStrToUCh(ansiRepType);
+				byte repRelayType = LadRelayTypeFromAnsiStrToUCh(ansiRepType);
 				result = StrToLad(ansiRepStr, puchRegMem, nMemX, posY, repRelayType);
 			}
 			else
@@ -1484,8 +1476,6 @@ namespace WindowsApplication1
 
 		private bool CanRepDev(int nRepType, string ansiSearchDev, string ansiRepDev)
 		{
-			string searchDev = "";
-			string repDev = "";
 			bool result = false;
 			ansiSearchDev = SearchDevString(ansiSearchDev);
 			ansiRepDev = SearchDevString(ansiRepDev);
@@ -1494,12 +1484,8 @@ namespace WindowsApplication1
 			{
 				return false;
 			}
-			repDev = ansiRepDev;
-			repDev = repDev.ToUpper();
-			repDev = repDev.Trim();
-			searchDev = ansiSearchDev;
-			searchDev = searchDev.ToUpper();
-			searchDev = searchDev.Trim();
+			string repDev = ansiRepDev.ToUpper().Trim();
+			string searchDev = ansiSearchDev.ToUpper().Trim();
 			// Kind 0 needs both devices in X, Y, C, T, S or M, and kind 2 both in Y or M. Kinds 3
 			// and 4 need the same device letter.
 			if (nRepType == LDTYPE)
@@ -1600,14 +1586,11 @@ namespace WindowsApplication1
 
 		private void DevAnsiStrToLad(string ansiRepStr, ref byte[] puchRepDev)
 		{
-			string devStr = "";
 			Uunion4 unsignedNum = default(Uunion4);
 			union4 signedNum = default(union4);
 			unsignedNum.chnum = new byte[4];
 			signedNum.chnum = new byte[4];
-			devStr = ansiRepStr;
-			devStr = devStr.ToUpper();
-			devStr = devStr.Trim();
+			string devStr = ansiRepStr.ToUpper().Trim();
 			// Byte 0 of puchRepDev is the device-name code and bytes 1–4 are the number, so the
 			// buffer must hold at least 5 bytes.
 			puchRepDev[0] = LadRelayName(devStr[0]);
@@ -1691,12 +1674,11 @@ namespace WindowsApplication1
 			}
 			else if (uchRelayType == 128)
 			{
-				int cmdIndex = 0;
 				// For a function cell the owning instruction decides the width. Index 23 with a C
 				// device below 200 is refused, as is 22 with a C device at 200 or above. Index 23
 				// forces the 32-bit write, 22 and 21 force the 16-bit one, and 20 with a C device
 				// lifts the 32-bit requirement.
-				cmdIndex = TMR_DCNT_CNT_RST(puchRegMem, pos);
+				int cmdIndex = TMR_DCNT_CNT_RST(puchRegMem, pos);
 				if (cmdIndex == 23)
 				{
 					if (devName == 1 && devNumber.intnum[0] < 200u)
@@ -1934,18 +1916,15 @@ namespace WindowsApplication1
 
 		private bool IsRelay_LD_LDI_LDP_LDF(byte uchRelayType)
 		{
-			bool result;
 			switch (uchRelayType)
 			{
 			case 16:
 			case 32:
 			case 176:
 			case 192:
-				result = true;
-				return result;
+				return true;
 			}
-			result = false;
-			return result;
+			return false;
 		}
 
 		private int TMR_DCNT_CNT_RST(byte[] puchMemPos, int puchMempt)
@@ -1953,9 +1932,7 @@ namespace WindowsApplication1
 			Uunion2 cmdCode = default(Uunion2);
 			cmdCode.chnum = new byte[2];
 			int offset = 0;
-			int cmdIndex = 0;
 			byte[] cmdBytes = new byte[7];
-			Array.Clear(cmdBytes, 0, 7);
 			// Steps back a cell at a time until it finds the head of the box, typed 64 or (a
 			// compare) 224, and assumes one exists at or before puchMempt.
 			while ((puchMemPos[puchMempt - offset + 1] & 240) != 64 && (puchMemPos[puchMempt - offset + 1] & 240) != 224)
@@ -1964,7 +1941,7 @@ namespace WindowsApplication1
 			}
 			Array.Copy(puchMemPos, puchMempt - offset, cmdBytes, 0, 7);
 			Array.Copy(cmdBytes, 3, cmdCode.chnum, 0, 2);
-			cmdIndex = CodeTransfer.Dll_CmdIndexCatchFromCode(cmdCode.intnum[0]);
+			int cmdIndex = CodeTransfer.Dll_CmdIndexCatchFromCode(cmdCode.intnum[0]);
 			// Only indices 20 to 23 are reported. Any other instruction gives 0, which StrToLad
 			// treats as no special case.
 			if (cmdIndex == 22 || cmdIndex == 23 || cmdIndex == 21 || cmdIndex == 20)
@@ -2531,7 +2508,7 @@ namespace WindowsApplication1
 							MainData.inputline = cmdText;
 							if (CodeTransfer.InputCodeTest(activeTask))
 							{
-								Array.Copy(MainData.CodeData, 0L, plcTask.EncodeData.PLCCode, (long)StartPt, (long)MainData.CodeLen);
+								Array.Copy(MainData.CodeData, 0L, plcTask.EncodeData.PLCCode, StartPt, MainData.CodeLen);
 								plcTask.InstructWnd.Invalidate();
 							}
 						}
