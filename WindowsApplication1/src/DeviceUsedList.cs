@@ -48,7 +48,7 @@ namespace WindowsApplication1
         {
             // Fixes the order of the device types, which in turn sets the order of the rows
             // written to the grid.
-            OP_DEVICE_TYPE[] DeviceList =
+            OP_DEVICE_TYPE[] DeviceTypes =
                 {
                     OP_DEVICE_TYPE.OPD_X,
                     OP_DEVICE_TYPE.OPD_Y,
@@ -65,7 +65,7 @@ namespace WindowsApplication1
                     OP_DEVICE_TYPE.OPD_DAO,
                 };
 
-            foreach (OP_DEVICE_TYPE dev in DeviceList)
+            foreach (OP_DEVICE_TYPE dev in DeviceTypes)
             {
                 DEVICE_USED devUsed = new DEVICE_USED();
                 // Type names come from CodeTransfer, and the lookups below compare them exactly
@@ -130,13 +130,13 @@ namespace WindowsApplication1
         //----------------------------------------------------
         public bool GetDeviceUsed(string DeviceStr, int DeviceNum)
         {
-            string dev2 = DeviceStr.ToUpper();
+            string devType = DeviceStr.ToUpper();
 
             // The comparison is ordinal and case-sensitive after ToUpper, so "x" matches "X", but
             // an unknown type returns false.
             foreach (DEVICE_USED device in DevUsedList)
             {
-                if (string.Compare(device.DeviceType, dev2) == 0)
+                if (string.Compare(device.DeviceType, devType) == 0)
                 {
                     foreach (INT_BOOL elem in device.DeviceList)
                     {
@@ -172,11 +172,11 @@ namespace WindowsApplication1
         //----------------------------------------------------
         public bool SetDeviceUsed(string DeviceStr, int DeviceNum, bool bUsed)
         {
-            string dev2 = DeviceStr.ToUpper();
+            string devType = DeviceStr.ToUpper();
 
             foreach (DEVICE_USED device in DevUsedList)
             {
-                if (string.Compare(device.DeviceType, dev2) == 0)
+                if (string.Compare(device.DeviceType, devType) == 0)
                 {
                     foreach (INT_BOOL elem in device.DeviceList)
                     {

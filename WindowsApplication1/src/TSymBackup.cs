@@ -42,7 +42,7 @@ namespace WindowsApplication1
         /// </summary>
         public DataGridViewCell CurrentCell;        // zuletzt editierte Zelle. Benötigt für ESC nach UP/ENTER/DOWN
         public int RowCount;                        // Reihen-Anzahl
-        public DataGridViewSelectedCellCollection CRect;// zugehörige Zellenanzahl
+        public DataGridViewSelectedCellCollection SelectedCells;// zugehörige Zellenanzahl
         public bool EditMode;
     }
 }
