@@ -188,7 +188,7 @@ namespace WindowsApplication1
 			// A new session starts with no earlier hit and no pending answer from RepBox.
 			Search_Rep_Fg = false;
 			SearchPageChange();
-			RepBox.RetFlag = 0;
+			RepBox.RetFlag = mrNone;
 		}
 
 		private void LadCurPosition(int nMemX, int nMemY)
@@ -234,14 +234,14 @@ namespace WindowsApplication1
 
 		private void SearchPageChange()
 		{
-			if (SearchPage.SelectedIndex == 0)
+			if (SearchPage.SelectedIndex == Search_Find)
 			{
 				// Setting CancelButton lets Esc trigger the cancel button of the visible page.
 				CancelButton = Cancel;
 				// 查找一个指定的装置
 				SearchStyle_Find();
 			}
-			else if (SearchPage.SelectedIndex == 1)
+			else if (SearchPage.SelectedIndex == Search_Replace)
 			{
 				CancelButton = RCancel;
 				// 取代一个指定的装置
@@ -251,7 +251,7 @@ namespace WindowsApplication1
 
 		private void SearchStyle_Find()
 		{
-			SearchPage.SelectedIndex = 0;
+			SearchPage.SelectedIndex = Search_Find;
 			if (MainData.EdDlgFlag == 1)
 			{
 				label2.Enabled = false;
@@ -266,7 +266,7 @@ namespace WindowsApplication1
 
 		private void SearchStyle_Replace()
 		{
-			SearchPage.SelectedIndex = 1;
+			SearchPage.SelectedIndex = Search_Replace;
 			// Replacing is disabled while monitoring.
 			if (MainData.MonitorFlag)
 			{
@@ -325,7 +325,7 @@ namespace WindowsApplication1
 			{
 				if (devStr.Contains("*"))
 				{
-					if (SearchPage.SelectedIndex == 0)
+					if (SearchPage.SelectedIndex == Search_Find)
 					{
 						return ansiTextStr;
 					}
@@ -347,10 +347,9 @@ namespace WindowsApplication1
 
 		private void DoCmpDevNum(ref string ansiSearchStr, ref string ansiCurPtStr)
 		{
-			int starPos = 0;
 			// A wildcard search matches every cell whose text starts with the text before '*':
 			// the cell text is then given as the search text itself.
-			starPos = ansiSearchStr.IndexOf("*");
+			int starPos = ansiSearchStr.IndexOf("*");
 			if (starPos != -1 && ansiCurPtStr != "" && ansiCurPtStr.StartsWith(ansiSearchStr.Substring(0, starPos)))
 			{
 				ansiCurPtStr = ansiSearchStr;
@@ -442,7 +441,7 @@ namespace WindowsApplication1
 			string numberPart = "";
 			if (DevStr.Contains("*"))
 			{
-				if (SearchPage.SelectedIndex == 0)
+				if (SearchPage.SelectedIndex == Search_Find)
 				{
 					return DevStr;
 				}
@@ -477,7 +476,7 @@ namespace WindowsApplication1
 			string maxRepDev = "";
 			string setCmd;
 			int nDevNum = 1;
-			if (SearchPage.SelectedIndex == 0)
+			if (SearchPage.SelectedIndex == Search_Find)
 			{
 				searchDev = SearchDevString(SearchDevName.Text);
 				if (MainData.UserDevSetFg && string.IsNullOrEmpty(searchDev))
@@ -492,7 +491,7 @@ namespace WindowsApplication1
 					return;
 				}
 			}
-			if (SearchPage.SelectedIndex == 1)
+			if (SearchPage.SelectedIndex == Search_Replace)
 			{
 				searchDev = SearchDevString(SearchDev.Text);
 				repDev = SearchDevString(RepDev.Text);
@@ -554,7 +553,7 @@ namespace WindowsApplication1
 				SearchUDradio1.Checked = SearchDirectradio1.Checked;
 				SearchUDradio2.Checked = SearchDirectradio2.Checked;
 			}
-			if (SearchPage.SelectedIndex == 3)
+			if (SearchPage.SelectedIndex == Search_SetRep)
 			{
 				setCmd = SetBox.Items[SetBox.SelectedIndex].ToString();
 				searchDev = SearchDevString(SetSearchDev.Text);
@@ -710,14 +709,14 @@ namespace WindowsApplication1
 							MainData.prncode = "";
 						}
 						ret = SearchDevByToken(searchDev, token, (int)curLine, curPt);
-						if (ret == 6)
+						if (ret == mrYes)
 						{
 							Search_Rep_Fg = true;
 							curPt += cmdLen;
 							ofindx = (int)curPt;
 							return;
 						}
-						if (ret == 2)
+						if (ret == mrCancel)
 						{
 							return;
 						}
@@ -735,18 +734,18 @@ namespace WindowsApplication1
 				{
 					plcTask.InstructWnd.OPCodeDecode(plcTask.EncodeData.PLCCode, curPt);
 					token = MainData.prncode;
-					ret = 7;
+					ret = mrNo;
 					foreach (string part in token.Trim().Split(' '))
-						if (ret == 7)
+						if (ret == mrNo)
 							ret = SearchDevByToken(searchDev, part, (int)curLine, curPt);
-					if (ret == 6)
+					if (ret == mrYes)
 					{
 						Search_Rep_Fg = true;
 						curPt = Memoper.PreCmdPostFind(curPt, plcTask.EncodeData.PLCCode);
 						ofindx = (int)curPt;
 						return;
 					}
-					if (ret == 2)
+					if (ret == mrCancel)
 					{
 						return;
 					}
@@ -833,14 +832,14 @@ namespace WindowsApplication1
 					cmdLen = plcTask.InstructWnd.OPCodeDecode(plcTask.EncodeData.PLCCode, StartPt);
 					cmdText = MainData.prncode;
 					ret = SearchDevByToken(CmdStr, cmdText, (int)curLine, StartPt);
-					if (ret == 6)
+					if (ret == mrYes)
 					{
 						Search_Rep_Fg = true;
 						StartPt += cmdLen;
 						ofindx = (int)StartPt;
 						return;
 					}
-					if (ret == 2)
+					if (ret == mrCancel)
 					{
 						return;
 					}
@@ -858,14 +857,14 @@ namespace WindowsApplication1
 					plcTask.InstructWnd.OPCodeDecode(plcTask.EncodeData.PLCCode, StartPt);
 					cmdText = MainData.prncode;
 					ret = SearchDevByToken(CmdStr, cmdText, (int)curLine, StartPt);
-					if (ret == 6)
+					if (ret == mrYes)
 					{
 						Search_Rep_Fg = true;
 						StartPt = Memoper.PreCmdPostFind(StartPt, plcTask.EncodeData.PLCCode);
 						ofindx = (int)StartPt;
 						return;
 					}
-					if (ret == 2)
+					if (ret == mrCancel)
 					{
 						return;
 					}
@@ -957,12 +956,12 @@ namespace WindowsApplication1
 			{
 				nEndLine = nMemX;
 			}
-			int ret = 6;
-			int repAllFg = 7;
+			int ret = mrYes;
+			int repAllFg = mrNo;
 			int nPreMemY = -7;
 			while (nMemX <= nEndLine && nMemX >= 0)
 			{
-				if (SearchPage.SelectedIndex == 0)
+				if (SearchPage.SelectedIndex == Search_Find)
 				{
 					string labelStr = ansiSearchStr;
 					// On the Find page, a P device also matches the row holding label P<n>, found
@@ -990,7 +989,7 @@ namespace WindowsApplication1
 				while (nMemY < 105 && nMemY >= 0)
 				{
 					int posY = nMemY / 7;
-					if (SearchPage.SelectedIndex == 3)
+					if (SearchPage.SelectedIndex == Search_SetRep)
 					{
 						curPtStr = plcTask.LadderWnd.LadToStr(puchLadMem, nMemX, posY, uchRelayType, SetBox.SelectedIndex);
 					}
@@ -1005,21 +1004,21 @@ namespace WindowsApplication1
 					{
 						nPreMemY = nMemY;
 					}
-					if (SearchPage.SelectedIndex == 0)
+					if (SearchPage.SelectedIndex == Search_Find)
 					{
 						ret = LadSearchFind(ansiSearchStr, curPtStr, nMemX, nMemY, nPreMemY);
 					}
-					else if (SearchPage.SelectedIndex == 1 || SearchPage.SelectedIndex == 3)
+					else if (SearchPage.SelectedIndex == Search_Replace || SearchPage.SelectedIndex == Search_SetRep)
 					{
 						ret = LadSearchReplace(repAllFg, nDevNum, ansiSearchStr, ansiSearchType, curPtStr, ansiRepStr, ansiRepType, puchLadMem, nMemX, nMemY, nPreMemY);
 					}
-					if (ret == 2)
+					if (ret == mrCancel)
 					{
 						return;
 					}
 					// Find stops at the first hit and keeps the next position in ofindx/ofindy,
 					// while Replace scans the whole range.
-					if (ret == 6)
+					if (ret == mrYes)
 					{
 						Search_Rep_Fg = true;
 						if (SearchUDradio1.Checked)
@@ -1038,7 +1037,7 @@ namespace WindowsApplication1
 						}
 						ofindx = nMemX;
 						ofindy = nMemY;
-						if (SearchPage.SelectedIndex != 1)
+						if (SearchPage.SelectedIndex != Search_Replace)
 						{
 							return;
 						}
@@ -1055,10 +1054,10 @@ namespace WindowsApplication1
 						}
 						// An All answer is kept in repAllFg so later matches are replaced without
 						// asking.
-						if (ret == 8)
+						if (ret == mrAll)
 						{
 							Search_Rep_Fg = true;
-							repAllFg = 8;
+							repAllFg = mrAll;
 						}
 					}
 				}
@@ -1073,15 +1072,15 @@ namespace WindowsApplication1
 					nMemX--;
 				}
 			}
-			if (SearchPage.SelectedIndex == 1)
+			if (SearchPage.SelectedIndex == Search_Replace)
 			{
 				ReplaceDeviceComment();
 			}
-			else if (SearchPage.SelectedIndex == 3)
+			else if (SearchPage.SelectedIndex == Search_SetRep)
 			{
 				SpReplaceDeviceComment();
 			}
-			if (SearchPage.SelectedIndex == 3 || SearchPage.SelectedIndex == 1)
+			if (SearchPage.SelectedIndex == Search_SetRep || SearchPage.SelectedIndex == Search_Replace)
 			{
 				if (Search_Rep_Fg)
 				{
@@ -1221,28 +1220,26 @@ namespace WindowsApplication1
 
 		private int LadSearchFind(string ansiSearchStr, string ansiCurPtStr, int nMemX, int nMemY, int nPreMemY)
 		{
-			int result = 7;
-			result = SearchDevByToken(ansiSearchStr, ansiCurPtStr, nMemX, (uint)nPreMemY);
-			return result;
+			return SearchDevByToken(ansiSearchStr, ansiCurPtStr, nMemX, (uint)nPreMemY);
 		}
 
 		private int LadSearchReplace(int nRepAllFg, int nDevNum, string ansiSearchStr, string ansiSearchType, string ansiCurPtStr, string ansiRepStr, string ansiRepType, byte[] puchLadMem, int nMemX, int nMemY, int nPreMemY)
 		{
-			int ret = 6;
+			int ret = mrYes;
 			// Tries up to nDevNum consecutive pairs at this cell. With D100→D200 and nDevNum 3 it
 			// tests D100, D101 and D102, replacing with D200, D201 and D202. A Cancel (2) from the
 			// prompt is passed straight up.
 			while (nDevNum > 0)
 			{
 				ret = SearchDevByToken(ansiSearchStr, ansiCurPtStr, nMemX, (uint)nPreMemY);
-				if (ret == 2)
+				if (ret == mrCancel)
 				{
 					return ret;
 				}
-				if (ret == 6)
+				if (ret == mrYes)
 				{
 					ret = DoLadRepDev(nRepAllFg, ansiSearchStr, ansiSearchType, ansiRepStr, ansiRepType, puchLadMem, nMemX, nMemY, nPreMemY);
-					if (ret != 2)
+					if (ret != mrCancel)
 					{
 						break;
 					}
@@ -1266,14 +1263,14 @@ namespace WindowsApplication1
 		{
 			// The instruction page matches by substring, while the device pages need an exact
 			// match.
-			if (SearchPage.SelectedIndex == 2)
+			if (SearchPage.SelectedIndex == Search_FindCmd)
 			{
 				if (ansiArgCurPtStr.IndexOf(ansiArgSearchStr) != -1)
 				{
 					InstPostOrg(nArgCurLine, unArgCurPt);
-					return 6;
+					return mrYes;
 				}
-				return 7;
+				return mrNo;
 			}
 			else
 			{
@@ -1303,37 +1300,36 @@ namespace WindowsApplication1
 						plcTask.LadderWnd.CursorReOrg();
 					}
 					// The view is moved to the match before 6 is returned.
-					return 6;
+					return mrYes;
 				}
-				return 7;
+				return mrNo;
 			}
 		}
 
 		private string NextDevAnsiStr(string ansiStr)
 		{
 			// Adds one to the number, so "D100" becomes "D101".
-			ansiStr = MaxDevAfterDevNum(ansiStr, 2);
-			return ansiStr;
+			return MaxDevAfterDevNum(ansiStr, 2);
 		}
 
 		private int DoLadRepDev(int nRepFg, string ansiSearchStr, string ansiSearchType, string ansiRepStr, string ansiRepType, byte[] puchRegMem, int nMemX, int nMemY, int nPreMemY)
 		{
 			bool repOk = false;
-			if (nRepFg == 6 || nRepFg == 7)
+			if (nRepFg == mrYes || nRepFg == mrNo)
 			{
 				// A RepBox answer of 2 is Cancel, 5 Ignore (skip this match) and 8 All. Any other
 				// answer replaces this match.
-				if ((nRepFg = RepBox.RepDlg(Rep.Text)) == 2)
+				if ((nRepFg = RepBox.RepDlg(Rep.Text)) == mrCancel)
 				{
-					return 2;
+					return mrCancel;
 				}
-				if (nRepFg == 5)
+				if (nRepFg == mrIgnore)
 				{
-					return 5;
+					return mrIgnore;
 				}
-				if (nRepFg == 8)
+				if (nRepFg == mrAll)
 				{
-					if (SearchPage.SelectedIndex == 1)
+					if (SearchPage.SelectedIndex == Search_Replace)
 					{
 						repOk = LadRepDevOK(ansiSearchStr, ansiSearchType, ansiRepStr, ansiRepType, puchRegMem, nMemX, nMemY);
 					}
@@ -1345,9 +1341,9 @@ namespace WindowsApplication1
 					{
 						LadPostOrg(nMemX, nPreMemY);
 					}
-					return 8;
+					return mrAll;
 				}
-				if (SearchPage.SelectedIndex == 1)
+				if (SearchPage.SelectedIndex == Search_Replace)
 				{
 					repOk = LadRepDevOK(ansiSearchStr, ansiSearchType, ansiRepStr, ansiRepType, puchRegMem, nMemX, nMemY);
 				}
@@ -1358,21 +1354,21 @@ namespace WindowsApplication1
 				if (repOk)
 				{
 					LadPostOrg(nMemX, nPreMemY);
-					return 6;
+					return mrYes;
 				}
 				// If a match cannot be replaced, the user is asked whether to go on. Answering No
 				// ends the run as a Cancel.
 				if (MessageBox.Show(MainData.MsgList[68].ToString(), MessageText.GetNormalMessage(34), MessageBoxButtons.YesNo, MessageBoxIcon.Question) == DialogResult.No)
 				{
-					return 2;
+					return mrCancel;
 				}
 				// 继续
-				return 7;
+				return mrNo;
 			}
 			else
 			{
 				//全部替换时
-				if (SearchPage.SelectedIndex == 1)
+				if (SearchPage.SelectedIndex == Search_Replace)
 				{
 					//替换装置
 					repOk = LadRepDevOK(ansiSearchStr, ansiSearchType, ansiRepStr, ansiRepType, puchRegMem, nMemX, nMemY);
@@ -1387,36 +1383,32 @@ namespace WindowsApplication1
 					//有效
 					LadPostOrg(nMemX, nPreMemY);
 				}
-				return 8;
+				return mrAll;
 			}
 		}
 
 		private bool LadRepDevOK(string ansiSearchStr, string ansiSearchType, string ansiRepStr, string ansiRepType, byte[] puchRegMem, int nMemX, int nMemY)
 		{
 			bool result = false;
-			bool canRep = false;
 			int posY = nMemY / 7;
-			int repKind = 5;
-			byte repRelayType = 0;
-			byte cellType = 0;
 			// When neither side has a type chosen, the type of the matched cell is used. A cell
 			// type with no name returns false.
 			if (ansiSearchType == "None" && ansiRepType == "None")
 			{
-				cellType = (byte)(puchRegMem[nMemX * 105 + nMemY + 1] & 240);
+				byte cellType = (byte)(puchRegMem[nMemX * 105 + nMemY + 1] & 240);
 				ansiSearchType = LadRelayTypeFromUChToAnsiStr(cellType);
 				if (ansiSearchType == "")
 				{
 					return false;
 				}
 			}
-			repKind = KindOfLadRepType(ref ansiSearchType, ref ansiRepType);
-			canRep = CanRepDev(repKind, ansiSearchStr, ansiRepStr);
+			int repKind = KindOfLadRepType(ref ansiSearchType, ref ansiRepType);
+			bool canRep = CanRepDev(repKind, ansiSearchStr, ansiRepStr);
 			SourceDevice = "";
 			if (canRep)
 			{
 				SourceDevice = ansiSearchStr;
-				repRelayType = LadRelayTypeFromAnsiStrToUCh(ansiRepType);
+				byte repRelayType = LadRelayTypeFromAnsiStrToUCh(ansiRepType);
 				result = StrToLad(ansiRepStr, puchRegMem, nMemX, posY, repRelayType);
 			}
 			else
@@ -1440,7 +1432,7 @@ namespace WindowsApplication1
 
 		private int KindOfLadRepType(ref string ansiSearchType, ref string ansiRepType)
 		{
-			int result = 5;
+			int result = NOTYPE;
 			// A None side takes the other side's type. LD, LDI, LDP and LDF are interchangeable
 			// (0), Out pairs only with Out (2) and Fun. only with Fun. (3). Both None gives 4, and
 			// anything else gives 5, which CanRepDev refuses.
@@ -1454,38 +1446,36 @@ namespace WindowsApplication1
 			}
 			else if (ansiSearchType == "None" && ansiRepType == "None")
 			{
-				return 4;
+				return NONETYPE;
 			}
 			if (ansiSearchType == "LD" || ansiSearchType == "LDI" || ansiSearchType == "LDP" || ansiSearchType == "LDF")
 			{
 				if (ansiRepType == "LD" || ansiRepType == "LDI" || ansiRepType == "LDP" || ansiRepType == "LDF")
 				{
-					result = 0;
+					result = LDTYPE;
 				}
 				else
 				{
-					result = 5;
+					result = NOTYPE;
 				}
 			}
 			else if (ansiSearchType == "Out" && ansiRepType == "Out")
 			{
-				result = 2;
+				result = OUTTYPE;
 			}
 			else if (ansiSearchType == "Fun." && ansiRepType == "Fun.")
 			{
-				result = 3;
+				result = FUNTYPE;
 			}
 			else
 			{
-				result = 5;
+				result = NOTYPE;
 			}
 			return result;
 		}
 
 		private bool CanRepDev(int nRepType, string ansiSearchDev, string ansiRepDev)
 		{
-			string searchDev = "";
-			string repDev = "";
 			bool result = false;
 			ansiSearchDev = SearchDevString(ansiSearchDev);
 			ansiRepDev = SearchDevString(ansiRepDev);
@@ -1494,15 +1484,11 @@ namespace WindowsApplication1
 			{
 				return false;
 			}
-			repDev = ansiRepDev;
-			repDev = repDev.ToUpper();
-			repDev = repDev.Trim();
-			searchDev = ansiSearchDev;
-			searchDev = searchDev.ToUpper();
-			searchDev = searchDev.Trim();
+			string repDev = ansiRepDev.ToUpper().Trim();
+			string searchDev = ansiSearchDev.ToUpper().Trim();
 			// Kind 0 needs both devices in X, Y, C, T, S or M, and kind 2 both in Y or M. Kinds 3
 			// and 4 need the same device letter.
-			if (nRepType == 0)
+			if (nRepType == LDTYPE)
 			{
 				if (IsRelay_C_S_T_M_X_Y(searchDev[0]) && IsRelay_C_S_T_M_X_Y(repDev[0]))
 				{
@@ -1513,7 +1499,7 @@ namespace WindowsApplication1
 					result = false;
 				}
 			}
-			else if (nRepType == 2)
+			else if (nRepType == OUTTYPE)
 			{
 				if (IsRelay_Y_M_S(searchDev[0]) && IsRelay_Y_M_S(repDev[0]))
 				{
@@ -1524,7 +1510,7 @@ namespace WindowsApplication1
 					result = false;
 				}
 			}
-			else if (nRepType == 3)
+			else if (nRepType == FUNTYPE)
 			{
 				if (searchDev[0] == repDev[0])
 				{
@@ -1535,7 +1521,7 @@ namespace WindowsApplication1
 					result = false;
 				}
 			}
-			else if (nRepType == 4)
+			else if (nRepType == NONETYPE)
 			{
 				if (searchDev[0] == repDev[0])
 				{
@@ -1600,14 +1586,11 @@ namespace WindowsApplication1
 
 		private void DevAnsiStrToLad(string ansiRepStr, ref byte[] puchRepDev)
 		{
-			string devStr = "";
 			Uunion4 unsignedNum = default(Uunion4);
 			union4 signedNum = default(union4);
 			unsignedNum.chnum = new byte[4];
 			signedNum.chnum = new byte[4];
-			devStr = ansiRepStr;
-			devStr = devStr.ToUpper();
-			devStr = devStr.Trim();
+			string devStr = ansiRepStr.ToUpper().Trim();
 			// Byte 0 of puchRepDev is the device-name code and bytes 1–4 are the number, so the
 			// buffer must hold at least 5 bytes.
 			puchRepDev[0] = LadRelayName(devStr[0]);
@@ -1691,12 +1674,11 @@ namespace WindowsApplication1
 			}
 			else if (uchRelayType == 128)
 			{
-				int cmdIndex = 0;
 				// For a function cell the owning instruction decides the width. Index 23 with a C
 				// device below 200 is refused, as is 22 with a C device at 200 or above. Index 23
 				// forces the 32-bit write, 22 and 21 force the 16-bit one, and 20 with a C device
 				// lifts the 32-bit requirement.
-				cmdIndex = TMR_DCNT_CNT_RST(puchRegMem, pos);
+				int cmdIndex = TMR_DCNT_CNT_RST(puchRegMem, pos);
 				if (cmdIndex == 23)
 				{
 					if (devName == 1 && devNumber.intnum[0] < 200u)
@@ -1934,18 +1916,15 @@ namespace WindowsApplication1
 
 		private bool IsRelay_LD_LDI_LDP_LDF(byte uchRelayType)
 		{
-			bool result;
 			switch (uchRelayType)
 			{
 			case 16:
 			case 32:
 			case 176:
 			case 192:
-				result = true;
-				return result;
+				return true;
 			}
-			result = false;
-			return result;
+			return false;
 		}
 
 		private int TMR_DCNT_CNT_RST(byte[] puchMemPos, int puchMempt)
@@ -1953,9 +1932,7 @@ namespace WindowsApplication1
 			Uunion2 cmdCode = default(Uunion2);
 			cmdCode.chnum = new byte[2];
 			int offset = 0;
-			int cmdIndex = 0;
 			byte[] cmdBytes = new byte[7];
-			Array.Clear(cmdBytes, 0, 7);
 			// Steps back a cell at a time until it finds the head of the box, typed 64 or (a
 			// compare) 224, and assumes one exists at or before puchMempt.
 			while ((puchMemPos[puchMempt - offset + 1] & 240) != 64 && (puchMemPos[puchMempt - offset + 1] & 240) != 224)
@@ -1964,14 +1941,14 @@ namespace WindowsApplication1
 			}
 			Array.Copy(puchMemPos, puchMempt - offset, cmdBytes, 0, 7);
 			Array.Copy(cmdBytes, 3, cmdCode.chnum, 0, 2);
-			cmdIndex = CodeTransfer.Dll_CmdIndexCatchFromCode(cmdCode.intnum[0]);
+			int cmdIndex = CodeTransfer.Dll_CmdIndexCatchFromCode(cmdCode.intnum[0]);
 			// Only indices 20 to 23 are reported. Any other instruction gives 0, which StrToLad
 			// treats as no special case.
 			if (cmdIndex == 22 || cmdIndex == 23 || cmdIndex == 21 || cmdIndex == 20)
 			{
 				return cmdIndex;
 			}
-			return 0;
+			return NotTmrCntCode;
 		}
 
 		private bool BeRepMust32bs(byte uchRepDevName, uint unRepDevNumber)
@@ -2092,14 +2069,14 @@ namespace WindowsApplication1
 
 		private void Rep_Click(object sender, EventArgs e)
 		{
-			if (SearchPage.SelectedIndex == 1)
+			if (SearchPage.SelectedIndex == Search_Replace)
 			{
 				if (!InputDeviceTest(SearchDev.Text, RepDev.Text, DevNumber.Text, CmtChg_Chk.Checked))
 				{
 					return;
 				}
 			}
-			else if (SearchPage.SelectedIndex == 3 && !InputDeviceTest(SetSearchDev.Text, SetRepDev.Text, SetDevCount.Text, SetCmtChgChk.Checked))
+			else if (SearchPage.SelectedIndex == Search_SetRep && !InputDeviceTest(SetSearchDev.Text, SetRepDev.Text, SetDevCount.Text, SetCmtChgChk.Checked))
 			{
 				return;
 			}
@@ -2311,14 +2288,14 @@ namespace WindowsApplication1
 
 		private void SetRepBtn_Click(object sender, EventArgs e)
 		{
-			if (SearchPage.SelectedIndex == 1)
+			if (SearchPage.SelectedIndex == Search_Replace)
 			{
 				if (!InputDeviceTest(SearchDev.Text, RepDev.Text, DevNumber.Text, CmtChg_Chk.Checked))
 				{
 					return;
 				}
 			}
-			else if (SearchPage.SelectedIndex == 3 && !InputDeviceTest(SetSearchDev.Text, SetRepDev.Text, SetDevCount.Text, SetCmtChgChk.Checked))
+			else if (SearchPage.SelectedIndex == Search_SetRep && !InputDeviceTest(SetSearchDev.Text, SetRepDev.Text, SetDevCount.Text, SetCmtChgChk.Checked))
 			{
 				return;
 			}
@@ -2342,7 +2319,7 @@ namespace WindowsApplication1
 			string setCmd = "";
 			// Cleared so that the first match always opens the confirmation box.
 			Search_Rep_Fg = false;
-			RepBox.RetFlag = 0;
+			RepBox.RetFlag = mrNone;
 			if (SearchPage.SelectedTab == ReplaceSheet)
 			{
 				setCmd = "";
@@ -2425,7 +2402,7 @@ namespace WindowsApplication1
 						string instCmdStr = MainData.prncode;
 						// 指令替换 : 装置替换
 						InstCmdRepMatch(curPt, instCmdStr, SourceDevList[i].ToString(), i, setCmd);
-						if (RepBox.RetFlag == 2)
+						if (RepBox.RetFlag == mrCancel)
 						{
 							return;
 						}
@@ -2444,7 +2421,7 @@ namespace WindowsApplication1
 						string instCmdStr = MainData.prncode;
 						// 指令替换 : 装置替换
 						InstCmdRepMatch(curPt, instCmdStr, SourceDevList[i].ToString(), i, setCmd);
-						if (RepBox.RetFlag == 2)
+						if (RepBox.RetFlag == mrCancel)
 						{
 							return;
 						}
@@ -2458,11 +2435,11 @@ namespace WindowsApplication1
 					plcTask.InstructWnd.CurLine -= 1u;
 				}
 			}
-			if (SearchPage.SelectedIndex == 1)
+			if (SearchPage.SelectedIndex == Search_Replace)
 			{
 				ReplaceDeviceComment();
 			}
-			else if (SearchPage.SelectedIndex == 3)
+			else if (SearchPage.SelectedIndex == Search_SetRep)
 			{
 				SpReplaceDeviceComment();
 			}
@@ -2509,19 +2486,19 @@ namespace WindowsApplication1
 					// RepBox is asked again only while the last answer was Yes, Ignore or none
 					// yet. After All (8), later matches are replaced without asking, and Cancel
 					// (2) stops at once.
-					if (RepBox.RetFlag == 5 || RepBox.RetFlag == 6 || RepBox.RetFlag == 0)
+					if (RepBox.RetFlag == mrIgnore || RepBox.RetFlag == mrYes || RepBox.RetFlag == mrNone)
 					{
 						plcTask.InstructWnd.VerticalScrollBar.Value = (int)plcTask.InstructWnd.CurLine * plcTask.InstructWnd.VInterval;
 						plcTask.InstructWnd.Invalidate();
 						RepBox.RetFlag = RepBox.RepDlg(Rep.Text);
 					}
-					if (RepBox.RetFlag == 2)
+					if (RepBox.RetFlag == mrCancel)
 					{
 						return;
 					}
-					if (RepBox.RetFlag != 5)
+					if (RepBox.RetFlag != mrIgnore)
 					{
-						if (RepBox.RetFlag == 6 || RepBox.RetFlag == 8)
+						if (RepBox.RetFlag == mrYes || RepBox.RetFlag == mrAll)
 						{
 							// InputCodeTest assembles the edited text into MainData.CodeData. On
 							// success, CodeLen bytes overwrite the program from StartPt, and
@@ -2531,7 +2508,7 @@ namespace WindowsApplication1
 							MainData.inputline = cmdText;
 							if (CodeTransfer.InputCodeTest(activeTask))
 							{
-								Array.Copy(MainData.CodeData, 0L, plcTask.EncodeData.PLCCode, (long)StartPt, (long)MainData.CodeLen);
+								Array.Copy(MainData.CodeData, 0L, plcTask.EncodeData.PLCCode, StartPt, MainData.CodeLen);
 								plcTask.InstructWnd.Invalidate();
 							}
 						}
