@@ -871,12 +871,12 @@ namespace WindowsApplication1
 				MainF.BitSet = new SetBitDlg(MainF);
 			}
 			string getstr;
-			int num;
+			int row;
 			int selitem = 0;
 			if (DevGrid.SelectedCells.Count == 0)
 			{
-				num = DevGrid.CurrentCell.RowIndex;
-				getstr = (string)DevGrid[0, num].Value;
+				row = DevGrid.CurrentCell.RowIndex;
+				getstr = (string)DevGrid[0, row].Value;
 				if (string.IsNullOrEmpty(getstr) || getstr[0] == 'D' || getstr[0] == 'V' || getstr[0] == 'Z')
 				{
 					return;
@@ -889,8 +889,8 @@ namespace WindowsApplication1
 			{
 				while (selitem < DevGrid.SelectedCells.Count)
 				{
-					num = DevGrid.SelectedCells[selitem].RowIndex;
-					getstr = (string)DevGrid[0, num].Value;
+					row = DevGrid.SelectedCells[selitem].RowIndex;
+					getstr = (string)DevGrid[0, row].Value;
 					selitem++;
 					if (!string.IsNullOrEmpty(getstr) && getstr[0] != 'D' && getstr[0] != 'V' && getstr[0] != 'Z')
 					{
@@ -915,12 +915,12 @@ namespace WindowsApplication1
 			}
 
 			string getstr;
-			int num;
+			int row;
 			int selitem = 0;
 			if (DevGrid.SelectedCells.Count == 0)
 			{
-				num = DevGrid.CurrentCell.RowIndex;	//single cell select
-				getstr = (string)DevGrid[0, num].Value;
+				row = DevGrid.CurrentCell.RowIndex;	//single cell select
+				getstr = (string)DevGrid[0, row].Value;
 				if (string.IsNullOrEmpty(getstr) || getstr[0] == 'D' || getstr[0] == 'V' || getstr[0] == 'Z')
 				{
 					return;
@@ -934,8 +934,8 @@ namespace WindowsApplication1
 				while (selitem < DevGrid.SelectedCells.Count)	//multi cells select
 				{
 
-					num = DevGrid.SelectedCells[selitem].RowIndex;
-					getstr = (string)DevGrid[0, num].Value;
+					row = DevGrid.SelectedCells[selitem].RowIndex;
+					getstr = (string)DevGrid[0, row].Value;
 					selitem++;
 					if (!string.IsNullOrEmpty(getstr) && getstr[0] != 'D' && getstr[0] != 'V' && getstr[0] != 'Z')
 					{
@@ -959,12 +959,12 @@ namespace WindowsApplication1
 			}
 
 			string getstr;
-			int num;
+			int row;
 			int selitem = 0;
 			if (DevGrid.SelectedCells.Count == 0)
 			{
-				num = DevGrid.CurrentCell.RowIndex;
-				getstr = (string)DevGrid[0, num].Value;
+				row = DevGrid.CurrentCell.RowIndex;
+				getstr = (string)DevGrid[0, row].Value;
 				if (string.IsNullOrEmpty(getstr) || getstr[0] == 'D' || getstr[0] == 'V' || getstr[0] == 'Z')
 				{
 					return;
@@ -980,8 +980,8 @@ namespace WindowsApplication1
 			{
 				while (selitem < DevGrid.SelectedCells.Count)
 				{
-					num = DevGrid.SelectedCells[selitem].RowIndex;
-					getstr = (string)DevGrid[0, num].Value;
+					row = DevGrid.SelectedCells[selitem].RowIndex;
+					getstr = (string)DevGrid[0, row].Value;
 					MainF.BitSet.DevNameTBox.Text = getstr;
 					selitem++;
 					if (!string.IsNullOrEmpty(getstr) && getstr[0] != 'D' && getstr[0] != 'V' && getstr[0] != 'Z')
@@ -1007,12 +1007,12 @@ namespace WindowsApplication1
 			}
 
 			string getstr;
-			int num;
+			int row;
 			int selitem = 0;
 			if (DevGrid.SelectedCells.Count == 0)
 			{
-				num = DevGrid.CurrentCell.RowIndex;
-				getstr = (string)DevGrid[0, num].Value;
+				row = DevGrid.CurrentCell.RowIndex;
+				getstr = (string)DevGrid[0, row].Value;
 				if (string.IsNullOrEmpty(getstr) || getstr[0] == 'D' || getstr[0] == 'V' || getstr[0] == 'Z')
 				{
 					return;
@@ -1028,8 +1028,8 @@ namespace WindowsApplication1
 			{
 				while (selitem < DevGrid.SelectedCells.Count)
 				{
-					num = DevGrid.SelectedCells[selitem].RowIndex;
-					getstr = (string)DevGrid[0, num].Value;
+					row = DevGrid.SelectedCells[selitem].RowIndex;
+					getstr = (string)DevGrid[0, row].Value;
 					MainF.BitSet.DevNameTBox.Text = getstr;
 
 					selitem++;
@@ -1055,16 +1055,16 @@ namespace WindowsApplication1
 
 		private void PopDeci_Click(object sender, EventArgs e)
 		{
-			int num;
+			int row;
 			int selitem;
 			for (selitem = 0; selitem < DevGrid.SelectedCells.Count; selitem++)
 			{
-				num = DevGrid.SelectedCells[selitem].RowIndex;
+				row = DevGrid.SelectedCells[selitem].RowIndex;
 				// Rows with no format value, meaning no device entered, are left alone.
-				if (DevGrid[5, num].Value != null)
+				if (DevGrid[5, row].Value != null)
 				{
-					MainData.DevMoniDisp[num][7] = Dig_Deci;
-					DevGrid[5, num].Value = 0;
+					MainData.DevMoniDisp[row][7] = Dig_Deci;
+					DevGrid[5, row].Value = 0;
 				}
 			}
 			this.Invalidate();
@@ -1072,15 +1072,15 @@ namespace WindowsApplication1
 
 		private void PopHexi_Click(object sender, EventArgs e)
 		{
-			int num;
+			int row;
 			int selitem;
 			for (selitem = 0; selitem < DevGrid.SelectedCells.Count; selitem++)
 			{
-				num = DevGrid.SelectedCells[selitem].RowIndex;
-				if (DevGrid[5, num].Value != null)
+				row = DevGrid.SelectedCells[selitem].RowIndex;
+				if (DevGrid[5, row].Value != null)
 				{
-					MainData.DevMoniDisp[num][7] = Dig_Hex;
-					DevGrid[5, num].Value = 1;
+					MainData.DevMoniDisp[row][7] = Dig_Hex;
+					DevGrid[5, row].Value = 1;
 				}
 			}
 			this.Invalidate();
@@ -1088,15 +1088,15 @@ namespace WindowsApplication1
 
 		private void PopBin_Click(object sender, EventArgs e)
 		{
-			int num;
+			int row;
 			int selitem;
 			for (selitem = 0; selitem < DevGrid.SelectedCells.Count; selitem++)
 			{
-				num = DevGrid.SelectedCells[selitem].RowIndex;
-				if (DevGrid[5, num].Value != null)
+				row = DevGrid.SelectedCells[selitem].RowIndex;
+				if (DevGrid[5, row].Value != null)
 				{
-					MainData.DevMoniDisp[num][7] = Dig_Bin;
-					DevGrid[5, num].Value = 2;
+					MainData.DevMoniDisp[row][7] = Dig_Bin;
+					DevGrid[5, row].Value = 2;
 				}
 			}
 			this.Invalidate();
@@ -1304,11 +1304,11 @@ namespace WindowsApplication1
 		{
 			ArrayList selarray = new ArrayList();
 			#region Check if the full, if so, add a record at the end
-			bool flag = false;
+			bool full = false;
 			// A full grid of 256 rows has no blank row, so one is added back after the deletion.
 			if (DevGrid.RowCount == 256)
 			{
-				flag = true;
+				full = true;
 			}
 			#endregion
 
@@ -1349,7 +1349,7 @@ namespace WindowsApplication1
 				}
 			}
 
-			if(flag == true)//grid 256th row added a blank line
+			if(full == true)//grid 256th row added a blank line
 			{
 				DevGrid.Rows.Add();
 			}
