@@ -351,26 +351,26 @@ namespace WindowsApplication1
 					#region T/C's value indication
 					if (getstr[0] == 'T' || getstr[0] == 'C')
 					{
-						string getstr1 = (string)DevGrid[3, i].Value ?? "";
+						string setvalstr = (string)DevGrid[3, i].Value ?? "";
 						// After a previous refresh the set value reads like "D12 (K100)". The text
 						// from the space before "(" onward is cut off to get "D12" back before the
 						// register is read again.
-						if (getstr1.IndexOf("(") != -1)
+						if (setvalstr.IndexOf("(") != -1)
 						{
-							getstr1 = getstr1.Substring(0, getstr1.IndexOf("(") - 1);
+							setvalstr = setvalstr.Substring(0, setvalstr.IndexOf("(") - 1);
 						}
 						// Only register references are refreshed here; constants written by
 						// Setting_Value keep their text.
-						if (getstr1.Length > 0 && getstr1[0] == 'D')
+						if (setvalstr.Length > 0 && setvalstr[0] == 'D')
 						{
-							getdata = MainF.TransData.ValStateReturn(getstr1);
+							getdata = MainF.TransData.ValStateReturn(setvalstr);
 							if (MainData.DevMoniDisp[i][6] == Bit_32)
 							{
 								// In 32-bit mode the next register supplies the upper half. For
 								// D12, the low two bytes of D13 go into bytes 2 and 3 of getdata
 								// before intnum is read.
-								int devnumt = Convert.ToInt32(getstr1.Remove(0, 1)) + 1;
-								string nustr = getstr1[0].ToString() + devnumt.ToString();
+								int nextnum = Convert.ToInt32(setvalstr.Remove(0, 1)) + 1;
+								string nustr = setvalstr[0].ToString() + nextnum.ToString();
 
 								getud = MainF.TransData.ValStateReturn(nustr);
 
@@ -380,7 +380,7 @@ namespace WindowsApplication1
 								{
 									nustr = getdata.intnum[0].ToString();
 									nustr = "K" + nustr.ToUpper();
-									DevGrid[3, i].Value = getstr1 + " (" + nustr + ")";
+									DevGrid[3, i].Value = setvalstr + " (" + nustr + ")";
 								}
 								else if (MainData.DevMoniDisp[i][7] == Dig_Hex)
 								{
@@ -391,14 +391,14 @@ namespace WindowsApplication1
 									// left bare.
 									DigTest.NToString(ref nustr, 8, getdata.intnum[0], 0x10);
 									nustr = "H" + nustr.ToUpper();
-									DevGrid[3, i].Value = getstr1 + " (" + nustr + ")";
+									DevGrid[3, i].Value = setvalstr + " (" + nustr + ")";
 								}
 								else if (MainData.DevMoniDisp[i][7] == Dig_Bin)
 								{
 									nustr = "";
 									DigTest.NToString(ref nustr, 32, getdata.intnum[0], 0x02);
 									nustr = "B" + nustr.ToUpper();
-									DevGrid[3, i].Value = getstr1 + " (" + nustr + ")";
+									DevGrid[3, i].Value = setvalstr + " (" + nustr + ")";
 								}
 
 							}
@@ -408,21 +408,21 @@ namespace WindowsApplication1
 								{
 									string nustr = getdata.sintnum[0].ToString();
 									nustr = "K" + nustr.ToUpper();
-									DevGrid[3, i].Value = getstr1 + " (" + nustr + ")";
+									DevGrid[3, i].Value = setvalstr + " (" + nustr + ")";
 								}
 								else if (MainData.DevMoniDisp[i][7] == Dig_Hex)
 								{
 									string nustr = "";
 									DigTest.NToString(ref nustr, 4, getdata.usintnum[0], 0x10);
 									nustr = "H" + nustr.ToUpper();
-									DevGrid[3, i].Value = getstr1 + " (" + nustr + ")";
+									DevGrid[3, i].Value = setvalstr + " (" + nustr + ")";
 								}
 								else if (MainData.DevMoniDisp[i][7] == Dig_Bin)
 								{
 									string nustr = "";
 									DigTest.NToString(ref nustr, 16, getdata.usintnum[0], 0x02);
 									nustr = "B" + nustr.ToUpper();
-									DevGrid[3, i].Value = getstr1 + " (" + nustr + ")";
+									DevGrid[3, i].Value = setvalstr + " (" + nustr + ")";
 								}
 							}
 						}
@@ -446,8 +446,8 @@ namespace WindowsApplication1
 									if (!((Convert.ToInt32(getstr.Remove(0, 1)) >= 64) && (getstr[0] == 'C')))
 									{
 										string nstr = (string)DevGrid[0, i].Value;
-										int devnu = Convert.ToInt32(nstr.Remove(0, 1)) + 1;
-										nstr = nstr[0].ToString() + devnu.ToString();
+										int nextnum = Convert.ToInt32(nstr.Remove(0, 1)) + 1;
+										nstr = nstr[0].ToString() + nextnum.ToString();
 										getud = MainF.TransData.ValStateReturn(nstr);
 
 										Array.Copy(getud.chnum, 0, getdata.chnum, 2, 2);
@@ -566,19 +566,19 @@ namespace WindowsApplication1
 			union4 unionsame = new union4();
 			unionsame.chnum = new byte[4];
 			string defvalstr = "";
-			uint dispendpt;
+			uint codept;
 			int cmdnm;
 			string getstr = (string)DevGrid[0, i].Value;
 			int devnum = Convert.ToInt32(getstr.Remove(0, 1));
-			for (dispendpt = 0; dispendpt < progsize; )
+			for (codept = 0; codept < progsize; )
 			{
 				// The first two bytes are always read. The next two are read only when they lie
 				// inside the program; otherwise they are zeroed, so bytes from the previous
 				// instruction do not reach the command lookup.
-				Array.Copy(procode, dispendpt, unionsame.chnum, 0, 2);
-				if (dispendpt + 2 < progsize)
+				Array.Copy(procode, codept, unionsame.chnum, 0, 2);
+				if (codept + 2 < progsize)
 				{
-					Array.Copy(procode, dispendpt + 2, unionsame.chnum, 2, 2);
+					Array.Copy(procode, codept + 2, unionsame.chnum, 2, 2);
 				}
 				else
 				{
@@ -590,7 +590,7 @@ namespace WindowsApplication1
 				MainData.bits32 = (byte)(wide & 0x10);
 				// The whole instruction, CodeLen bytes long, is copied into CodeData before its
 				// bytes are compared below.
-				Array.Copy(procode, dispendpt, MainData.CodeData, 0, MainData.CodeLen);
+				Array.Copy(procode, codept, MainData.CodeData, 0, MainData.CodeLen);
 
 				// Scans for the first instruction whose byte 1 is 217-218 for a timer or 219-222
 				// for a counter, and whose word at byte 2 equals this device's number. Only that
@@ -672,11 +672,11 @@ namespace WindowsApplication1
 					break;
 				}
 				// Advances by the length of the decoded instruction. A match breaks out first,
-				// which leaves dispendpt below progsize.
-				dispendpt += (uint)MainData.CodeLen;
+				// which leaves codept below progsize.
+				codept += (uint)MainData.CodeLen;
 			}
 			// Reached only when no instruction matched; message 329 then replaces the set value.
-			if (dispendpt >= progsize)
+			if (codept >= progsize)
 			{
 				DevGrid[3, i].Value = MainData.MsgList[329].ToString();
 			}
