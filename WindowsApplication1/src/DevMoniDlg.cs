@@ -31,7 +31,7 @@ namespace WindowsApplication1
 		ArrayList CopyBlkList = new ArrayList();
 		DataTable dt;
 		private ComboBox combo;
-		int OldVertPost;
+		int OldVertPos;
 		public char DeviceLen;
 		public char DeviceFormat;
 		object BackupStr;
@@ -250,7 +250,7 @@ namespace WindowsApplication1
 					#endregion
 
 
-					DevGrid[1, i].Value = MainData.DeviceCommentTable.GetDeviceComment(getdev[0].ToString(), (int)devnum);
+					DevGrid[1, i].Value = MainData.DeviceCommentTable.GetDeviceComment(getdev[0].ToString(), devnum);
 					
 				}
 			}
@@ -302,9 +302,9 @@ namespace WindowsApplication1
 			// Every repaint refreshes the visible values from TransData, so Invalidate anywhere in
 			// this form is how new values reach the grid. A changed scroll position asks for one
 			// more repaint.
-			if (OldVertPost != this.VerticalScroll.Value)
+			if (OldVertPos != this.VerticalScroll.Value)
 			{
-				OldVertPost = this.VerticalScroll.Value;
+				OldVertPos = this.VerticalScroll.Value;
 				this.Invalidate();
 			}
 			DevMonitorDisplay();
@@ -586,7 +586,7 @@ namespace WindowsApplication1
 				}
 				cmdnm = CodeTransfer.Dll_CmdIndexCatchFromCode(unionsame.usintnum[0]);
 				MainData.CodeLen = CodeTransfer.Dll_GetCommandCodeLen(cmdnm);
-				byte wide = (byte)CodeTransfer.Dll_GetCmdWideFromCmdIndex(cmdnm);
+				byte wide = CodeTransfer.Dll_GetCmdWideFromCmdIndex(cmdnm);
 				MainData.bits32 = (byte)(wide & 0x10);
 				// The whole instruction, CodeLen bytes long, is copied into CodeData before its
 				// bytes are compared below.
@@ -743,7 +743,7 @@ namespace WindowsApplication1
 
 		private void DevGrid_MouseDoubleClick(object sender, MouseEventArgs e)
 		{
-			if (((MouseEventArgs)e).Button == MouseButtons.Right)
+			if (e.Button == MouseButtons.Right)
 			{
 				return;
 			}
@@ -838,7 +838,7 @@ namespace WindowsApplication1
 							// T/C test below.
 							getstr = getstr.Substring(0, 1);
 							getstr += devnum.ToString();
-							MainF.TransData.MonitorDeviceList.Add((object)getstr);
+							MainF.TransData.MonitorDeviceList.Add(getstr);
 						}
 					}
 					if (getstr[0] == 'T' || getstr[0] == 'C')
@@ -1118,13 +1118,13 @@ namespace WindowsApplication1
 			// opens. So hiding subtracts a bit that is set, and showing adds one that is clear.
 			if (curitem.Checked == true)
 			{
-				MainData.DeviceColLength[Convert.ToInt32(columnofs)] = DevGrid.Columns[columnofs].Width;
+				MainData.DeviceColLength[columnofs] = DevGrid.Columns[columnofs].Width;
 				DevGrid.Columns[columnofs].Visible = false;
 				MainData.ColShowType -= colflag;
 			}
 			else
 			{
-				DevGrid.Columns[columnofs].Width = MainData.DeviceColLength[Convert.ToInt32(columnofs)];
+				DevGrid.Columns[columnofs].Width = MainData.DeviceColLength[columnofs];
 				DevGrid.Columns[columnofs].Visible = true;
 				MainData.ColShowType += colflag;
 			}
@@ -1149,7 +1149,7 @@ namespace WindowsApplication1
 		private void DevGrid_CellEndEdit(object sender, DataGridViewCellEventArgs e)
 		{
 
-			char[] devtype = new char[26];
+			char[] devtype;
 			if ((e.ColumnIndex < 0) || (e.RowIndex < 0))
 			{
 				return;
@@ -1189,7 +1189,7 @@ namespace WindowsApplication1
 				{
 					ushort devnum = Convert.ToUInt16(getstr.Remove(0, 1));
 					DevGrid[0, e.RowIndex].Value = getstr;
-					DevGrid[1, e.RowIndex].Value = MainData.DeviceCommentTable.GetDeviceComment(devtype[0].ToString(), (int)devnum);
+					DevGrid[1, e.RowIndex].Value = MainData.DeviceCommentTable.GetDeviceComment(devtype[0].ToString(), devnum);
 					if (DevGrid[5, e.RowIndex].Value == null)
 					{
 						DevGrid[5, e.RowIndex].Value = 0;
