@@ -167,14 +167,14 @@ namespace WindowsApplication1
                     if (this.ReadPlcReg_Rdo.Checked)
                     {
                         this.BitView.MainF.TransData.CommunicationType = 0x17;
-                        this.BitView.MainF.TransData.TransferType = 0x49;
-                        this.BitView.TransferType = 0x49;
+                        this.BitView.MainF.TransData.TransferType = MainData.TransReadData;
+                        this.BitView.TransferType = MainData.TransReadData;
                     }
                     else
                     {
                         this.BitView.MainF.TransData.CommunicationType = 0x17;
-                        this.BitView.MainF.TransData.TransferType = 0x48;
-                        this.BitView.TransferType = 0x48;
+                        this.BitView.MainF.TransData.TransferType = MainData.TransWriteData;
+                        this.BitView.TransferType = MainData.TransWriteData;
                     }
                     this.BitView.MainF.TransData.ComTmr.Enabled = true;
                 }

@@ -3,7 +3,6 @@ namespace WindowsApplication1
     using System;
     using System.ComponentModel;
     using System.Drawing;
-    using System.IO.Ports;
     using System.Windows.Forms;
 
     /// <summary>
