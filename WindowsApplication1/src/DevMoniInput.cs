@@ -244,18 +244,18 @@ namespace WindowsApplication1
             char[] disp = MainData.DevMoniDisp[row];
             string name = new string(disp, 0, 6).TrimEnd('\0');
             int num = Convert.ToInt32(name.Substring(1));
-            bool value = "TCDVZ".IndexOf(name[0]) >= 0;
+            bool hasValue = "TCDVZ".IndexOf(name[0]) >= 0;
             grid[0, row].Value = name;
             grid[1, row].Value = MainData.DeviceCommentTable.GetDeviceComment(name.Substring(0, 1), num);
             grid[2, row].Value = "";
             grid[3, row].Value = "";
             grid[4, row].Value = "";
-            grid[5, row].Value = value ? (object)(disp[7] - this.MoniDlg.Dig_Deci) : null;
-            grid[6, row].Value = value ? (object)(disp[6] == this.MoniDlg.Bit_32) : null;
+            grid[5, row].Value = hasValue ? (object)(disp[7] - this.MoniDlg.Dig_Deci) : null;
+            grid[6, row].Value = hasValue ? (object)(disp[6] == this.MoniDlg.Bit_32) : null;
             CellLock(grid[2, row], true, "XYMTC".IndexOf(name[0]) < 0);
-            CellLock(grid[4, row], !value, !value);
-            CellLock(grid[5, row], !value, !value);
-            bool fixedLen = !value || (name[0] == 'C' && num >= 64);
+            CellLock(grid[4, row], !hasValue, !hasValue);
+            CellLock(grid[5, row], !hasValue, !hasValue);
+            bool fixedLen = !hasValue || (name[0] == 'C' && num >= 64);
             CellLock(grid[6, row], fixedLen, fixedLen);
         }
 
