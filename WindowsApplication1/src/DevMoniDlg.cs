@@ -31,7 +31,7 @@ namespace WindowsApplication1
 		ArrayList CopyBlkList = new ArrayList();
 		DataTable dt;
 		private ComboBox combo;
-		int OldVertPost;
+		int OldVertPos;
 		public char DeviceLen;
 		public char DeviceFormat;
 		object BackupStr;
@@ -250,7 +250,7 @@ namespace WindowsApplication1
 					#endregion
 
 
-					DevGrid[1, i].Value = MainData.DeviceCommentTable.GetDeviceComment(getdev[0].ToString(), (int)devnum);
+					DevGrid[1, i].Value = MainData.DeviceCommentTable.GetDeviceComment(getdev[0].ToString(), devnum);
 					
 				}
 			}
@@ -302,9 +302,9 @@ namespace WindowsApplication1
 			// Every repaint refreshes the visible values from TransData, so Invalidate anywhere in
 			// this form is how new values reach the grid. A changed scroll position asks for one
 			// more repaint.
-			if (OldVertPost != this.VerticalScroll.Value)
+			if (OldVertPos != this.VerticalScroll.Value)
 			{
-				OldVertPost = this.VerticalScroll.Value;
+				OldVertPos = this.VerticalScroll.Value;
 				this.Invalidate();
 			}
 			DevMonitorDisplay();
@@ -351,26 +351,26 @@ namespace WindowsApplication1
 					#region T/C's value indication
 					if (getstr[0] == 'T' || getstr[0] == 'C')
 					{
-						string getstr1 = (string)DevGrid[3, i].Value ?? "";
+						string setvalstr = (string)DevGrid[3, i].Value ?? "";
 						// After a previous refresh the set value reads like "D12 (K100)". The text
 						// from the space before "(" onward is cut off to get "D12" back before the
 						// register is read again.
-						if (getstr1.IndexOf("(") != -1)
+						if (setvalstr.IndexOf("(") != -1)
 						{
-							getstr1 = getstr1.Substring(0, getstr1.IndexOf("(") - 1);
+							setvalstr = setvalstr.Substring(0, setvalstr.IndexOf("(") - 1);
 						}
 						// Only register references are refreshed here; constants written by
 						// Setting_Value keep their text.
-						if (getstr1.Length > 0 && getstr1[0] == 'D')
+						if (setvalstr.Length > 0 && setvalstr[0] == 'D')
 						{
-							getdata = MainF.TransData.ValStateReturn(getstr1);
+							getdata = MainF.TransData.ValStateReturn(setvalstr);
 							if (MainData.DevMoniDisp[i][6] == Bit_32)
 							{
 								// In 32-bit mode the next register supplies the upper half. For
 								// D12, the low two bytes of D13 go into bytes 2 and 3 of getdata
 								// before intnum is read.
-								int devnumt = Convert.ToInt32(getstr1.Remove(0, 1)) + 1;
-								string nustr = getstr1[0].ToString() + devnumt.ToString();
+								int nextnum = Convert.ToInt32(setvalstr.Remove(0, 1)) + 1;
+								string nustr = setvalstr[0].ToString() + nextnum.ToString();
 
 								getud = MainF.TransData.ValStateReturn(nustr);
 
@@ -380,7 +380,7 @@ namespace WindowsApplication1
 								{
 									nustr = getdata.intnum[0].ToString();
 									nustr = "K" + nustr.ToUpper();
-									DevGrid[3, i].Value = getstr1 + " (" + nustr + ")";
+									DevGrid[3, i].Value = setvalstr + " (" + nustr + ")";
 								}
 								else if (MainData.DevMoniDisp[i][7] == Dig_Hex)
 								{
@@ -391,14 +391,14 @@ namespace WindowsApplication1
 									// left bare.
 									DigTest.NToString(ref nustr, 8, getdata.intnum[0], 0x10);
 									nustr = "H" + nustr.ToUpper();
-									DevGrid[3, i].Value = getstr1 + " (" + nustr + ")";
+									DevGrid[3, i].Value = setvalstr + " (" + nustr + ")";
 								}
 								else if (MainData.DevMoniDisp[i][7] == Dig_Bin)
 								{
 									nustr = "";
 									DigTest.NToString(ref nustr, 32, getdata.intnum[0], 0x02);
 									nustr = "B" + nustr.ToUpper();
-									DevGrid[3, i].Value = getstr1 + " (" + nustr + ")";
+									DevGrid[3, i].Value = setvalstr + " (" + nustr + ")";
 								}
 
 							}
@@ -408,21 +408,21 @@ namespace WindowsApplication1
 								{
 									string nustr = getdata.sintnum[0].ToString();
 									nustr = "K" + nustr.ToUpper();
-									DevGrid[3, i].Value = getstr1 + " (" + nustr + ")";
+									DevGrid[3, i].Value = setvalstr + " (" + nustr + ")";
 								}
 								else if (MainData.DevMoniDisp[i][7] == Dig_Hex)
 								{
 									string nustr = "";
 									DigTest.NToString(ref nustr, 4, getdata.usintnum[0], 0x10);
 									nustr = "H" + nustr.ToUpper();
-									DevGrid[3, i].Value = getstr1 + " (" + nustr + ")";
+									DevGrid[3, i].Value = setvalstr + " (" + nustr + ")";
 								}
 								else if (MainData.DevMoniDisp[i][7] == Dig_Bin)
 								{
 									string nustr = "";
 									DigTest.NToString(ref nustr, 16, getdata.usintnum[0], 0x02);
 									nustr = "B" + nustr.ToUpper();
-									DevGrid[3, i].Value = getstr1 + " (" + nustr + ")";
+									DevGrid[3, i].Value = setvalstr + " (" + nustr + ")";
 								}
 							}
 						}
@@ -446,8 +446,8 @@ namespace WindowsApplication1
 									if (!((Convert.ToInt32(getstr.Remove(0, 1)) >= 64) && (getstr[0] == 'C')))
 									{
 										string nstr = (string)DevGrid[0, i].Value;
-										int devnu = Convert.ToInt32(nstr.Remove(0, 1)) + 1;
-										nstr = nstr[0].ToString() + devnu.ToString();
+										int nextnum = Convert.ToInt32(nstr.Remove(0, 1)) + 1;
+										nstr = nstr[0].ToString() + nextnum.ToString();
 										getud = MainF.TransData.ValStateReturn(nstr);
 
 										Array.Copy(getud.chnum, 0, getdata.chnum, 2, 2);
@@ -566,19 +566,19 @@ namespace WindowsApplication1
 			union4 unionsame = new union4();
 			unionsame.chnum = new byte[4];
 			string defvalstr = "";
-			uint dispendpt;
+			uint codept;
 			int cmdnm;
 			string getstr = (string)DevGrid[0, i].Value;
 			int devnum = Convert.ToInt32(getstr.Remove(0, 1));
-			for (dispendpt = 0; dispendpt < progsize; )
+			for (codept = 0; codept < progsize; )
 			{
 				// The first two bytes are always read. The next two are read only when they lie
 				// inside the program; otherwise they are zeroed, so bytes from the previous
 				// instruction do not reach the command lookup.
-				Array.Copy(procode, dispendpt, unionsame.chnum, 0, 2);
-				if (dispendpt + 2 < progsize)
+				Array.Copy(procode, codept, unionsame.chnum, 0, 2);
+				if (codept + 2 < progsize)
 				{
-					Array.Copy(procode, dispendpt + 2, unionsame.chnum, 2, 2);
+					Array.Copy(procode, codept + 2, unionsame.chnum, 2, 2);
 				}
 				else
 				{
@@ -586,11 +586,11 @@ namespace WindowsApplication1
 				}
 				cmdnm = CodeTransfer.Dll_CmdIndexCatchFromCode(unionsame.usintnum[0]);
 				MainData.CodeLen = CodeTransfer.Dll_GetCommandCodeLen(cmdnm);
-				byte wide = (byte)CodeTransfer.Dll_GetCmdWideFromCmdIndex(cmdnm);
+				byte wide = CodeTransfer.Dll_GetCmdWideFromCmdIndex(cmdnm);
 				MainData.bits32 = (byte)(wide & 0x10);
 				// The whole instruction, CodeLen bytes long, is copied into CodeData before its
 				// bytes are compared below.
-				Array.Copy(procode, dispendpt, MainData.CodeData, 0, MainData.CodeLen);
+				Array.Copy(procode, codept, MainData.CodeData, 0, MainData.CodeLen);
 
 				// Scans for the first instruction whose byte 1 is 217-218 for a timer or 219-222
 				// for a counter, and whose word at byte 2 equals this device's number. Only that
@@ -672,11 +672,11 @@ namespace WindowsApplication1
 					break;
 				}
 				// Advances by the length of the decoded instruction. A match breaks out first,
-				// which leaves dispendpt below progsize.
-				dispendpt += (uint)MainData.CodeLen;
+				// which leaves codept below progsize.
+				codept += (uint)MainData.CodeLen;
 			}
 			// Reached only when no instruction matched; message 329 then replaces the set value.
-			if (dispendpt >= progsize)
+			if (codept >= progsize)
 			{
 				DevGrid[3, i].Value = MainData.MsgList[329].ToString();
 			}
@@ -743,7 +743,7 @@ namespace WindowsApplication1
 
 		private void DevGrid_MouseDoubleClick(object sender, MouseEventArgs e)
 		{
-			if (((MouseEventArgs)e).Button == MouseButtons.Right)
+			if (e.Button == MouseButtons.Right)
 			{
 				return;
 			}
@@ -838,7 +838,7 @@ namespace WindowsApplication1
 							// T/C test below.
 							getstr = getstr.Substring(0, 1);
 							getstr += devnum.ToString();
-							MainF.TransData.MonitorDeviceList.Add((object)getstr);
+							MainF.TransData.MonitorDeviceList.Add(getstr);
 						}
 					}
 					if (getstr[0] == 'T' || getstr[0] == 'C')
@@ -871,12 +871,12 @@ namespace WindowsApplication1
 				MainF.BitSet = new SetBitDlg(MainF);
 			}
 			string getstr;
-			int num;
+			int row;
 			int selitem = 0;
 			if (DevGrid.SelectedCells.Count == 0)
 			{
-				num = DevGrid.CurrentCell.RowIndex;
-				getstr = (string)DevGrid[0, num].Value;
+				row = DevGrid.CurrentCell.RowIndex;
+				getstr = (string)DevGrid[0, row].Value;
 				if (string.IsNullOrEmpty(getstr) || getstr[0] == 'D' || getstr[0] == 'V' || getstr[0] == 'Z')
 				{
 					return;
@@ -889,8 +889,8 @@ namespace WindowsApplication1
 			{
 				while (selitem < DevGrid.SelectedCells.Count)
 				{
-					num = DevGrid.SelectedCells[selitem].RowIndex;
-					getstr = (string)DevGrid[0, num].Value;
+					row = DevGrid.SelectedCells[selitem].RowIndex;
+					getstr = (string)DevGrid[0, row].Value;
 					selitem++;
 					if (!string.IsNullOrEmpty(getstr) && getstr[0] != 'D' && getstr[0] != 'V' && getstr[0] != 'Z')
 					{
@@ -915,12 +915,12 @@ namespace WindowsApplication1
 			}
 
 			string getstr;
-			int num;
+			int row;
 			int selitem = 0;
 			if (DevGrid.SelectedCells.Count == 0)
 			{
-				num = DevGrid.CurrentCell.RowIndex;	//single cell select
-				getstr = (string)DevGrid[0, num].Value;
+				row = DevGrid.CurrentCell.RowIndex;	//single cell select
+				getstr = (string)DevGrid[0, row].Value;
 				if (string.IsNullOrEmpty(getstr) || getstr[0] == 'D' || getstr[0] == 'V' || getstr[0] == 'Z')
 				{
 					return;
@@ -934,8 +934,8 @@ namespace WindowsApplication1
 				while (selitem < DevGrid.SelectedCells.Count)	//multi cells select
 				{
 
-					num = DevGrid.SelectedCells[selitem].RowIndex;
-					getstr = (string)DevGrid[0, num].Value;
+					row = DevGrid.SelectedCells[selitem].RowIndex;
+					getstr = (string)DevGrid[0, row].Value;
 					selitem++;
 					if (!string.IsNullOrEmpty(getstr) && getstr[0] != 'D' && getstr[0] != 'V' && getstr[0] != 'Z')
 					{
@@ -959,12 +959,12 @@ namespace WindowsApplication1
 			}
 
 			string getstr;
-			int num;
+			int row;
 			int selitem = 0;
 			if (DevGrid.SelectedCells.Count == 0)
 			{
-				num = DevGrid.CurrentCell.RowIndex;
-				getstr = (string)DevGrid[0, num].Value;
+				row = DevGrid.CurrentCell.RowIndex;
+				getstr = (string)DevGrid[0, row].Value;
 				if (string.IsNullOrEmpty(getstr) || getstr[0] == 'D' || getstr[0] == 'V' || getstr[0] == 'Z')
 				{
 					return;
@@ -980,8 +980,8 @@ namespace WindowsApplication1
 			{
 				while (selitem < DevGrid.SelectedCells.Count)
 				{
-					num = DevGrid.SelectedCells[selitem].RowIndex;
-					getstr = (string)DevGrid[0, num].Value;
+					row = DevGrid.SelectedCells[selitem].RowIndex;
+					getstr = (string)DevGrid[0, row].Value;
 					MainF.BitSet.DevNameTBox.Text = getstr;
 					selitem++;
 					if (!string.IsNullOrEmpty(getstr) && getstr[0] != 'D' && getstr[0] != 'V' && getstr[0] != 'Z')
@@ -1007,12 +1007,12 @@ namespace WindowsApplication1
 			}
 
 			string getstr;
-			int num;
+			int row;
 			int selitem = 0;
 			if (DevGrid.SelectedCells.Count == 0)
 			{
-				num = DevGrid.CurrentCell.RowIndex;
-				getstr = (string)DevGrid[0, num].Value;
+				row = DevGrid.CurrentCell.RowIndex;
+				getstr = (string)DevGrid[0, row].Value;
 				if (string.IsNullOrEmpty(getstr) || getstr[0] == 'D' || getstr[0] == 'V' || getstr[0] == 'Z')
 				{
 					return;
@@ -1028,8 +1028,8 @@ namespace WindowsApplication1
 			{
 				while (selitem < DevGrid.SelectedCells.Count)
 				{
-					num = DevGrid.SelectedCells[selitem].RowIndex;
-					getstr = (string)DevGrid[0, num].Value;
+					row = DevGrid.SelectedCells[selitem].RowIndex;
+					getstr = (string)DevGrid[0, row].Value;
 					MainF.BitSet.DevNameTBox.Text = getstr;
 
 					selitem++;
@@ -1055,16 +1055,16 @@ namespace WindowsApplication1
 
 		private void PopDeci_Click(object sender, EventArgs e)
 		{
-			int num;
+			int row;
 			int selitem;
 			for (selitem = 0; selitem < DevGrid.SelectedCells.Count; selitem++)
 			{
-				num = DevGrid.SelectedCells[selitem].RowIndex;
+				row = DevGrid.SelectedCells[selitem].RowIndex;
 				// Rows with no format value, meaning no device entered, are left alone.
-				if (DevGrid[5, num].Value != null)
+				if (DevGrid[5, row].Value != null)
 				{
-					MainData.DevMoniDisp[num][7] = Dig_Deci;
-					DevGrid[5, num].Value = 0;
+					MainData.DevMoniDisp[row][7] = Dig_Deci;
+					DevGrid[5, row].Value = 0;
 				}
 			}
 			this.Invalidate();
@@ -1072,15 +1072,15 @@ namespace WindowsApplication1
 
 		private void PopHexi_Click(object sender, EventArgs e)
 		{
-			int num;
+			int row;
 			int selitem;
 			for (selitem = 0; selitem < DevGrid.SelectedCells.Count; selitem++)
 			{
-				num = DevGrid.SelectedCells[selitem].RowIndex;
-				if (DevGrid[5, num].Value != null)
+				row = DevGrid.SelectedCells[selitem].RowIndex;
+				if (DevGrid[5, row].Value != null)
 				{
-					MainData.DevMoniDisp[num][7] = Dig_Hex;
-					DevGrid[5, num].Value = 1;
+					MainData.DevMoniDisp[row][7] = Dig_Hex;
+					DevGrid[5, row].Value = 1;
 				}
 			}
 			this.Invalidate();
@@ -1088,15 +1088,15 @@ namespace WindowsApplication1
 
 		private void PopBin_Click(object sender, EventArgs e)
 		{
-			int num;
+			int row;
 			int selitem;
 			for (selitem = 0; selitem < DevGrid.SelectedCells.Count; selitem++)
 			{
-				num = DevGrid.SelectedCells[selitem].RowIndex;
-				if (DevGrid[5, num].Value != null)
+				row = DevGrid.SelectedCells[selitem].RowIndex;
+				if (DevGrid[5, row].Value != null)
 				{
-					MainData.DevMoniDisp[num][7] = Dig_Bin;
-					DevGrid[5, num].Value = 2;
+					MainData.DevMoniDisp[row][7] = Dig_Bin;
+					DevGrid[5, row].Value = 2;
 				}
 			}
 			this.Invalidate();
@@ -1118,13 +1118,13 @@ namespace WindowsApplication1
 			// opens. So hiding subtracts a bit that is set, and showing adds one that is clear.
 			if (curitem.Checked == true)
 			{
-				MainData.DeviceColLength[Convert.ToInt32(columnofs)] = DevGrid.Columns[columnofs].Width;
+				MainData.DeviceColLength[columnofs] = DevGrid.Columns[columnofs].Width;
 				DevGrid.Columns[columnofs].Visible = false;
 				MainData.ColShowType -= colflag;
 			}
 			else
 			{
-				DevGrid.Columns[columnofs].Width = MainData.DeviceColLength[Convert.ToInt32(columnofs)];
+				DevGrid.Columns[columnofs].Width = MainData.DeviceColLength[columnofs];
 				DevGrid.Columns[columnofs].Visible = true;
 				MainData.ColShowType += colflag;
 			}
@@ -1149,7 +1149,7 @@ namespace WindowsApplication1
 		private void DevGrid_CellEndEdit(object sender, DataGridViewCellEventArgs e)
 		{
 
-			char[] devtype = new char[26];
+			char[] devtype;
 			if ((e.ColumnIndex < 0) || (e.RowIndex < 0))
 			{
 				return;
@@ -1189,7 +1189,7 @@ namespace WindowsApplication1
 				{
 					ushort devnum = Convert.ToUInt16(getstr.Remove(0, 1));
 					DevGrid[0, e.RowIndex].Value = getstr;
-					DevGrid[1, e.RowIndex].Value = MainData.DeviceCommentTable.GetDeviceComment(devtype[0].ToString(), (int)devnum);
+					DevGrid[1, e.RowIndex].Value = MainData.DeviceCommentTable.GetDeviceComment(devtype[0].ToString(), devnum);
 					if (DevGrid[5, e.RowIndex].Value == null)
 					{
 						DevGrid[5, e.RowIndex].Value = 0;
@@ -1304,11 +1304,11 @@ namespace WindowsApplication1
 		{
 			ArrayList selarray = new ArrayList();
 			#region Check if the full, if so, add a record at the end
-			bool flag = false;
+			bool full = false;
 			// A full grid of 256 rows has no blank row, so one is added back after the deletion.
 			if (DevGrid.RowCount == 256)
 			{
-				flag = true;
+				full = true;
 			}
 			#endregion
 
@@ -1349,7 +1349,7 @@ namespace WindowsApplication1
 				}
 			}
 
-			if(flag == true)//grid 256th row added a blank line
+			if(full == true)//grid 256th row added a blank line
 			{
 				DevGrid.Rows.Add();
 			}
