@@ -312,8 +312,7 @@ namespace WindowsApplication1
             {
                 try
                 {
-                    int nGroupID = 0;
-                    nGroupID = Convert.ToInt32(strLeft.Substring(nFindPos + 1));
+                    int nGroupID = Convert.ToInt32(strLeft.Substring(nFindPos + 1));
                     // This range matches the save loop, which writes groups 1 through
                     // MAX_ENCYPTED_GROUP-1.
                     if ((nGroupID > 0) && (nGroupID <= LockForm.MAX_ENCYPTED_GROUP - 1))
@@ -980,7 +979,7 @@ namespace WindowsApplication1
                                 // EncyptedGroup=0
                                 try
                                 {
-                                    task.EncyptedGroup = (byte)Convert.ToByte(strRight);
+                                    task.EncyptedGroup = Convert.ToByte(strRight);
                                 }
                                 catch (Exception)
                                 {
@@ -1234,17 +1233,13 @@ namespace WindowsApplication1
             // SubRoutine
             foreach (CPlcTask task in MainForm.TaskMgr.SubRoutineTaskOrderID)
             {
-                CPlcTask task2 = task;
-
-                fp.Write(String.Format("SubRoutineID={0},{1}\r\n", task2.ID, task2.TaskName).ToCharArray());
+                fp.Write(String.Format("SubRoutineID={0},{1}\r\n", task.ID, task.TaskName).ToCharArray());
             }
 
             // MotionRoutine
             foreach (CPlcTask task in MainForm.TaskMgr.MotionRoutineTaskOrderID)
             {
-                CPlcTask task2 = task;
-
-                fp.Write(String.Format("MotionRoutineID={0},{1}\r\n", task2.ID, task2.TaskName).ToCharArray());
+                fp.Write(String.Format("MotionRoutineID={0},{1}\r\n", task.ID, task.TaskName).ToCharArray());
             }
 
             // Timer_MaxSwitchTime
@@ -1357,41 +1352,31 @@ namespace WindowsApplication1
             // 主掃描任務
             foreach (CPlcTask task in MainForm.TaskMgr.MainTaskOrderID)
             {
-                CPlcTask task2 = task;
-
-                WriteTaskInfo(fp, task2);
+                WriteTaskInfo(fp, task);
             }
 
             // 週期時間任務
             foreach (CPlcTask task in MainForm.TaskMgr.TimerTaskOrderID)
             {
-                CPlcTask task2 = task;
-
-                WriteTaskInfo(fp, task2);
+                WriteTaskInfo(fp, task);
             }
 
             // 事件任務
             foreach (CPlcTask task in MainForm.TaskMgr.EventTaskOrderID)
             {
-                CPlcTask task2 = task;
-
-                WriteTaskInfo(fp, task2);
+                WriteTaskInfo(fp, task);
             }
 
             // Sub副程式
             foreach (CPlcTask task in MainForm.TaskMgr.SubRoutineTaskOrderID)
             {
-                CPlcTask task2 = task;
-
-                WriteTaskInfo(fp, task2);
+                WriteTaskInfo(fp, task);
             }
 
             // Motion副程式
             foreach (CPlcTask task in MainForm.TaskMgr.MotionRoutineTaskOrderID)
             {
-                CPlcTask task2 = task;
-
-                WriteTaskInfo(fp, task2);
+                WriteTaskInfo(fp, task);
             }
 
             // EndSection
