@@ -34,7 +34,7 @@ namespace WindowsApplication1
         /// </summary>
         public bool SetID(int nID)
         {
-            if (nID <= 0 || nID > 1024) {
+            if (nID <= 0 || nID > IDs.Length) {
                 return false;
             }
 
@@ -44,7 +44,7 @@ namespace WindowsApplication1
 
         public bool ResetID(int nID)
         {
-            if (nID <= 0 || nID > 1024) {
+            if (nID <= 0 || nID > IDs.Length) {
                 return false;
             }
 

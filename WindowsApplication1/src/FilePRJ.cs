@@ -398,7 +398,7 @@ namespace WindowsApplication1
                             catch (Exception)
                             {
                             }
-                            if ((nStationID >= 1) && (nStationID <= 12))
+                            if ((nStationID >= 1) && (nStationID <= MainData.GroupSetting.StationType.Length))
                             {
                                 // A key with no value stores an empty type rather than null.
                                 if (strRight == null)
@@ -427,7 +427,7 @@ namespace WindowsApplication1
                                                 nLoopCount = 4;
                                             }
 
-                                            for (int i = 0; (i < nLoopCount) && (nStationID - 1 + i < 12); i++)
+                                            for (int i = 0; (i < nLoopCount) && (nStationID - 1 + i < MainData.GroupSetting.StationNo.Length); i++)
                                             {
                                                 MainData.GroupSetting.StationNo[nStationID - 1 + i] = nStationID + i;
                                             }
@@ -1266,7 +1266,7 @@ namespace WindowsApplication1
             fp.Write(String.Format("Section=GroupSetting\r\n").ToCharArray());
 
             // StationType
-            for (int i = 0; i < 12; i++)
+            for (int i = 0; i < MainData.GroupSetting.StationType.Length; i++)
             {
                 // The station type is written under a bare numeric key, 1..12, which the
                 // GroupSetting parser tells apart from the StationNo keys.
@@ -1274,7 +1274,7 @@ namespace WindowsApplication1
             }
 
             // 群組編號
-            for (int i = 0; i < 12; i++)
+            for (int i = 0; i < MainData.GroupSetting.StationNo.Length; i++)
             {
                 // For files where CodeFileVer is 4 or more, the loader takes these numbers as
                 // written instead of deriving them from the types.
@@ -1290,7 +1290,7 @@ namespace WindowsApplication1
 
             // Every station gets a "Station=" line before its channel keys, because the loader
             // applies each key to the most recent station.
-            for (int i = 0; i < 12; i++)
+            for (int i = 0; i < MainData.DAISetting.Setting.Length; i++)
             {
                 // Station=1
                 fp.Write(String.Format("Station={0}\r\n", i + 1).ToCharArray());

@@ -14,8 +14,8 @@ namespace HMC_LogViewer
         /// Indexed [axis][slot]. Init fills every axis with exactly MAX_SEND_COUNT entries, and the
         /// readers index up to that count without checking.
         /// </summary>
-        public List<SysSend>[] SendList = new List<SysSend>[12];
-        public List<SysRecv>[] RecvList = new List<SysRecv>[12];
+        public List<SysSend>[] SendList = new List<SysSend>[MAX_AXIS_COUNT];
+        public List<SysRecv>[] RecvList = new List<SysRecv>[MAX_AXIS_COUNT];
 
         /// <summary>
         /// Filled from the first 32 bytes of every payload. The send records start right after, at
@@ -435,7 +435,7 @@ namespace HMC_LogViewer
             //DATA
             nLast = 0;
             // The data block is the first 32 bytes of the payload, taken as 16 ushorts.
-            for (k = 0; k < 16; k++)
+            for (k = 0; k < Data16.Length; k++)
             {
                 Data16[k] = BitConverter.ToUInt16(fileData, nLast);
                 nLast += 2;
@@ -548,7 +548,7 @@ namespace HMC_LogViewer
 
             //DATA
             nLast = 0;
-            for (k = 0; k < 16; k++)
+            for (k = 0; k < Data16.Length; k++)
             {
                 Data16[k] = BitConverter.ToUInt16(fileData, nLast);
                 nLast += 2;
@@ -683,7 +683,7 @@ namespace HMC_LogViewer
 
             //DATA
             nLast = 0;
-            for (k = 0; k < 16; k++)
+            for (k = 0; k < Data16.Length; k++)
             {
                 Data16[k] = BitConverter.ToUInt16(fileData, nLast);
                 nLast += 2;
