@@ -409,16 +409,16 @@ namespace WindowsApplication1
         //找到下一个不是 NOP 的地址返回0--nCodeSize-1 表示地址 -1 表示没有
         public static  int  GetNextNotNOPCodePos(byte[] Code, int nCodeSize, uint Index)
         {
-            int curIndex, minIndex, Step;           
+            int curIndex, maxIndex, Step;           
             int OPCode, OPCmd;
             int CodeLen;
             
 
-            minIndex = nCodeSize - 1;
+            maxIndex = nCodeSize - 1;
             // The first read uses a step of 2 only as a placeholder; after each skipped command
             // the step becomes that command's byte length.
             Step = 2;
-            for (curIndex = (int)Index; (curIndex <= minIndex); curIndex += Step)
+            for (curIndex = (int)Index; (curIndex <= maxIndex); curIndex += Step)
             {
                 // Reads two bytes, so Index must leave room for a full opcode; an odd trailing
                 // byte at the end of Code throws.
@@ -460,21 +460,21 @@ namespace WindowsApplication1
         /// </summary>
         public static  int GetCodeSteps(byte[] Code, uint curIndex)
         { 
-            int minIndex, SteCount, Step;			
-            int OPCode, OPCmd;
+            int codeSize, StepCount, Step;			
+            int OPCode, CmdStep;
             int CodeLen;
             
 
-            minIndex = Code.Length; 
-            if ((curIndex + 1) >= minIndex) return 0;
-            // This initial value is never used as a step; curIndex1 starts at 0 and the step is
+            codeSize = Code.Length; 
+            if ((curIndex + 1) >= codeSize) return 0;
+            // This initial value is never used as a step; codeIndex starts at 0 and the step is
             // replaced before the first increment.
             Step = (int)curIndex;
-            SteCount = 0;
+            StepCount = 0;
 
-            for (int curIndex1 = 0; curIndex1 <= curIndex; curIndex1 += Step)
+            for (int codeIndex = 0; codeIndex <= curIndex; codeIndex += Step)
             {
-                OPCode = BitConverter.ToUInt16(Code, curIndex1);
+                OPCode = BitConverter.ToUInt16(Code, codeIndex);
                 CodeLen = CodeTransfer.Dll_GetCmdLenFromCode(OPCode);
                 // An opcode with unknown length is stepped over as a single 2-byte word and
                 // contributes no steps.
@@ -484,13 +484,13 @@ namespace WindowsApplication1
                     continue;
                 }
                 Step = CodeLen;
-                OPCmd = CodeTransfer.Dll_GetCmdStepFromCode(OPCode);
+                CmdStep = CodeTransfer.Dll_GetCmdStepFromCode(OPCode);
                 // A known length with unknown step count still advances by that length but adds
                 // nothing to the total.
-                if (OPCmd == -1) continue;
-                SteCount += OPCmd;
+                if (CmdStep == -1) continue;
+                StepCount += CmdStep;
             }
-            return SteCount;
+            return StepCount;
         }
         /// <summary>
         /// The native width byte packs the cell count in the low 4 bits and a function-instruction
@@ -514,7 +514,7 @@ namespace WindowsApplication1
         {
             // The opcode is truncated to 16 bits before the lookup, matching the 2-byte opcodes
             // stored in the code buffer.
-            int nCmdIndex = (int)CodeTransfer.Dll_CmdIndexCatchFromCode((UInt16)nOPCode);
+            int nCmdIndex = CodeTransfer.Dll_CmdIndexCatchFromCode((UInt16)nOPCode);
             return CodeTransfer.GetCellWideByCmdIndex(nCmdIndex);
         }
 
