@@ -77,14 +77,14 @@ namespace WindowsApplication1
         public static uint MemoryPostFind(uint instline, byte[] codereg, uint maxsize, int linereg, uint codept)
         {
             uint    etlen;
-            uint MinMem;
+            uint MaxMem;
 
             // The last two bytes cannot hold a full 16-bit header, so a position past maxsize-2
             // cannot start an instruction.
-            MinMem = maxsize -2;
+            MaxMem = maxsize -2;
             while (linereg < instline)
             {
-                if (codept > MinMem) //上半指令，不可能是一行代号点的开始
+                if (codept > MaxMem) //上半指令，不可能是一行代号点的开始
                     break;
                 int ch = BitConverter.ToUInt16(codereg, (int)codept);
                 int cmdlen = CodeTransfer.Dll_GetCmdLenFromCode(ch);
@@ -110,14 +110,14 @@ namespace WindowsApplication1
         /// </summary>
         public static uint MemoryLineFind(uint Dispt, byte[] codereg, uint maxsize, uint refline, uint refpost)
         {
-            uint mem, memtotal;
+            uint line, memtotal;
             int wOpCode;
             Uunion4 string1;
 
             string1 = new Uunion4();
             string1.chnum = new byte[4];
             memtotal = refpost;
-            mem = refline;
+            line = refline;
             while (memtotal < maxsize)//一定要小于maxsize，不能等于SaveSize，因为int a[11],maxsize==a[11]
             {
                 if (memtotal >= Dispt)  //已经找到了行数
@@ -127,9 +127,9 @@ namespace WindowsApplication1
                 int cmdlen = CodeTransfer.Dll_GetCommandCodeLen(wOpCode);
                 // An unknown header counts as a line of one 2-byte word, as PreCmdPostFind steps.
                 memtotal += (cmdlen != -1) ? (uint)cmdlen : 2;
-                mem++;
+                line++;
             }
-            return mem;
+            return line;
         }
         /// <summary>
         /// Walks backward one instruction per line from (refline, refpost) to line instline.
@@ -196,9 +196,7 @@ namespace WindowsApplication1
         {
 	        int wOpCode;
             Uunion2 string1 = new Uunion2();
-            Uunion2 stringop = new Uunion2();
             string1.chnum = new byte[2];
-            stringop.chnum = new byte[2];
 
             // At or beyond maxsize, codept is returned unchanged.
             if (codept < maxsize)
@@ -308,7 +306,7 @@ namespace WindowsApplication1
             else//代码左侧不为0000
             {
    				Array.Copy(MemData, MemPt, string1.chnum, 0, 2);                
-                cmdpt = CodeTransfer.Dll_GetCommandCodeLen(CodeTransfer.Dll_CmdIndexCatchFromCode(string1.intnum[0]));;
+                cmdpt = CodeTransfer.Dll_GetCommandCodeLen(CodeTransfer.Dll_CmdIndexCatchFromCode(string1.intnum[0]));
                 cmdlen = cmdpt;
                 // When the block is longer than the instruction it replaces, the code after it
                 // moves right, and the growth must fit after codetail.
@@ -361,7 +359,7 @@ namespace WindowsApplication1
             // maxsize, down onto bk1. Then zero the vacated tail so no stale instructions remain
             // past the new end.
             Array.Copy(codereg, bk2, codereg, bk1, maxsize - bk2);
-            uint len = (uint)(bk2 - bk1);
+            uint len = bk2 - bk1;
             Array.Clear(codereg, (int)(maxsize - len), (int)len);
         }
 
