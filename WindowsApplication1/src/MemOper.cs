@@ -112,18 +112,18 @@ namespace WindowsApplication1
         {
             uint line, memtotal;
             int wOpCode;
-            Uunion4 string1;
+            Uunion4 header;
 
-            string1 = new Uunion4();
-            string1.chnum = new byte[4];
+            header = new Uunion4();
+            header.chnum = new byte[4];
             memtotal = refpost;
             line = refline;
             while (memtotal < maxsize)//一定要小于maxsize，不能等于SaveSize，因为int a[11],maxsize==a[11]
             {
                 if (memtotal >= Dispt)  //已经找到了行数
                     break;
-                Array.Copy(codereg, memtotal, string1.chnum, 0, 2);
-                wOpCode = CodeTransfer.Dll_CmdIndexCatchFromCode(string1.sintnum[0]);
+                Array.Copy(codereg, memtotal, header.chnum, 0, 2);
+                wOpCode = CodeTransfer.Dll_CmdIndexCatchFromCode(header.sintnum[0]);
                 int cmdlen = CodeTransfer.Dll_GetCommandCodeLen(wOpCode);
                 // An unknown header counts as a line of one 2-byte word, as PreCmdPostFind steps.
                 memtotal += (cmdlen != -1) ? (uint)cmdlen : 2;
@@ -195,14 +195,14 @@ namespace WindowsApplication1
         public static uint NextCmdPostFind(uint codept, byte[] codereg, uint maxsize)
         {
 	        int wOpCode;
-            Uunion2 string1 = new Uunion2();
-            string1.chnum = new byte[2];
+            Uunion2 header = new Uunion2();
+            header.chnum = new byte[2];
 
             // At or beyond maxsize, codept is returned unchanged.
             if (codept < maxsize)
             {
-                Array.Copy(codereg, codept, string1.chnum, 0, 2);
-                wOpCode = CodeTransfer.Dll_CmdIndexCatchFromCode(string1.intnum[0]);
+                Array.Copy(codereg, codept, header.chnum, 0, 2);
+                wOpCode = CodeTransfer.Dll_CmdIndexCatchFromCode(header.intnum[0]);
                 // An unknown header (length -1) leaves codept unchanged.
                 if (wOpCode != -1)
                     codept += (uint)CodeTransfer.Dll_GetCommandCodeLen(wOpCode);
@@ -250,9 +250,9 @@ namespace WindowsApplication1
         public static bool DataFillin(byte[] MemData, uint MemPt, uint MemSize, uint codetail, byte[] BkData, uint BkSize)
         {
             int    cmdlen, cmdpt;
-            Uunion2 string1;
-            string1 = new Uunion2();
-            string1.chnum = new byte[2];
+            Uunion2 header;
+            header = new Uunion2();
+            header.chnum = new byte[2];
             if ((MemData[MemPt] == 0) && (MemData[MemPt + 1] == 0))//表示左边已经空了出来，如果左侧为0000，对代码节省处理
             {
                 cmdpt = 0;
@@ -305,8 +305,8 @@ namespace WindowsApplication1
             }
             else//代码左侧不为0000
             {
-   				Array.Copy(MemData, MemPt, string1.chnum, 0, 2);                
-                cmdpt = CodeTransfer.Dll_GetCommandCodeLen(CodeTransfer.Dll_CmdIndexCatchFromCode(string1.intnum[0]));
+   				Array.Copy(MemData, MemPt, header.chnum, 0, 2);                
+                cmdpt = CodeTransfer.Dll_GetCommandCodeLen(CodeTransfer.Dll_CmdIndexCatchFromCode(header.intnum[0]));
                 cmdlen = cmdpt;
                 // When the block is longer than the instruction it replaces, the code after it
                 // moves right, and the growth must fit after codetail.
@@ -334,17 +334,17 @@ namespace WindowsApplication1
         public static void DeleteBlock(CPlcTask  task, uint bk1, uint bk2, byte[] codereg, uint maxsize)
         {
             uint bkpt;
-            Uunion2 string1;
+            Uunion2 header;
 
             //0000 00 00 1F0D83 00 00 1F0D85 00 00,bk1,bk2有可能调换
-            string1 = new Uunion2();
-            string1.chnum = new byte[2];
+            header = new Uunion2();
+            header.chnum = new byte[2];
             // The block may have been selected in either direction. Ordering the ends makes bk1
             // the first instruction and bk2 the last one.
             if (bk1 > bk2) { bkpt = bk2; bk2 = bk1; bk1 = bkpt; }//找到存储指令的地方
-            Array.Copy(codereg, bk2, string1.chnum, 0, 2);
+            Array.Copy(codereg, bk2, header.chnum, 0, 2);
             int cmdpt;
-            int wOpCode = CodeTransfer.Dll_CmdIndexCatchFromCode(string1.intnum[0]);//可以通过函数，因为指令都是有单独的指令头
+            int wOpCode = CodeTransfer.Dll_CmdIndexCatchFromCode(header.intnum[0]);//可以通过函数，因为指令都是有单独的指令头
             // An unrecognised header at bk2 means there is no instruction to delete, so nothing is
             // changed.
             if (wOpCode == -1)//已经没有指令
