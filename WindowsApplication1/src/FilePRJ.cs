@@ -170,10 +170,10 @@ namespace WindowsApplication1
             }
 
             int nID;
-            char[] dot = { ',' };
+            char[] comma = { ',' };
             string[] temps;
 
-            temps = str.Split(dot);
+            temps = str.Split(comma);
 
             // There must be exactly two comma-separated parts. A name that contains a comma
             // therefore fails to load.
@@ -215,10 +215,10 @@ namespace WindowsApplication1
                 return (int)RETURN_READ_FILE.ERR_GET_MOTIONROUTINE;
             }
 
-            char[] dot = { ',' };
+            char[] comma = { ',' };
             string[] temps;
 
-            temps = str.Split(dot);
+            temps = str.Split(comma);
 
             if (temps.Length != 2)
             {
@@ -907,7 +907,7 @@ namespace WindowsApplication1
             {
                 string strLeft;
                 string strRight;
-                char[] dot = { ',' };
+                char[] comma = { ',' };
                 CPlcTask task = null;
 
                 while ((strLine = sr.ReadLine()) != null)
@@ -924,7 +924,7 @@ namespace WindowsApplication1
                     {
                         if (strLeft == "TaskTypeName") // TaskTypeName=3,Task2
                         {
-                            string[] temps = strRight.Split(dot);
+                            string[] temps = strRight.Split(comma);
                             if (temps.Length < 2)
                             {
                                 continue;
