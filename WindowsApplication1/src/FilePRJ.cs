@@ -170,10 +170,10 @@ namespace WindowsApplication1
             }
 
             int nID;
-            char[] dot = { ',' };
+            char[] comma = { ',' };
             string[] temps;
 
-            temps = str.Split(dot);
+            temps = str.Split(comma);
 
             // There must be exactly two comma-separated parts. A name that contains a comma
             // therefore fails to load.
@@ -215,10 +215,10 @@ namespace WindowsApplication1
                 return (int)RETURN_READ_FILE.ERR_GET_MOTIONROUTINE;
             }
 
-            char[] dot = { ',' };
+            char[] comma = { ',' };
             string[] temps;
 
-            temps = str.Split(dot);
+            temps = str.Split(comma);
 
             if (temps.Length != 2)
             {
@@ -312,8 +312,7 @@ namespace WindowsApplication1
             {
                 try
                 {
-                    int nGroupID = 0;
-                    nGroupID = Convert.ToInt32(strLeft.Substring(nFindPos + 1));
+                    int nGroupID = Convert.ToInt32(strLeft.Substring(nFindPos + 1));
                     // This range matches the save loop, which writes groups 1 through
                     // MAX_ENCYPTED_GROUP-1.
                     if ((nGroupID > 0) && (nGroupID <= LockForm.MAX_ENCYPTED_GROUP - 1))
@@ -399,7 +398,7 @@ namespace WindowsApplication1
                             catch (Exception)
                             {
                             }
-                            if ((nStationID >= 1) && (nStationID <= 12))
+                            if ((nStationID >= 1) && (nStationID <= MainData.GroupSetting.StationType.Length))
                             {
                                 // A key with no value stores an empty type rather than null.
                                 if (strRight == null)
@@ -428,7 +427,7 @@ namespace WindowsApplication1
                                                 nLoopCount = 4;
                                             }
 
-                                            for (int i = 0; (i < nLoopCount) && (nStationID - 1 + i < 12); i++)
+                                            for (int i = 0; (i < nLoopCount) && (nStationID - 1 + i < MainData.GroupSetting.StationNo.Length); i++)
                                             {
                                                 MainData.GroupSetting.StationNo[nStationID - 1 + i] = nStationID + i;
                                             }
@@ -908,7 +907,7 @@ namespace WindowsApplication1
             {
                 string strLeft;
                 string strRight;
-                char[] dot = { ',' };
+                char[] comma = { ',' };
                 CPlcTask task = null;
 
                 while ((strLine = sr.ReadLine()) != null)
@@ -925,7 +924,7 @@ namespace WindowsApplication1
                     {
                         if (strLeft == "TaskTypeName") // TaskTypeName=3,Task2
                         {
-                            string[] temps = strRight.Split(dot);
+                            string[] temps = strRight.Split(comma);
                             if (temps.Length < 2)
                             {
                                 continue;
@@ -980,7 +979,7 @@ namespace WindowsApplication1
                                 // EncyptedGroup=0
                                 try
                                 {
-                                    task.EncyptedGroup = (byte)Convert.ToByte(strRight);
+                                    task.EncyptedGroup = Convert.ToByte(strRight);
                                 }
                                 catch (Exception)
                                 {
@@ -1234,17 +1233,13 @@ namespace WindowsApplication1
             // SubRoutine
             foreach (CPlcTask task in MainForm.TaskMgr.SubRoutineTaskOrderID)
             {
-                CPlcTask task2 = task;
-
-                fp.Write(String.Format("SubRoutineID={0},{1}\r\n", task2.ID, task2.TaskName).ToCharArray());
+                fp.Write(String.Format("SubRoutineID={0},{1}\r\n", task.ID, task.TaskName).ToCharArray());
             }
 
             // MotionRoutine
             foreach (CPlcTask task in MainForm.TaskMgr.MotionRoutineTaskOrderID)
             {
-                CPlcTask task2 = task;
-
-                fp.Write(String.Format("MotionRoutineID={0},{1}\r\n", task2.ID, task2.TaskName).ToCharArray());
+                fp.Write(String.Format("MotionRoutineID={0},{1}\r\n", task.ID, task.TaskName).ToCharArray());
             }
 
             // Timer_MaxSwitchTime
@@ -1271,7 +1266,7 @@ namespace WindowsApplication1
             fp.Write(String.Format("Section=GroupSetting\r\n").ToCharArray());
 
             // StationType
-            for (int i = 0; i < 12; i++)
+            for (int i = 0; i < MainData.GroupSetting.StationType.Length; i++)
             {
                 // The station type is written under a bare numeric key, 1..12, which the
                 // GroupSetting parser tells apart from the StationNo keys.
@@ -1279,7 +1274,7 @@ namespace WindowsApplication1
             }
 
             // 群組編號
-            for (int i = 0; i < 12; i++)
+            for (int i = 0; i < MainData.GroupSetting.StationNo.Length; i++)
             {
                 // For files where CodeFileVer is 4 or more, the loader takes these numbers as
                 // written instead of deriving them from the types.
@@ -1295,7 +1290,7 @@ namespace WindowsApplication1
 
             // Every station gets a "Station=" line before its channel keys, because the loader
             // applies each key to the most recent station.
-            for (int i = 0; i < 12; i++)
+            for (int i = 0; i < MainData.DAISetting.Setting.Length; i++)
             {
                 // Station=1
                 fp.Write(String.Format("Station={0}\r\n", i + 1).ToCharArray());
@@ -1357,41 +1352,31 @@ namespace WindowsApplication1
             // 主掃描任務
             foreach (CPlcTask task in MainForm.TaskMgr.MainTaskOrderID)
             {
-                CPlcTask task2 = task;
-
-                WriteTaskInfo(fp, task2);
+                WriteTaskInfo(fp, task);
             }
 
             // 週期時間任務
             foreach (CPlcTask task in MainForm.TaskMgr.TimerTaskOrderID)
             {
-                CPlcTask task2 = task;
-
-                WriteTaskInfo(fp, task2);
+                WriteTaskInfo(fp, task);
             }
 
             // 事件任務
             foreach (CPlcTask task in MainForm.TaskMgr.EventTaskOrderID)
             {
-                CPlcTask task2 = task;
-
-                WriteTaskInfo(fp, task2);
+                WriteTaskInfo(fp, task);
             }
 
             // Sub副程式
             foreach (CPlcTask task in MainForm.TaskMgr.SubRoutineTaskOrderID)
             {
-                CPlcTask task2 = task;
-
-                WriteTaskInfo(fp, task2);
+                WriteTaskInfo(fp, task);
             }
 
             // Motion副程式
             foreach (CPlcTask task in MainForm.TaskMgr.MotionRoutineTaskOrderID)
             {
-                CPlcTask task2 = task;
-
-                WriteTaskInfo(fp, task2);
+                WriteTaskInfo(fp, task);
             }
 
             // EndSection
