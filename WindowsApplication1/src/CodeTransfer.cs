@@ -501,10 +501,10 @@ namespace WindowsApplication1
             byte bWide = CodeTransfer.Dll_GetCmdWideFromCmdIndex(nCmdIndex);
             byte bFuncType6 = (byte)(bWide & 0x10);
             bWide &= 0xF;
-            // Command indexes 145, 146 and 23 get one extra cell beyond the stored width.
-            if (nCmdIndex == 145 || nCmdIndex == 146)
+            // RSVP, WSVP and DCNT get one extra cell beyond the stored width.
+            if (nCmdIndex == (int)TCmdSet.RSVP || nCmdIndex == (int)TCmdSet.WSVP)
                 bWide++;
-            else if (nCmdIndex == 23)
+            else if (nCmdIndex == (int)TCmdSet.DCNT)
                 bWide++;
             else if (bFuncType6 != 0)
                 bWide = (byte)(bWide * 2 - 1);              //功能指令的第1个字为操作码占 2CELL 因此减 1计算
