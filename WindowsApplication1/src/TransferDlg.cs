@@ -124,58 +124,44 @@ namespace WindowsApplication1
             union.chnum = new byte[2];
             this.SendBufPt = 0;
             this.RecvBufPt = 0;
-            Array.Clear(this.SendBuffer, 0, 0x1a4);
+            Array.Clear(this.SendBuffer, 0, this.SendBuffer.Length);
             this.CmdChk = DevComd;
             union.intnum[0] = DevComd;
-            int num = this.RecvBufPt++;
-            this.RecvBuffer[num] = union.chnum[1];
-            num = this.RecvBufPt++;
-            this.RecvBuffer[num] = union.chnum[0];
+            this.RecvBuffer[this.RecvBufPt++] = union.chnum[1];
+            this.RecvBuffer[this.RecvBufPt++] = union.chnum[0];
             switch (DevComd)
             {
                 case 0x1002:
                     if (this.TransferType == 0xfc)
                     {
                         union.intnum[0] = (ushort)this.ReadDataCount;
-                        num = this.RecvBufPt++;
-                        this.RecvBuffer[num] = union.chnum[1];
-                        num = this.RecvBufPt++;
-                        this.RecvBuffer[num] = union.chnum[0];
+                        this.RecvBuffer[this.RecvBufPt++] = union.chnum[1];
+                        this.RecvBuffer[this.RecvBufPt++] = union.chnum[0];
                         // The length query uses word offset 0xffff instead of a memory position.
                         union.intnum[0] = 0xffff;
-                        num = this.RecvBufPt++;
-                        this.RecvBuffer[num] = union.chnum[1];
-                        num = this.RecvBufPt++;
-                        this.RecvBuffer[num] = union.chnum[0];
+                        this.RecvBuffer[this.RecvBufPt++] = union.chnum[1];
+                        this.RecvBuffer[this.RecvBufPt++] = union.chnum[0];
                     }
                     else
                     {
                         union.intnum[0] = (ushort)this.ReadDataCount;
-                        num = this.RecvBufPt++;
-                        this.RecvBuffer[num] = union.chnum[1];
-                        num = this.RecvBufPt++;
-                        this.RecvBuffer[num] = union.chnum[0];
+                        this.RecvBuffer[this.RecvBufPt++] = union.chnum[1];
+                        this.RecvBuffer[this.RecvBufPt++] = union.chnum[0];
                         // The offset is in words. For example, the first PI-table chunk, read
                         // after the 256-byte header, asks for word 128.
                         union.intnum[0] = (ushort)(this.ReadOffsetPt / 2);
-                        num = this.RecvBufPt++;
-                        this.RecvBuffer[num] = union.chnum[1];
-                        num = this.RecvBufPt++;
-                        this.RecvBuffer[num] = union.chnum[0];
+                        this.RecvBuffer[this.RecvBufPt++] = union.chnum[1];
+                        this.RecvBuffer[this.RecvBufPt++] = union.chnum[0];
                     }
                     break;
 
                 case 0x2002:
                     union.intnum[0] = (ushort)this.DataBufPt;
-                    num = this.RecvBufPt++;
-                    this.RecvBuffer[num] = union.chnum[1];
-                    num = this.RecvBufPt++;
-                    this.RecvBuffer[num] = union.chnum[0];
+                    this.RecvBuffer[this.RecvBufPt++] = union.chnum[1];
+                    this.RecvBuffer[this.RecvBufPt++] = union.chnum[0];
                     union.intnum[0] = ComMode;
-                    num = this.RecvBufPt++;
-                    this.RecvBuffer[num] = union.chnum[1];
-                    num = this.RecvBufPt++;
-                    this.RecvBuffer[num] = union.chnum[0];
+                    this.RecvBuffer[this.RecvBufPt++] = union.chnum[1];
+                    this.RecvBuffer[this.RecvBufPt++] = union.chnum[0];
                     break;
             }
             this.send_to_PLC();
@@ -192,28 +178,20 @@ namespace WindowsApplication1
             union.chnum = new byte[2];
             this.SendBufPt = 0;
             this.RecvBufPt = 0;
-            Array.Clear(this.SendBuffer, 0, 0x1a4);
+            Array.Clear(this.SendBuffer, 0, this.SendBuffer.Length);
             this.CmdChk = DevComd;
             union.intnum[0] = DevComd;
-            int num = this.RecvBufPt++;
-            this.RecvBuffer[num] = union.chnum[1];
-            num = this.RecvBufPt++;
-            this.RecvBuffer[num] = union.chnum[0];
+            this.RecvBuffer[this.RecvBufPt++] = union.chnum[1];
+            this.RecvBuffer[this.RecvBufPt++] = union.chnum[0];
             union.intnum[0] = ByteCounts;
-            num = this.RecvBufPt++;
-            this.RecvBuffer[num] = union.chnum[1];
-            num = this.RecvBufPt++;
-            this.RecvBuffer[num] = union.chnum[0];
+            this.RecvBuffer[this.RecvBufPt++] = union.chnum[1];
+            this.RecvBuffer[this.RecvBufPt++] = union.chnum[0];
             union.intnum[0] = WordOffset;
-            num = this.RecvBufPt++;
-            this.RecvBuffer[num] = union.chnum[1];
-            num = this.RecvBufPt++;
-            this.RecvBuffer[num] = union.chnum[0];
+            this.RecvBuffer[this.RecvBufPt++] = union.chnum[1];
+            this.RecvBuffer[this.RecvBufPt++] = union.chnum[0];
             union.intnum[0] = (ushort) DataType;
-            num = this.RecvBufPt++;
-            this.RecvBuffer[num] = union.chnum[1];
-            num = this.RecvBufPt++;
-            this.RecvBuffer[num] = union.chnum[0];
+            this.RecvBuffer[this.RecvBufPt++] = union.chnum[1];
+            this.RecvBuffer[this.RecvBufPt++] = union.chnum[0];
             this.send_to_PLC();
         }
 
@@ -481,7 +459,7 @@ namespace WindowsApplication1
                         this.ReTranTimes++;
                         this.SeriPort.DiscardOutBuffer();
                         this.RecvBufPt = 0;
-                        Array.Clear(this.RecvBuffer, 0, 0x1a4);
+                        Array.Clear(this.RecvBuffer, 0, this.RecvBuffer.Length);
                         this.ComTmr.Enabled = true;
                     }
                 }
@@ -1758,8 +1736,7 @@ namespace WindowsApplication1
 
         private void Sendchar(byte chreg)
         {
-            int num = this.SendBufPt++;
-            this.SendBuffer[num] = chreg;
+            this.SendBuffer[this.SendBufPt++] = chreg;
         }
 
         /// <summary>
@@ -1802,7 +1779,7 @@ namespace WindowsApplication1
                     if (this.SeriPort.WriteBufferSize > this.SendBufPt)
                     {
                         this.RecvBufPt = 0;
-                        Array.Clear(this.RecvBuffer, 0, 0x1a4);
+                        Array.Clear(this.RecvBuffer, 0, this.RecvBuffer.Length);
                         this.SeriPort.DiscardOutBuffer();
                         // Encoding affects only string writes; this Write sends raw bytes.
                         this.SeriPort.Encoding = Encoding.Unicode;
