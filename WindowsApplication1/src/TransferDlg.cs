@@ -214,29 +214,29 @@ namespace WindowsApplication1
             CPlcTask task = this.MainF.GetActiveTask();
             if (task != null)
             {
-                bool flag = false;
-                uint num = task.EncodeData.PLCSize;
-                uint num2 = 0;
+                bool found = false;
+                uint plcSize = task.EncodeData.PLCSize;
+                uint endPost = 0;
                 byte[] plccode = task.EncodeData.PLCCode;
-                for (uint i = 0; i < num; i += 2)
+                for (uint i = 0; i < plcSize; i += 2)
                 {
                     if ((plccode[i] == 0) && (plccode[i + 1] == 0xea))
                     {
-                        num2 = i + 2;
-                        flag = true;
+                        endPost = i + 2;
+                        found = true;
                         break;
                     }
-                    flag = false;
+                    found = false;
                 }
-                if (flag)
+                if (found)
                 {
-                    this.EndStep_Txt.Text = Convert.ToString((int) (num2 / 2));
-                    this.EndPost = num2;
+                    this.EndStep_Txt.Text = Convert.ToString((int) (endPost / 2));
+                    this.EndPost = endPost;
                 }
                 else
                 {
-                    this.EndStep_Txt.Text = Convert.ToString((int) (num / 2));
-                    this.EndPost = num;
+                    this.EndStep_Txt.Text = Convert.ToString((int) (plcSize / 2));
+                    this.EndPost = plcSize;
                 }
             }
         }
@@ -545,24 +545,23 @@ namespace WindowsApplication1
         {
             Uunion2 union = default(Uunion2);
             union.chnum = new byte[2];
-            string str = DevStr;
-            int num = Convert.ToInt32(str.Remove(0, 1));
-            switch (str[0])
+            int devNum = Convert.ToInt32(DevStr.Remove(0, 1));
+            switch (DevStr[0])
             {
                 case 'C':
                     if (DevType == 1)
                     {
-                        union.intnum[0] = (ushort) (0x2300 + num);
+                        union.intnum[0] = (ushort) (0x2300 + devNum);
                     }
                     else if (DevType == 2)
                     {
-                        if (num > 0x3f)
+                        if (devNum > 0x3f)
                         {
-                            union.intnum[0] = (ushort) (0x275 + ((num - 0x40) * 2));
+                            union.intnum[0] = (ushort) (0x275 + ((devNum - 0x40) * 2));
                         }
                         else
                         {
-                            union.intnum[0] = (ushort) (0x235 + num);
+                            union.intnum[0] = (ushort) (0x235 + devNum);
                         }
                     }
                     break;
@@ -570,41 +569,41 @@ namespace WindowsApplication1
                 case 'T':
                     if (DevType == 1)
                     {
-                        union.intnum[0] = (ushort) (0x1200 + num);
+                        union.intnum[0] = (ushort) (0x1200 + devNum);
                     }
                     else if (DevType == 2)
                     {
-                        union.intnum[0] = (ushort) (0x130 + num);
+                        union.intnum[0] = (ushort) (0x130 + devNum);
                     }
                     break;
 
                 case 'D':
-                    union.intnum[0] = (ushort) (0x295 + num);
+                    union.intnum[0] = (ushort) (0x295 + devNum);
                     break;
 
                 case 'V':
                     // V and Z interleave: V0 is 0x895, Z0 is 0x896, V1 is 0x897.
-                    union.intnum[0] = (ushort) (0x895 + (num * 2));
+                    union.intnum[0] = (ushort) (0x895 + (devNum * 2));
                     break;
 
                 case 'Z':
-                    union.intnum[0] = (ushort) (0x896 + (num * 2));
+                    union.intnum[0] = (ushort) (0x896 + (devNum * 2));
                     break;
 
                 case 'M':
-                    union.intnum[0] = (ushort) (0x400 + num);
+                    union.intnum[0] = (ushort) (0x400 + devNum);
                     break;
 
                 case 'X':
-                    union.intnum[0] = (ushort) num;
+                    union.intnum[0] = (ushort) devNum;
                     break;
 
                 case 'Y':
-                    union.intnum[0] = (ushort) (0x200 + num);
+                    union.intnum[0] = (ushort) (0x200 + devNum);
                     break;
 
                 case 'A':
-                    union.intnum[0] = (ushort) (0x1000 + num);
+                    union.intnum[0] = (ushort) (0x1000 + devNum);
                     break;
 
                 case 'B':
@@ -613,7 +612,7 @@ namespace WindowsApplication1
                     break;
             }
             Array.Copy(union.chnum, 0, DevBuf, DevBufPt, 2L);
-            if (((str[0] == 'C') && (num >= 0x40)) && (DevType == 2))
+            if (((DevStr[0] == 'C') && (devNum >= 0x40)) && (DevType == 2))
             {
                 union.intnum[0] = (ushort) (union.intnum[0] + 1);
                 Array.Copy(union.chnum, 0, DevBuf, DevBufPt + 2, 2L);
@@ -634,12 +633,12 @@ namespace WindowsApplication1
                     return;
                 }
             }
-            TDEVSTATE tdevstate2 = new TDEVSTATE();
-            tdevstate2.DevName = DevStr;
-            tdevstate2.DeviceMode = mode;
-            tdevstate2.BitState = false;
-            tdevstate2.ValState.uintnum[0] = 0;
-            this.DevStateList.Add(tdevstate2);
+            TDEVSTATE newState = new TDEVSTATE();
+            newState.DevName = DevStr;
+            newState.DeviceMode = mode;
+            newState.BitState = false;
+            newState.ValState.uintnum[0] = 0;
+            this.DevStateList.Add(newState);
         }
 
         protected override void Dispose(bool disposing)
@@ -972,24 +971,24 @@ namespace WindowsApplication1
                 case 0x10:
                     if (this.BitList.Count != 0)
                     {
-                        ushort num3;
+                        ushort wordCount;
                         // The PLC returns one bit per device, rounded up to whole words. For
                         // example, 20 bit devices need 2 words, which is 4 bytes.
                         if ((this.BitList.Count % 0x10) == 0)
                         {
-                            num3 = (ushort) (this.BitList.Count / 0x10);
+                            wordCount = (ushort) (this.BitList.Count / 0x10);
                         }
                         else
                         {
-                            num3 = (ushort) ((this.BitList.Count / 0x10) + 1);
+                            wordCount = (ushort) ((this.BitList.Count / 0x10) + 1);
                         }
-                        if ((SendPt + 0x40L) < (num3 * 2))
+                        if ((SendPt + 0x40L) < (wordCount * 2))
                         {
                             this.DataByteCount = 0x40;
                         }
-                        else if (this.SendPt < (num3 * 2))
+                        else if (this.SendPt < (wordCount * 2))
                         {
-                            this.DataByteCount = (ushort) ((num3 * 2) - SendPt);
+                            this.DataByteCount = (ushort) ((wordCount * 2) - SendPt);
                         }
                         this.DataBufPt = 0;
                         this.BuildFrameHeader(0x1006, this.DataByteCount, (ushort) (SendPt / 2), 1);
@@ -1001,7 +1000,7 @@ namespace WindowsApplication1
 
                 case 0x12:
                 {
-                    uint num4 = 0;
+                    uint valSize = 0;
                     // This is the same size rule as in MonitorDeviceTransfer and MonitReceiveData:
                     // counters from C64 up take 4 bytes and every other device takes 2. All three
                     // places must change together, or the value reads fall out of step.
@@ -1010,19 +1009,19 @@ namespace WindowsApplication1
                         string str = (string) this.ValList[k];
                         if (str[0] == 'C')
                         {
-                            int num6 = Convert.ToInt32(str.Remove(0, 1));
-                            if (num6 >= 0x40)
+                            int devNum = Convert.ToInt32(str.Remove(0, 1));
+                            if (devNum >= 0x40)
                             {
-                                num4 += 4;
+                                valSize += 4;
                             }
                             else
                             {
-                                num4 += 2;
+                                valSize += 2;
                             }
                         }
                         else
                         {
-                            num4 += 2;
+                            valSize += 2;
                         }
                     }
                     if (this.ValList.Count == 0)
@@ -1032,13 +1031,13 @@ namespace WindowsApplication1
                     }
                     else
                     {
-                        if ((this.SendPt + 0x40) < num4)
+                        if ((this.SendPt + 0x40) < valSize)
                         {
                             this.DataByteCount = 0x40;
                         }
-                        else if (this.SendPt < num4)
+                        else if (this.SendPt < valSize)
                         {
-                            this.DataByteCount = (ushort) (num4 - this.SendPt);
+                            this.DataByteCount = (ushort) (valSize - this.SendPt);
                         }
                         this.DataBufPt = 0;
                         this.BuildFrameHeader(0x1006, this.DataByteCount, (ushort) (this.SendPt / 2), 2);
@@ -1106,7 +1105,7 @@ namespace WindowsApplication1
                 this.DevBitAddr = new byte[this.BitList.Count * 2];
             }
             uint bitOffset = 0;
-            int num = 0;
+            int valSize = 0;
             for (int i = 0; i < this.BitList.Count; i++)
             {
                 this.DevceTypeConvert((string) this.BitList[i], ref this.DevBitAddr, bitOffset, 1);
@@ -1121,26 +1120,26 @@ namespace WindowsApplication1
                 for (int j = 0; j < this.ValList.Count; j++)
                 {
                     string str = (string) this.ValList[j];
-                    int num4 = Convert.ToInt32(str.Remove(0, 1));
-                    if ((str[0] == 'C') && (num4 >= 0x40))
+                    int devNum = Convert.ToInt32(str.Remove(0, 1));
+                    if ((str[0] == 'C') && (devNum >= 0x40))
                     {
-                        num += 4;
+                        valSize += 4;
                     }
                     else
                     {
-                        num += 2;
+                        valSize += 2;
                     }
                 }
                 // For example, D5, C70 and T3 need 2 + 4 + 2 = 8 bytes.
-                this.DevValAddr = new byte[num];
+                this.DevValAddr = new byte[valSize];
             }
             uint valOffset = 0;
             for (int k = 0; k < this.ValList.Count; k++)
             {
-                string str2 = (string) this.ValList[k];
-                int num5 = Convert.ToInt32(str2.Remove(0, 1));
-                this.DevceTypeConvert((string) this.ValList[k], ref this.DevValAddr, valOffset, 2);
-                if ((str2[0] == 'C') && (num5 >= 0x40))
+                string str = (string) this.ValList[k];
+                int devNum = Convert.ToInt32(str.Remove(0, 1));
+                this.DevceTypeConvert(str, ref this.DevValAddr, valOffset, 2);
+                if ((str[0] == 'C') && (devNum >= 0x40))
                 {
                     valOffset += 4;
                 }
@@ -1215,12 +1214,11 @@ namespace WindowsApplication1
                             TDEVSTATE tdevstate = (TDEVSTATE) this.DevStateList[k];
                             if (tdevstate.DevName == this.BitList[j].ToString())
                             {
-                                int index = j / 8;
-                                int num7 = j % 8;
-                                byte num8 = this.QBufferData[index];
-                                byte num9 = 1;
-                                num9 = (byte) (num9 << num7);
-                                if ((num8 & num9) == num9)
+                                int byteIndex = j / 8;
+                                int bitIndex = j % 8;
+                                byte stateByte = this.QBufferData[byteIndex];
+                                byte bitMask = (byte) (1 << bitIndex);
+                                if ((stateByte & bitMask) == bitMask)
                                 {
                                     tdevstate.BitState = true;
                                     break;
@@ -1264,24 +1262,24 @@ namespace WindowsApplication1
                     }
                     if (this.SendPt >= this.DevValAddr.Length)
                     {
-                        uint num11 = 0;
+                        uint valPos = 0;
                         // Values are unpacked in ValList order, which is the order their addresses
                         // were sent in.
                         for (int n = 0; n < this.ValList.Count; n++)
                         {
-                            for (int num13 = 0; num13 < this.DevStateList.Count; num13++)
+                            for (int k = 0; k < this.DevStateList.Count; k++)
                             {
-                                TDEVSTATE tdevstate2 = (TDEVSTATE) this.DevStateList[num13];
-                                if (tdevstate2.DevName == ((string) this.ValList[n]))
+                                TDEVSTATE tdevstate = (TDEVSTATE) this.DevStateList[k];
+                                if (tdevstate.DevName == ((string) this.ValList[n]))
                                 {
-                                    if ((tdevstate2.DevName[0] == 'C') && (Convert.ToInt32(tdevstate2.DevName.Remove(0, 1)) >= 0x40))
+                                    if ((tdevstate.DevName[0] == 'C') && (Convert.ToInt32(tdevstate.DevName.Remove(0, 1)) >= 0x40))
                                     {
-                                        Array.Copy(this.QBufferData, (long)num11, tdevstate2.ValState.chnum, 0, 4);
-                                        num11 += 4;
+                                        Array.Copy(this.QBufferData, (long)valPos, tdevstate.ValState.chnum, 0, 4);
+                                        valPos += 4;
                                         break;
                                     }
-                                    Array.Copy(this.QBufferData, (long)num11, tdevstate2.ValState.chnum, 0, 2);
-                                    num11 += 2;
+                                    Array.Copy(this.QBufferData, (long)valPos, tdevstate.ValState.chnum, 0, 2);
+                                    valPos += 2;
                                     break;
                                 }
                             }
@@ -1388,7 +1386,7 @@ namespace WindowsApplication1
             Uunion2 union = default(Uunion2);
             union.chnum = new byte[2];
             this.checksum = 0;
-            ushort num = 0;
+            ushort cmdEcho = 0;
             switch (this.TransferType)
             {
                 case 3:
@@ -1398,12 +1396,12 @@ namespace WindowsApplication1
                     {
                         union.chnum[1] = this.RecvBuffer[0];
                         union.chnum[0] = this.RecvBuffer[1];
-                        num = union.intnum[0];
+                        cmdEcho = union.intnum[0];
                         union.chnum[1] = this.RecvBuffer[2];
                         union.chnum[0] = this.RecvBuffer[3];
                         union.chnum[1] = this.RecvBuffer[4];
                         union.chnum[0] = this.RecvBuffer[5];
-                        ushort num3 = union.intnum[0];
+                        ushort status = union.intnum[0];
                         Array.Copy(this.RecvBuffer, 4, union.chnum, 0, 2);
                         // The reply follows the same rule as send_to_PLC: all bytes but the last
                         // are summed, and the negated sum must equal the last byte.
@@ -1412,7 +1410,7 @@ namespace WindowsApplication1
                             this.checksum = (byte) (this.checksum + this.RecvBuffer[i]);
                         }
                         this.checksum = (byte) (~this.checksum + 1);
-                        if (((this.checksum == this.RecvBuffer[this.RecvBufPt - 1]) && (num3 == 1)) && (num == this.CmdChk))
+                        if (((this.checksum == this.RecvBuffer[this.RecvBufPt - 1]) && (status == 1)) && (cmdEcho == this.CmdChk))
                         {
                             return 1;
                         }
@@ -1438,13 +1436,13 @@ namespace WindowsApplication1
                 case 0xff:
                     union.chnum[1] = this.RecvBuffer[0];
                     union.chnum[0] = this.RecvBuffer[1];
-                    num = union.intnum[0];
+                    cmdEcho = union.intnum[0];
                     for (int m = 0; m < (this.RecvBufPt - 1); m++)
                     {
                         this.checksum = (byte) (this.checksum + this.RecvBuffer[m]);
                     }
                     this.checksum = (byte) (~this.checksum + 1);
-                    if ((this.checksum == this.RecvBuffer[this.RecvBufPt - 1]) && (num == this.CmdChk))
+                    if ((this.checksum == this.RecvBuffer[this.RecvBufPt - 1]) && (cmdEcho == this.CmdChk))
                     {
                         return 1;
                     }
