@@ -338,11 +338,11 @@ namespace WindowsApplication1
                 // answered; every other frame gets 50 ms.
                 if (this.FirstTransFg && (this.CommunicationType == 4))
                 {
-                    Thread.Sleep(0xbb8);
+                    Thread.Sleep(WriteFirstTransResptime);
                 }
                 else
                 {
-                    Thread.Sleep(50);
+                    Thread.Sleep(TransResptime);
                 }
                 if (this.SeriPort.BytesToRead == 0)
                 {
@@ -549,11 +549,11 @@ namespace WindowsApplication1
             switch (DevStr[0])
             {
                 case 'C':
-                    if (DevType == 1)
+                    if (DevType == Bit_Mode)
                     {
                         union.intnum[0] = (ushort) (0x2300 + devNum);
                     }
-                    else if (DevType == 2)
+                    else if (DevType == Val_Mode)
                     {
                         if (devNum > 0x3f)
                         {
@@ -567,11 +567,11 @@ namespace WindowsApplication1
                     break;
 
                 case 'T':
-                    if (DevType == 1)
+                    if (DevType == Bit_Mode)
                     {
                         union.intnum[0] = (ushort) (0x1200 + devNum);
                     }
-                    else if (DevType == 2)
+                    else if (DevType == Val_Mode)
                     {
                         union.intnum[0] = (ushort) (0x130 + devNum);
                     }
@@ -612,7 +612,7 @@ namespace WindowsApplication1
                     break;
             }
             Array.Copy(union.chnum, 0, DevBuf, DevBufPt, 2L);
-            if (((DevStr[0] == 'C') && (devNum >= 0x40)) && (DevType == 2))
+            if (((DevStr[0] == 'C') && (devNum >= 0x40)) && (DevType == Val_Mode))
             {
                 union.intnum[0] = (ushort) (union.intnum[0] + 1);
                 Array.Copy(union.chnum, 0, DevBuf, DevBufPt + 2, 2L);
@@ -661,11 +661,11 @@ namespace WindowsApplication1
             for (int i = 0; i < this.DevStateList.Count; i++)
             {
                 TDEVSTATE tdevstate = (TDEVSTATE) this.DevStateList[i];
-                if ((tdevstate.DeviceMode == 1) || (tdevstate.DeviceMode == 3))
+                if ((tdevstate.DeviceMode == Bit_Mode) || (tdevstate.DeviceMode == Bit_Val_Mode))
                 {
                     this.BitList.Add(tdevstate.DevName);
                 }
-                if ((tdevstate.DeviceMode == 2) || (tdevstate.DeviceMode == 3))
+                if ((tdevstate.DeviceMode == Val_Mode) || (tdevstate.DeviceMode == Bit_Val_Mode))
                 {
                     this.ValList.Add(tdevstate.DevName);
                 }
@@ -928,7 +928,7 @@ namespace WindowsApplication1
                             Array.Reverse(union.chnum, 0, 2);
                             Array.Copy(union.chnum, 0, this.DataBuf, i, 2);
                         }
-                        this.BuildFrameHeader(0x200a, this.DataByteCount, (ushort) (SendPt / 2), 1);
+                        this.BuildFrameHeader(0x200a, this.DataByteCount, (ushort) (SendPt / 2), Bit_Mode);
                         break;
                     }
                     this.TransferType = 0x11;
@@ -954,7 +954,7 @@ namespace WindowsApplication1
                             Array.Reverse(union.chnum, 0, 2);
                             Array.Copy(union.chnum, 0, this.DataBuf, j, 2);
                         }
-                        this.BuildFrameHeader(0x200a, this.DataByteCount, (ushort) (this.SendPt / 2), 2);
+                        this.BuildFrameHeader(0x200a, this.DataByteCount, (ushort) (this.SendPt / 2), Val_Mode);
                         break;
                     }
                     this.TransferType = 0x13;
@@ -965,7 +965,7 @@ namespace WindowsApplication1
                     union.intnum[0] = 0x100;
                     this.DataBufPt = 2;
                     Array.Copy(union.chnum, 0, this.DataBuf, 0, 2);
-                    this.BuildFrameHeader(0x200a, 2, 0, 0);
+                    this.BuildFrameHeader(0x200a, 2, 0, Monit_Flag);
                     break;
 
                 case 0x10:
@@ -991,7 +991,7 @@ namespace WindowsApplication1
                             this.DataByteCount = (ushort) ((wordCount * 2) - SendPt);
                         }
                         this.DataBufPt = 0;
-                        this.BuildFrameHeader(0x1006, this.DataByteCount, (ushort) (SendPt / 2), 1);
+                        this.BuildFrameHeader(0x1006, this.DataByteCount, (ushort) (SendPt / 2), Bit_Mode);
                         break;
                     }
                     this.TransferType = 0x12;
@@ -1040,7 +1040,7 @@ namespace WindowsApplication1
                             this.DataByteCount = (ushort) (valSize - this.SendPt);
                         }
                         this.DataBufPt = 0;
-                        this.BuildFrameHeader(0x1006, this.DataByteCount, (ushort) (this.SendPt / 2), 2);
+                        this.BuildFrameHeader(0x1006, this.DataByteCount, (ushort) (this.SendPt / 2), Val_Mode);
                     }
                     break;
                 }
@@ -1048,7 +1048,7 @@ namespace WindowsApplication1
                     union.intnum[0] = 0;
                     this.DataBufPt = 2;
                     Array.Copy(union.chnum, 0, this.DataBuf, 0, 2);
-                    this.BuildFrameHeader(0x200a, 2, 0, 0);
+                    this.BuildFrameHeader(0x200a, 2, 0, Monit_Flag);
                     break;
             }
         }
@@ -1075,15 +1075,15 @@ namespace WindowsApplication1
                 string str = (string) this.MonitorDeviceList[i];
                 if (((str[0] == 'X') || (str[0] == 'Y')) || (str[0] == 'M'))
                 {
-                    this.DevState_Add(str, 1);
+                    this.DevState_Add(str, Bit_Mode);
                 }
                 else if ((str[0] == 'T') || (str[0] == 'C'))
                 {
-                    this.DevState_Add(str, 3);
+                    this.DevState_Add(str, Bit_Val_Mode);
                 }
                 else
                 {
-                    this.DevState_Add(str, 2);
+                    this.DevState_Add(str, Val_Mode);
                 }
             }
             this.DecomposeDevice();
@@ -1108,7 +1108,7 @@ namespace WindowsApplication1
             int valSize = 0;
             for (int i = 0; i < this.BitList.Count; i++)
             {
-                this.DevceTypeConvert((string) this.BitList[i], ref this.DevBitAddr, bitOffset, 1);
+                this.DevceTypeConvert((string) this.BitList[i], ref this.DevBitAddr, bitOffset, Bit_Mode);
                 bitOffset += 2;
             }
             if (this.DevValAddr != null)
@@ -1138,7 +1138,7 @@ namespace WindowsApplication1
             {
                 string str = (string) this.ValList[k];
                 int devNum = Convert.ToInt32(str.Remove(0, 1));
-                this.DevceTypeConvert(str, ref this.DevValAddr, valOffset, 2);
+                this.DevceTypeConvert(str, ref this.DevValAddr, valOffset, Val_Mode);
                 if ((str[0] == 'C') && (devNum >= 0x40))
                 {
                     valOffset += 4;
