@@ -1167,7 +1167,7 @@ namespace WindowsApplication1
                 case 15:
                     if (this.SendPt < this.DevBitAddr.Length)
                     {
-                        this.SendPt = (uint) (this.SendPt + this.DataByteCount);
+                        this.SendPt += this.DataByteCount;
                     }
                     if (this.SendPt >= this.DevBitAddr.Length)
                     {
@@ -1179,7 +1179,7 @@ namespace WindowsApplication1
                 case 0x11:
                     if (this.SendPt < this.DevValAddr.Length)
                     {
-                        this.SendPt = (uint) (this.SendPt + this.DataByteCount);
+                        this.SendPt += this.DataByteCount;
                     }
                     if (this.SendPt >= this.DevValAddr.Length)
                     {
@@ -1230,11 +1230,11 @@ namespace WindowsApplication1
                     }
                     // DevBitAddr holds 2 bytes per bit device, so half its length equals
                     // BitList.Count.
-                    if ((long)(this.SendPt * 8) < (this.DevBitAddr.Length / 2))
+                    if ((this.SendPt * 8) < (this.DevBitAddr.Length / 2))
                     {
-                        this.SendPt = (uint) (this.SendPt + this.DataByteCount);
+                        this.SendPt += this.DataByteCount;
                     }
-                    if ((long)(this.SendPt * 8) >= (this.DevBitAddr.Length / 2))
+                    if ((this.SendPt * 8) >= (this.DevBitAddr.Length / 2))
                     {
                         this.SendPt = 0;
                         this.TransferType = 0x12;
@@ -1258,7 +1258,7 @@ namespace WindowsApplication1
                     }
                     if (this.SendPt < this.DevValAddr.Length)
                     {
-                        this.SendPt = (uint) (this.SendPt + this.DataByteCount);
+                        this.SendPt += this.DataByteCount;
                     }
                     if (this.SendPt >= this.DevValAddr.Length)
                     {
@@ -1274,11 +1274,11 @@ namespace WindowsApplication1
                                 {
                                     if ((tdevstate.DevName[0] == 'C') && (Convert.ToInt32(tdevstate.DevName.Remove(0, 1)) >= 0x40))
                                     {
-                                        Array.Copy(this.QBufferData, (long)valPos, tdevstate.ValState.chnum, 0, 4);
+                                        Array.Copy(this.QBufferData, valPos, tdevstate.ValState.chnum, 0, 4);
                                         valPos += 4;
                                         break;
                                     }
-                                    Array.Copy(this.QBufferData, (long)valPos, tdevstate.ValState.chnum, 0, 2);
+                                    Array.Copy(this.QBufferData, valPos, tdevstate.ValState.chnum, 0, 2);
                                     valPos += 2;
                                     break;
                                 }
@@ -1573,7 +1573,7 @@ namespace WindowsApplication1
                     {
                         // Reply data starts at byte 4, after the 2-byte command echo and another
                         // 2-byte field.
-                        Array.Copy(this.RecvBuffer, 4, this.PLCHeader, (long)this.SendPt, (long)this.ReadDataCount);
+                        Array.Copy(this.RecvBuffer, 4, this.PLCHeader, this.SendPt, this.ReadDataCount);
                         // ReadOffsetPt keeps rising across the header, PI table and code, so
                         // controller memory is read as one run: header at bytes 0–255, PI table at
                         // 256–1535, code from 1536 on. This class zeroes it only in Transfer_Load.
@@ -1616,7 +1616,7 @@ namespace WindowsApplication1
                 case 0xfd:
                     if (this.SendPt < this.PLCPITable.Length)
                     {
-                        Array.Copy(this.RecvBuffer, 4, this.PLCPITable, (long)this.SendPt, (long)this.ReadDataCount);
+                        Array.Copy(this.RecvBuffer, 4, this.PLCPITable, this.SendPt, this.ReadDataCount);
                         this.ReadOffsetPt += this.ReadDataCount;
                         this.SendPt += this.ReadDataCount;
                         this.MainF.StatusLabel9.ProgressBar.Value = this.PLCHeader.Length + ((int)this.SendPt);
@@ -1644,7 +1644,7 @@ namespace WindowsApplication1
                 case 7:
                     if (this.SendPt < this.EndPost)
                     {
-                        Array.Copy(this.RecvBuffer, 4, plccode, (long) this.SendPt, (long) this.ReadDataCount);
+                        Array.Copy(this.RecvBuffer, 4, plccode, this.SendPt, this.ReadDataCount);
                         this.ReadOffsetPt += this.ReadDataCount;
                         this.SendPt += this.ReadDataCount;
                         // A ProgressBar throws if Value goes above Maximum; this check keeps the
@@ -1938,7 +1938,7 @@ namespace WindowsApplication1
             byte[] plccode = task.EncodeData.PLCCode;
             if ((this.SendPt + 0x40L) < this.EndPost)
             {
-                Array.Copy(plccode, (long)this.SendPt, this.DataBuf, 0L, 0x40L);
+                Array.Copy(plccode, this.SendPt, this.DataBuf, 0L, 0x40L);
                 this.DataBufPt = 0x40;
                 // The chunk that reaches EndPost, even a full 64-byte one, takes the else branch,
                 // so only the last code frame carries ComMode 2. For example, with EndPost 200, 64
@@ -1947,7 +1947,7 @@ namespace WindowsApplication1
             }
             else if (this.SendPt < this.EndPost)
             {
-                Array.Copy(plccode, (long)this.SendPt, this.DataBuf, 0L, (long)(this.EndPost - this.SendPt));
+                Array.Copy(plccode, this.SendPt, this.DataBuf, 0L, this.EndPost - this.SendPt);
                 this.DataBufPt = this.EndPost - this.SendPt;
                 this.BuildFrameHeader(0x2002, 2);
             }
@@ -1962,7 +1962,7 @@ namespace WindowsApplication1
         {
             if ((this.SendPt + 0x40L) < this.PLCHeader.Length)
             {
-                Array.Copy(this.PLCHeader, (long)this.SendPt, this.DataBuf, 0L, 0x40L);
+                Array.Copy(this.PLCHeader, this.SendPt, this.DataBuf, 0L, 0x40L);
                 this.DataBufPt = 0x40;
                 // Only the first header frame carries ComMode 1 and sets FirstTransFg, which gives
                 // its reply the 3000 ms wait.
@@ -1978,7 +1978,7 @@ namespace WindowsApplication1
             }
             else if (this.SendPt < this.PLCHeader.Length)
             {
-                Array.Copy(this.PLCHeader, (long)this.SendPt, this.DataBuf, 0L, (long)(this.PLCHeader.Length - this.SendPt));
+                Array.Copy(this.PLCHeader, this.SendPt, this.DataBuf, 0L, this.PLCHeader.Length - this.SendPt);
                 this.DataBufPt = (uint) (this.PLCHeader.Length - this.SendPt);
                 this.BuildFrameHeader(0x2002, 0);
             }
@@ -1988,13 +1988,13 @@ namespace WindowsApplication1
         {
             if ((this.SendPt + 0x40L) < this.PLCPITable.Length)
             {
-                Array.Copy(this.PLCPITable, (long)this.SendPt, this.DataBuf, 0L, 0x40L);
+                Array.Copy(this.PLCPITable, this.SendPt, this.DataBuf, 0L, 0x40L);
                 this.DataBufPt = 0x40;
                 this.BuildFrameHeader(0x2002, 0);
             }
             else if (this.SendPt < this.PLCPITable.Length)
             {
-                Array.Copy(this.PLCPITable, (long)this.SendPt, this.DataBuf, 0L, (long)(this.PLCPITable.Length - this.SendPt));
+                Array.Copy(this.PLCPITable, this.SendPt, this.DataBuf, 0L, this.PLCPITable.Length - this.SendPt);
                 this.DataBufPt = (uint) (this.PLCPITable.Length - this.SendPt);
                 this.BuildFrameHeader(0x2002, 0);
             }
