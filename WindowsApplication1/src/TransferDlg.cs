@@ -24,8 +24,7 @@ namespace WindowsApplication1
         public ComboBox WorkType;
         private Memoper memoper = new Memoper();
         /// <summary>
-        /// 420 bytes is the 0x1a4 length cleared elsewhere. A frame never uses more than 73 bytes
-        /// of it.
+        /// It is cleared over its whole length; a frame never uses more than 73 of its 420 bytes.
         /// </summary>
         public byte[] RecvBuffer = new byte[420];
         private byte[] SendBuffer = new byte[420];
